@@ -1,0 +1,10 @@
+namespace ZalmeNia.Core {
+/// <summary>
+/// Cursor that walks over edges.
+/// </summary>
+public interface IEdgeCursor : ICursor
+{
+
+	eval_dg CurrentEdge();
+}
+}

@@ -1,0 +1,10 @@
+namespace ZalmeNia.Core {
+/// <summary>
+/// Cursor that walks over nodes.
+/// </summary>
+public interface INodeCursor : ICursor
+{
+
+	eval_ax CurrentNode();
+}
+}

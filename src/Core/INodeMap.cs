@@ -1,0 +1,15 @@
+namespace ZalmeNia.Core {
+    /// <summary>
+    /// Per-node map with typed setters.
+    /// </summary>
+    public interface INodeMap : eval_cf
+    {
+        void Set(object key, object value);
+
+        void SetBool(object key, bool value);
+
+        void SetDouble(object key, double value);
+
+        void SetInt(object key, int value);
+    }
+}
