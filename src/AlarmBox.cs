@@ -136,6 +136,10 @@ namespace ZalmeNia
                 {
                     this.HandleAckedChange(alarm, propertyChangeEvent);
                 }
+                else if (propertyChangeEvent.PropertyName == "ElementID")
+                {
+                    this.HandleElementIDChange(alarm, propertyChangeEvent);
+                }
             }
 
             if (propertyChangeEvent.PropertyName == "IsCleared")
@@ -196,6 +200,26 @@ namespace ZalmeNia
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Moves the alarm's count from the element of the old ID to the elements it now maps to.
+        /// </summary>
+        private void HandleElementIDChange(IAlarm alarm, PropertyChangeEvent<IAlarm> propertyChangeEvent)
+        {
+            IElement oldElement = this.elementBox.GetDataByID(propertyChangeEvent.OldValue);
+            if (oldElement != null && alarm.AlarmSeverity != null)
+            {
+                if (alarm.IsAcked)
+                {
+                    oldElement.AlarmState.DecreaseAcknowledgedAlarm(alarm.AlarmSeverity);
+                }
+                else
+                {
+                    oldElement.AlarmState.DecreaseNewAlarm(alarm.AlarmSeverity);
+                }
+            }
+            this.IncreaseAlarmState(alarm);
         }
 
         /// <summary>

@@ -643,5 +643,42 @@ namespace ZalmeNia
             serializer.SerializeStyle(writer, this, styleProp, (IStyle)newInstance);
         }
 
+        /// <summary>
+        /// Reads back what SerializeXML writes before the elements: the layers (a Layer without ID
+        /// is the default layer) and the styles of the box.
+        /// </summary>
+        protected override void DeserializeBoxElement(XMLSerializer<IElement> serializer, XmlReader reader)
+        {
+            if (reader.Name == "LayerBox" && !reader.IsEmptyElement)
+            {
+                int depth = reader.Depth;
+                while (reader.Read() && !(reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth))
+                {
+                    if (reader.NodeType == XmlNodeType.Element && reader.Name == "Layer")
+                    {
+                        string id = reader.GetAttribute("ID");
+                        ILayer layer = id == null ? layerBox.DefaultLayer : layerBox.GetDataByID(id);
+                        if (layer == null)
+                        {
+                            layer = new Layer(id);
+                            layerBox.Add(layer);
+                        }
+                        layer.Name = reader.GetAttribute("Name");
+                        layer.IsVisible = bool.Parse(reader.GetAttribute("IsVisible"));
+                        layer.IsEditable = bool.Parse(reader.GetAttribute("IsEditable"));
+                        layer.IsMovable = bool.Parse(reader.GetAttribute("IsMovable"));
+                    }
+                }
+            }
+            else if (reader.Name == "S")
+            {
+                serializer.DeserializeStyle(reader, this, reader.GetAttribute("N"));
+            }
+            else
+            {
+                base.DeserializeBoxElement(serializer, reader);
+            }
+        }
+
     }
 }

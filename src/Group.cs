@@ -31,7 +31,7 @@ namespace ZalmeNia
 
         public override bool IsAdjustedToBottom()
         {
-            return IsExpanded && Assistant.IsEditingChild(this);
+            return IsExpanded && NodeHelper.HasAgentLinksInTree(this);
         }
 
         protected override void OnChildAdded(IData child, int index)
@@ -101,7 +101,7 @@ namespace ZalmeNia
                     isAdjusting = true;
                     double x = value.X - X;
                     double y = value.Y - Y;
-                    Assistant.AdjustLocationByChildren<IData>(Children, x, y, null);
+                    NodeHelper.TranslateNodes<IData>(Children, x, y, null);
                     isAdjusting = false;
                 }
                 base.Location = value;

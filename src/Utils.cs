@@ -99,21 +99,21 @@ namespace ZalmeNia {
         /// <param name="name">The name to use to register the asset.</param>
         /// <param name="uri">The file to use as the image asset.</param>
         public static void RegisterPNGImage(string name, Uri uri) {
-            Utils_Base.RegisterPNGImage(name, uri);
+            ImageManager.RegisterPng(name, uri);
         }
 
         /// <summary>
         /// Registers an image asset for later use with the <see cref="GetImageAsset"/> method.
         /// </summary>
         public static void RegisterImage(string name, IImageAsset image) {
-            Utils_Base.RegisterImage(name, image);
+            ImageManager.RegisterImage(name, image);
         }
 
         /// <summary>
         /// Unregisters a previously registered image for use with the <see cref="GetImageAsset"/> method.
         /// </summary>
         public static void UnregisterImage(string name) {
-            Utils_Base.UnregisterImage(name);
+            ImageManager.UnregisterImage(name);
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace ZalmeNia {
         public static void RegisterImageByImageSource(string name, ImageSource imageSource, double width, double height) {
             // Wraps the ImageSource with the given size, so the asset carries its own width and
             // height.
-            Utils_Base.RegisterImage(name, new ImageAsset(imageSource, width, height));
+            ImageManager.RegisterImage(name, new ImageAsset(imageSource, width, height));
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace ZalmeNia {
         /// <param name="height">The height of the image.</param>
         public static void RegisterImageByXamlString(string name, string xamlString, double width, double height) {
             // The XAML string is stored in the asset together with the size it should be shown at.
-            Utils_Base.RegisterImage(name, new ImageAsset(xamlString, width, height));
+            ImageManager.RegisterImage(name, new ImageAsset(xamlString, width, height));
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace ZalmeNia {
         public static void RegisterImageByComponentClass(string name, Type componentClass, double width, double height) {
             // The component type is stored in the asset together with the size it should be shown
             // at.
-            Utils_Base.RegisterImage(name, new ImageAsset(componentClass, width, height));
+            ImageManager.RegisterImage(name, new ImageAsset(componentClass, width, height));
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace ZalmeNia {
         public static ImageSource GetImageSource(string image) {
             // Passes false, so a missing asset gives null instead of an error. GetImageSource
             // therefore returns null for an unknown name.
-            IImageAsset asset = Utils_Base.GetImageAsset(image, false);
+            IImageAsset asset = ImageManager.GetImageAsset(image, false);
             if (asset != null)
                 return asset.ImageSource;
             return null;
@@ -175,7 +175,7 @@ namespace ZalmeNia {
         /// <returns>The <see cref="IImageAsset"/> if found, otherwise <c>null</c>.</returns>
         public static IImageAsset GetImageAsset(string image) {
             // Same lookup as the two-argument overload with errorWhenNull set to false.
-            return Utils_Base.GetImageAsset(image, false);
+            return ImageManager.GetImageAsset(image, false);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace ZalmeNia {
         /// <param name="errorWhenNull">set<c>true</c> if the error message does display wnen the result is null, otherwise <c>false</c></param>
         /// <returns>The <see cref="IImageAsset"/> if found, otherwise <c>null</c> or if the errorwhenNull is true throw a exception.</returns>
         public static IImageAsset GetImageAsset(string name, bool errorWhenNull) {
-            return Utils_Base.GetImageAsset(name, errorWhenNull);
+            return ImageManager.GetImageAsset(name, errorWhenNull);
         }
 
 
@@ -195,7 +195,7 @@ namespace ZalmeNia {
         /// <param name="element">The element to get</param>
         /// <returns>The element's network.</returns>
         public static ISubNetwork GetSubNetwork(IElement element) {
-            return ZalmeNia.Core.Utils_Network.GetSubNetwork(element);
+            return ZalmeNia.Core.NodeHelper.GetSubNetwork(element);
         }
 
         /// <summary>
@@ -237,11 +237,11 @@ namespace ZalmeNia {
             // MoveStartSupport.Call runs before the new animator is created, and only when
             // animating. The non-animated path never touches MoveStartSupport.
             if (animate) {
-                MoveStartSupport.Call();
+                eval_c0.eval_a();
             }
             // Links and other elements are turned into the nodes to move before the offsets are
             // applied. Only Node instances in the result move; anything else is skipped below.
-            elements = Utils_Network.GetNodes(elements, null);
+            elements = NodeHelper.GetTopNodes(elements, null);
             Node node;
             IDictionary newLocations = null;
             // When animating, the nodes are not moved here. Their target positions are collected
@@ -266,10 +266,10 @@ namespace ZalmeNia {
             if (animate) {
                 // The animator gets the whole set of targets at once, so all nodes move together
                 // rather than one after another.
-                LocationAnimator animator = new LocationAnimator(newLocations);
-                animator.StartAnimate(finishFunction);
+                eval_de animator = new eval_de(newLocations);
+                animator.Start(finishFunction);
                 // The animator is recorded with MoveStartSupport only after it has started.
-                MoveStartSupport.SetCurrentAnimator(animator);
+                eval_c0.smethod_0(animator);
             } else {
                 // On the immediate path, the callback runs synchronously after every node has been
                 // placed, and only if one was supplied.
@@ -296,21 +296,21 @@ namespace ZalmeNia {
         /// <returns>a collection of elements.</returns>
         public static IList<TData> FilterMovingElements<TData>(IList<TData> elements, Predicate<TData> filter) where TData : IData {
             // The predicate decides which elements are kept for the move.
-            return Utils_Network.FilterMovingElements(elements, filter);
+            return NodeHelper.GetTopNodes(elements, filter);
         }
 
         /// <summary>Validate the license file located at specified uri param.</summary>
         /// <param name="uri">The path of license file.</param>
         public static bool ValidateLicense(Uri uri) {
             // The licence is read from the given URI.
-            return LicenseUtil.ValidateLicense(uri);
+            return LicenseManager.LoadLicense(uri);
         }
 
         /// <summary>Validate the license file located at as a xml text.</summary>
         /// <param name="xmlString">The xml string.</param>
         public static bool ValidateLicense(string xmlString) {
             // This overload takes the licence content itself as XML text rather than a location.
-            return LicenseUtil.ValidateLicense(xmlString);
+            return LicenseManager.LoadLicense(xmlString);
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace ZalmeNia {
         /// </para>
         /// </example>
         public static Brush CreateGradientBrush(string gradient, Color fillColor, Color gradientColor) {
-            return Utils_UI.CreateGradientBrush(gradient, fillColor, gradientColor);
+            return eval_a4.eval_a(gradient, fillColor, gradientColor);
         }
 
         /// <summary>
@@ -377,7 +377,7 @@ namespace ZalmeNia {
         public static SolidColorBrush CreateSolidColorBrush(uint argb) {
             // The uint is unpacked to a Color first, so it must use the 0xAARRGGBB layout; an
             // alpha byte of 0 gives a fully transparent brush.
-            return Utils_UI.CreateSolidColorBrush(Utils.CreateColor(argb));
+            return eval_a4.eval_c(Utils.CreateColor(argb));
         }
 
         /// <summary>
@@ -386,7 +386,7 @@ namespace ZalmeNia {
         /// <param name="color">color</param>
         /// <returns><see cref="SolidColorBrush"/></returns>
         public static SolidColorBrush CreateSolidColorBrush(Color color) {
-            return Utils_UI.CreateSolidColorBrush(color);
+            return eval_a4.eval_c(color);
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace ZalmeNia {
         /// <returns><see cref="Color"/></returns>
         public static Color? CreateColor(string hexColor) {
             // The result is nullable, so callers need to handle a null Color.
-            return Utils_UI.CreateColor(hexColor);
+            return eval_a4.eval_a(hexColor);
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace ZalmeNia {
         /// <param name="propertyName">property name</param>
         /// <returns><see cref="Binding"/></returns>
         public static Binding CreateTableColumnBiding(string propertyType, string propertyName) {
-            return Utils_UI.CreateTableColumnBiding(propertyType, propertyName);
+            return eval_a4.eval_a(propertyType, propertyName);
         }
 
 
@@ -434,7 +434,7 @@ namespace ZalmeNia {
         /// <param name="center">center point of fish eye effect</param>
         /// <returns>MagnifyEffectA</returns>
         public static Effect CreateMagnifyEffect(double scale, double xRadiusPercent, double yRadiusPercent, Point center) {
-            return Utils_UI.CreateMagnifyEffect(scale, xRadiusPercent, yRadiusPercent, center);
+            return eval_a4.eval_b(scale, xRadiusPercent, yRadiusPercent, center);
         }
 
         /// <summary>
@@ -447,7 +447,7 @@ namespace ZalmeNia {
         /// <param name="center">center point of fish eye effect</param>
         /// <returns>FishEyeEffectA</returns>
         public static Effect CreateFishEyeEffect(double scale, double innerRadiusPercent, double outerRadiusPercent, Point center) {
-            return Utils_UI.CreateFishEyeEffect(scale, innerRadiusPercent, outerRadiusPercent, center);
+            return eval_a4.eval_a(scale, innerRadiusPercent, outerRadiusPercent, center);
         }
 
         /// <summary>
@@ -463,9 +463,9 @@ namespace ZalmeNia {
         public static void CalculatePointAngleAlongLine(IList<Point> points, IList<string> segments, bool isFromSource, double xOffset, double yOffset, out Point point, out double angle) {
             // The helper returns both values in one PointAngle; they are unpacked here into the
             // two out parameters.
-            PointAngle pa = Utils_Line.CalculatePointAngleAlongLine(points, segments, isFromSource, xOffset, yOffset);
-            point = pa.GetPoint();
-            angle = pa.GetAngle();
+            eval_i pa = GeometryUtil.GetPositionOnPath(points, segments, isFromSource, xOffset, yOffset);
+            point = pa.eval_a();
+            angle = pa.eval_b();
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace ZalmeNia {
         /// <param name="segments">segments of a link</param>
         /// <returns>The length of a link</returns>
         public static double CalculateLineLength(IList<Point> points, IList<string> segments) {
-            return Utils_Line.CalculateLineLength(points, segments);
+            return GeometryUtil.GetPathLength(points, segments);
         }
 
         /// <summary>
@@ -483,7 +483,7 @@ namespace ZalmeNia {
         /// </summary>
         /// <returns></returns>
         public static bool IsPermissionGIS() {
-            return LicenseUtil.IsPermissionGIS();
+            return LicenseManager.IsPermitted;
         }
 
         /// <summary>
@@ -495,7 +495,7 @@ namespace ZalmeNia {
         /// <param name="property">The property to be retrieved.</param>
         /// <returns>The property value.</returns>
         public static object GetPropertyValue(object instance, string property) {
-            return Utils_UI.GetPropertyValue(instance, property);
+            return eval_a4.eval_a(instance, property);
         }
 
         /// <summary>
@@ -505,7 +505,7 @@ namespace ZalmeNia {
         /// <param name="propertyChangeEvent">the <see cref="PropertyChangeEvent{TData}"/> instance.</param>
         /// <returns>the property name</returns>
         public static string GetPropertyName<TData>(PropertyChangeEvent<TData> propertyChangeEvent) where TData : class, IData {
-            return Utils_UI.GetPropertyName(propertyChangeEvent);
+            return eval_a4.eval_a(propertyChangeEvent);
         }
 
         /// <summary>
@@ -518,7 +518,7 @@ namespace ZalmeNia {
         /// <param name="property">The property to be set.</param>
         /// <param name="value">The value to set.</param>
         public static void SetPropertyValue(object instance, string property, object value) {
-            Utils_UI.SetPropertyValue(instance, property, value);
+            eval_a4.eval_a(instance, property, value);
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace ZalmeNia {
         /// <param name="finishFunction">The finish function of the moving.</param>
         public static void AnimateMove(IList<IElement> nodes, double xOffset, double yOffset, Action finishFunction) {
             // Delegates to Utils_UI; unlike MoveElements, there is no animate flag to choose here.
-            Utils_UI.AnimateMove(nodes, xOffset, yOffset, finishFunction);
+            eval_a4.eval_a(nodes, xOffset, yOffset, finishFunction);
         }
 
         /// <summary>
@@ -540,7 +540,7 @@ namespace ZalmeNia {
         /// <param name="finishFunction">The finished function.</param>
         public static void AnimateLocation(Dictionary<Node, Point> locations, Action finishFunction) {
             // The dictionary maps each node to the location it should end at.
-            Utils_UI.AnimateLocation(locations, finishFunction);
+            eval_a4.eval_b(locations, finishFunction);
         }
 
         /// <summary>
@@ -550,7 +550,7 @@ namespace ZalmeNia {
         /// <param name="finishFunction">The finished function.</param>
         public static void AnimateCenterLocation(Dictionary<Node, Point> locations, Action finishFunction) {
             // Here the points are meant as node centers rather than locations.
-            Utils_UI.AnimateCenterLocation(locations, finishFunction);
+            eval_a4.eval_a(locations, finishFunction);
         }
 
         /// <summary>
@@ -562,7 +562,56 @@ namespace ZalmeNia {
         public static void AnimateBound(Node node, Rect bound, Action finishFunction) {
             // The node's bound is animated toward the given Rect, and finishFunction is passed
             // along for when the animation ends.
-            Utils_UI.AnimateBound(node, bound, finishFunction);
+            eval_a4.eval_a(node, bound, finishFunction);
+        }
+
+        /// <summary>
+        /// Places a control on its canvas at the rect's location and gives it the rect's size.
+        /// </summary>
+        internal static void SetValueToControlRect(FrameworkElement control, Rect rect) {
+            System.Windows.Controls.Canvas.SetLeft(control, rect.X);
+            System.Windows.Controls.Canvas.SetTop(control, rect.Y);
+            control.Width = rect.Width;
+            control.Height = rect.Height;
+        }
+
+        /// <summary>
+        /// A marker path of the shape named by the prefix + ".shape" style over rect, filled with
+        /// fillColor (none when null) and outlined as prefix + ".outline.width" and
+        /// ".outline.color" say; with inflate set, rect grows by half the outline. A null style
+        /// reads the global Styles.
+        /// </summary>
+        internal static System.Windows.Shapes.Path CreateStyleMarker(IStyle style, Color? fillColor, ref Rect rect, string prefix, bool inflate) {
+            System.Windows.Shapes.Path path = new System.Windows.Shapes.Path();
+            path.Data = ShapeUtils.CreateShape(eval_a4.eval_a<string>(style, prefix + ".shape"), rect.X, rect.Y, rect.Width, rect.Height);
+            if (fillColor != null) {
+                path.Fill = eval_a4.eval_c(fillColor.Value);
+            }
+            double outlineWidth = eval_a4.eval_a<double>(style, prefix + ".outline.width");
+            if (outlineWidth > 0) {
+                path.Stroke = eval_a4.eval_c(eval_a4.eval_a<Color>(style, prefix + ".outline.color"));
+                path.StrokeThickness = outlineWidth;
+                if (inflate) {
+                    eval_a4.eval_a(ref rect, outlineWidth / 2, outlineWidth / 2);
+                }
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// Lays a shading over the rect (x, y, width, height) of the panel: the color made deep
+        /// percent brighter at the top and deep percent darker at the bottom, so the area looks
+        /// raised.
+        /// </summary>
+        internal static void AddShadow(System.Windows.Controls.Panel panel, Color color, double deep, double x, double y, double width, double height) {
+            System.Windows.Shapes.Rectangle rectangle = new System.Windows.Shapes.Rectangle();
+            rectangle.HorizontalAlignment = HorizontalAlignment.Left;
+            rectangle.VerticalAlignment = VerticalAlignment.Top;
+            rectangle.Margin = new Thickness(x, y, 0, 0);
+            rectangle.Width = Math.Max(width, 0);
+            rectangle.Height = Math.Max(height, 0);
+            rectangle.Fill = eval_a4.eval_a(new Point(0, 0), new Point(0, 1), eval_a4.eval_c(color, deep), eval_a4.eval_b(color, deep), 0.0, 1.0);
+            panel.Children.Add(rectangle);
         }
     }
 }

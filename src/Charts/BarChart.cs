@@ -66,7 +66,7 @@ namespace ZalmeNia.Charts
 
         protected internal override Type ChartItemClass
         {
-            get { return typeof(BarChartItem<TData>); }
+            get { return typeof(BarChartLayouter<TData>); }
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ namespace ZalmeNia.Charts
 {
     using System;
     using System.Collections.Generic;
+    using System.Windows;
     using System.Windows.Media;
     using ZalmeNia.Core;
 
@@ -61,7 +62,7 @@ namespace ZalmeNia.Charts
 
         protected internal override Type ChartItemClass
         {
-            get { return typeof(BubbleChartItem<TData>); }
+            get { return typeof(BubbleChartLayouter<TData>); }
         }
 
         /// <summary>
@@ -211,6 +212,12 @@ namespace ZalmeNia.Charts
                     }
                 }
             }
+        }
+
+        protected internal override void UpdateBackground(Rect rect)
+        {
+            base.UpdateBackground(rect);
+            this.DrawXScaleLines(rect, this.xScaleLineColor, this.xScaleLineWidth);
         }
 
         /// <summary>

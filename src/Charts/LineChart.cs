@@ -1,6 +1,7 @@
 namespace ZalmeNia.Charts
 {
     using System;
+    using System.Windows;
     using System.Windows.Media;
     using ZalmeNia.Core;
 
@@ -80,7 +81,7 @@ namespace ZalmeNia.Charts
         /// Fills the drawing attributes of one item's info. A selected item's line is drawn 2 units
         /// wider than its function result, e.g. 1.5 becomes 3.5.
         /// </summary>
-        internal void InitInfo(TData data, ScaleChartData<TData> info)
+        internal override void InitInfo(TData data, ScaleChartData<TData> info)
         {
             info.AnchorShape = this.GetAnchorShape(data);
             info.AnchorSize = this.GetAnchorSize(data);
@@ -89,6 +90,12 @@ namespace ZalmeNia.Charts
             {
                 info.LineWidth += 2;
             }
+        }
+
+        protected internal override void UpdateBackground(Rect rect)
+        {
+            base.UpdateBackground(rect);
+            this.DrawXScaleLines(rect, this.xScaleLineColor, this.xScaleLineWidth);
         }
 
         /// <summary>
@@ -116,7 +123,7 @@ namespace ZalmeNia.Charts
         }
 
         /// <summary>
-        /// A null function gives a null shape, which is passed on as is to Utils.ComputeAnchorData.
+        /// A null function gives a null shape, which is passed on as is to ShapeUtils.CreateShape.
         /// </summary>
         public string GetAnchorShape(TData data)
         {

@@ -90,7 +90,7 @@ namespace ZalmeNia.Charts {
                 rectHeight = 0;
             }
             Rect rect_ = new Rect(this.XGap, this.YGap, rectWidth, rectHeight);
-            Utils_.InflateRect(ref rect_, selectOffset / 2, selectOffset / 2);
+            eval_a4.eval_a(ref rect_, selectOffset / 2, selectOffset / 2);
             return rect_;
         }
 

@@ -307,17 +307,17 @@ namespace ZalmeNia.Controls
                 {
                     // The "border" style applies only when a border color exists. A missing color
                     // falls through to the effect branch.
-                    Utils.ArrangeElement(component, new Rect(iconPadding, iconPadding, iconWidth - 2 * iconPadding, iconHeight - 2 * iconPadding));
+                    Utils.SetValueToControlRect(component, new Rect(iconPadding, iconPadding, iconWidth - 2 * iconPadding, iconHeight - 2 * iconPadding));
                     iconCanvas.Children.Add(component);
                     var rectangle = new System.Windows.Shapes.Rectangle
                     {
-                        Stroke = Utils.ToColoredBrush(borderColor.Value)
+                        Stroke = Utils.CreateSolidColorBrush(borderColor.Value)
                     };
                     var borderWidth = GetStyle<double>("tree.outer.width");
                     rectangle.StrokeThickness = borderWidth;
                     // The stroke is centred on the icon edge: width 2 around a 16x16 icon gives a
                     // rect of (-1,-1,18,18).
-                    Utils.ArrangeElement(rectangle, new Rect(-borderWidth / 2, -borderWidth / 2, iconWidth + borderWidth, iconHeight + borderWidth));
+                    Utils.SetValueToControlRect(rectangle, new Rect(-borderWidth / 2, -borderWidth / 2, iconWidth + borderWidth, iconHeight + borderWidth));
                     iconCanvas.Children.Add(rectangle);
                     iconCanvas.Width = iconWidth;
                     iconCanvas.Height = iconHeight;
@@ -331,7 +331,7 @@ namespace ZalmeNia.Controls
                     component.Height = iconHeight - 2 * iconPadding;
                     // Every non-border style, or a border style with no color, goes through
                     // CreateEffect, which also receives a null color.
-                    iconCanvas.Effect = Utils.CreateEffect(outerStyle, borderColor, GetStyle<double>("outer.radius"));
+                    iconCanvas.Effect = eval_a4.eval_a(outerStyle, borderColor, GetStyle<double>("outer.radius"));
                     iconCanvas.Children.Add(component);
                     iconCanvas.Width = iconWidth;
                     iconCanvas.Height = iconHeight;
@@ -351,7 +351,7 @@ namespace ZalmeNia.Controls
                     double alarmWidth = GetStyle<double>("tree.alarm.width");
                     double alarmHeight = GetStyle<double>("tree.alarm.height");
                     var iconRect = new Rect(0, 0, iconWidth, iconHeight);
-                    var newAlarmXY = Utils.GetPositionPoint(GetStyle<string>("tree.alarm.position"), iconRect, new Size(alarmWidth, alarmHeight));
+                    var newAlarmXY = GeometryUtil.GetPosition(GetStyle<string>("tree.alarm.position"), iconRect, new Size(alarmWidth, alarmHeight));
                     newAlarmXY.X = newAlarmXY.X + GetStyle<double>("tree.alarm.xoffset");
                     newAlarmXY.Y = newAlarmXY.Y + GetStyle<double>("tree.alarm.yoffset");
                     iconRect = new Rect(newAlarmXY.X, newAlarmXY.Y, alarmWidth, alarmHeight);
@@ -531,7 +531,7 @@ namespace ZalmeNia.Controls
                     }
                     // Components are rebuilt only when the resolved asset list changes. Colors are
                     // captured with them so the recolor step below sees no change.
-                    if (!Utils.CheckListEquals(temp, lastIconsImageAsset))
+                    if (!eval_a4.eval_a(temp, lastIconsImageAsset))
                     {
                         lastIconsImageAsset = temp;
                         lastIconsColors = colors;
@@ -578,7 +578,7 @@ namespace ZalmeNia.Controls
 
             // Colors are reapplied whenever they differ from the last applied list, even if the
             // icons themselves were reused.
-            if (lastIconsComponents != null && lastIconsComponents.Count > 0 && !Utils.CheckListEquals(colors, lastIconsColors))
+            if (lastIconsComponents != null && lastIconsComponents.Count > 0 && !eval_a4.eval_a(colors, lastIconsColors))
             {
                 lastIconsColors = colors;
 
@@ -740,7 +740,7 @@ namespace ZalmeNia.Controls
             // TreeViewItem never keeps its own separate selection.
             if (tree.CheckMode == null)
             {
-                if (Utils.FilterSelectMultiple())
+                if (eval_a4.eval_c())
                 {
                     if (tree.IsSelected(data))
                     {

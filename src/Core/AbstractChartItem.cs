@@ -96,7 +96,7 @@ namespace ZalmeNia.Core {
                 // An empty union leaves MeasuredRect unchanged rather than collapsing the item to
                 // zero size.
                 if(unionRect != Rect.Empty) {
-                    Utils_.InflateRect(ref unionRect, this.Effect);
+                    eval_a4.eval_a(ref unionRect, this.Effect);
                     MeasuredRect = unionRect;
                 }
 
@@ -115,7 +115,7 @@ namespace ZalmeNia.Core {
 
         protected virtual Effect GetSelectedEffect() {
             if(chartBase.IsSelected(data)) {
-                return Utils_.CreateEffect("shadow", chartBase.ShadowColor, chartBase.ShadowOffset);
+                return eval_a4.eval_a("shadow", chartBase.ShadowColor, chartBase.ShadowOffset);
             }
             return null;
         }
@@ -133,7 +133,7 @@ namespace ZalmeNia.Core {
                 if(valueTextBlock == null) {
                     valueTextBlock = new TextBlock();
                 }
-                Utils_.SetTextBlock(valueTextBlock, textInfo.Text, textInfo.Font, textInfo.Color == null ? Colors.Black : textInfo.Color.Value, chartBase.ValueSize, chartBase.ValueItalic, chartBase.ValueBold, chartBase.ValueUnderline);
+                eval_a4.eval_a(valueTextBlock, textInfo.Text, textInfo.Font, textInfo.Color == null ? Colors.Black : textInfo.Color.Value, chartBase.ValueSize, chartBase.ValueItalic, chartBase.ValueBold, chartBase.ValueUnderline);
             } else if(valueTextBlock != null) {
                 calculatePanel.Children.Remove(valueTextBlock);
             }
@@ -154,7 +154,7 @@ namespace ZalmeNia.Core {
             }
             if(textInfo != null) {
                 TextBlock textBlock = valueTextBlockPanel.Borrow();
-                Utils_.SetTextBlock(textBlock, textInfo.Text, textInfo.Font, textInfo.Color == null ? Colors.Black : textInfo.Color.Value, chartBase.ValueSize, chartBase.ValueItalic, chartBase.ValueBold, chartBase.ValueUnderline);
+                eval_a4.eval_a(textBlock, textInfo.Text, textInfo.Font, textInfo.Color == null ? Colors.Black : textInfo.Color.Value, chartBase.ValueSize, chartBase.ValueItalic, chartBase.ValueBold, chartBase.ValueUnderline);
             } else {//隐藏值
                 valueTextBlockPanel.SetCount(valueTextBlockPanel.GetCount() - 1);
             }
@@ -166,13 +166,13 @@ namespace ZalmeNia.Core {
         /// label's measured rect is recorded at (x, y) unshifted.
         /// </summary>
         protected internal void MeasureAndCalculate(double x, double y, bool center) {
-            TextUtils.UpdateTextAlignment(valueTextBlock, new Rect(x - valueTextBlock.ActualWidth / 2, y - valueTextBlock.ActualHeight / (center ? 2 : 1), valueTextBlock.ActualWidth, valueTextBlock.ActualHeight));
+            eval_a4.eval_a(valueTextBlock, x, y, center ? "center" : "top");
             AddCalculateRect(new Rect(x, y, valueTextBlock.ActualWidth, valueTextBlock.ActualHeight));
         }
 
         protected internal void MeasureAndCalculate(double x, double y, int index, bool center) {
             TextBlock textBlock = valueTextBlockPanel.Get(index);
-            TextUtils.UpdateTextAlignment(textBlock, new Rect(x - textBlock.ActualWidth / 2, y - textBlock.ActualHeight / (center ? 2 : 1), textBlock.ActualWidth, textBlock.ActualHeight));
+            eval_a4.eval_a(textBlock, x, y, center ? "center" : "top");
             AddCalculateRect(new Rect(x, y, textBlock.ActualWidth, textBlock.ActualHeight));
         }
     }

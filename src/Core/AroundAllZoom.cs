@@ -6,7 +6,7 @@ namespace ZalmeNia.Core {
     /// Animates XZoom and YZoom together from their current values to the targets. It starts as
     /// soon as it is constructed.
     /// </summary>
-    public class AroundAllZoom<T> : AbstractZoomAnimation where T : class, IData {
+    public class AroundAllZoom<T> : PercentAnimation where T : class, IData {
         private ChartBase<T> chartBase;
         private double xZoom = 0;
         private double xTo = 0;
@@ -23,15 +23,14 @@ namespace ZalmeNia.Core {
             xTo = xToZoom;
             yZoom = chartBase_.YZoom;
             yTo = yToZoom;
-            SetCallback(callback);
-            Start(true);
+            Start(callback);
         }
 
         /// <summary>
         /// Linear interpolation. For example, with xZoom 1, xTo 2 and rate 0.25, XZoom becomes
         /// 1.25.
         /// </summary>
-        public override void UpdateZoom(double rate) {
+        public override void UpdatePercent(double rate) {
             chartBase.XZoom = xZoom + (xTo - xZoom) * rate;
             chartBase.YZoom = yZoom + (yTo - yZoom) * rate;
         }

@@ -11,7 +11,7 @@ namespace ZalmeNia.Core
     /// Lays out one series (the anchor) of a bar chart; the chart's Type string picks the layout,
     /// and an unrecognised type draws nothing.
     /// </summary>
-    public class BarChartLayouter<T> : BaseChartLayouter<T> where T : class, IData
+    public class BarChartLayouter<T> : AbstractChartItem<T> where T : class, IData
     {
         private BarChart<T> barChart;
         private ScaleChartData<T> data;
@@ -22,20 +22,20 @@ namespace ZalmeNia.Core
             this.barChart = barChart;
         }
 
-        protected override void LayoutCore(Rect rect)
+        protected override void OnUpdateUI(Rect rect)
         {
             // A null chart info means nothing is drawn for this anchor; text blocks are only
             // prepared when values exist.
-            this.data = (ScaleChartData<T>)this.barChart.GetChartInfo(this.Anchor);
+            this.data = (ScaleChartData<T>)this.barChart.GetChartInfo(this.GetData());
             if (this.data == null)
                 return;
             if (this.data.Values != null)
             {
-                if (this.textSupport == null)
+                if (this.valueTextBlockPanel == null)
                 {
-                    this.textSupport = new ChartTextSupport((Panel)this.panel);
+                    this.valueTextBlockPanel = new ItemTextBlockPanel(this.calculatePanel);
                 }
-                this.textSupport.EnsureCapacity(this.data.Values.Count);
+                this.valueTextBlockPanel.SetCount(this.data.Values.Count);
             }
 
             if (this.barChart.Type == "default")
@@ -79,12 +79,12 @@ namespace ZalmeNia.Core
             double y = this.data.Proportion > 0 ? (skyline - height) : skyline;
             this.Bar(this.data.Color, x, y, columnWidth, height);
 
-            if (base.HasText(this.data.Value))
+            if (base.SetValue(this.data.Value))
             {
-                this.DrawText(x + columnWidth / 2, y, false);
-                if (this.textBlock != null)
+                this.MeasureAndCalculate(x + columnWidth / 2, y, false);
+                if (this.valueTextBlock != null)
                 {
-                    this.panel.Children.Add(this.textBlock);
+                    this.calculatePanel.Children.Add(this.valueTextBlock);
                 }
             }
         }
@@ -122,14 +122,14 @@ namespace ZalmeNia.Core
                 // TotalProportion[i][Anchor.ID] is the stacked offset beneath this series in
                 // column i. For example, with validHeight 100, p 0.2 and offset 0.3, the top is
                 // skyline - 50.
-                double y = skyline - (height + validHeight * this.data.TotalProportion[i][this.Anchor.ID]);
+                double y = skyline - (height + validHeight * this.data.TotalProportion[i][this.GetData().ID]);
 
                 this.Bar(this.data.Color, col_x, y, columnWidth, height);
 
-                if (base.HasText(this.data.Values, i))
+                if (base.SetValue(this.data.Values, i))
                 {
                     // Stacked labels are centred vertically inside their segment.
-                    this.DrawText(col_x + columnWidth / 2, y + height / 2, i, true);
+                    this.MeasureAndCalculate(col_x + columnWidth / 2, y + height / 2, i, true);
                 }
             }
         }
@@ -171,9 +171,9 @@ namespace ZalmeNia.Core
                 double c_x = x + columnWidth / 2 - columnWidth / 8 - width * (len - index);
                 double c_width = (columnWidth / 8 + width * (len - index)) * 2;
                 this.Bar(this.data.Color, c_x, y, c_width, height);
-                if (base.HasText(this.data.Values, i))
+                if (base.SetValue(this.data.Values, i))
                 {
-                    this.DrawText(c_x + c_width / 2, y, i, false);
+                    this.MeasureAndCalculate(c_x + c_width / 2, y, i, false);
                 }
 
             }
@@ -210,9 +210,9 @@ namespace ZalmeNia.Core
 
                 this.Bar(this.data.Color, x + width * (this.data.Index), y, width, height);
 
-                if (base.HasText(this.data.Values, i))
+                if (base.SetValue(this.data.Values, i))
                 {
-                    this.DrawText(x + width * (this.data.Index) + width / 2, y, i, false);
+                    this.MeasureAndCalculate(x + width * (this.data.Index) + width / 2, y, i, false);
                 }
             }
         }
@@ -220,12 +220,12 @@ namespace ZalmeNia.Core
         private void Bar(Color? color, double x, double y, double width, double height)
         {
             Rectangle rect = new System.Windows.Shapes.Rectangle();
-            rect.Fill = GraphicUtil.GetBrush(color.GetValueOrDefault(Colors.Black));
+            rect.Fill = eval_a4.eval_c(color.GetValueOrDefault(Colors.Black));
             Rect rectbounds = new Rect(x, y, width, height);
-            LayoutHelper.SetBounds(rect, rectbounds);
-            this.panel.Children.Add(rect);
+            Utils.SetValueToControlRect(rect, rectbounds);
+            this.calculatePanel.Children.Add(rect);
             // Every bar widens the tracked layout bounds.
-            base.UpdateLavoutBounds(rectbounds);
+            base.AddCalculateRect(rectbounds);
         }
     }
 }

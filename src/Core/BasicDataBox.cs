@@ -240,7 +240,7 @@ namespace ZalmeNia.Core
             return freeSlot;
         }
 
-        internal virtual eval_a5 vmethod_0(eval_co list)
+        internal virtual INodeMap vmethod_0(eval_co list)
         {
             int slot = this.NextFreeSlot(list);
             eval_bn map = new eval_bn(slot, this);
@@ -249,7 +249,7 @@ namespace ZalmeNia.Core
             return map;
         }
 
-        internal virtual eval_am vmethod_1(eval_co list)
+        internal virtual IEdgeMap vmethod_1(eval_co list)
         {
             int slot = this.NextFreeSlot(list);
             eval_b5 map = new eval_b5(slot, this);
@@ -296,7 +296,7 @@ namespace ZalmeNia.Core
         /// Releasing a map that already reports itself disposed throws. A slot already on the free
         /// list is not cleared or added a second time, so a slot is never handed out twice.
         /// </summary>
-        internal virtual void vmethod_5(eval_a5 nodeMap, eval_co list)
+        internal virtual void vmethod_5(INodeMap nodeMap, eval_co list)
         {
             if (nodeMap is eval_bn)
             {
@@ -316,7 +316,7 @@ namespace ZalmeNia.Core
             }
         }
 
-        internal virtual void vmethod_6(eval_am edgeMap, eval_co list)
+        internal virtual void vmethod_6(IEdgeMap edgeMap, eval_co list)
         {
             if (edgeMap is eval_b5)
             {
@@ -382,7 +382,7 @@ namespace ZalmeNia.Core
     /// </summary>
     public class eval_b1
     {
-        private eval_am edgeMarks;
+        private IEdgeMap edgeMarks;
         private int dfsCounter;
         private int completionCounter;
         private bool visitAllComponents;
@@ -391,7 +391,7 @@ namespace ZalmeNia.Core
         /// The node marker is null while a node is unvisited, object_0 while it is on the recursion
         /// path, and object_1 once it is finished.
         /// </summary>
-        protected internal eval_a5 eval_f;
+        protected internal INodeMap eval_f;
 
         public virtual void eval_b(bool value)
         {
@@ -434,7 +434,7 @@ namespace ZalmeNia.Core
             this.Visit(startNode);
             if (this.visitAllComponents)
             {
-                eval_q nodes = graph.vmethod_4();
+                INodeCursor nodes = graph.vmethod_4();
                 while (nodes.imethod_0())
                 {
                     eval_c4 node = nodes.imethod_5();
@@ -466,7 +466,7 @@ namespace ZalmeNia.Core
             int dfsNumber = next;
             this.eval_f.eval_a2(node, eval_bg.object_0);
             this.eval_ah(node, dfsNumber);
-            eval_b9 edges = this.useAllEdges ? node.eval_n() : node.vmethod_6();
+            IEdgeCursor edges = this.useAllEdges ? node.eval_n() : node.vmethod_6();
             while (edges.imethod_0())
             {
                 eval_dg edge = edges.imethod_4();
@@ -568,37 +568,37 @@ namespace ZalmeNia.Core
     /// </summary>
     public class eval_b7
     {
-        public static eval_a5 eval_a(double[] values)
+        public static INodeMap eval_a(double[] values)
         {
             return new av(values, null, null, null);
         }
 
-        public static eval_a5 eval_b(int[] values)
+        public static INodeMap eval_b(int[] values)
         {
             return new av(null, values, null, null);
         }
 
-        public static eval_a5 eval_b(bool[] values)
+        public static INodeMap eval_b(bool[] values)
         {
             return new av(null, null, values, null);
         }
 
-        public static eval_am eval_a(int[] values)
+        public static IEdgeMap eval_a(int[] values)
         {
             return new EdgeArrayMap(null, values, null, null);
         }
 
-        public static eval_am eval_a(bool[] values)
+        public static IEdgeMap eval_a(bool[] values)
         {
             return new EdgeArrayMap(null, null, values, null);
         }
 
-        public static eval_am eval_a(object[] values)
+        public static IEdgeMap eval_a(object[] values)
         {
             return new EdgeArrayMap(null, null, null, values);
         }
 
-        private sealed class EdgeArrayMap : eval_am
+        private sealed class EdgeArrayMap : IEdgeMap
         {
             internal double[] doubles;
             internal int[] ints;
@@ -654,7 +654,7 @@ namespace ZalmeNia.Core
             }
         }
 
-        internal sealed class av : eval_a5
+        internal sealed class av : INodeMap
         {
             internal double[] double_0;
             internal int[] int_0;
@@ -721,22 +721,22 @@ namespace ZalmeNia.Core
         private double b;
         private double c;
 
-        public eval_c2(eval_ax start, eval_ax end)
+        public eval_c2(Vector2d start, Vector2d end)
         {
             // A vertical line (equal x within tolerance) is stored as x - x0 = 0. Any other line
             // is stored as slope*x - y + intercept = 0. Example: (0,1) to (2,5) gives slope 2 and
             // intercept 1, so a = 2, b = -1, c = 1.
-            if (AreClose(start.method_0(), end.method_0()))
+            if (AreClose(start.GetX(), end.GetX()))
             {
                 this.a = 1;
                 this.b = 0;
-                this.c = -start.method_0();
+                this.c = -start.GetX();
             }
             else
             {
                 this.b = -1;
-                double slope = (end.method_1() - start.method_1()) / (end.method_0() - start.method_0());
-                double intercept = start.method_1() - start.method_0() * slope;
+                double slope = (end.GetY() - start.GetY()) / (end.GetX() - start.GetX());
+                double intercept = start.GetY() - start.GetX() * slope;
                 this.a = slope;
                 this.c = intercept;
             }
@@ -746,7 +746,7 @@ namespace ZalmeNia.Core
         /// Returns null when both lines are horizontal (both a near zero) or both are vertical
         /// (both b near zero).
         /// </summary>
-        public static eval_ax eval_a(eval_c2 first, eval_c2 second)
+        public static Vector2d eval_a(eval_c2 first, eval_c2 second)
         {
             if (IsZero(first.vmethod_0()) && IsZero(second.vmethod_0()))
             {
@@ -785,7 +785,7 @@ namespace ZalmeNia.Core
             // line.
             double y = rhs2 / b2;
             double x = (rhs1 - y * b1) / a1;
-            return new eval_ax(x, y);
+            return new Vector2d(x, y);
         }
 
         private static bool IsZero(double value)
@@ -818,5 +818,150 @@ namespace ZalmeNia.Core
         {
             return this.c;
         }
+    }
+    /// <summary>
+    /// Node map that keeps its values in one slot of each node's data array; the slot is handed
+    /// out and taken back by eval_b4. An unset value reads as null, 0 or false.
+    /// </summary>
+    internal sealed class eval_bn : INodeMap
+    {
+        internal int int_0;
+        private eval_b4 owner;
+        private bool disposed;
+
+        internal eval_bn(int slot, eval_b4 owner)
+        {
+            this.int_0 = slot;
+            this.owner = owner;
+        }
+
+        internal bool method_0()
+        {
+            return this.disposed;
+        }
+
+        internal void method_1()
+        {
+            this.disposed = true;
+        }
+
+        public object eval_s(object key)
+        {
+            return ((eval_b6)key).eval_c[this.int_0];
+        }
+
+        public int eval_t(object key)
+        {
+            object value = this.eval_s(key);
+            return value == null ? 0 : (int)value;
+        }
+
+        public double eval_u(object key)
+        {
+            object value = this.eval_s(key);
+            return value == null ? 0.0 : (double)value;
+        }
+
+        public bool eval_v(object key)
+        {
+            object value = this.eval_s(key);
+            return value != null && (bool)value;
+        }
+
+        public void eval_a2(object key, object value)
+        {
+            ((eval_b6)key).eval_c[this.int_0] = value;
+        }
+
+        public void eval_a3(object key, bool value)
+        {
+            this.eval_a2(key, value);
+        }
+
+        public void eval_a5(object key, double value)
+        {
+            this.eval_a2(key, value);
+        }
+
+        public void imethod_0(object key, int value)
+        {
+            this.eval_a2(key, value);
+        }
+    }
+
+    /// <summary>
+    /// Edge map over one slot of each edge's data array, the edge counterpart of eval_bn.
+    /// </summary>
+    internal sealed class eval_b5 : IEdgeMap
+    {
+        internal int int_0;
+        private eval_b4 owner;
+        private bool disposed;
+
+        internal eval_b5(int slot, eval_b4 owner)
+        {
+            this.int_0 = slot;
+            this.owner = owner;
+        }
+
+        internal bool method_0()
+        {
+            return this.disposed;
+        }
+
+        internal void method_1()
+        {
+            this.disposed = true;
+        }
+
+        public object eval_s(object key)
+        {
+            return ((eval_b6)key).eval_c[this.int_0];
+        }
+
+        public int eval_t(object key)
+        {
+            object value = this.eval_s(key);
+            return value == null ? 0 : (int)value;
+        }
+
+        public double eval_u(object key)
+        {
+            object value = this.eval_s(key);
+            return value == null ? 0.0 : (double)value;
+        }
+
+        public bool eval_v(object key)
+        {
+            object value = this.eval_s(key);
+            return value != null && (bool)value;
+        }
+
+        public void eval_ak(object key, object value)
+        {
+            ((eval_b6)key).eval_c[this.int_0] = value;
+        }
+
+        public void eval_an(object key, bool value)
+        {
+            this.eval_ak(key, value);
+        }
+
+        public void eval_al(object key, double value)
+        {
+            this.eval_ak(key, value);
+        }
+
+        public void imethod_0(object key, int value)
+        {
+            this.eval_ak(key, value);
+        }
+    }
+
+    /// <summary>
+    /// Cursor over the graph's own node or edge list, read as nodes or as edges.
+    /// </summary>
+    internal interface eval_ac : INodeCursor, IEdgeCursor
+    {
     }
 }

@@ -10,10 +10,10 @@ namespace ZalmeNia.Core
     /// Draws one series as bubbles positioned by their x and y proportions, each with an optional
     /// value label.
     /// </summary>
-    public class BubbleChartLayouter<T> : BaseChartLayouter<T> where T : class, IData
+    public class BubbleChartLayouter<T> : AbstractChartItem<T> where T : class, IData
     {
         private BubbleChart<T> bubbleChart;
-        private ChartTextSupport chartTextHelper;
+        private ItemTextBlockPanel chartTextHelper;
 
         public BubbleChartLayouter(BubbleChart<T> bubbleChart, T anchor)
             : base(bubbleChart, anchor)
@@ -21,19 +21,19 @@ namespace ZalmeNia.Core
             this.bubbleChart = bubbleChart;
             // A single text helper is reused across layouts, and EnsureCapacity sizes it to the
             // number of points.
-            chartTextHelper = new ChartTextSupport((Panel)this.panel);
+            chartTextHelper = new ItemTextBlockPanel(this.calculatePanel);
         }
 
-        protected override void LayoutCore(Rect rect)
+        protected override void OnUpdateUI(Rect rect)
         {
-            ScaleChartData<T> data = (ScaleChartData<T>)this.bubbleChart.GetChartInfo(this.Anchor);
+            ScaleChartData<T> data = (ScaleChartData<T>)this.bubbleChart.GetChartInfo(this.GetData());
             System.Collections.Generic.IList<double> ys = data.YAxisProportions;
             System.Collections.Generic.IList<double> xs = data.XAxisProportions;
 
             // The point count comes from the y proportions; the x proportions and values are
             // indexed with the same i, so they must be at least as long.
             int count = ys.Count;
-            chartTextHelper.EnsureCapacity(count);
+            chartTextHelper.SetCount(count);
 
             for (int i = 0; i < count; i++)
             {
@@ -47,31 +47,31 @@ namespace ZalmeNia.Core
                 // x scales with the background width; y measures upward from the skyline.
                 Point p = new Point(rect.X + this.bubbleChart.BackgroundRect.Value.Width * perX, this.bubbleChart.Skyline - this.bubbleChart.ValidHeight * perY);
 
-                double size = this.bubbleChart.GetSize(this.Anchor, data.Values[i]);
+                double size = this.bubbleChart.GetSize(this.GetData(), data.Values[i]);
                 // The shape is centred on the point by offsetting half the size on each axis.
                 double halfSize = size / 2;
 
                 Path path = new Path();
-                path.Data = BubbleGeometry.GetGeometry(data.AnchorShape, p.X - halfSize, p.Y - halfSize, size, size);
-                path.Fill = GraphicUtil.CreateGradientBrush("radial.northwest", data.Color.GetValueOrDefault(Colors.Black), Colors.White);
-                this.panel.Children.Add(path);
-                this.UpdateLavoutBounds(path.Data.Bounds);
+                path.Data = ShapeUtils.CreateShape(data.AnchorShape, p.X - halfSize, p.Y - halfSize, size, size);
+                path.Fill = eval_a4.eval_a("radial.northwest", data.Color.GetValueOrDefault(Colors.Black), Colors.White);
+                this.calculatePanel.Children.Add(path);
+                this.AddCalculateRect(path.Data.Bounds);
 
-                TextBlock bubbleText = this.chartTextHelper.GetNext();
-                ChartText<T> textinfo = this.bubbleChart.GetValueTextInfo(this.Anchor, size);
+                TextBlock bubbleText = this.chartTextHelper.Borrow();
+                ChartText<T> textinfo = this.bubbleChart.GetValueTextInfo(this.GetData(), size);
                 if (textinfo != null)
                 {
-                    GraphicUtil.UpdateTextBlock(bubbleText, textinfo.Text, textinfo.Font, textinfo.Color.GetValueOrDefault(Colors.Black), this.bubbleChart.ValueSize, this.bubbleChart.ValueItalic, this.bubbleChart.ValueBold, this.bubbleChart.ValueUnderline);
-                    GraphicUtil.updateTextBlockPosition(bubbleText, p.X, p.Y);
+                    eval_a4.eval_a(bubbleText, textinfo.Text, textinfo.Font, textinfo.Color.GetValueOrDefault(Colors.Black), this.bubbleChart.ValueSize, this.bubbleChart.ValueItalic, this.bubbleChart.ValueBold, this.bubbleChart.ValueUnderline);
+                    eval_a4.eval_b(bubbleText, p.X, p.Y);
                     // The label bounds come from its Canvas position and its actual size, so they
                     // depend on the label having been measured.
-                    this.UpdateLavoutBounds(new Rect((double)bubbleText.GetValue(Canvas.LeftProperty), (double)bubbleText.GetValue(Canvas.TopProperty), bubbleText.ActualWidth, bubbleText.ActualHeight));
+                    this.AddCalculateRect(new Rect((double)bubbleText.GetValue(Canvas.LeftProperty), (double)bubbleText.GetValue(Canvas.TopProperty), bubbleText.ActualWidth, bubbleText.ActualHeight));
                 }
                 else
                 {
                     // When there is no label info, the text block that was just taken is handed
                     // back so it is not left unused.
-                    this.chartTextHelper.RecycleLastTextBlock(bubbleText);
+                    this.chartTextHelper.Return(bubbleText);
                 }
             }
         }

@@ -4,6 +4,11 @@ using System.Windows;
 
 namespace ZalmeNia.Core
 {
+	using AbstractLayouter = eval_cj;
+	using GraphNode = eval_c4;
+	using LayoutGraph = eval_b0;
+	using NodeIterator = INodeCursor;
+
 	/// <summary>
 	/// Places the node groups from the factory evenly around one circle, giving each group an arc
 	/// in proportion to its size.
@@ -24,24 +29,24 @@ namespace ZalmeNia.Core
 			this.m_optimalMinDist = 5.0;
 		}
 
-		public override bool IsValidNetwork(LayoutGraph network)
+		public override bool eval_ao(LayoutGraph network)
 		{
 			return true;
 		}
 
-		public override void DoLayout(LayoutGraph network)
+		public override void eval_ap(LayoutGraph network)
 		{
 			this.m_network = network;
 			// Bends are cleared first so links run straight between the groups once they have been
 			// moved.
-			LayoutUtil.RemoveAllBends(network);
+			eval_ba.eval_a(network, false);
 			NodeIterator nodeGraphs = this.m_nodeGraphFactory.CreateNodeGraphs(network);
 			double num = 0.0;
-			NodeIterator nodeIterator = network.GetNodeIterator();
-			while (nodeIterator.HasNext())
+			NodeIterator nodeIterator = network.vmethod_4();
+			while (nodeIterator.imethod_0())
 			{
-				num = Math.Max(num, this.m_GetNodeRadius(nodeIterator.Next()));
-				nodeIterator.MoveNext();
+				num = Math.Max(num, this.m_GetNodeRadius(nodeIterator.imethod_5()));
+				nodeIterator.imethod_1();
 			}
 			// The radius used later is never below m_optimalMinDist, even when every node is tiny.
 			if (num < this.m_optimalMinDist)
@@ -58,16 +63,16 @@ namespace ZalmeNia.Core
 		/// </summary>
 		internal virtual double m_LocateClusters(NodeIterator clusters, double minDist)
 		{
-			int count = clusters.GetCount();
-			double num = GeometryUtil.DegreeToArc(360.0 / count);
+			int count = clusters.imethod_3();
+			double num = 360.0 / count * Math.PI / 180.0;
 			double num2 = 0.0;
 			double[] array = new double[count];
-			clusters.Reset();
+			clusters.eval_d();
 			for (int i = 0; i < count; i++)
 			{
-				array[i] = this.m_GetNodeRadius(clusters.Next()) + (double)this.m_nodeBoundsInterval;
+				array[i] = this.m_GetNodeRadius(clusters.imethod_5()) + (double)this.m_nodeBoundsInterval;
 				num2 += array[i];
-				clusters.MoveNext();
+				clusters.imethod_1();
 			}
 			double num3 = num2 / (double)count;
 			double num4 = num2 / 6.2831853071795862;
@@ -75,7 +80,7 @@ namespace ZalmeNia.Core
 			{
 				num4 = minDist;
 			}
-			clusters.Reset();
+			clusters.eval_d();
 			double num5 = 0.0;
 			for (int j = 0; j < count; j++)
 			{
@@ -87,24 +92,24 @@ namespace ZalmeNia.Core
 				double x = Math.Cos(num5) * num4;
 				double y = Math.Sin(num5) * num4;
 				num5 += num6 / 2.0;
-				this.m_network.SetLocation(clusters.Next(), x, y);
-				clusters.MoveNext();
+				this.m_network.eval_bt(clusters.imethod_5(), x, y);
+				clusters.imethod_1();
 			}
 			return num4;
 		}
 
 		internal virtual void m_LocateNodes(NodeIterator nodesItr)
 		{
-			double num = GeometryUtil.DegreeToArc(360.0 / this.m_network.GetNodeCount());
+			double num = 360.0 / this.m_network.eval_i() * Math.PI / 180.0;
 			double num2 = 0.0;
-			nodesItr.Reset();
-			while (nodesItr.HasNext())
+			nodesItr.eval_d();
+			while (nodesItr.imethod_0())
 			{
 				num2 += num;
 				double x = Math.Cos(num2) * this.m_baseRadius;
 				double y = Math.Sin(num2) * this.m_baseRadius;
-				this.m_network.SetLocation(nodesItr.Next(), x, y);
-				nodesItr.MoveNext();
+				this.m_network.eval_bt(nodesItr.imethod_5(), x, y);
+				nodesItr.imethod_1();
 			}
 		}
 
@@ -113,8 +118,8 @@ namespace ZalmeNia.Core
 		/// </summary>
 		internal virtual double m_GetNodeRadius(GraphNode node)
 		{
-			double num = this.m_network.GetWidth(node);
-			double num2 = this.m_network.GetHeight(node);
+			double num = this.m_network.eval_bp(node);
+			double num2 = this.m_network.eval_bq(node);
 			if (num > num2)
 			{
 				return num;

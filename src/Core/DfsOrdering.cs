@@ -1,4 +1,10 @@
 namespace ZalmeNia.Core  {
+    using Graph = al;
+    using IElement = eval_c4;
+    using IElementCursor = INodeCursor;
+    using ILink = eval_dg;
+    using ElementList = YValuesLinkedList;
+
 /// <summary>
 /// 按深度优先遍历的完成次序排列节点
 /// </summary>
@@ -6,8 +12,8 @@ namespace ZalmeNia.Core  {
     {
         public static ElementList completionOrder(Graph graph)
         {
-            // Sized by nodeIndexLimit so every element.index() is a valid slot.
-            int[] numbers = new int[graph.nodeIndexLimit()];
+            // Node indices run from 0 to the node count minus one, so every index is a valid slot.
+            int[] numbers = new int[graph.eval_i()];
             new CompletionNumbering().run(graph, numbers);
             return completionOrder(graph, numbers);
         }
@@ -16,14 +22,14 @@ namespace ZalmeNia.Core  {
         {
             // Assumes the numbers form a permutation of 0..nodeCount-1; any -1 or gap would throw
             // or leave a null.
-            IElement[] ordered = new IElement[graph.nodeCount()];
-            IElementCursor cursor = graph.elements();
-            while (cursor.ok())
+            IElement[] ordered = new IElement[graph.eval_i()];
+            IElementCursor cursor = graph.vmethod_4();
+            while (cursor.imethod_0())
             {
-                IElement element = cursor.element();
-                int index = element.index();
+                IElement element = cursor.imethod_5();
+                int index = element.vmethod_5();
                 ordered[numbers[index]] = element;
-                cursor.next();
+                cursor.imethod_1();
             }
             return new ElementList(ordered);
         }
@@ -40,29 +46,29 @@ namespace ZalmeNia.Core  {
                 {
                     numbers[i] = -1;
                 }
-                IElementCursor startCursor = graph.elements();
-                while (startCursor.ok())
+                IElementCursor startCursor = graph.vmethod_4();
+                while (startCursor.imethod_0())
                 {
-                    IElement start = startCursor.element();
+                    IElement start = startCursor.imethod_5();
                     // Starts from the first node with no incoming links, then covers every
                     // still-unvisited node so disconnected parts and cycles are numbered too.
-                    if (start.inDegree() == 0)
+                    if (start.eval_a() == 0)
                     {
-                        visit(start, start.index(), numbers);
+                        visit(start, start.vmethod_5(), numbers);
                         break;
                     }
-                    startCursor.next();
+                    startCursor.imethod_1();
                 }
-                IElementCursor cursor = graph.elements();
-                while (cursor.ok())
+                IElementCursor cursor = graph.vmethod_4();
+                while (cursor.imethod_0())
                 {
-                    IElement element = cursor.element();
-                    int index = element.index();
+                    IElement element = cursor.imethod_5();
+                    int index = element.vmethod_5();
                     if (numbers[index] == -1)
                     {
                         visit(element, index, numbers);
                     }
-                    cursor.next();
+                    cursor.imethod_1();
                 }
             }
 
@@ -71,10 +77,10 @@ namespace ZalmeNia.Core  {
                 numbers[index] = -2;
                 // Targets marked -2 are skipped, which stops the search from looping forever on a
                 // cycle.
-                for (ILink link = element.firstOutLink(); link != null; link = link.nextOutLink())
+                for (ILink link = element.eval_h(); link != null; link = link.eval_b())
                 {
-                    IElement target = link.target();
-                    int targetIndex = target.index();
+                    IElement target = link.eval_a();
+                    int targetIndex = target.vmethod_5();
                     if (numbers[targetIndex] == -1)
                     {
                         visit(target, targetIndex, numbers);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace ZalmeNia.Core {
 	public sealed class Enumeration {
-		public static IEnumerator<object> Create(eval_c7 iterator) {
+		public static IEnumerator<object> Create(ICursor iterator) {
 			return new IteratorEnumerator(iterator);
 		}
 
@@ -30,7 +30,7 @@ namespace ZalmeNia.Core {
 				throw new System.NotSupportedException();
 			}
 
-			public IteratorEnumerator(eval_c7 iterator) {
+			public IteratorEnumerator(ICursor iterator) {
 				this.iterator = iterator;
 			}
 
@@ -39,7 +39,7 @@ namespace ZalmeNia.Core {
 			/// </summary>
 			public void Reset() {}
 
-			private eval_c7 iterator;
+			private ICursor iterator;
 		}
 	}
 }

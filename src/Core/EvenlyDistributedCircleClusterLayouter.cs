@@ -2,6 +2,15 @@ using System;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core  {
+	using CellList = LinkedList;
+	using IDataBox = eval_b0;
+	using IElement = eval_c4;
+	using IElementCursor = INodeCursor;
+	using ILink = eval_dg;
+	using ILinkCursor = IEdgeCursor;
+	using LinkList = eval_o;
+	using ListCell = DLinkNode;
+	using PackingLayouter = eval_cj;
 
 /// <summary>
 /// EvenlyDistributedCircleClusterLayouter
@@ -58,59 +67,59 @@ namespace ZalmeNia.Core  {
     /// Requires a tree; throws ArgumentException otherwise. Links reversed to point away from the
     /// root are restored at the end, so the caller's link directions are unchanged after layout.
     /// </summary>
-    public override void doLayout(IDataBox graph)
+    public override void eval_ap(IDataBox graph)
     {
-      if (!TreeTool.isTree(graph))
+      if (!eval_s.eval_d(graph))
       {
         throw new ArgumentException();
       }
       this.databox = graph;
       IElement rootElement = selectRoot();
-      LinkList reversedLinks = TreeTool.directTree(graph, rootElement);
-      LayoutTool.resetPaths(graph);
+      LinkList reversedLinks = eval_s.eval_a(graph, rootElement);
+      eval_ba.eval_b(graph);
       // Indexed by element.index(), so indices must be dense below nodeCount().
-      nodeInfos = new NodeInfo[graph.nodeCount()];
-      IElementCursor elementCursor = graph.elements();
-      while (elementCursor.ok())
+      nodeInfos = new NodeInfo[graph.eval_i()];
+      IElementCursor elementCursor = graph.vmethod_4();
+      while (elementCursor.imethod_0())
       {
-        IElement element = elementCursor.element();
+        IElement element = elementCursor.imethod_5();
         if (element != rootElement)
         {
           // A non-root node's starting distance adds the parent's radius, so a child begins clear
           // of its parent's bounding circle.
-          setInfo(element, new NodeInfo(distance + getNodeRadius(element.predecessors().element())));
+          setInfo(element, new NodeInfo(distance + getNodeRadius(element.eval_m().imethod_5())));
         }
         else
         {
           setInfo(element, new NodeInfo(distance));
         }
-        elementCursor.next();
+        elementCursor.imethod_1();
       }
       // Hulls and offsets are built bottom-up relative to each parent; absolute positions are only
       // fixed afterwards by placeChildren starting from the root at the origin.
       arrangeSubtree(rootElement);
-      graph.setCenter(rootElement, 0, 0);
+      graph.eval_br(rootElement, 0, 0);
       placeChildren(rootElement);
-      while (!reversedLinks.isEmpty())
+      while (!reversedLinks.IsEmpty())
       {
-        ILink link = reversedLinks.popLink();
-        graph.reverseLink(link);
+        ILink link = reversedLinks.eval_b();
+        graph.eval_k(link);
       }
     }
 
-    public override bool canLayout(IDataBox graph)
+    public override bool eval_ao(IDataBox graph)
     {
-      return TreeTool.isTree(graph);
+      return eval_s.eval_d(graph);
     }
 
     protected internal virtual NodeInfo getInfo(IElement element)
     {
-      return nodeInfos[element.index()];
+      return nodeInfos[element.vmethod_5()];
     }
 
     protected internal virtual IElement selectRoot()
     {
-      return TreeTool.findRoot(databox);
+      return eval_s.eval_c(databox);
     }
 
     protected internal virtual void arrangeChildren(IElement element)
@@ -122,52 +131,52 @@ namespace ZalmeNia.Core  {
       // round.
       while (angleSum > angleRange)
       {
-        IElementCursor childCursor = element.successors();
-        while (childCursor.ok())
+        IElementCursor childCursor = element.vmethod_7();
+        while (childCursor.imethod_0())
         {
-          IElement child = childCursor.element();
+          IElement child = childCursor.imethod_5();
           getInfo(child).distance *= 1 + compactnessFactor;
-          childCursor.next();
+          childCursor.imethod_1();
         }
         angleSum = calcChildAngles(element);
       }
       // Leftover angle is split evenly across both sides of every child, e.g. 40 degrees spare
       // over 4 children adds 5 to each upper and lower angle.
-      double slack = (angleRange - angleSum) / (2 * element.outDegree());
-      IElementCursor cursor = element.successors();
-      while (cursor.ok())
+      double slack = (angleRange - angleSum) / (2 * element.eval_k());
+      IElementCursor cursor = element.vmethod_7();
+      while (cursor.imethod_0())
       {
-        NodeInfo info = getInfo(cursor.element());
+        NodeInfo info = getInfo(cursor.imethod_5());
         info.upperAngle += slack;
         info.lowerAngle += slack;
-        cursor.next();
+        cursor.imethod_1();
       }
       sortChildren(element);
     }
 
     protected internal virtual void sortChildren(IElement element)
     {
-      ILink[] links = new ILink[element.outDegree()];
+      ILink[] links = new ILink[element.eval_k()];
       int index = 0;
-      ILinkCursor linkCursor = element.outLinks();
-      while (linkCursor.ok())
+      ILinkCursor linkCursor = element.eval_n();
+      while (linkCursor.imethod_0())
       {
-        links[index] = linkCursor.link();
-        linkCursor.next();
+        links[index] = linkCursor.imethod_4();
+        linkCursor.imethod_1();
         index++;
       }
       // Children are sorted by the total wedge they need, from smallest to largest.
       Array.Sort<object>(links, new AngleComparer(this));
       for (int i = 0; i < links.Length; i++)
       {
-        databox.hide(links[i]);
+        databox.vmethod_0(links[i]);
       }
       // Even-indexed links are unhidden first in ascending order, then odd-indexed ones in
       // descending order, so successor order runs small-to-large then back to small, putting the
       // widest subtrees in the middle.
       for (int i = 0; i < links.Length; i += 2)
       {
-        databox.unhide(links[i]);
+        databox.eval_p(links[i]);
       }
       index = links.Length - 1;
       if (index % 2 == 0)
@@ -176,19 +185,19 @@ namespace ZalmeNia.Core  {
       }
       while (index > 0)
       {
-        databox.unhide(links[index]);
+        databox.eval_p(links[index]);
         index -= 2;
       }
     }
 
     protected internal virtual double getAngleRange(IElement element)
     {
-      if (element.inDegree() == 0)
+      if (element.eval_a() == 0)
       {
         return rootAngleRange;
       }
       // A node with exactly two children is limited to at most 180 degrees.
-      if (element.outDegree() == 2)
+      if (element.eval_k() == 2)
       {
         return Math.Min(180, childAngleRange);
       }
@@ -198,11 +207,11 @@ namespace ZalmeNia.Core  {
     protected internal virtual double calcChildAngles(IElement element)
     {
       double sum = 0;
-      ILinkCursor linkCursor = element.outLinks();
-      while (linkCursor.ok())
+      ILinkCursor linkCursor = element.eval_n();
+      while (linkCursor.imethod_0())
       {
-        ILink link = linkCursor.link();
-        IElement child = link.target();
+        ILink link = linkCursor.imethod_4();
+        IElement child = link.eval_a();
         NodeInfo info = getInfo(child);
         // The parent sits at (-distance, offsetY) in the child's hull frame; the angles are
         // measured as tangents from that point to the hull.
@@ -211,48 +220,48 @@ namespace ZalmeNia.Core  {
         CellList hull = info.hull;
         double slope = 0;
         double ratio = slope + 1;
-        ListCell cell = hull.firstCell();
-        Point2D point = (Point2D) cell.getInfo();
+        ListCell cell = hull.GetFirstNode();
+        Vector2d point = (Vector2d) cell.GetElement();
         // Walks forward round the hull while the ray to the previous vertex is steeper than the
         // edge, stopping at the upper tangent point.
         while (ratio > slope)
         {
-          Point2D previous = point;
-          cell = hull.cyclicSucc(cell);
-          point = (Point2D) cell.getInfo();
-          slope = (point.getY() - previous.getY()) / (point.getX() - previous.getX());
-          ratio = (previous.getY() - originY) / (previous.getX() - originX);
+          Vector2d previous = point;
+          cell = hull.GetNextNode(cell);
+          point = (Vector2d) cell.GetElement();
+          slope = (point.GetY() - previous.GetY()) / (point.GetX() - previous.GetX());
+          ratio = (previous.GetY() - originY) / (previous.GetX() - originX);
         }
-        info.upperAngle = -Utils.toDegrees(Math.Atan(ratio));
+        info.upperAngle = -(Math.Atan(ratio) * 180 / Math.PI);
         slope = 0;
         ratio = slope - 1;
-        cell = hull.firstCell();
-        point = (Point2D) cell.getInfo();
+        cell = hull.GetFirstNode();
+        point = (Vector2d) cell.GetElement();
         // Skips vertices sharing the first vertex's x so the backward walk does not start on a
         // vertical edge, where the slope would divide by zero.
-        while (((Point2D) cell.succ().getInfo()).getX() == point.getX())
+        while (((Vector2d) cell.GetNext().GetElement()).GetX() == point.GetX())
         {
-          cell = cell.succ();
-          point = (Point2D) cell.getInfo();
+          cell = cell.GetNext();
+          point = (Vector2d) cell.GetElement();
         }
         while (ratio < slope)
         {
-          Point2D previous = point;
-          cell = hull.cyclicPred(cell);
-          point = (Point2D) cell.getInfo();
-          slope = (point.getY() - previous.getY()) / (point.getX() - previous.getX());
-          ratio = (previous.getY() - originY) / (previous.getX() - originX);
+          Vector2d previous = point;
+          cell = hull.GetPreviousNode(cell);
+          point = (Vector2d) cell.GetElement();
+          slope = (point.GetY() - previous.GetY()) / (point.GetX() - previous.GetX());
+          ratio = (previous.GetY() - originY) / (previous.GetX() - originX);
         }
-        info.lowerAngle = Utils.toDegrees(Math.Atan(ratio));
+        info.lowerAngle = Math.Atan(ratio) * 180 / Math.PI;
         sum += info.upperAngle + info.lowerAngle;
-        linkCursor.next();
+        linkCursor.imethod_1();
       }
       return sum;
     }
 
     internal virtual void setInfo(IElement element, NodeInfo info)
     {
-      nodeInfos[element.index()] = info;
+      nodeInfos[element.vmethod_5()] = info;
     }
 
     internal virtual void createLeafHull(IElement element)
@@ -262,10 +271,10 @@ namespace ZalmeNia.Core  {
       // A leaf is a square of side twice its radius, with its centre at (size/2, size/2) in hull
       // coordinates.
       double size = 2 * getNodeRadius(element);
-      hull.add(new Point2D(0, 0));
-      hull.add(new Point2D(0, size));
-      hull.add(new Point2D(size, size));
-      hull.add(new Point2D(size, 0));
+      hull.Add(new Vector2d(0, 0));
+      hull.Add(new Vector2d(0, size));
+      hull.Add(new Vector2d(size, size));
+      hull.Add(new Vector2d(size, 0));
       info.hull = hull;
       info.offsetX = size / 2;
       info.offsetY = size / 2;
@@ -273,7 +282,7 @@ namespace ZalmeNia.Core  {
 
     internal virtual void calcHull(IElement element)
     {
-      if (element.outDegree() == 0)
+      if (element.eval_k() == 0)
       {
         createLeafHull(element);
         return;
@@ -281,43 +290,43 @@ namespace ZalmeNia.Core  {
       NodeInfo info = getInfo(element);
       double radius = getNodeRadius(element);
       CellList points = new CellList();
-      points.add(new Point2D(-radius, -radius));
-      points.add(new Point2D(-radius, radius));
-      points.add(new Point2D(radius, -radius));
-      points.add(new Point2D(radius, radius));
-      IElementCursor childCursor = element.successors();
-      while (childCursor.ok())
+      points.Add(new Vector2d(-radius, -radius));
+      points.Add(new Vector2d(-radius, radius));
+      points.Add(new Vector2d(radius, -radius));
+      points.Add(new Vector2d(radius, radius));
+      IElementCursor childCursor = element.vmethod_7();
+      while (childCursor.imethod_0())
       {
-        NodeInfo childInfo = getInfo(childCursor.element());
-        points.addAll(childInfo.hull);
-        childCursor.next();
+        NodeInfo childInfo = getInfo(childCursor.imethod_5());
+        points.AddAll(childInfo.hull);
+        childCursor.imethod_1();
       }
       // Hull points are shifted so the minimum x and y are zero; offsetX/offsetY record where the
       // node centre moved to in that frame.
-      CellList hull = GeomTool.convexHull(points);
+      CellList hull = eval_bg.eval_b(points);
       double minX = double.MaxValue;
       double minY = double.MaxValue;
-      ICursor pointCursor = hull.cursor();
-      while (pointCursor.ok())
+      ICursor pointCursor = hull.GetIterator();
+      while (pointCursor.imethod_0())
       {
-        Point2D point = (Point2D) pointCursor.current();
-        if (point.getX() < minX)
+        Vector2d point = (Vector2d) pointCursor.eval_as();
+        if (point.GetX() < minX)
         {
-          minX = point.getX();
+          minX = point.GetX();
         }
-        if (point.getY() < minY)
+        if (point.GetY() < minY)
         {
-          minY = point.getY();
+          minY = point.GetY();
         }
-        pointCursor.next();
+        pointCursor.imethod_1();
       }
       CellList shifted = new CellList();
-      ICursor shiftCursor = hull.cursor();
-      while (shiftCursor.ok())
+      ICursor shiftCursor = hull.GetIterator();
+      while (shiftCursor.imethod_0())
       {
-        Point2D point = (Point2D) shiftCursor.current();
-        shifted.add(new Point2D(point.getX() - minX, point.getY() - minY));
-        shiftCursor.next();
+        Vector2d point = (Vector2d) shiftCursor.eval_as();
+        shifted.Add(new Vector2d(point.GetX() - minX, point.GetY() - minY));
+        shiftCursor.imethod_1();
       }
       info.hull = shifted;
       info.offsetX = -minX;
@@ -326,66 +335,66 @@ namespace ZalmeNia.Core  {
 
     internal virtual void arrangeSubtree(IElement element)
     {
-      if (element.outDegree() == 0)
+      if (element.eval_k() == 0)
       {
         calcHull(element);
         return;
       }
-      IElementCursor childCursor = element.successors();
-      while (childCursor.ok())
+      IElementCursor childCursor = element.vmethod_7();
+      while (childCursor.imethod_0())
       {
-        arrangeSubtree(childCursor.element());
-        childCursor.next();
+        arrangeSubtree(childCursor.imethod_5());
+        childCursor.imethod_1();
       }
       arrangeChildren(element);
       double usedAngle = 0;
-      IElementCursor cursor = element.successors();
-      while (cursor.ok())
+      IElementCursor cursor = element.vmethod_7();
+      while (cursor.imethod_0())
       {
-        IElement child = cursor.element();
+        IElement child = cursor.imethod_5();
         NodeInfo info = getInfo(child);
         // Child wedges are laid out consecutively, starting at 180 minus half of the unused range,
         // so the used wedge is centred opposite the parent's incoming direction, which is +180
         // degrees in this frame.
         double angle = 180 - (360 - getAngleRange(element)) / 2 - usedAngle - (info.lowerAngle + info.extraAngle);
         usedAngle += info.TotalAngle;
-        angle = Utils.toRadians(angle);
+        angle = angle * Math.PI / 180;
         double sin = Math.Sin(angle);
         double cos = Math.Cos(angle);
-        for (ListCell cell = info.hull.firstCell(); cell != null; cell = cell.succ())
+        for (ListCell cell = info.hull.GetFirstNode(); cell != null; cell = cell.GetNext())
         {
-          Point2D point = (Point2D) cell.getInfo();
+          Vector2d point = (Vector2d) cell.GetElement();
           // Shifts the hull by distance along x and centres it on the node's y before rotating it
           // into the parent's frame.
-          double x = point.getX() + info.distance;
-          double y = point.getY() - info.offsetY;
-          Point2D rotated = new Point2D(x * cos - sin * y, x * sin + cos * y);
-          cell.setInfo(rotated);
+          double x = point.GetX() + info.distance;
+          double y = point.GetY() - info.offsetY;
+          Vector2d rotated = new Vector2d(x * cos - sin * y, x * sin + cos * y);
+          cell.SetElement(rotated);
         }
         double offset = info.offsetX + info.distance;
         info.offsetX = offset * cos;
         info.offsetY = offset * sin;
-        cursor.next();
+        cursor.imethod_1();
       }
       calcHull(element);
     }
 
     internal virtual void placeChildren(IElement element)
     {
-      Point2D center = databox.getCenter(element);
+      Vector2d center = databox.eval_d(element);
       double rotation = 0;
-      if (element.inDegree() > 0)
+      if (element.eval_a() > 0)
       {
-        IElement parent = element.predecessors().element();
-        Point2D parentCenter = databox.getCenter(parent);
+        IElement parent = element.eval_m().imethod_5();
+        Vector2d parentCenter = databox.eval_d(parent);
         // Child offsets were computed with the parent in the negative x direction; rotating by the
         // actual direction from parent plus pi aligns them.
-        rotation = Math.PI + Math.Atan2(parentCenter.getY() - center.getY(), parentCenter.getX() - center.getX());
+        rotation = Math.PI + Math.Atan2(parentCenter.GetY() - center.GetY(), parentCenter.GetX() - center.GetX());
       }
-      IElementCursor childCursor = element.successors();
-      while (childCursor.ok())
+      IElementCursor childCursor = element.vmethod_7();
+      while (childCursor.imethod_0())
       {
-        IElement child = childCursor.element();
+        IElement child = childCursor.imethod_5();
         NodeInfo info = getInfo(child);
         if (rotation != 0)
         {
@@ -396,9 +405,9 @@ namespace ZalmeNia.Core  {
           info.offsetX = x;
           info.offsetY = y;
         }
-        databox.setCenter(child, center.getX() + info.offsetX, center.getY() + info.offsetY);
+        databox.eval_br(child, center.GetX() + info.offsetX, center.GetY() + info.offsetY);
         placeChildren(child);
-        childCursor.next();
+        childCursor.imethod_1();
       }
     }
 
@@ -406,7 +415,7 @@ namespace ZalmeNia.Core  {
     {
       // 1.41 approximates the square root of 2, so the radius covers the corners of a square of
       // the larger side.
-      return 1.41 * (Math.Max(databox.getWidth(element), databox.getHeight(element)) / 2);
+      return 1.41 * (Math.Max(databox.eval_bp(element), databox.eval_bq(element)) / 2);
     }
 
     internal class AngleComparer : IComparer<object>
@@ -433,8 +442,8 @@ namespace ZalmeNia.Core  {
 
       public virtual int Compare(object first, object second)
       {
-        IElement firstElement = ((ILink) first).target();
-        IElement secondElement = ((ILink) second).target();
+        IElement firstElement = ((ILink) first).eval_a();
+        IElement secondElement = ((ILink) second).eval_a();
         // Compares by TotalAngle; equal angles, and NaN, return 0.
         double difference = Layouter.getInfo(firstElement).TotalAngle - Layouter.getInfo(secondElement).TotalAngle;
         if (difference > 0)

@@ -14,7 +14,7 @@ namespace ZalmeNia.Core
     internal sealed class GeometryUtil
     {
         /// <summary>
-        /// Shrinks the rectangle in place. The uniform "prefix" value is applied first, then each
+        /// Pads the rectangle in place. The uniform "prefix" value is applied first, then each
         /// of "prefix.left", ".right", ".top" and ".bottom" moves only its own edge.
         /// </summary>
         internal static void ApplyInsets(ref Rect rect, IStyle style, string prefix)
@@ -22,9 +22,9 @@ namespace ZalmeNia.Core
             double inset = eval_a4.eval_a<double>(style, prefix);
             if (inset != 0.0)
             {
-                // A positive inset shrinks the rectangle, so the value is negated before it is
-                // passed on.
-                eval_a4.eval_a(ref rect, -inset, -inset);
+                // The uniform value grows the rectangle on every side, as an attachment's padding
+                // does; the side values below move one edge inward.
+                eval_a4.eval_a(ref rect, inset, inset);
             }
             double width, x = rect.X, height, y = rect.Y;
             width = rect.Width;
@@ -252,6 +252,14 @@ namespace ZalmeNia.Core
         internal static Point Middle(Point start, Point end)
         {
             return new Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
+        }
+        /// <summary>
+        /// Makes the rectangle a square of the larger of width and height, about its own centre.
+        /// </summary>
+        internal static void FixUnitAspect(ref Rect rect, double width, double height)
+        {
+            double size = Math.Max(width, height);
+            rect = new Rect(rect.X + rect.Width / 2.0 - size / 2.0, rect.Y + rect.Height / 2.0 - size / 2.0, size, size);
         }
         /// <summary>
         /// Builds a normalised rectangle from any two opposite corners.
@@ -1075,12 +1083,12 @@ namespace ZalmeNia.Core
             return GetPathLength(ToSegments(points, segmentTypes));
         }
         /// <summary>
-        /// Total length of all segments. The first entry must be a Point, and fewer than two
-        /// entries give 0.
+        /// Total length of all segments. The first entry must be a Point, and a null list (a link
+        /// with nothing to draw) or fewer than two entries give 0.
         /// </summary>
         internal static double GetPathLength(IList<object> segments)
         {
-            if (segments.Count < 2)
+            if (segments == null || segments.Count < 2)
             {
                 return 0.0;
             }
@@ -1135,6 +1143,39 @@ namespace ZalmeNia.Core
             double left = Math.Min(topLeft.X, Math.Min(topRight.X, Math.Min(bottomRight.X, bottomLeft.X))), top = Math.Min(topLeft.Y, Math.Min(topRight.Y, Math.Min(bottomRight.Y, bottomLeft.Y))), right = Math.Max(topLeft.X, Math.Max(topRight.X, Math.Max(bottomRight.X, bottomLeft.X))), bottom = Math.Max(topLeft.Y, Math.Max(topRight.Y, Math.Max(bottomRight.Y, bottomLeft.Y)));
             Rect result = new Rect(left, top, right - left, bottom - top);
             return result;
+        }
+        /// <summary>
+        /// Appends an elliptic arc around (cx, cy) to a segment list of the form eval_a4 renders:
+        /// a Point for its start (a line when the list already has a start) and one cubic curve
+        /// (a list of 3 points) per quarter turn at most. Angles are in radians, counter-clockwise
+        /// on screen, and a negative arc runs clockwise. With toCenter the arc starts and ends at
+        /// the centre, which gives a pie slice.
+        /// </summary>
+        internal static void InternalDrawCircle(double cx, double cy, double startAngle, double arc, double rx, double ry, bool toCenter, IList<object> segments)
+        {
+            if (toCenter)
+            {
+                segments.Add(new Point(cx, cy));
+            }
+            segments.Add(new Point(cx + Math.Cos(startAngle) * rx, cy - Math.Sin(startAngle) * ry));
+            int count = (int)Math.Ceiling(Math.Abs(arc) / (Math.PI / 2));
+            for (int i = 0; i < count; i++)
+            {
+                double a1 = startAngle + arc * i / count;
+                double a2 = startAngle + arc * (i + 1) / count;
+                // A cubic curve is off a unit circle arc of angle d by very little when its
+                // control points lie 4/3 tan(d/4) along the tangents at both ends.
+                double k = 4.0 / 3.0 * Math.Tan((a2 - a1) / 4);
+                IList<Point> curve = new List<Point>(3);
+                curve.Add(new Point(cx + (Math.Cos(a1) - k * Math.Sin(a1)) * rx, cy - (Math.Sin(a1) + k * Math.Cos(a1)) * ry));
+                curve.Add(new Point(cx + (Math.Cos(a2) + k * Math.Sin(a2)) * rx, cy - (Math.Sin(a2) - k * Math.Cos(a2)) * ry));
+                curve.Add(new Point(cx + Math.Cos(a2) * rx, cy - Math.Sin(a2) * ry));
+                segments.Add(curve);
+            }
+            if (toCenter)
+            {
+                segments.Add(new Point(cx, cy));
+            }
         }
     }
 }

@@ -5,7 +5,7 @@ namespace ZalmeNia.Core {
     /// <summary>
     /// Animates only XZoom from its value at construction to xToZoom. It starts immediately.
     /// </summary>
-    public class HorizontalZoom<T> : AbstractZoomAnimation where T : class, IData {
+    public class HorizontalZoom<T> : PercentAnimation where T : class, IData {
         private ChartBase<T> chartBase;
         private double xZoom = 0;
         private double xTo = 0;
@@ -18,14 +18,13 @@ namespace ZalmeNia.Core {
             chartBase = chartBase_;
             xZoom = chartBase_.XZoom;
             xTo = xToZoom;
-            SetCallback(callback);
-            Start(true);
+            Start(callback);
         }
 
         /// <summary>
         /// rate 0 gives the starting zoom and rate 1 gives the target.
         /// </summary>
-        public override void UpdateZoom(double rate) {
+        public override void UpdatePercent(double rate) {
             chartBase.XZoom = xZoom + (xTo - xZoom) * rate;
         }
     }

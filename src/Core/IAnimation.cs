@@ -3,8 +3,8 @@ namespace ZalmeNia.Core
 	/// <summary>
 	/// Animation contract whose running object is obtained through GetAnimator.
 	/// </summary>
-	public interface IAnimation : eval_c7
+	public interface IAnimation : ICursor
 	{
-		eval_c4 GetAnimator();
+		Vector2d imethod_4();
 	}
 }

@@ -1,10 +1,10 @@
 namespace ZalmeNia.Core {
 /// <summary>
-/// Factory that creates an eval_q from a source.
+/// Factory that creates an INodeCursor from a source.
 /// </summary>
 public interface ICreator
 {
 
-	eval_q Create(al source);
+	INodeCursor imethod_0(al source);
 }
 }

@@ -4,12 +4,12 @@ namespace ZalmeNia.Core {
 /// </summary>
 public interface ICursor
 {
-	bool IsValid();
-	void Next();
-	void Previous();
-	void MoveFirst();
-	void MoveLast();
-	object Current();
-	int Count();
+	bool imethod_0();
+	void imethod_1();
+	void imethod_2();
+	void eval_d();
+	void eval_e();
+	object eval_as();
+	int imethod_3();
 }
 }

@@ -5,6 +5,6 @@ namespace ZalmeNia.Core {
 public interface IEdgeCursor : ICursor
 {
 
-	eval_dg CurrentEdge();
+	eval_dg imethod_4();
 }
 }

@@ -7,20 +7,20 @@ using System.Runtime.CompilerServices;
 public interface IEdgeLayout
 {
 	[SpecialName]
-	eval_ax GetSourcePoint();
+	Vector2d eval_i();
 	[SpecialName]
-	void SetSourcePoint(eval_ax point);
+	void eval_j(Vector2d point);
 	[SpecialName]
-	eval_ax GetTargetPoint();
+	Vector2d eval_k();
 	[SpecialName]
-	void SetTargetPoint(eval_ax point);
-	int PointCount();
-	eval_ax GetPoint(int index);
+	void eval_l(Vector2d point);
+	int eval_n();
+	Vector2d eval_m(int index);
 	/// <summary>
-	/// Points are addressed by index from 0 to PointCount() - 1.
+	/// Points are addressed by index from 0 to eval_n() - 1.
 	/// </summary>
-	void SetPoint(int index, double x, double y);
-	void AddPoint(double x, double y);
-	void ClearPoints();
+	void eval_o(int index, double x, double y);
+	void eval_p(double x, double y);
+	void eval_q();
 }
 }

@@ -2,16 +2,16 @@ namespace ZalmeNia.Core {
     /// <summary>
     /// Per-edge map with typed setters.
     /// </summary>
-    public interface IEdgeMap : eval_cf
+    public interface IEdgeMap : IValueReader
     {
 
-        void Set(object key, object value);
+        void eval_ak(object key, object value);
 
-        void SetBool(object key, bool value);
+        void eval_an(object key, bool value);
 
-        void SetDouble(object key, double value);
+        void eval_al(object key, double value);
 
-        void SetInt(object key, int value);
+        void imethod_0(object key, int value);
 
 
     }

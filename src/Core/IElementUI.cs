@@ -7,19 +7,19 @@ namespace ZalmeNia.Core
 		/// <summary>
 		/// Refreshes the view using the context, the items and the reader supplied.
 		/// </summary>
-		void Update(eval_b0 context, eval_l[] items, IValueReader reader);
+		void eval_bz(eval_b0 context, YValuesLinkedList[] items, IValueReader reader);
 
 		/// <summary>
-		/// Properties here are write-only, so callers push state and never read it back.
+		/// The setters are write-only, so callers push state and never read it back.
 		/// </summary>
-		eval_a5 Renderer { set; }
+		void eval_bx(INodeMap value);
 
-		double Width { set; }
+		void eval_bw(double value);
 
-		void SetZoom(double zoom);
+		void eval_by(double value);
 
-		double Height { set; }
+		void eval_bu(double value);
 
-		double Opacity { set; }
+		void eval_bv(double value);
 	}
 }

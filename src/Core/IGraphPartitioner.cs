@@ -4,6 +4,6 @@ namespace ZalmeNia.Core {
 /// </summary>
 public interface IGraphPartitioner
 {
-	eval_l[] Partition(eval_b0 graph, INodeMap nodeMap, int count);
+	YValuesLinkedList[] eval_ar(eval_b0 graph, INodeMap nodeMap, int count);
 }
 }

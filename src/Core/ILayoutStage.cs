@@ -8,8 +8,8 @@ public interface ILayoutStage : ILayouter
 {
 
 	[SpecialName]
-	ILayouter GetCoreLayouter();
+	ILayouter eval_a7();
 	[SpecialName]
-	void SetCoreLayouter(ILayouter layouter);
+	void eval_a8(ILayouter layouter);
 }
 }

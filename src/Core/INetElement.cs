@@ -4,13 +4,13 @@ namespace ZalmeNia.Core
 {
 	public interface INetElement
 	{
-		eval_a8 Element { get; }
+		eval_a8 eval_bb();
 
 		/// <summary>
 		/// Both lookups accept any key object and return different result types.
 		/// </summary>
-		eval_az FindItem(object key);
+		INodeLayout eval_bc(object key);
 
-		eval_bu FindEntry(object key);
+		IEdgeLayout eval_bd(object key);
 	}
 }

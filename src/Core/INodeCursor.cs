@@ -5,6 +5,6 @@ namespace ZalmeNia.Core {
 public interface INodeCursor : ICursor
 {
 
-	eval_ax CurrentNode();
+	eval_c4 imethod_5();
 }
 }

@@ -2,19 +2,19 @@ namespace ZalmeNia.Core {
 using System.Runtime.CompilerServices;
 
 /// <summary>
-/// Position and size of a node in a layout. SetLocation moves the node and SetSize resizes it.
+/// Position and size of a node in a layout. eval_ae moves the node and eval_af resizes it.
 /// </summary>
 public interface INodeLayout
 {
 	[SpecialName]
-	double GetX();
+	double imethod_0();
 	[SpecialName]
-	double GetY();
+	double imethod_1();
 	[SpecialName]
-	double GetWidth();
+	double eval_ab();
 	[SpecialName]
-	double GetHeight();
-	void SetLocation(double x, double y);
-	void SetSize(double width, double height);
+	double eval_aa();
+	void eval_ae(double x, double y);
+	void eval_af(double width, double height);
 }
 }

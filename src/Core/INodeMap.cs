@@ -2,14 +2,14 @@ namespace ZalmeNia.Core {
     /// <summary>
     /// Per-node map with typed setters.
     /// </summary>
-    public interface INodeMap : eval_cf
+    public interface INodeMap : IValueReader
     {
-        void Set(object key, object value);
+        void eval_a2(object key, object value);
 
-        void SetBool(object key, bool value);
+        void eval_a3(object key, bool value);
 
-        void SetDouble(object key, double value);
+        void eval_a5(object key, double value);
 
-        void SetInt(object key, int value);
+        void imethod_0(object key, int value);
     }
 }

@@ -5,12 +5,12 @@ namespace ZalmeNia.Core
 	/// </summary>
 	public interface IValueReader
 	{
-		bool ReadBool(object value);
+		bool eval_v(object value);
 
-		double ReadDouble(object value);
+		double eval_u(object value);
 
-		int ReadInt(object value);
+		int eval_t(object value);
 
-		object ReadObject(object value);
+		object eval_s(object value);
 	}
 }

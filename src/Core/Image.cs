@@ -21,21 +21,9 @@ internal sealed class ImageManager
     static ImageManager()
     {
       assets = new Dictionary<string, IImageAsset>();
-      RegisterElementXaml(Defaults.IMAGE_NODE, 32, 32);
-      RegisterElementXaml(Defaults.IMAGE_GROUP, 32, 32);
-      RegisterElementXaml(Defaults.IMAGE_SUBNETWORK, 64, 46);
-      RegisterElementIcon(Defaults.ICON_DATABOX, 16, 16);
-      RegisterElementIcon(Defaults.ICON_DATA, 16, 16);
-      RegisterElementIcon(Defaults.ICON_NODE, 16, 16);
-      RegisterElementIcon(Defaults.ICON_LINK, 16, 16);
-      RegisterElementIcon(Defaults.ICON_GROUP, 16, 16);
-      RegisterElementIcon(Defaults.ICON_SUBNETWORK, 16, 16);
-      RegisterElementIcon(Defaults.ICON_GRID, 16, 16);
-      RegisterElementIcon(Defaults.ICON_BUS, 16, 16);
-      RegisterElementIcon(Defaults.ICON_SHAPENODE, 16, 16);
-      RegisterElementIcon(Defaults.ICON_SHAPELINK, 16, 16);
-      RegisterElementIcon(Defaults.ICON_LINKSUBNETWORK, 16, 16);
-      RegisterElementIcon(Defaults.ICON_SHAPESUBNETWORK, 16, 16);
+      // The element art (images and icons under Core/Image/Element) is not shipped, so no
+      // built-in image is registered: an element draws blank until an image is registered under
+      // its image name, and a node without a size set takes the default size.
     }
 
     internal static void RegisterImage(string name, IImageAsset asset)
@@ -73,7 +61,7 @@ internal sealed class ImageManager
 
     private static void RegisterPngResource(string folder, string name, double width, double height)
     {
-      BitmapImage image = new BitmapImage(Util.GetResourceUri("ZalmeNia/Core/Image/" + folder + "/" + name + ".png"));
+      BitmapImage image = new BitmapImage(eval_a4.eval_b("ZalmeNia/Core/Image/" + folder + "/" + name + ".png"));
       RegisterImage(name, new ImageAsset((ImageSource)image, width, height));
     }
 
@@ -84,7 +72,7 @@ internal sealed class ImageManager
 
     private static void RegisterElementXaml(string name, double width, double height)
     {
-      RegisterXaml(name, Util.GetResourceUri("ZalmeNia/Core/Image/Element/" + name + ".xaml"), width, height);
+      RegisterXaml(name, eval_a4.eval_b("ZalmeNia/Core/Image/Element/" + name + ".xaml"), width, height);
     }
 
     private static void RegisterXaml(string name, Uri uri, double width, double height)

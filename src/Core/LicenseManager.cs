@@ -24,7 +24,7 @@ namespace ZalmeNia.Core
     {
         private static Dictionary<string, string> values;
         private static string licenseText;
-        private static eval_bw publicKey;
+        private static RsaPublicKey publicKey;
         private static bool permissionFlag;
         private static DateTime? beginDate;
         private static DateTime? endDate;
@@ -60,7 +60,17 @@ namespace ZalmeNia.Core
         }
         internal static bool LoadLicense(Uri uri)
         {
-            StreamResourceInfo streamResourceInfo = Application.GetResourceStream(uri);
+            StreamResourceInfo streamResourceInfo;
+            try
+            {
+                streamResourceInfo = Application.GetResourceStream(uri);
+            }
+            catch
+            {
+                // A resource that is not there throws here; it loads no licence, like a failed
+                // check, instead of failing the type initializer.
+                return false;
+            }
             if (streamResourceInfo != null && streamResourceInfo.Stream != null)
             {
                 // Rewinds the stream so the whole resource is read from its start.
@@ -80,7 +90,7 @@ namespace ZalmeNia.Core
                 // The key is parsed only once, but the key resource is still read on every call.
                 if (LicenseManager.publicKey == null)
                 {
-                    LicenseManager.publicKey = eval_bw.eval_c(xmlString);
+                    LicenseManager.publicKey = RsaPublicKey.FromXmlString(xmlString);
                 }
                 // Earlier values are dropped before parsing, so a failed load leaves no values
                 // from a previous licence.
@@ -122,7 +132,7 @@ namespace ZalmeNia.Core
                     SHA1Managed sha1 = new SHA1Managed();
                     // The SHA-1 signature is checked against the public key. Only when it verifies
                     // are dates and flags applied.
-                    bool verified = eval_b8.eval_a(Encoding.UTF8.GetBytes(signedText), LicenseManager.publicKey, sha1, Convert.FromBase64String(signature));
+                    bool verified = RsaHelper.VerifyData(Encoding.UTF8.GetBytes(signedText), LicenseManager.publicKey, sha1, Convert.FromBase64String(signature));
                     sha1.Clear();
                     if (verified)
                     {

@@ -11,27 +11,27 @@ namespace ZalmeNia.Core
     /// Draws one data item of a LineChart as polylines, optional value labels and anchor markers
     /// inside ContentPanel, widening the item's bounds for each element it adds.
     /// </summary>
-    public class LineChartItem<T> : ChartItem<T> where T : class, IData
+    public class LineChartItem<T> : AbstractChartItem<T> where T : class, IData
     {
         private LineChart<T> lineChart;
-        private TextBlockPool textBlockPool;
+        private ItemTextBlockPanel textBlockPool;
 
         public LineChartItem(LineChart<T> chart, T data) : base(chart, data)
         {
             this.lineChart = chart;
             // Text blocks are reused across redraws. Prepare sizes the pool to one per value, and
             // blocks without a label are released.
-            this.textBlockPool = new TextBlockPool(this.ContentPanel);
+            this.textBlockPool = new ItemTextBlockPanel(this.calculatePanel);
         }
 
-        protected override void DrawContent(Rect rect)
+        protected override void OnUpdateUI(Rect rect)
         {
             ScaleChartData<T> info = (ScaleChartData<T>) this.lineChart.GetChartInfo(this.GetData());
             // A null list turns off marker collection when anchors have size 0.
             IList<Point> points = info.AnchorSize > 0 ? new List<Point>() : null;
             IList<double> proportions = info.Proportions;
             int valueLength = proportions.Count;
-            this.textBlockPool.Prepare(valueLength);
+            this.textBlockPool.SetCount(valueLength);
             IList<object> paths = new List<object>();
             Path path = new Path();
             path.Stroke = Utils.CreateSolidColorBrush(info.Color == null ? Colors.Black : info.Color.Value);
@@ -48,20 +48,20 @@ namespace ZalmeNia.Core
                     // 100 above Skyline.
                     Point point = new Point(rect.X + this.lineChart.ColumnWidth * (1 + i * 1.5), this.lineChart.Skyline - this.lineChart.ValidHeight * proportion);
                     paths.Add(point);
-                    TextBlock textBlock = this.textBlockPool.Acquire();
+                    TextBlock textBlock = this.textBlockPool.Borrow();
                     // Indexes Values by the same i as Proportions, which relies on the two lists
                     // being the same length.
                     ChartText<T> info2 = this.lineChart.GetValueTextInfo(this.GetData(), info.Values[i]);
                     if(info2 != null)
                     {
-                        Utils.SetTextBlockProperties(textBlock, info2.Text, info2.Font, info2.Color == null ? Colors.Black : info2.Color.Value, this.lineChart.ValueSize, this.lineChart.ValueItalic, this.lineChart.ValueBold, this.lineChart.ValueUnderline);
-                        Utils.SetTextBlockPosition(textBlock, point.X, point.Y, "top");
+                        eval_a4.eval_a(textBlock, info2.Text, info2.Font, info2.Color == null ? Colors.Black : info2.Color.Value, this.lineChart.ValueSize, this.lineChart.ValueItalic, this.lineChart.ValueBold, this.lineChart.ValueUnderline);
+                        eval_a4.eval_a(textBlock, point.X, point.Y, "top");
                         // ActualWidth and ActualHeight come from the last layout pass, so the size
                         // of a freshly set text can lag one pass behind.
-                        this.UnionBounds(new Rect((double)textBlock.GetValue(Canvas.LeftProperty), (double)textBlock.GetValue(Canvas.TopProperty), textBlock.ActualWidth, textBlock.ActualHeight));
+                        this.AddCalculateRect(new Rect((double)textBlock.GetValue(Canvas.LeftProperty), (double)textBlock.GetValue(Canvas.TopProperty), textBlock.ActualWidth, textBlock.ActualHeight));
                     } else
                     {
-                        this.textBlockPool.Release(textBlock);
+                        this.textBlockPool.Return(textBlock);
                     }
                     if(points != null)
                     {
@@ -73,9 +73,9 @@ namespace ZalmeNia.Core
                     // stroke. Without Interruptable the next point continues the same line.
                     if(this.lineChart.Interruptable && paths.Count > 0)
                     {
-                        path.Data = Utils.ComputePathData(paths);
-                        this.ContentPanel.Children.Add(path);
-                        this.UnionBounds(path.Data.Bounds);
+                        path.Data = eval_a4.eval_a(paths);
+                        this.calculatePanel.Children.Add(path);
+                        this.AddCalculateRect(path.Data.Bounds);
                         paths = new List<object>();
                         path = new Path();
                         path.Stroke = Utils.CreateSolidColorBrush(info.Color == null ? Colors.Black : info.Color.Value);
@@ -86,9 +86,9 @@ namespace ZalmeNia.Core
             // Adds the last open segment, or the whole line when no gap split it.
             if(paths.Count > 0)
             {
-                path.Data = Utils.ComputePathData(paths);
-                ContentPanel.Children.Add(path);
-                this.UnionBounds(path.Data.Bounds);
+                path.Data = eval_a4.eval_a(paths);
+                calculatePanel.Children.Add(path);
+                this.AddCalculateRect(path.Data.Bounds);
             }
             if(points != null && points.Count > 0)
             {
@@ -98,9 +98,9 @@ namespace ZalmeNia.Core
                 {
                     Path anchorPath = new Path();
                     anchorPath.Fill = Utils.CreateSolidColorBrush(info.Color == null ? Colors.Black : info.Color.Value);
-                    anchorPath.Data = Utils.ComputeAnchorData(info.AnchorShape, point.X - gap, point.Y - gap, info.AnchorSize, info.AnchorSize);
-                    ContentPanel.Children.Add(anchorPath);
-                    this.UnionBounds(anchorPath.Data.Bounds);
+                    anchorPath.Data = ShapeUtils.CreateShape(info.AnchorShape, point.X - gap, point.Y - gap, info.AnchorSize, info.AnchorSize);
+                    calculatePanel.Children.Add(anchorPath);
+                    this.AddCalculateRect(anchorPath.Data.Bounds);
                 }
             }
         }

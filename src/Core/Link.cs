@@ -7,7 +7,7 @@ namespace ZalmeNia.Core {
     /// Finds where a connector leaving a polyline should attach to reach a target point, optionally
     /// from a given side.
     /// </summary>
-    sealed class Link {
+    sealed class eval_bc {
         /// <summary>
         /// Inclusive range test that accepts start and end in either order.
         /// </summary>
@@ -133,7 +133,7 @@ namespace ZalmeNia.Core {
                     point1 = GetVerticalNearest(target, start, end);
                 }
                 // With "nearby", a tie in distance keeps the earlier point.
-                if(current != null && MathUtils.GetDistance(current.Value, target) <= MathUtils.GetDistance(point1, target)) {
+                if(current != null && GeometryUtil.Distance(current.Value, target) <= GeometryUtil.Distance(point1, target)) {
                     return null;
                 }
                 return point1;

@@ -26,12 +26,12 @@ namespace ZalmeNia.Core
             {
                 points.Add((object)fromPoint);
                 points.Add((object)toPoint);
-                return eval_b2.eval_a(fromPoint, toPoint);
+                return GeometryUtil.Middle(fromPoint, toPoint);
             }
             else
             {
                 double offset = LinkPathHelper.GetBundleOffset(linkUI);
-                double length = eval_b2.eval_c(fromPoint, toPoint);
+                double length = GeometryUtil.Distance(fromPoint, toPoint);
                 if (type == "arc" || type == "triangle")
                 {
                     // Arc and triangle paths start and end on the base line, so they leave and
@@ -74,7 +74,7 @@ namespace ZalmeNia.Core
                 {
                     // The label centre is taken from the inner run while its ends are still plain
                     // Points, before the list is reshaped.
-                    Point center = eval_b2.eval_a((Point)points[2], (Point)points[3]);
+                    Point center = GeometryUtil.Middle((Point)points[2], (Point)points[3]);
                     List<Point> firstCurve = new List<Point>();
                     firstCurve.Add((Point)points[1]);
                     firstCurve.Add((Point)points[2]);
@@ -126,7 +126,7 @@ namespace ZalmeNia.Core
         /// </summary>
         internal static double GetBundleOffset(LinkUI linkUI)
         {
-            double distance = eval_b2.eval_c(linkUI.FromPoint, linkUI.ToPoint);
+            double distance = GeometryUtil.Distance(linkUI.FromPoint, linkUI.ToPoint);
             double bundleOffset = linkUI.Link.GetStyle<double>("link.bundle.offset");
             if (distance > bundleOffset * 2.0)
             {
@@ -247,16 +247,16 @@ namespace ZalmeNia.Core
                     if (link.ToAgent is Bus)
                     {
                         Bus bus = (Bus)link.ToAgent;
-                        if (eval_cz.eval_d(bus))
+                        if (NodeHelper.IsVectorContent(bus))
                         {
                             string shape = bus.GetStyle<string>("vector.shape");
                             if (shape == "oval")
                             {
-                                result = new Nullable<Point>(eval_b2.eval_a(bus.Rect, LinkPathHelper.GetFromPoint(linkUI)));
+                                result = new Nullable<Point>(GeometryUtil.GetEllipseIntersection(bus.Rect, LinkPathHelper.GetFromPoint(linkUI)));
                             }
                             else if (shape == "circle")
                             {
-                                result = new Nullable<Point>(eval_b2.eval_a(eval_b2.eval_a(bus.Rect), LinkPathHelper.GetFromPoint(linkUI)));
+                                result = new Nullable<Point>(GeometryUtil.GetEllipseIntersection(GeometryUtil.GetCenteredSquare(bus.Rect), LinkPathHelper.GetFromPoint(linkUI)));
                             }
                             else if (shape == "rectangle" || shape == "roundrect")
                             {
@@ -266,12 +266,12 @@ namespace ZalmeNia.Core
                                 corners.Add(new Point(bus.X + bus.Width, bus.Y + bus.Height));
                                 corners.Add(new Point(bus.X, bus.Y + bus.Height));
                                 corners.Add(new Point(bus.X, bus.Y));
-                                result = eval_bc.eval_a(corners, LinkPathHelper.GetFromPoint(linkUI), bus.GetStyle<string>("bus.style"));
+                                result = eval_bc.GetNearestPoint(corners, LinkPathHelper.GetFromPoint(linkUI), bus.GetStyle<string>("bus.style"));
                             }
                         }
                         else
                         {
-                            result = eval_bc.eval_a(bus.Points, LinkPathHelper.GetFromPoint(linkUI), bus.GetStyle<string>("bus.style"));
+                            result = eval_bc.GetNearestPoint(bus.Points, LinkPathHelper.GetFromPoint(linkUI), bus.GetStyle<string>("bus.style"));
                         }
                     }
                     // The offsets are applied here for any hit in this block. The default position
@@ -311,16 +311,16 @@ namespace ZalmeNia.Core
                     if (link.FromAgent is Bus)
                     {
                         Bus bus = (Bus)link.FromAgent;
-                        if (eval_cz.eval_d(bus))
+                        if (NodeHelper.IsVectorContent(bus))
                         {
                             string shape = bus.GetStyle<string>("vector.shape");
                             if (shape == "oval")
                             {
-                                result = new Nullable<Point>(eval_b2.eval_a(bus.Rect, LinkPathHelper.GetToPoint(linkUI)));
+                                result = new Nullable<Point>(GeometryUtil.GetEllipseIntersection(bus.Rect, LinkPathHelper.GetToPoint(linkUI)));
                             }
                             else if (shape == "circle")
                             {
-                                result = new Nullable<Point>(eval_b2.eval_a(eval_b2.eval_a(bus.Rect), LinkPathHelper.GetToPoint(linkUI)));
+                                result = new Nullable<Point>(GeometryUtil.GetEllipseIntersection(GeometryUtil.GetCenteredSquare(bus.Rect), LinkPathHelper.GetToPoint(linkUI)));
                             }
                             else if (shape == "rectangle" || shape == "roundrect")
                             {
@@ -330,12 +330,12 @@ namespace ZalmeNia.Core
                                 corners.Add(new Point(bus.X + bus.Width, bus.Y + bus.Height));
                                 corners.Add(new Point(bus.X, bus.Y + bus.Height));
                                 corners.Add(new Point(bus.X, bus.Y));
-                                result = eval_bc.eval_a(corners, LinkPathHelper.GetToPoint(linkUI), bus.GetStyle<string>("bus.style"));
+                                result = eval_bc.GetNearestPoint(corners, LinkPathHelper.GetToPoint(linkUI), bus.GetStyle<string>("bus.style"));
                             }
                         }
                         else
                         {
-                            result = eval_bc.eval_a(bus.Points, LinkPathHelper.GetToPoint(linkUI), bus.GetStyle<string>("bus.style"));
+                            result = eval_bc.GetNearestPoint(bus.Points, LinkPathHelper.GetToPoint(linkUI), bus.GetStyle<string>("bus.style"));
                         }
                         // Unlike GetToPoint, the offset is applied only inside the Bus branch.
                         if (result.HasValue)
@@ -504,6 +504,76 @@ namespace ZalmeNia.Core
             {
                 throw new Exception("Can not resolve link looped direction '" + direction + "'");
             }
+        }
+
+        /// <summary>
+        /// Draws the arrows that the "arrow.from" and "arrow.to" styles name (the ARROW_* values of
+        /// Consts; null draws none) at the ends of the path, filled in the link colour and sized
+        /// from the link width.
+        /// </summary>
+        internal static void DrawArrows(LinkUI linkUI, IList<object> points)
+        {
+            IList<Point> path = eval_a4.eval_b(points);
+            if (path.Count < 2)
+            {
+                return;
+            }
+            LinkPathHelper.DrawArrow(linkUI, linkUI.Link.GetStyle<string>("arrow.from"), path[0], path[1]);
+            LinkPathHelper.DrawArrow(linkUI, linkUI.Link.GetStyle<string>("arrow.to"), path[path.Count - 1], path[path.Count - 2]);
+        }
+
+        private static void DrawArrow(LinkUI linkUI, string type, Point tip, Point previous)
+        {
+            if (type == null)
+            {
+                return;
+            }
+            double width = linkUI.Link.GetStyle<double>("link.width");
+            double length = width * 3.0 + 6.0;
+            double half = width * 1.5 + 3.0;
+            // Corners in a frame with the tip at the origin and the x axis running back along the
+            // link.
+            double[] corners;
+            if (type == Consts.ARROW_STANDARD)
+            {
+                corners = new double[] { 0, 0, length, -half, length * 0.7, 0, length, half };
+            }
+            else if (type == Consts.ARROW_DELTA)
+            {
+                corners = new double[] { 0, 0, length, -half, length, half };
+            }
+            else if (type == Consts.ARROW_DIAMOND)
+            {
+                corners = new double[] { 0, 0, length / 2.0, -half, length, 0, length / 2.0, half };
+            }
+            else if (type == Consts.ARROW_SHORT)
+            {
+                corners = new double[] { 0, 0, length / 2.0, -half, length / 2.0, half };
+            }
+            else if (type == Consts.ARROW_SLANT)
+            {
+                corners = new double[] { 0, 0, length, -half, length, 0 };
+            }
+            else
+            {
+                throw new Exception("Can not resolve arrow type '" + type + "'");
+            }
+            Matrix matrix = eval_a4.eval_a(Math.Atan2(previous.Y - tip.Y, previous.X - tip.X), 0.0, 0.0);
+            matrix.Translate(tip.X, tip.Y);
+            PathFigure figure = new PathFigure();
+            figure.IsClosed = true;
+            figure.StartPoint = matrix.Transform(new Point(corners[0], corners[1]));
+            for (int i = 2; i < corners.Length; i += 2)
+            {
+                figure.Segments.Add(new LineSegment(matrix.Transform(new Point(corners[i], corners[i + 1])), true));
+            }
+            PathGeometry geometry = new PathGeometry();
+            geometry.Figures.Add(figure);
+            System.Windows.Shapes.Path arrow = new System.Windows.Shapes.Path();
+            arrow.Data = geometry;
+            arrow.Fill = eval_a4.eval_c(linkUI.Link.GetStyle<Color>("link.color"));
+            linkUI.AddComponent(arrow);
+            linkUI.AddBodyBounds(geometry.Bounds);
         }
 
         /// <summary>

@@ -964,7 +964,7 @@ namespace ZalmeNia.Core {
             // The bundle offset and the hot spot need every entry to still be a Point. ApplyCorner
             // can insert IList<Point> entries, so it must run last.
             ApplyBundleOffset(linkUI, lst);
-            linkUI.HotSpot = eval_df.eval_a(lst);
+            linkUI.HotSpot = LinkPathHelper.GetCenterPoint(lst);
             // Plain flexional links keep sharp corners; only the other types get bevels or rounds.
             if (linkType != "flexional") {
                 ApplyCorner(lst, linkUI.Link);
@@ -982,7 +982,7 @@ namespace ZalmeNia.Core {
             if (link.IsBundleAgent()) {
                 return;
             }
-            double offset = eval_df.eval_a(linkUI, false);
+            double offset = LinkPathHelper.GetBundleGap(linkUI, false);
             if (offset == 0) {
                 return;
             }

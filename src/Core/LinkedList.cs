@@ -13,7 +13,7 @@ namespace ZalmeNia.Core {
 		public LinkedList() {
 		}
 
-		public LinkedList(eval_c7 iterator) {
+		public LinkedList(ICursor iterator) {
 			iterator.eval_d();
 			while (iterator.imethod_0()) {
 				this.AddLast(iterator.eval_as());
@@ -107,7 +107,7 @@ namespace ZalmeNia.Core {
 			return changed;
 		}
 
-		public virtual void AddAll(eval_c7 iterator) {
+		public virtual void AddAll(ICursor iterator) {
 			while (iterator.imethod_0()) {
 				this.AddLast(iterator.eval_as());
 				iterator.imethod_1();
@@ -537,12 +537,12 @@ namespace ZalmeNia.Core {
 		// 	element of the removed node
 		// 	</returns>
 		public virtual object
-		RemoveCurrent(eval_c7 iterator) {
+		RemoveCurrent(ICursor iterator) {
 			ListIterator listIterator = (ListIterator) iterator;
 			return this.RemoveNode(listIterator.current);
 		}
 
-		public virtual eval_c7 GetIterator() {
+		public virtual ICursor GetIterator() {
 			return new ListIterator(this);
 		}
 
@@ -697,7 +697,7 @@ namespace ZalmeNia.Core {
 		// 	<summary>
 		// 	internal iteration structure
 		// 	</summary>
-		public class ListIterator : eval_c7 {
+		public class ListIterator : ICursor {
 			private void SetList(LinkedList list) {
 				this.list = list;
 			}

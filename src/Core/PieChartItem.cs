@@ -75,7 +75,7 @@ namespace ZalmeNia.Core {
                 // The brighter outer band lies between cr_x - cr_x2 and cr_x. The test uses only
                 // the X value, so it is skipped when that is 0.
                 if(cr_x2 != 0) {
-                    DrawCircle(Utils_.ToOtherColor(drawColor), cx, cy, offCx, offCy,
+                    DrawCircle(eval_a4.eval_b(drawColor), cx, cy, offCx, offCy,
                         pieChartData.StartAngle, pieChartData.Arc,
                         cr_x - cr_x2, cr_y - cr_y2, cr_x, cr_y);
                 }
@@ -88,7 +88,7 @@ namespace ZalmeNia.Core {
                     cr_x - cr_x2, cr_y - cr_y2);
 
                 if(cr_x1 != 0) {
-                    DrawCircle(Utils_.ToOtherColor(drawColor, 20), cx, cy, offCx, offCy,
+                    DrawCircle(eval_a4.eval_b(drawColor, 20), cx, cy, offCx, offCy,
                         pieChartData.StartAngle, pieChartData.Arc,
                         cr_x * pieChart.DonutRate, cr_y * pieChart.DonutRate,
                         cr_x * pieChart.DonutRate + cr_x1, cr_y * pieChart.DonutRate + cr_y1);
@@ -139,17 +139,17 @@ namespace ZalmeNia.Core {
             double sx2 = cx + Math.Cos(startAngle + arc) * outerRx;
             double sy2 = cy - Math.Sin(startAngle + arc) * outerRy;
             IList<object> geometryList = new List<object>();
-            GeometryUtils.InternalDrawCircle(cx + offX, cy - offY, startAngle, arc, outerRx, outerRy, false, geometryList);
+            GeometryUtil.InternalDrawCircle(cx + offX, cy - offY, startAngle, arc, outerRx, outerRy, false, geometryList);
             IList<Point> outPoint = new List<Point>();
             outPoint.Add(new Point(sx2 + offX, sy2 - offY));
             outPoint.Add(new Point(x2 + offX, y2 - offY));
             geometryList.Add(outPoint);
-            GeometryUtils.InternalDrawCircle(cx + offX, cy - offY, startAngle + arc, -arc, innerRx, innerRy, false, geometryList);
+            GeometryUtil.InternalDrawCircle(cx + offX, cy - offY, startAngle + arc, -arc, innerRx, innerRy, false, geometryList);
             outPoint = new List<Point>();
             outPoint.Add(new Point(x1 + offX, y1 - offY));
             outPoint.Add(new Point(sx1 + offX, sy1 - offY));
             geometryList.Add(outPoint);
-            DrawGeometry(Utils_.InternalRenderGeometry(geometryList), color);
+            DrawGeometry(eval_a4.eval_a(geometryList), color);
         }
 
         /// <summary>
@@ -166,8 +166,8 @@ namespace ZalmeNia.Core {
 
         private void DrawCircle(double cx, double cy, double startAngle, double arc, double cr_x, double cr_y, Color? color) {
             IList<object> geometries = new List<object>();
-            GeometryUtils.InternalDrawCircle(cx, cy, startAngle, arc, cr_x, cr_y, true, geometries);
-            DrawGeometry(Utils_.InternalRenderGeometry(geometries), color);
+            GeometryUtil.InternalDrawCircle(cx, cy, startAngle, arc, cr_x, cr_y, true, geometries);
+            DrawGeometry(eval_a4.eval_a(geometries), color);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace ZalmeNia.Core  {
             AmountProperty = DependencyProperty.Register("Amount", typeof(double), typeof(PinchEffect), new UIPropertyMetadata(0.0, PixelShaderConstantCallback(3)));
             // One PixelShader is shared by all instances, loaded once from the embedded resource.
             pixelShader = new PixelShader();
-            pixelShader.UriSource = Utils.createResourceUri("ZalmeNia/Core/Effects/Source/Pinch.ps");
+            pixelShader.UriSource = eval_a4.eval_b("ZalmeNia/Core/Effects/Source/Pinch.ps");
         }
 
         public PinchEffect()

@@ -9,7 +9,7 @@ namespace ZalmeNia.Core {
 	///  <li>add/clear point
 	///  </ul>
 	/// </summary>
-	public class PolylineCollection : eval_bu {
+	public class PolylineCollection : IEdgeLayout {
 		private eval_ab startPoint;
 
 		private eval_ab endPoint;
@@ -38,21 +38,21 @@ namespace ZalmeNia.Core {
 
 		}
 
-		public virtual Vector2d GetStartLocation() {
+		public virtual Vector2d eval_i() {
 			eval_ab point = this.GetStartPoint();
 			return new Vector2d(point.eval_a(), point.eval_b());
 		}
 
-		public virtual void SetStartLocation(Vector2d location) {
+		public virtual void eval_j(Vector2d location) {
 			this.GetStartPoint().eval_a(location.GetX(), location.GetY());
 		}
 
-		public virtual Vector2d GetEndLocation() {
+		public virtual Vector2d eval_k() {
 			eval_ab point = this.GetEndPoint();
 			return new Vector2d(point.eval_a(), point.eval_b());
 		}
 
-		public virtual void SetEndLocation(Vector2d location) {
+		public virtual void eval_l(Vector2d location) {
 			this.GetEndPoint().eval_a(location.GetX(), location.GetY());		
 		}
 
@@ -137,7 +137,7 @@ namespace ZalmeNia.Core {
 			return this.AddPoint(x, y, this.GetLastPoint());
 		}
 
-		public virtual int GetPointCount() {
+		public virtual int eval_n() {
 			
 			return points.Count;
 		}
@@ -149,8 +149,8 @@ namespace ZalmeNia.Core {
 		public virtual Point2D GetPoint(int index) {
 			
 
-			// Returns null for an index out of range rather than throwing, which GetPointLocation
-			// and SetPoint rely on; lookup walks the list, O(n).
+			// Returns null for an index out of range rather than throwing, which eval_m
+			// and eval_o rely on; lookup walks the list, O(n).
 			return (Point2D) points.Get(index);
 		}
 
@@ -178,7 +178,7 @@ namespace ZalmeNia.Core {
 			points.ClearAll();
 		}
 
-		public virtual Vector2d GetPointLocation(int index) {
+		public virtual Vector2d eval_m(int index) {
 			Point2D point = this.GetPoint(index);
 			if (point != null) {
 				return new Vector2d(point.GetX(), point.GetY());
@@ -190,10 +190,10 @@ namespace ZalmeNia.Core {
 
 
 		public virtual int GetSize() {
-			return GetPointCount();
+			return eval_n();
 		}
 
-		public virtual void SetPoint(int index, double x, double y) {
+		public virtual void eval_o(int index, double x, double y) {
 			Point2D point = this.GetPoint(index);
 			if (point != null) {
 				point.SetLocation(x, y);
@@ -201,11 +201,11 @@ namespace ZalmeNia.Core {
 
 		}
 
-		public virtual void AppendPoint(double x, double y) {
+		public virtual void eval_p(double x, double y) {
 			this.AddPoint(x, y);
 		}
 
-		public virtual void Clear() {
+		public virtual void eval_q() {
 			this.ClearPoints();
 		}
 	}

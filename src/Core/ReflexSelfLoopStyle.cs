@@ -3,6 +3,16 @@ using System.Windows;
 
 namespace ZalmeNia.Core
 {
+	using ConverterGraph = al;
+	using LayoutGraph = eval_b0;
+	using LayoutPoint = Vector2d;
+	using LayoutStage = eval_bq;
+	using LinkIterator = IEdgeCursor;
+	using LinkLayout = IEdgeLayout;
+	using NodeIterator = INodeCursor;
+	using PortConstraint = ap;
+	using ValueConverter = IValueReader;
+
 	/// <summary>
 	/// Wraps a core layouter. Before the core run it re-applies node positions and link routes and
 	/// swaps in wrapped endpoint-constraint converters. Afterwards it re-applies them again and
@@ -19,19 +29,19 @@ namespace ZalmeNia.Core
 		{
 		}
 
-		public override bool CanLayout(LayoutGraph graph)
+		public override bool eval_y(LayoutGraph graph)
 		{
-			return this.CanLayoutCore(graph);
+			return this.eval_i(graph);
 		}
 
-		public override void Layout(LayoutGraph graph)
+		public override void eval_z(LayoutGraph graph)
 		{
 			// Finish runs even without a core layouter, so the converters swapped in by Prepare
 			// are always put back in that path.
 			this.Prepare(graph);
-			if (this.GetCoreLayouter() != null)
+			if (this.eval_a7() != null)
 			{
-				this.DoLayoutCore(graph);
+				this.eval_j(graph);
 			}
 			this.Finish(graph);
 		}
@@ -46,12 +56,12 @@ namespace ZalmeNia.Core
 
 		private void PrepareNodes(LayoutGraph graph)
 		{
-			NodeIterator nodes = graph.GetNodeIterator();
-			while (nodes.HasNext())
+			NodeIterator nodes = graph.vmethod_4();
+			while (nodes.imethod_0())
 			{
-				LayoutPoint location = graph.GetLocation(nodes.Next());
-				graph.SetLocation(nodes.Next(), location);
-				nodes.MoveNext();
+				LayoutPoint location = graph.eval_c(nodes.imethod_5());
+				graph.eval_b(nodes.imethod_5(), location);
+				nodes.imethod_1();
 			}
 		}
 
@@ -64,32 +74,32 @@ namespace ZalmeNia.Core
 
 		private void FinishNodes(LayoutGraph graph)
 		{
-			NodeIterator nodes = graph.GetNodeIterator();
-			while (nodes.HasNext())
+			NodeIterator nodes = graph.vmethod_4();
+			while (nodes.imethod_0())
 			{
-				LayoutPoint location = graph.GetLocation(nodes.Next());
-				graph.SetLocation(nodes.Next(), location);
-				nodes.MoveNext();
+				LayoutPoint location = graph.eval_c(nodes.imethod_5());
+				graph.eval_b(nodes.imethod_5(), location);
+				nodes.imethod_1();
 			}
 		}
 
 		private void FinishLinks(LayoutGraph graph)
 		{
-			LinkIterator links = graph.GetLinkIterator();
-			while (links.HasNext())
+			LinkIterator links = graph.vmethod_5();
+			while (links.imethod_0())
 			{
-				this.ReapplyLinkLayout(graph.GetLinkLayout(links.NextLink()));
-				links.MoveNext();
+				this.ReapplyLinkLayout(graph.eval_h(links.imethod_4()));
+				links.imethod_1();
 			}
 		}
 
 		private void PrepareLinks(LayoutGraph graph)
 		{
-			LinkIterator links = graph.GetLinkIterator();
-			while (links.HasNext())
+			LinkIterator links = graph.vmethod_5();
+			while (links.imethod_0())
 			{
-				this.ReapplyLinkLayout(graph.GetLinkLayout(links.NextLink()));
-				links.MoveNext();
+				this.ReapplyLinkLayout(graph.eval_h(links.imethod_4()));
+				links.imethod_1();
 			}
 		}
 
@@ -99,33 +109,31 @@ namespace ZalmeNia.Core
 		/// </summary>
 		private void ReapplyLinkLayout(LinkLayout linkLayout)
 		{
-			LayoutPoint point = linkLayout.GetSourcePoint();
-			linkLayout.SetSourcePoint(point);
-			point = linkLayout.GetTargetPoint();
-			linkLayout.SetTargetPoint(point);
-			for (int i = 0; i < linkLayout.GetBendCount(); i++)
+			LayoutPoint point = linkLayout.eval_i();
+			linkLayout.eval_j(point);
+			point = linkLayout.eval_k();
+			linkLayout.eval_l(point);
+			for (int i = 0; i < linkLayout.eval_n(); i++)
 			{
-				LayoutPoint bend = linkLayout.GetBend(i);
-				linkLayout.SetBend(i, bend.GetX(), bend.GetY());
+				LayoutPoint bend = linkLayout.eval_m(i);
+				linkLayout.eval_o(i, bend.GetX(), bend.GetY());
 			}
 		}
 
 		private void UnwrapConverters(LayoutGraph graph)
 		{
-			// Both converter methods require the graph to be a ConverterGraph; any other graph
-			// makes this cast throw InvalidCastException.
 			ConverterGraph converterGraph = (ConverterGraph)graph;
 			// Only keys that were wrapped are restored. Clearing the fields makes a second call do
 			// nothing for that key.
 			if (this.m_sourceConverter != null)
 			{
-				converterGraph.SetConverter(LayoutKeys.SourcePortConstraint, this.m_sourceConverter);
+				converterGraph.eval_a(eval_bg.object_2, this.m_sourceConverter);
 				this.m_sourceConverter = null;
 				this.m_sourceWrapper = null;
 			}
 			if (this.m_targetConverter != null)
 			{
-				converterGraph.SetConverter(LayoutKeys.TargetPortConstraint, this.m_targetConverter);
+				converterGraph.eval_a(eval_bg.object_3, this.m_targetConverter);
 				this.m_targetConverter = null;
 				this.m_targetWrapper = null;
 			}
@@ -136,17 +144,17 @@ namespace ZalmeNia.Core
 			ConverterGraph converterGraph = (ConverterGraph)graph;
 			// The original is kept before being replaced so that UnwrapConverters can put it back.
 			// A null converter leaves the key unchanged.
-			this.m_sourceConverter = converterGraph.GetConverter(LayoutKeys.SourcePortConstraint);
+			this.m_sourceConverter = converterGraph.eval_b(eval_bg.object_2);
 			if (this.m_sourceConverter != null)
 			{
 				this.m_sourceWrapper = new NormalizingLayoutStage.ConstraintConverter(this, this.m_sourceConverter);
-				converterGraph.SetConverter(LayoutKeys.SourcePortConstraint, this.m_sourceWrapper);
+				converterGraph.eval_a(eval_bg.object_2, this.m_sourceWrapper);
 			}
-			this.m_targetConverter = converterGraph.GetConverter(LayoutKeys.TargetPortConstraint);
+			this.m_targetConverter = converterGraph.eval_b(eval_bg.object_3);
 			if (this.m_targetConverter != null)
 			{
 				this.m_targetWrapper = new NormalizingLayoutStage.ConstraintConverter(this, this.m_targetConverter);
-				converterGraph.SetConverter(LayoutKeys.TargetPortConstraint, this.m_targetWrapper);
+				converterGraph.eval_a(eval_bg.object_3, this.m_targetWrapper);
 			}
 		}
 
@@ -156,11 +164,11 @@ namespace ZalmeNia.Core
 
 			public NormalizingLayoutStage Owner { get; private set; }
 
-			public override object ConvertValue(object range)
+			public override object eval_s(object range)
 			{
 				// The cast throws if the inner converter returns something other than a
 				// PortConstraint; null passes through.
-				PortConstraint constraint = (PortConstraint)this.m_inner.ConvertValue(range);
+				PortConstraint constraint = (PortConstraint)this.m_inner.eval_s(range);
 				return constraint;
 			}
 
@@ -178,22 +186,22 @@ namespace ZalmeNia.Core
 	/// </summary>
 	public abstract class ValueConverterAdapter : ValueConverter
 	{
-		public virtual object ConvertValue(object range)
+		public virtual object eval_s(object range)
 		{
 			throw new System.NotSupportedException();
 		}
 
-		public virtual int ConvertInt(object range)
+		public virtual int eval_t(object range)
 		{
 			throw new System.NotSupportedException();
 		}
 
-		public virtual double ConvertDouble(object range)
+		public virtual double eval_u(object range)
 		{
 			throw new System.NotSupportedException();
 		}
 
-		public virtual bool ConvertBool(object range)
+		public virtual bool eval_v(object range)
 		{
 			throw new System.NotSupportedException();
 		}

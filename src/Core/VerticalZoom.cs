@@ -5,7 +5,7 @@ namespace ZalmeNia.Core {
     /// <summary>
     /// Animates only YZoom from its value at construction to yToZoom. It starts immediately.
     /// </summary>
-    public class VerticalZoom<T> : AbstractZoomAnimation where T : class, IData {
+    public class VerticalZoom<T> : PercentAnimation where T : class, IData {
         private ChartBase<T> chartBase;
         private double yZoom = 0;
         private double yTo = 0;
@@ -18,14 +18,13 @@ namespace ZalmeNia.Core {
             chartBase = chartBase_;
             yZoom = chartBase_.YZoom;
             yTo = yToZoom;
-            SetCallback(callback);
-            Start(true);
+            Start(callback);
         }
 
         /// <summary>
         /// rate 0 gives the starting zoom and rate 1 gives the target.
         /// </summary>
-        public override void UpdateZoom(double rate) {
+        public override void UpdatePercent(double rate) {
             chartBase.YZoom = yZoom + (yTo - yZoom) * rate;
         }
     }

@@ -10,7 +10,7 @@ namespace ZalmeNia.Core {
 		/// <summary>
 		/// 自存储区初始化.
 		/// </summary>
-		public YValuesLinkedList(eval_q source):base(source) {
+		public YValuesLinkedList(INodeCursor source):base(source) {
 
 		}
 
@@ -22,7 +22,7 @@ namespace ZalmeNia.Core {
 				this.AddLast(values[i]);
 		}
 
-		public virtual eval_q GetValuesIterator() {
+		public virtual INodeCursor GetValuesIterator() {
 			return new ValuesIterator(this);
 		}
 
@@ -42,7 +42,7 @@ namespace ZalmeNia.Core {
 		/// Same walk as ListIterator, with each element cast to eval_c4; a different element type
 		/// throws InvalidCastException.
 		/// </summary>
-		internal class ValuesIterator : LinkedList.ListIterator, eval_q {
+		internal class ValuesIterator : LinkedList.ListIterator, INodeCursor {
 			private YValuesLinkedList valuesList;
 
 			public ValuesIterator(YValuesLinkedList list):base(list) {

@@ -5,17 +5,17 @@ namespace ZalmeNia.Core
 {
 	internal class eval_a2
 	{
-		private eval_a5 dummyOwnerMap;
+		private INodeMap dummyOwnerMap;
 
-		private eval_am sourceConstraints;
+		private IEdgeMap sourceConstraints;
 
-		private eval_am targetConstraints;
+		private IEdgeMap targetConstraints;
 
 		private eval_b0 graph;
 
-		private eval_cf previousSourceProvider;
+		private IValueReader previousSourceProvider;
 
-		private eval_cf previousTargetProvider;
+		private IValueReader previousTargetProvider;
 
 		private bool hasPortConstraints;
 
@@ -23,19 +23,19 @@ namespace ZalmeNia.Core
 
 		private eval_w portGroups;
 
-		private eval_a5 nodeDataMap;
+		private INodeMap nodeDataMap;
 
-		private eval_a5 dummyEdgeMap;
+		private INodeMap dummyEdgeMap;
 
-		private eval_am reversedEdges;
+		private IEdgeMap reversedEdges;
 
 		private double minimumDistance = 20.0;
 
-		private eval_a5 sideNodesMap;
+		private INodeMap sideNodesMap;
 
-		private eval_am originalSourcePoints;
+		private IEdgeMap originalSourcePoints;
 
-		private eval_am originalTargetPoints;
+		private IEdgeMap originalTargetPoints;
 
 		private double borderRatio = 0.5;
 
@@ -43,7 +43,7 @@ namespace ZalmeNia.Core
 
 		private static ap defaultTargetConstraint;
 
-		public eval_a2(eval_b0 layoutGraph, eval_a5 nodeData, eval_a5 dummyEdges, eval_am reversed)
+		public eval_a2(eval_b0 layoutGraph, INodeMap nodeData, INodeMap dummyEdges, IEdgeMap reversed)
 		{
 			this.graph = layoutGraph;
 			nodeDataMap = nodeData;
@@ -74,14 +74,14 @@ namespace ZalmeNia.Core
 			return value;
 		}
 
-		public virtual eval_l[] vmethod_3(eval_l[] layers)
+		public virtual YValuesLinkedList[] vmethod_3(YValuesLinkedList[] layers)
 		{
 			layers = sameLayerEdges.vmethod_1(layers);
 			RestorePortConstraints();
 			return layers;
 		}
 
-		public virtual eval_l[] vmethod_4(eval_l[] layers)
+		public virtual YValuesLinkedList[] vmethod_4(YValuesLinkedList[] layers)
 		{
 			CreatePortConstraints();
 			layers = sameLayerEdges.vmethod_2(layers);
@@ -90,13 +90,13 @@ namespace ZalmeNia.Core
 			return layers;
 		}
 
-		public virtual eval_l[] vmethod_5(eval_l[] layers)
+		public virtual YValuesLinkedList[] vmethod_5(YValuesLinkedList[] layers)
 		{
 			portGroups.vmethod_5();
 			return layers;
 		}
 
-		public virtual void vmethod_6(eval_l[] layers)
+		public virtual void vmethod_6(YValuesLinkedList[] layers)
 		{
 			layers = RouteSideEdges(layers);
 			portGroups.vmethod_6();
@@ -155,7 +155,7 @@ namespace ZalmeNia.Core
 			{
 				targetConstraints = graph.eval_h();
 			}
-			eval_b9 edges = graph.vmethod_5();
+			IEdgeCursor edges = graph.vmethod_5();
 			while (edges.imethod_0())
 			{
 				eval_dg edge = edges.imethod_4();
@@ -212,7 +212,7 @@ namespace ZalmeNia.Core
 			((al)graph).eval_a(eval_bg.object_3, targetConstraints);
 		}
 
-		private eval_l[] InsertSideDummies(eval_l[] layers)
+		private YValuesLinkedList[] InsertSideDummies(YValuesLinkedList[] layers)
 		{
 			dummyOwnerMap = graph.eval_n();
 			originalSourcePoints = graph.eval_h();
@@ -226,11 +226,11 @@ namespace ZalmeNia.Core
 			eval_o topExtraEdges = new eval_o();
 			eval_o topOutEdges = new eval_o();
 			eval_o beforeEdges = new eval_o();
-			eval_a5 positions = graph.eval_n();
+			INodeMap positions = graph.eval_n();
 			for (int i = 0; i < layers.Length; i++)
 			{
 				double position = 0.0;
-				for (eval_q nodes = layers[i].vmethod_9(); nodes.imethod_0(); nodes.imethod_1())
+				for (INodeCursor nodes = layers[i].GetValuesIterator(); nodes.imethod_0(); nodes.imethod_1())
 				{
 					positions.eval_a5(nodes.imethod_5(), position);
 					position += 1.0;
@@ -240,22 +240,22 @@ namespace ZalmeNia.Core
 			IComparer<object> targetOrder = eval_c9.eval_b(positions);
 			for (int j = 0; j < layers.Length; j++)
 			{
-				eval_l layer = layers[j];
-				for (eval_cx cell = layer.eval_o(); cell != null; cell = cell.vmethod_0())
+				YValuesLinkedList layer = layers[j];
+				for (DLinkNode cell = layer.GetFirstNode(); cell != null; cell = cell.GetNext())
 				{
-					eval_c4 node = (eval_c4)cell.eval_c();
+					eval_c4 node = (eval_c4)cell.GetElement();
 					node.eval_b(sourceOrder);
 					node.eval_a(targetOrder);
-					afterEdges.vmethod_2();
-					leftEdges.vmethod_2();
-					freeOutEdges.vmethod_2();
-					freeInEdges.vmethod_2();
-					bottomExtraEdges.vmethod_2();
-					bottomInEdges.vmethod_2();
-					topExtraEdges.vmethod_2();
-					topOutEdges.vmethod_2();
-					beforeEdges.vmethod_2();
-					for (eval_b9 outEdges = node.eval_n(); outEdges.imethod_0(); outEdges.imethod_1())
+					afterEdges.Clear();
+					leftEdges.Clear();
+					freeOutEdges.Clear();
+					freeInEdges.Clear();
+					bottomExtraEdges.Clear();
+					bottomInEdges.Clear();
+					topExtraEdges.Clear();
+					topOutEdges.Clear();
+					beforeEdges.Clear();
+					for (IEdgeCursor outEdges = node.eval_n(); outEdges.imethod_0(); outEdges.imethod_1())
 					{
 						eval_dg edge = outEdges.imethod_4();
 						ap constraint = GetSourceConstraint(edge);
@@ -263,25 +263,25 @@ namespace ZalmeNia.Core
 						{
 							if (constraint.eval_a())
 							{
-								afterEdges.vmethod_0(edge);
+								afterEdges.Add(edge);
 							}
 							else if (constraint.eval_b())
 							{
-								leftEdges.vmethod_0(edge);
-								beforeEdges.vmethod_0(edge);
+								leftEdges.Add(edge);
+								beforeEdges.Add(edge);
 							}
 							else if (constraint.eval_g())
 							{
-								topOutEdges.vmethod_0(edge);
-								beforeEdges.vmethod_0(edge);
+								topOutEdges.Add(edge);
+								beforeEdges.Add(edge);
 							}
 						}
 						else
 						{
-							freeOutEdges.vmethod_0(edge);
+							freeOutEdges.Add(edge);
 						}
 					}
-					for (eval_b9 inEdges = node.eval_c(); inEdges.imethod_0(); inEdges.imethod_1())
+					for (IEdgeCursor inEdges = node.eval_c(); inEdges.imethod_0(); inEdges.imethod_1())
 					{
 						eval_dg edge2 = inEdges.imethod_4();
 						ap constraint2 = GetTargetConstraint(edge2);
@@ -289,26 +289,26 @@ namespace ZalmeNia.Core
 						{
 							if (constraint2.eval_a())
 							{
-								afterEdges.vmethod_0(edge2);
+								afterEdges.Add(edge2);
 							}
 							else if (constraint2.eval_b())
 							{
-								leftEdges.vmethod_0(edge2);
-								beforeEdges.vmethod_0(edge2);
+								leftEdges.Add(edge2);
+								beforeEdges.Add(edge2);
 							}
 							else if (constraint2.eval_d())
 							{
-								bottomInEdges.vmethod_0(edge2);
-								beforeEdges.vmethod_0(edge2);
+								bottomInEdges.Add(edge2);
+								beforeEdges.Add(edge2);
 							}
 						}
 						else
 						{
-							freeInEdges.vmethod_0(edge2);
+							freeInEdges.Add(edge2);
 						}
 					}
 					double nodePosition = positions.eval_u(node);
-					if (!beforeEdges.eval_u())
+					if (!beforeEdges.IsEmpty())
 					{
 						// Helpers for this node take positions in the open range nodePosition -
 						// 0.4 to nodePosition - 0.3, so they sort just before the node and stay
@@ -316,7 +316,7 @@ namespace ZalmeNia.Core
 						// with node at 3.0 give 2.6, 2.625, 2.65, 2.675.
 						double step = 0.1 / (double)beforeEdges.Count;
 						double dummyPosition = nodePosition - 0.4;
-						while (!beforeEdges.eval_u())
+						while (!beforeEdges.IsEmpty())
 						{
 							eval_dg edge3 = beforeEdges.eval_b();
 							if (edge3.eval_d() == node)
@@ -334,7 +334,7 @@ namespace ZalmeNia.Core
 								// Helpers for edges pinned to the left, top or bottom are placed
 								// before the node's cell. The cell is not advanced, because the
 								// outer loop only walks forward.
-								layer.eval_a(dummy, cell);
+								layer.InsertBefore(dummy, cell);
 							}
 							else
 							{
@@ -346,19 +346,19 @@ namespace ZalmeNia.Core
 								originalTargetPoints.eval_ak(edge3, graph.eval_c(edge3));
 								graph.eval_c(edge3, eval_bg.eval_ax_0);
 								graph.eval_b(edge3, edge3.eval_d(), dummy2);
-								layer.eval_a(dummy2, cell);
+								layer.InsertBefore(dummy2, cell);
 							}
 							dummyPosition += step;
 						}
 					}
-					if (!afterEdges.eval_u())
+					if (!afterEdges.IsEmpty())
 					{
 						double step2 = 0.1 / (double)afterEdges.Count;
 						// Helpers for the right side take nodePosition + 0.1 upward in steps that
 						// add up to 0.1, so they sort just after the node and before the next
 						// whole-numbered node.
 						double dummyPosition2 = nodePosition + 0.1;
-						while (!afterEdges.eval_u())
+						while (!afterEdges.IsEmpty())
 						{
 							eval_dg edge4 = afterEdges.eval_b();
 							if (edge4.eval_d() == node)
@@ -374,7 +374,7 @@ namespace ZalmeNia.Core
 								// Advancing cell to each inserted helper keeps later helpers after
 								// the earlier ones and makes the outer loop skip them instead of
 								// treating them as real nodes.
-								cell = layer.eval_b(dummy3, cell);
+								cell = layer.InsertAfter(dummy3, cell);
 							}
 							else
 							{
@@ -386,7 +386,7 @@ namespace ZalmeNia.Core
 								originalTargetPoints.eval_ak(edge4, graph.eval_c(edge4));
 								graph.eval_c(edge4, eval_bg.eval_ax_0);
 								graph.eval_b(edge4, edge4.eval_d(), dummy4);
-								cell = layer.eval_b(dummy4, cell);
+								cell = layer.InsertAfter(dummy4, cell);
 							}
 							dummyPosition2 += step2;
 						}
@@ -408,12 +408,12 @@ namespace ZalmeNia.Core
 						// bottom-pinned edges, then free out-edges, then extra edges, then the
 						// remaining group ports. Free edges start after the first two groups.
 						double portX = -0.5 * width + vmethod_9(graph.eval_bp(node), portCount, spacing) + spacing * (double)(groupInfo.eval_d.Count + bottomInEdges.Count);
-						for (eval_b9 outEdges2 = node.eval_n(); outEdges2.imethod_0(); outEdges2.imethod_1())
+						for (IEdgeCursor outEdges2 = node.eval_n(); outEdges2.imethod_0(); outEdges2.imethod_1())
 						{
 							eval_dg edge5 = outEdges2.imethod_4();
 							if (!HasStrongSourcePort(edge5) && dummyEdgeMap.eval_s(edge5.eval_d()) == null)
 							{
-								graph.eval_h(edge5).eval_j(new eval_ax(portX, bottomY));
+								graph.eval_h(edge5).eval_j(new Vector2d(portX, bottomY));
 								portX += spacing;
 							}
 						}
@@ -441,12 +441,12 @@ namespace ZalmeNia.Core
 						// on the upper right, then group ports.
 						double portX2 = -0.5 * width2 + offset + spacing2 * (double)(groupInfo.eval_a_0.Count + sameLayerTopLeft + topOutEdges.Count);
 						double topY = (0.0 - graph.eval_bq(node)) / 2.0;
-						for (eval_b9 inEdges2 = node.eval_c(); inEdges2.imethod_0(); inEdges2.imethod_1())
+						for (IEdgeCursor inEdges2 = node.eval_c(); inEdges2.imethod_0(); inEdges2.imethod_1())
 						{
 							eval_dg edge6 = inEdges2.imethod_4();
 							if (!HasStrongTargetPort(edge6) && dummyEdgeMap.eval_s(edge6.eval_a()) == null)
 							{
-								graph.eval_h(edge6).eval_l(new eval_ax(portX2, topY));
+								graph.eval_h(edge6).eval_l(new Vector2d(portX2, topY));
 								portX2 += spacing2;
 							}
 						}
@@ -456,18 +456,18 @@ namespace ZalmeNia.Core
 							// starting at the last slot of their group, so the innermost edge ends
 							// nearest the free ports.
 							double sameLayerX = -0.5 * width2 + offset + spacing2 * (double)(groupInfo.eval_a_0.Count + topOutEdges.Count + sameLayerInfo.eval_o_3.Count - 1);
-							for (eval_b9 sameLayerCursor = sameLayerInfo.eval_o_3.vmethod_9(); sameLayerCursor.imethod_0(); sameLayerCursor.imethod_1())
+							for (IEdgeCursor sameLayerCursor = sameLayerInfo.eval_o_3.vmethod_9(); sameLayerCursor.imethod_0(); sameLayerCursor.imethod_1())
 							{
 								eval_dg edge7 = sameLayerCursor.imethod_4();
 								graph.eval_p(edge7);
 								if (edge7.eval_d() == node && !HasStrongSourcePort(edge7))
 								{
-									graph.eval_h(sameLayerCursor.imethod_4()).eval_j(new eval_ax(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor.imethod_4()).eval_j(new Vector2d(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								else if (!HasStrongTargetPort(edge7))
 								{
-									graph.eval_h(sameLayerCursor.imethod_4()).eval_l(new eval_ax(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor.imethod_4()).eval_l(new Vector2d(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								graph.vmethod_0(edge7);
@@ -475,18 +475,18 @@ namespace ZalmeNia.Core
 							// Upper-right same-layer edges start just inside the right-hand group
 							// ports and extra edges and also step leftwards.
 							sameLayerX = 0.5 * width2 - offset - spacing2 * (double)(groupInfo.eval_c.Count + topExtraEdges.Count);
-							for (eval_b9 sameLayerCursor2 = sameLayerInfo.eval_o_2.vmethod_9(); sameLayerCursor2.imethod_0(); sameLayerCursor2.imethod_1())
+							for (IEdgeCursor sameLayerCursor2 = sameLayerInfo.eval_o_2.vmethod_9(); sameLayerCursor2.imethod_0(); sameLayerCursor2.imethod_1())
 							{
 								eval_dg edge8 = sameLayerCursor2.imethod_4();
 								graph.eval_p(edge8);
 								if (edge8.eval_d() == node && !HasStrongSourcePort(edge8))
 								{
-									graph.eval_h(sameLayerCursor2.imethod_4()).eval_j(new eval_ax(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor2.imethod_4()).eval_j(new Vector2d(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								else if (!HasStrongTargetPort(edge8))
 								{
-									graph.eval_h(sameLayerCursor2.imethod_4()).eval_l(new eval_ax(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor2.imethod_4()).eval_l(new Vector2d(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								graph.vmethod_0(edge8);
@@ -531,75 +531,75 @@ namespace ZalmeNia.Core
 			return (length - spacing * (double)(count - 1)) * 0.5;
 		}
 
-		private eval_l[] RouteSideEdges(eval_l[] layers)
+		private YValuesLinkedList[] RouteSideEdges(YValuesLinkedList[] layers)
 		{
 			double distance = vmethod_1();
 			sideNodesMap = graph.eval_n();
 			for (int i = 0; i < layers.Length; i++)
 			{
-				eval_l layer = layers[i];
-				eval_cx cell = layer.eval_o();
+				YValuesLinkedList layer = layers[i];
+				DLinkNode cell = layer.GetFirstNode();
 				while (cell != null)
 				{
-					eval_c4 node = (eval_c4)cell.eval_c();
+					eval_c4 node = (eval_c4)cell.GetElement();
 					// Only real nodes own side helpers. Helpers are looked up next to their owner,
 					// which works because InsertSideDummies placed them directly before and after
 					// it.
 					if (dummyOwnerMap.eval_s(node) == null && !sameLayerEdges.vmethod_3(node))
 					{
-						eval_l rightNodes = new eval_l();
-						eval_l leftNodes = new eval_l();
-						eval_l topAfterNodes = new eval_l();
-						eval_l topBeforeNodes = new eval_l();
-						eval_l bottomAfterNodes = new eval_l();
-						eval_l bottomBeforeNodes = new eval_l();
+						YValuesLinkedList rightNodes = new YValuesLinkedList();
+						YValuesLinkedList leftNodes = new YValuesLinkedList();
+						YValuesLinkedList topAfterNodes = new YValuesLinkedList();
+						YValuesLinkedList topBeforeNodes = new YValuesLinkedList();
+						YValuesLinkedList bottomAfterNodes = new YValuesLinkedList();
+						YValuesLinkedList bottomBeforeNodes = new YValuesLinkedList();
 						eval_o inEdges = new eval_o();
 						eval_o outEdges = new eval_o();
 						SideNodes sides = new SideNodes(rightNodes, leftNodes, topAfterNodes, topBeforeNodes, bottomAfterNodes, bottomBeforeNodes, inEdges, outEdges);
 						sideNodesMap.eval_a2(node, sides);
-						inEdges.eval_a(node.eval_c());
-						outEdges.eval_a(node.eval_n());
+						inEdges.AddAll(node.eval_c());
+						outEdges.AddAll(node.eval_n());
 						// Walks back from the node until the first cell not owned by it. This
 						// relies on the helpers still being next to their owner in the layer.
-						for (eval_cx previous = cell.vmethod_1(); previous != null; previous = previous.vmethod_1())
+						for (DLinkNode previous = cell.GetPrevious(); previous != null; previous = previous.GetPrevious())
 						{
-							if (dummyOwnerMap.eval_s(previous.eval_c()) != node)
+							if (dummyOwnerMap.eval_s(previous.GetElement()) != node)
 							{
 								break;
 							}
-							eval_c4 dummy = (eval_c4)previous.eval_c();
+							eval_c4 dummy = (eval_c4)previous.GetElement();
 							ap constraint = GetDummyConstraint(dummy);
 							if (constraint.eval_b())
 							{
-								leftNodes.eval_c(dummy);
+								leftNodes.AddFirst(dummy);
 							}
 							else if (constraint.eval_g())
 							{
-								topBeforeNodes.eval_c(dummy);
+								topBeforeNodes.AddFirst(dummy);
 							}
 							else if (constraint.eval_d())
 							{
-								bottomBeforeNodes.eval_c(dummy);
+								bottomBeforeNodes.AddFirst(dummy);
 							}
 						}
-						eval_cx next = cell.vmethod_0();
-						while (next != null && dummyOwnerMap.eval_s(next.eval_c()) == node)
+						DLinkNode next = cell.GetNext();
+						while (next != null && dummyOwnerMap.eval_s(next.GetElement()) == node)
 						{
-							eval_c4 dummy2 = (eval_c4)next.eval_c();
+							eval_c4 dummy2 = (eval_c4)next.GetElement();
 							ap constraint2 = GetDummyConstraint(dummy2);
 							if (constraint2.eval_a())
 							{
-								rightNodes.vmethod_0(dummy2);
+								rightNodes.Add(dummy2);
 							}
 							else if (constraint2.eval_g())
 							{
-								topAfterNodes.vmethod_0(dummy2);
+								topAfterNodes.Add(dummy2);
 							}
 							else if (constraint2.eval_d())
 							{
-								bottomAfterNodes.vmethod_0(dummy2);
+								bottomAfterNodes.Add(dummy2);
 							}
-							next = next.vmethod_0();
+							next = next.GetNext();
 						}
 						// Jumps past the helpers owned by this node so they are not visited as
 						// nodes of their own.
@@ -607,7 +607,7 @@ namespace ZalmeNia.Core
 					}
 					else
 					{
-						cell = cell.vmethod_0();
+						cell = cell.GetNext();
 					}
 				}
 			}
@@ -624,7 +624,7 @@ namespace ZalmeNia.Core
 					offsetY += layerInfos[j - 1].double_3 + layerInfos[j - 1].double_5 + layerInfos[j - 1].eval_j;
 				}
 				offsetY += info.double_2 + info.double_4 + info.eval_i + info.double_6;
-				for (eval_q nodes = layers[j].vmethod_9(); nodes.imethod_0(); nodes.imethod_1())
+				for (INodeCursor nodes = layers[j].GetValuesIterator(); nodes.imethod_0(); nodes.imethod_1())
 				{
 					eval_c4 layerNode = nodes.imethod_5();
 					graph.eval_bt(layerNode, graph.vmethod_10(layerNode), graph.vmethod_11(layerNode) + offsetY);
@@ -636,15 +636,15 @@ namespace ZalmeNia.Core
 			}
 			for (int k = 0; k < layers.Length; k++)
 			{
-				eval_l layer2 = layers[k];
-				for (eval_q nodes2 = layer2.vmethod_9(); nodes2.imethod_0(); nodes2.imethod_1())
+				YValuesLinkedList layer2 = layers[k];
+				for (INodeCursor nodes2 = layer2.GetValuesIterator(); nodes2.imethod_0(); nodes2.imethod_1())
 				{
 					eval_c4 layerNode2 = nodes2.imethod_5();
 					if (dummyOwnerMap.eval_s(layerNode2) != null)
 					{
 						// Helpers are taken out of the layers before routing. Their edges are
 						// rerouted to the real owner further on.
-						layer2.eval_b(nodes2);
+						layer2.RemoveCurrent(nodes2);
 					}
 				}
 			}
@@ -653,7 +653,7 @@ namespace ZalmeNia.Core
 			for (int l = 0; l < layers.Length; l++)
 			{
 				eval_ci layerInfo = layerInfos[l];
-				for (eval_q nodes3 = layers[l].vmethod_9(); nodes3.imethod_0(); nodes3.imethod_1())
+				for (INodeCursor nodes3 = layers[l].GetValuesIterator(); nodes3.imethod_0(); nodes3.imethod_1())
 				{
 					eval_c4 node2 = nodes3.imethod_5();
 					if (sameLayerEdges.vmethod_3(node2))
@@ -661,12 +661,12 @@ namespace ZalmeNia.Core
 						continue;
 					}
 					SideNodes sides2 = (SideNodes)sideNodesMap.eval_s(node2);
-					eval_l right = sides2.rightNodes;
-					eval_l left = sides2.leftNodes;
-					eval_l topAfter = sides2.topAfterNodes;
-					eval_l topBefore = sides2.topBeforeNodes;
-					eval_l bottomAfter = sides2.bottomAfterNodes;
-					eval_l bottomBefore = sides2.bottomBeforeNodes;
+					YValuesLinkedList right = sides2.rightNodes;
+					YValuesLinkedList left = sides2.leftNodes;
+					YValuesLinkedList topAfter = sides2.topAfterNodes;
+					YValuesLinkedList topBefore = sides2.topBeforeNodes;
+					YValuesLinkedList bottomAfter = sides2.bottomAfterNodes;
+					YValuesLinkedList bottomBefore = sides2.bottomBeforeNodes;
 					eval_o nodeOutEdges = sides2.outEdges;
 					eval_o nodeInEdges = sides2.inEdges;
 					int sameLayerRight = 0;
@@ -700,7 +700,7 @@ namespace ZalmeNia.Core
 							// helpers share a single spacing. Same-layer edges come after the
 							// group ports and after helpers whose edge comes in.
 							double portY = nodeY + offset + spacing * (double)(groupInfo.eval_a_2.Count + CountSingleInEdgeNodes(right));
-							for (eval_b9 edges = sameLayerInfo.eval_o_0.vmethod_9(); edges.imethod_0(); edges.imethod_1())
+							for (IEdgeCursor edges = sameLayerInfo.eval_o_0.vmethod_9(); edges.imethod_0(); edges.imethod_1())
 							{
 								eval_dg edge = edges.imethod_4();
 								graph.eval_p(edge);
@@ -708,7 +708,7 @@ namespace ZalmeNia.Core
 								{
 									if (!HasStrongSourcePort(edge))
 									{
-										graph.eval_d(edge, new eval_ax(nodeX + nodeWidth, portY));
+										graph.eval_d(edge, new Vector2d(nodeX + nodeWidth, portY));
 									}
 								}
 								else
@@ -716,7 +716,7 @@ namespace ZalmeNia.Core
 									// The result is ignored. The target port is always set here,
 									// even when it is strong.
 									HasStrongTargetPort(edge);
-									graph.eval_a(edge, new eval_ax(nodeX + nodeWidth, portY));
+									graph.eval_a(edge, new Vector2d(nodeX + nodeWidth, portY));
 								}
 								portY += spacing;
 								graph.vmethod_0(edge);
@@ -728,7 +728,7 @@ namespace ZalmeNia.Core
 							double spacing2 = vmethod_8(nodeHeight, count2);
 							double offset2 = vmethod_9(nodeHeight, count2, spacing2);
 							double portY2 = nodeY + offset2 + spacing2 * (double)(groupInfo.eval_a_4.Count + CountSingleInEdgeNodes(left));
-							for (eval_b9 edges2 = sameLayerInfo.eval_o_1.vmethod_9(); edges2.imethod_0(); edges2.imethod_1())
+							for (IEdgeCursor edges2 = sameLayerInfo.eval_o_1.vmethod_9(); edges2.imethod_0(); edges2.imethod_1())
 							{
 								eval_dg edge2 = edges2.imethod_4();
 								graph.eval_p(edge2);
@@ -736,12 +736,12 @@ namespace ZalmeNia.Core
 								{
 									if (!HasStrongSourcePort(edge2))
 									{
-										graph.eval_d(edge2, new eval_ax(nodeX, portY2));
+										graph.eval_d(edge2, new Vector2d(nodeX, portY2));
 									}
 								}
 								else if (!HasStrongTargetPort(edge2))
 								{
-									graph.eval_a(edge2, new eval_ax(nodeX, portY2));
+									graph.eval_a(edge2, new Vector2d(nodeX, portY2));
 								}
 								portY2 += spacing2;
 								graph.vmethod_0(edge2);
@@ -750,15 +750,15 @@ namespace ZalmeNia.Core
 					}
 					if (right.Count > 0)
 					{
-						right.vmethod_7(rightComparer);
+						right.Sort(rightComparer);
 						int count3 = groupInfo.eval_a_2.Count + right.Count + sameLayerRight + groupInfo.eval_a_3.Count;
 						double spacing3 = vmethod_8(nodeHeight, count3);
 						double offset3 = vmethod_9(nodeHeight, count3, spacing3);
 						double portY3 = nodeY + offset3 + spacing3 * (double)groupInfo.eval_a_2.Count;
 						bool first = true;
-						while (!right.eval_u())
+						while (!right.IsEmpty())
 						{
-							eval_c4 dummy3 = right.eval_b();
+							eval_c4 dummy3 = right.RemoveFirstValue();
 							// A helper with one out-edge stands for an edge that leaves the owner.
 							// Otherwise it stands for an edge that enters the owner.
 							if (HasSingleOutEdge(dummy3))
@@ -771,22 +771,22 @@ namespace ZalmeNia.Core
 									portY3 += spacing3 * (double)sameLayerRight;
 								}
 								eval_dg edge3 = dummy3.eval_h();
-								eval_al path = graph.eval_d(edge3);
-								eval_ax lastPoint = (eval_ax)path.vmethod_4();
+								LinkedList path = graph.eval_d(edge3);
+								Vector2d lastPoint = (Vector2d)path.RemoveFirst();
 								// The edge leaves the layer band vertically, turns to the port
 								// height and runs into the side of the node. Strong ports use the
 								// stored offset relative to the node centre.
-								path.eval_c(new eval_ax(lastPoint.method_0(), layerInfo.vmethod_1()));
+								path.AddFirst(new Vector2d(lastPoint.GetX(), layerInfo.vmethod_1()));
 								if (HasStrongSourcePort(edge3))
 								{
-									eval_ax originalPoint = (eval_ax)originalSourcePoints.eval_s(edge3);
-									path.eval_c(new eval_ax(lastPoint.method_0(), originalPoint.method_1() + graph.eval_bm(node2)));
-									path.eval_c(new eval_ax(originalPoint.method_0() + graph.eval_bl(node2), originalPoint.method_1() + graph.eval_bm(node2)));
+									Vector2d originalPoint = (Vector2d)originalSourcePoints.eval_s(edge3);
+									path.AddFirst(new Vector2d(lastPoint.GetX(), originalPoint.GetY() + graph.eval_bm(node2)));
+									path.AddFirst(new Vector2d(originalPoint.GetX() + graph.eval_bl(node2), originalPoint.GetY() + graph.eval_bm(node2)));
 								}
 								else
 								{
-									path.eval_c(new eval_ax(lastPoint.method_0(), portY3));
-									path.eval_c(new eval_ax(nodeX + nodeWidth, portY3));
+									path.AddFirst(new Vector2d(lastPoint.GetX(), portY3));
+									path.AddFirst(new Vector2d(nodeX + nodeWidth, portY3));
 								}
 								// The edge is moved back from the helper to the real node before
 								// the helper is removed.
@@ -796,19 +796,19 @@ namespace ZalmeNia.Core
 							else
 							{
 								eval_dg edge4 = dummy3.eval_b();
-								eval_al path2 = graph.eval_d(edge4);
-								eval_ax firstPoint = (eval_ax)path2.eval_s();
-								path2.eval_e(new eval_ax(firstPoint.method_0(), layerInfo.vmethod_0()));
+								LinkedList path2 = graph.eval_d(edge4);
+								Vector2d firstPoint = (Vector2d)path2.RemoveLast();
+								path2.AddLast(new Vector2d(firstPoint.GetX(), layerInfo.vmethod_0()));
 								if (HasStrongTargetPort(edge4))
 								{
-									eval_ax originalPoint2 = (eval_ax)originalTargetPoints.eval_s(edge4);
-									path2.eval_e(new eval_ax(firstPoint.method_0(), originalPoint2.method_1() + graph.eval_bm(node2)));
-									path2.eval_e(new eval_ax(originalPoint2.method_0() + graph.eval_bl(node2), originalPoint2.method_1() + graph.eval_bm(node2)));
+									Vector2d originalPoint2 = (Vector2d)originalTargetPoints.eval_s(edge4);
+									path2.AddLast(new Vector2d(firstPoint.GetX(), originalPoint2.GetY() + graph.eval_bm(node2)));
+									path2.AddLast(new Vector2d(originalPoint2.GetX() + graph.eval_bl(node2), originalPoint2.GetY() + graph.eval_bm(node2)));
 								}
 								else
 								{
-									path2.eval_e(new eval_ax(firstPoint.method_0(), portY3));
-									path2.eval_e(new eval_ax(nodeX + nodeWidth, portY3));
+									path2.AddLast(new Vector2d(firstPoint.GetX(), portY3));
+									path2.AddLast(new Vector2d(nodeX + nodeWidth, portY3));
 								}
 								graph.eval_b(edge4, edge4.eval_d(), node2);
 								graph.eval_b(edge4, path2);
@@ -819,15 +819,15 @@ namespace ZalmeNia.Core
 					}
 					if (left.Count > 0)
 					{
-						left.vmethod_7(leftComparer);
+						left.Sort(leftComparer);
 						int count4 = groupInfo.eval_a_4.Count + left.Count + sameLayerLeft + groupInfo.eval_a_5.Count;
 						double spacing4 = vmethod_8(nodeHeight, count4);
 						double offset4 = vmethod_9(nodeHeight, count4, spacing4);
 						double portY4 = nodeY + offset4 + spacing4 * (double)groupInfo.eval_a_4.Count;
 						bool first2 = true;
-						while (!left.eval_u())
+						while (!left.IsEmpty())
 						{
-							eval_c4 dummy4 = left.eval_b();
+							eval_c4 dummy4 = left.RemoveFirstValue();
 							if (HasSingleOutEdge(dummy4))
 							{
 								if (first2)
@@ -836,19 +836,19 @@ namespace ZalmeNia.Core
 									portY4 += spacing4 * (double)sameLayerLeft;
 								}
 								eval_dg edge5 = dummy4.eval_h();
-								eval_al path3 = graph.eval_d(edge5);
-								eval_ax lastPoint2 = (eval_ax)path3.vmethod_4();
-								path3.vmethod_5(new eval_ax(lastPoint2.method_0(), layerInfo.vmethod_1()));
+								LinkedList path3 = graph.eval_d(edge5);
+								Vector2d lastPoint2 = (Vector2d)path3.RemoveFirst();
+								path3.Push(new Vector2d(lastPoint2.GetX(), layerInfo.vmethod_1()));
 								if (HasStrongSourcePort(edge5))
 								{
-									eval_ax originalPoint3 = (eval_ax)originalSourcePoints.eval_s(edge5);
-									path3.eval_c(new eval_ax(lastPoint2.method_0(), originalPoint3.method_1() + graph.eval_bm(node2)));
-									path3.eval_c(new eval_ax(originalPoint3.method_0() + graph.eval_bl(node2), originalPoint3.method_1() + graph.eval_bm(node2)));
+									Vector2d originalPoint3 = (Vector2d)originalSourcePoints.eval_s(edge5);
+									path3.AddFirst(new Vector2d(lastPoint2.GetX(), originalPoint3.GetY() + graph.eval_bm(node2)));
+									path3.AddFirst(new Vector2d(originalPoint3.GetX() + graph.eval_bl(node2), originalPoint3.GetY() + graph.eval_bm(node2)));
 								}
 								else
 								{
-									path3.eval_c(new eval_ax(lastPoint2.method_0(), portY4));
-									path3.eval_c(new eval_ax(nodeX, portY4));
+									path3.AddFirst(new Vector2d(lastPoint2.GetX(), portY4));
+									path3.AddFirst(new Vector2d(nodeX, portY4));
 								}
 								graph.eval_b(edge5, node2, edge5.eval_a());
 								graph.eval_b(edge5, path3);
@@ -856,19 +856,19 @@ namespace ZalmeNia.Core
 							else
 							{
 								eval_dg edge6 = dummy4.eval_b();
-								eval_al path4 = graph.eval_d(edge6);
-								eval_ax firstPoint2 = (eval_ax)path4.eval_s();
-								path4.eval_e(new eval_ax(firstPoint2.method_0(), layerInfo.vmethod_0()));
+								LinkedList path4 = graph.eval_d(edge6);
+								Vector2d firstPoint2 = (Vector2d)path4.RemoveLast();
+								path4.AddLast(new Vector2d(firstPoint2.GetX(), layerInfo.vmethod_0()));
 								if (HasStrongTargetPort(edge6))
 								{
-									eval_ax originalPoint4 = (eval_ax)originalTargetPoints.eval_s(edge6);
-									path4.eval_e(new eval_ax(firstPoint2.method_0(), originalPoint4.method_1() + graph.eval_bm(node2)));
-									path4.eval_e(new eval_ax(originalPoint4.method_0() + graph.eval_bl(node2), originalPoint4.method_1() + graph.eval_bm(node2)));
+									Vector2d originalPoint4 = (Vector2d)originalTargetPoints.eval_s(edge6);
+									path4.AddLast(new Vector2d(firstPoint2.GetX(), originalPoint4.GetY() + graph.eval_bm(node2)));
+									path4.AddLast(new Vector2d(originalPoint4.GetX() + graph.eval_bl(node2), originalPoint4.GetY() + graph.eval_bm(node2)));
 								}
 								else
 								{
-									path4.eval_e(new eval_ax(firstPoint2.method_0(), portY4));
-									path4.eval_e(new eval_ax(nodeX, portY4));
+									path4.AddLast(new Vector2d(firstPoint2.GetX(), portY4));
+									path4.AddLast(new Vector2d(nodeX, portY4));
 								}
 								graph.eval_b(edge6, edge6.eval_d(), node2);
 								graph.eval_b(edge6, path4);
@@ -893,24 +893,24 @@ namespace ZalmeNia.Core
 						// Top-before edges use stacked rows above the layer, one distance apart.
 						// The first row is the highest one, so paths do not cross.
 						double rowY = layerInfo.double_0 - layerInfo.double_2 - (double)topBefore.Count * rowDistance;
-						while (!topBefore.eval_u())
+						while (!topBefore.IsEmpty())
 						{
-							eval_c4 dummy5 = topBefore.eval_b();
+							eval_c4 dummy5 = topBefore.RemoveFirstValue();
 							eval_dg edge7 = dummy5.eval_h();
-							eval_al path5 = graph.eval_d(edge7);
-							eval_ax lastPoint3 = (eval_ax)path5.vmethod_4();
-							path5.eval_c(new eval_ax(lastPoint3.method_0(), layerInfo.vmethod_1()));
-							path5.eval_c(new eval_ax(lastPoint3.method_0(), rowY));
+							LinkedList path5 = graph.eval_d(edge7);
+							Vector2d lastPoint3 = (Vector2d)path5.RemoveFirst();
+							path5.AddFirst(new Vector2d(lastPoint3.GetX(), layerInfo.vmethod_1()));
+							path5.AddFirst(new Vector2d(lastPoint3.GetX(), rowY));
 							if (HasStrongSourcePort(edge7))
 							{
-								eval_ax originalPoint5 = (eval_ax)originalSourcePoints.eval_s(edge7);
-								path5.eval_c(new eval_ax(originalPoint5.method_0() + graph.eval_bl(node2), rowY));
-								path5.eval_c(new eval_ax(originalPoint5.method_0() + graph.eval_bl(node2), originalPoint5.method_1() + graph.eval_bm(node2)));
+								Vector2d originalPoint5 = (Vector2d)originalSourcePoints.eval_s(edge7);
+								path5.AddFirst(new Vector2d(originalPoint5.GetX() + graph.eval_bl(node2), rowY));
+								path5.AddFirst(new Vector2d(originalPoint5.GetX() + graph.eval_bl(node2), originalPoint5.GetY() + graph.eval_bm(node2)));
 							}
 							else
 							{
-								path5.eval_c(new eval_ax(portX, rowY));
-								path5.eval_c(new eval_ax(portX, topY));
+								path5.AddFirst(new Vector2d(portX, rowY));
+								path5.AddFirst(new Vector2d(portX, topY));
 								portX -= spacing5;
 							}
 							rowY += rowDistance;
@@ -928,24 +928,24 @@ namespace ZalmeNia.Core
 						// Top-after edges start at the row nearest the layer and move up, the
 						// mirror of topBefore, so the two sets nest.
 						double rowY2 = layerInfo.double_0 - layerInfo.double_2 - rowDistance2;
-						while (!topAfter.eval_u())
+						while (!topAfter.IsEmpty())
 						{
-							eval_c4 dummy6 = topAfter.eval_b();
+							eval_c4 dummy6 = topAfter.RemoveFirstValue();
 							eval_dg edge8 = dummy6.eval_h();
-							eval_al path6 = graph.eval_d(edge8);
-							eval_ax lastPoint4 = (eval_ax)path6.vmethod_4();
-							path6.eval_c(new eval_ax(lastPoint4.method_0(), layerInfo.vmethod_1()));
-							path6.eval_c(new eval_ax(lastPoint4.method_0(), rowY2));
+							LinkedList path6 = graph.eval_d(edge8);
+							Vector2d lastPoint4 = (Vector2d)path6.RemoveFirst();
+							path6.AddFirst(new Vector2d(lastPoint4.GetX(), layerInfo.vmethod_1()));
+							path6.AddFirst(new Vector2d(lastPoint4.GetX(), rowY2));
 							if (HasStrongSourcePort(edge8))
 							{
-								eval_ax originalPoint6 = (eval_ax)originalSourcePoints.eval_s(edge8);
-								path6.eval_c(new eval_ax(originalPoint6.method_0() + graph.eval_bl(node2), rowY2));
-								path6.eval_c(new eval_ax(originalPoint6.method_0() + graph.eval_bl(node2), originalPoint6.method_1() + graph.eval_bm(node2)));
+								Vector2d originalPoint6 = (Vector2d)originalSourcePoints.eval_s(edge8);
+								path6.AddFirst(new Vector2d(originalPoint6.GetX() + graph.eval_bl(node2), rowY2));
+								path6.AddFirst(new Vector2d(originalPoint6.GetX() + graph.eval_bl(node2), originalPoint6.GetY() + graph.eval_bm(node2)));
 							}
 							else
 							{
-								path6.eval_c(new eval_ax(portX2, rowY2));
-								path6.eval_c(new eval_ax(portX2, topY2));
+								path6.AddFirst(new Vector2d(portX2, rowY2));
+								path6.AddFirst(new Vector2d(portX2, topY2));
 								portX2 -= spacing6;
 							}
 							rowY2 -= rowDistance2;
@@ -963,24 +963,24 @@ namespace ZalmeNia.Core
 						// Bottom-before edges start at the row furthest from the node and move
 						// closer, so the bends nest with those from the right.
 						double rowY3 = bottomY + (double)bottomBefore.Count * rowDistance3;
-						while (!bottomBefore.eval_u())
+						while (!bottomBefore.IsEmpty())
 						{
-							eval_c4 dummy7 = bottomBefore.eval_b();
+							eval_c4 dummy7 = bottomBefore.RemoveFirstValue();
 							eval_dg edge9 = dummy7.eval_b();
-							eval_al path7 = graph.eval_d(edge9);
-							eval_ax firstPoint3 = (eval_ax)path7.eval_s();
-							path7.eval_e(new eval_ax(firstPoint3.method_0(), layerInfo.vmethod_0()));
-							path7.eval_e(new eval_ax(firstPoint3.method_0(), rowY3));
+							LinkedList path7 = graph.eval_d(edge9);
+							Vector2d firstPoint3 = (Vector2d)path7.RemoveLast();
+							path7.AddLast(new Vector2d(firstPoint3.GetX(), layerInfo.vmethod_0()));
+							path7.AddLast(new Vector2d(firstPoint3.GetX(), rowY3));
 							if (HasStrongTargetPort(edge9))
 							{
-								eval_ax originalPoint7 = (eval_ax)originalTargetPoints.eval_s(edge9);
-								path7.eval_e(new eval_ax(originalPoint7.method_0() + graph.eval_bl(node2), rowY3));
-								path7.eval_e(new eval_ax(originalPoint7.method_0() + graph.eval_bl(node2), originalPoint7.method_1() + graph.eval_bm(node2)));
+								Vector2d originalPoint7 = (Vector2d)originalTargetPoints.eval_s(edge9);
+								path7.AddLast(new Vector2d(originalPoint7.GetX() + graph.eval_bl(node2), rowY3));
+								path7.AddLast(new Vector2d(originalPoint7.GetX() + graph.eval_bl(node2), originalPoint7.GetY() + graph.eval_bm(node2)));
 							}
 							else
 							{
-								path7.eval_e(new eval_ax(portX3, rowY3));
-								path7.eval_e(new eval_ax(portX3, bottomY));
+								path7.AddLast(new Vector2d(portX3, rowY3));
+								path7.AddLast(new Vector2d(portX3, bottomY));
 								portX3 -= spacing7;
 							}
 							rowY3 -= rowDistance3;
@@ -996,24 +996,24 @@ namespace ZalmeNia.Core
 						double portX4 = graph.vmethod_10(node2) + graph.eval_bp(node2) - bottomOffset - bottomSpacing * (double)groupInfo.eval_a_1.Count;
 						double bottomY2 = graph.vmethod_11(node2) + graph.eval_bq(node2);
 						double rowY4 = bottomY2 + rowDistance4;
-						while (!bottomAfter.eval_u())
+						while (!bottomAfter.IsEmpty())
 						{
-							eval_c4 dummy8 = bottomAfter.eval_b();
+							eval_c4 dummy8 = bottomAfter.RemoveFirstValue();
 							eval_dg edge10 = dummy8.eval_b();
-							eval_al path8 = graph.eval_d(edge10);
-							eval_ax firstPoint4 = (eval_ax)path8.eval_s();
-							path8.eval_e(new eval_ax(firstPoint4.method_0(), layerInfo.vmethod_0()));
-							path8.eval_e(new eval_ax(firstPoint4.method_0(), rowY4));
+							LinkedList path8 = graph.eval_d(edge10);
+							Vector2d firstPoint4 = (Vector2d)path8.RemoveLast();
+							path8.AddLast(new Vector2d(firstPoint4.GetX(), layerInfo.vmethod_0()));
+							path8.AddLast(new Vector2d(firstPoint4.GetX(), rowY4));
 							if (HasStrongTargetPort(edge10))
 							{
-								eval_ax originalPoint8 = (eval_ax)originalTargetPoints.eval_s(edge10);
-								path8.eval_e(new eval_ax(originalPoint8.method_0() + graph.eval_bl(node2), rowY4));
-								path8.eval_e(new eval_ax(originalPoint8.method_0() + graph.eval_bl(node2), originalPoint8.method_1() + graph.eval_bm(node2)));
+								Vector2d originalPoint8 = (Vector2d)originalTargetPoints.eval_s(edge10);
+								path8.AddLast(new Vector2d(originalPoint8.GetX() + graph.eval_bl(node2), rowY4));
+								path8.AddLast(new Vector2d(originalPoint8.GetX() + graph.eval_bl(node2), originalPoint8.GetY() + graph.eval_bm(node2)));
 							}
 							else
 							{
-								path8.eval_e(new eval_ax(portX4, rowY4));
-								path8.eval_e(new eval_ax(portX4, bottomY2));
+								path8.AddLast(new Vector2d(portX4, rowY4));
+								path8.AddLast(new Vector2d(portX4, bottomY2));
 								portX4 -= spacing8;
 							}
 							rowY4 += rowDistance4;
@@ -1022,25 +1022,25 @@ namespace ZalmeNia.Core
 							graph.eval_h(dummy8);
 						}
 					}
-					while (!nodeInEdges.eval_u())
+					while (!nodeInEdges.IsEmpty())
 					{
 						eval_dg inEdge = nodeInEdges.eval_b();
-						eval_ax targetPoint = graph.eval_i(inEdge);
+						Vector2d targetPoint = graph.eval_i(inEdge);
 						// A bend is added at the layer edge only when the end point lies more than
 						// 12 inside the band, so the edge enters straight down.
-						if (layerInfo.vmethod_0() + 12.0 < targetPoint.method_1())
+						if (layerInfo.vmethod_0() + 12.0 < targetPoint.GetY())
 						{
-							graph.eval_bd(inEdge).eval_p(targetPoint.method_0(), layerInfo.vmethod_0());
+							graph.eval_bd(inEdge).eval_p(targetPoint.GetX(), layerInfo.vmethod_0());
 						}
 					}
-					while (!nodeOutEdges.eval_u())
+					while (!nodeOutEdges.IsEmpty())
 					{
 						eval_dg outEdge = nodeOutEdges.eval_b();
-						eval_ax sourcePoint = graph.eval_j(outEdge);
-						if (layerInfo.vmethod_1() - 12.0 > sourcePoint.method_1())
+						Vector2d sourcePoint = graph.eval_j(outEdge);
+						if (layerInfo.vmethod_1() - 12.0 > sourcePoint.GetY())
 						{
-							eval_al path9 = graph.eval_b(outEdge);
-							path9.eval_c(new eval_ax(sourcePoint.method_0(), layerInfo.vmethod_1()));
+							LinkedList path9 = graph.eval_b(outEdge);
+							path9.AddFirst(new Vector2d(sourcePoint.GetX(), layerInfo.vmethod_1()));
 							graph.eval_a(outEdge, path9);
 						}
 					}
@@ -1048,17 +1048,17 @@ namespace ZalmeNia.Core
 			}
 			for (int m = 0; m < layers.Length; m++)
 			{
-				eval_l layer3 = layers[m];
-				for (eval_cx cell2 = layer3.eval_o(); cell2 != null; cell2 = cell2.vmethod_0())
+				YValuesLinkedList layer3 = layers[m];
+				for (DLinkNode cell2 = layer3.GetFirstNode(); cell2 != null; cell2 = cell2.GetNext())
 				{
-					eval_c4 node3 = (eval_c4)cell2.eval_c();
+					eval_c4 node3 = (eval_c4)cell2.GetElement();
 					eval_x.eval_a sameLayerInfo2 = sameLayerEdges.vmethod_4(node3);
 					if (sameLayerInfo2 != null && sameLayerInfo2.eval_c4_0 != null)
 					{
 						// Removes the node the same-layer helper added and the cell just before
 						// this node. That cell is assumed to hold it.
 						graph.eval_h(sameLayerInfo2.eval_c4_0);
-						layer3.eval_c(cell2.vmethod_1());
+						layer3.RemoveNode(cell2.GetPrevious());
 					}
 				}
 			}
@@ -1134,12 +1134,12 @@ namespace ZalmeNia.Core
 			return node.eval_a() == 1;
 		}
 
-		private int CountSingleInEdgeNodes(eval_l nodes)
+		private int CountSingleInEdgeNodes(YValuesLinkedList nodes)
 		{
 			int count = 0;
-			for (eval_cx cell = nodes.eval_o(); cell != null; cell = cell.vmethod_0())
+			for (DLinkNode cell = nodes.GetFirstNode(); cell != null; cell = cell.GetNext())
 			{
-				if (HasSingleInEdge((eval_c4)cell.eval_c()))
+				if (HasSingleInEdge((eval_c4)cell.GetElement()))
 				{
 					count++;
 				}
@@ -1147,7 +1147,7 @@ namespace ZalmeNia.Core
 			return count;
 		}
 
-		internal virtual eval_ci[] vmethod_10(eval_l[] layers)
+		internal virtual eval_ci[] vmethod_10(YValuesLinkedList[] layers)
 		{
 			double distance = minimumDistance;
 			// One extra entry is allocated beyond the layers. The port group helper may use it
@@ -1155,15 +1155,15 @@ namespace ZalmeNia.Core
 			eval_ci[] infos = new eval_ci[layers.Length + 1];
 			for (int i = 0; i < layers.Length; i++)
 			{
-				eval_l layer = layers[i];
+				YValuesLinkedList layer = layers[i];
 				eval_ci info = new eval_ci();
 				infos[i] = info;
 				info.double_0 = double.MaxValue;
 				info.double_1 = double.MinValue;
-				for (eval_q nodes = layer.vmethod_9(); nodes.imethod_0(); nodes.imethod_1())
+				for (INodeCursor nodes = layer.GetValuesIterator(); nodes.imethod_0(); nodes.imethod_1())
 				{
 					eval_c4 node = nodes.imethod_5();
-					eval_az bounds = graph.eval_bc(node);
+					INodeLayout bounds = graph.eval_bc(node);
 					info.double_0 = Math.Min(info.double_0, bounds.imethod_1());
 					info.double_1 = Math.Max(info.double_1, bounds.imethod_1() + bounds.eval_aa());
 				}
@@ -1172,7 +1172,7 @@ namespace ZalmeNia.Core
 			for (int j = 0; j < layers.Length; j++)
 			{
 				eval_ci info2 = infos[j];
-				for (eval_q nodes2 = layers[j].vmethod_9(); nodes2.imethod_0(); nodes2.imethod_1())
+				for (INodeCursor nodes2 = layers[j].GetValuesIterator(); nodes2.imethod_0(); nodes2.imethod_1())
 				{
 					eval_c4 node2 = nodes2.imethod_5();
 					SideNodes sides = (SideNodes)sideNodesMap.eval_s(node2);
@@ -1197,23 +1197,23 @@ namespace ZalmeNia.Core
 
 		private class SideNodes
 		{
-			internal eval_l rightNodes;
+			internal YValuesLinkedList rightNodes;
 
-			internal eval_l leftNodes;
+			internal YValuesLinkedList leftNodes;
 
-			internal eval_l topAfterNodes;
+			internal YValuesLinkedList topAfterNodes;
 
-			internal eval_l topBeforeNodes;
+			internal YValuesLinkedList topBeforeNodes;
 
-			internal eval_l bottomAfterNodes;
+			internal YValuesLinkedList bottomAfterNodes;
 
-			internal eval_l bottomBeforeNodes;
+			internal YValuesLinkedList bottomBeforeNodes;
 
 			internal eval_o inEdges;
 
 			internal eval_o outEdges;
 
-			internal SideNodes(eval_l right, eval_l left, eval_l topAfter, eval_l topBefore, eval_l bottomAfter, eval_l bottomBefore, eval_o incoming, eval_o outgoing)
+			internal SideNodes(YValuesLinkedList right, YValuesLinkedList left, YValuesLinkedList topAfter, YValuesLinkedList topBefore, YValuesLinkedList bottomAfter, YValuesLinkedList bottomBefore, eval_o incoming, eval_o outgoing)
 			{
 				rightNodes = right;
 				leftNodes = left;

@@ -2,7 +2,7 @@ using ZalmeNia.Core;
 
 namespace ZalmeNia.Core
 {
-    public class ZoomAnimation : eval_bm
+    public class ZoomAnimation : PercentAnimation
     {
         private Network.Network network;
         private double fromZoom;
@@ -17,7 +17,7 @@ namespace ZalmeNia.Core
             this.toZoom = zoom;
         }
 
-        public override void eval_r(double fraction)
+        public override void UpdatePercent(double fraction)
         {
             // This interpolates linearly. From 1 to 3, a fraction of 0.5 gives zoom 2.
             this.network.Zoom = this.fromZoom + (this.toZoom - this.fromZoom) * fraction;

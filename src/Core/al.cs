@@ -27,7 +27,7 @@ namespace ZalmeNia.Core
 
 		private eval_b4 edgeData;
 
-		private Dictionary<object, eval_cf> dataProviders;
+		private Dictionary<object, IValueReader> dataProviders;
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public virtual bool eval_k()
@@ -43,7 +43,7 @@ namespace ZalmeNia.Core
 			this.edgeData = new eval_b4(3, 5);
 			this.bool_0 = false;
 			this.bool_1 = false;
-			this.dataProviders = new Dictionary<object, eval_cf>(11);
+			this.dataProviders = new Dictionary<object, IValueReader>(11);
 		}
 
 		public virtual eval_c4 eval_bk()
@@ -239,12 +239,12 @@ namespace ZalmeNia.Core
 			return (eval_c4)this.eval_co_0.vmethod_2();
 		}
 
-		public virtual eval_q vmethod_4()
+		public virtual INodeCursor vmethod_4()
 		{
 			return this.eval_co_0.vmethod_7();
 		}
 
-		public virtual eval_b9 vmethod_5()
+		public virtual IEdgeCursor vmethod_5()
 		{
 			return this.eval_co_1.vmethod_7();
 		}
@@ -257,7 +257,7 @@ namespace ZalmeNia.Core
 			// With both comparers null nothing is sorted.
 			if (incomingComparer != null && outgoingComparer != null)
 			{
-				eval_q nodes = this.vmethod_4();
+				INodeCursor nodes = this.vmethod_4();
 				while (nodes.imethod_0())
 				{
 					nodes.imethod_5().vmethod_14(incomingComparer, 1, buffer);
@@ -268,7 +268,7 @@ namespace ZalmeNia.Core
 			}
 			if (outgoingComparer == null && incomingComparer != null)
 			{
-				eval_q nodes = this.vmethod_4();
+				INodeCursor nodes = this.vmethod_4();
 				while (nodes.imethod_0())
 				{
 					nodes.imethod_5().vmethod_14(incomingComparer, 1, buffer);
@@ -278,7 +278,7 @@ namespace ZalmeNia.Core
 			}
 			if (outgoingComparer != null && incomingComparer == null)
 			{
-				eval_q nodes = this.vmethod_4();
+				INodeCursor nodes = this.vmethod_4();
 				while (nodes.imethod_0())
 				{
 					nodes.imethod_5().vmethod_14(outgoingComparer, 0, buffer);
@@ -287,27 +287,27 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		public virtual eval_a5 eval_n()
+		public virtual INodeMap eval_n()
 		{
 			return this.nodeData.vmethod_0(this.eval_co_0);
 		}
 
-		public virtual eval_am eval_h()
+		public virtual IEdgeMap eval_h()
 		{
 			return this.edgeData.vmethod_1(this.eval_co_1);
 		}
 
-		public virtual void eval_a(eval_a5 nodeMap)
+		public virtual void eval_a(INodeMap nodeMap)
 		{
 			this.nodeData.vmethod_5(nodeMap, this.eval_co_0);
 		}
 
-		public virtual void eval_a(eval_am edgeMap)
+		public virtual void eval_a(IEdgeMap edgeMap)
 		{
 			this.edgeData.vmethod_6(edgeMap, this.eval_co_1);
 		}
 
-		public virtual eval_cf eval_b(object key)
+		public virtual IValueReader eval_b(object key)
 		{
 			if (this.dataProviders.ContainsKey(key))
 			{
@@ -316,7 +316,7 @@ namespace ZalmeNia.Core
 			return null;
 		}
 
-		public virtual void eval_a(object key, eval_cf provider)
+		public virtual void eval_a(object key, IValueReader provider)
 		{
 			this.dataProviders[key] = provider;
 		}
@@ -341,7 +341,7 @@ namespace ZalmeNia.Core
 		internal virtual void vmethod_6()
 		{
 			int index = 0;
-			eval_q nodes = this.vmethod_4();
+			INodeCursor nodes = this.vmethod_4();
 			while (nodes.imethod_0())
 			{
 				nodes.imethod_5().int_1 = index++;
@@ -353,7 +353,7 @@ namespace ZalmeNia.Core
 		internal virtual void vmethod_7()
 		{
 			int index = 0;
-			eval_b9 edges = this.vmethod_5();
+			IEdgeCursor edges = this.vmethod_5();
 			while (edges.imethod_0())
 			{
 				edges.imethod_4().int_0 = index++;

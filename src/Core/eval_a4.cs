@@ -775,7 +775,7 @@ namespace ZalmeNia.Core {
 
 			}
 
-			state.Overlay = new eval_dd(state.NetworkView, eval_aq.eval_a());
+			state.Overlay = new WatermarkCanvas(state.NetworkView, LicenseManager.CreateEvaluationText());
 
 			state.CornerOverlay = null;
 
@@ -2283,7 +2283,7 @@ namespace ZalmeNia.Core {
 
 			eval_de animation = new eval_de(locations);
 
-			animation.eval_a(onCompleted);
+			animation.Start(onCompleted);
 
 			eval_c0.smethod_0(animation);
 
@@ -2317,7 +2317,7 @@ namespace ZalmeNia.Core {
 
 			eval_br animation = new eval_br(locations);
 
-			animation.eval_a(onCompleted);
+			animation.Start(onCompleted);
 
 			eval_c0.smethod_0(animation);
 
@@ -2341,7 +2341,7 @@ namespace ZalmeNia.Core {
 
 			eval_db animation = new eval_db(node, bounds);
 
-			animation.eval_a(onCompleted);
+			animation.Start(onCompleted);
 
 			eval_c0.smethod_0(animation);
 
@@ -2355,9 +2355,9 @@ namespace ZalmeNia.Core {
 
 		{
 
-			public eval_dd Overlay;
+			public WatermarkCanvas Overlay;
 
-			public eval_dd CornerOverlay;
+			public WatermarkCanvas CornerOverlay;
 
 			public System.Windows.Controls.TextBlock Label;
 
@@ -2368,24 +2368,14 @@ namespace ZalmeNia.Core {
 
 
 			/// <summary>
-			/// On the first size change, the overlay is removed and the handler is detached from
-			/// both sources, so this runs only once.
+			/// Every size change of the canvas or the view centres the overlay again and keeps it on
+			/// top.
 			/// </summary>
 			public void OnSizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
 
 			{
 
-				if (this.NetworkView.Children.Contains(this.Overlay))
-
-				{
-
-					this.NetworkView.Children.Remove(this.Overlay);
-
-				}
-
-				this.NetworkView.NetworkCanvas.SizeChanged -= this.SizeHandler;
-
-				this.NetworkView.SizeChanged -= this.SizeHandler;
+				this.CenterOverlay();
 
 			}
 
@@ -2395,7 +2385,7 @@ namespace ZalmeNia.Core {
 
 			{
 
-				this.CornerOverlay.eval_a();
+				this.CornerOverlay.Show();
 
 				// The overlay is placed 8 units in from the bottom-right of the viewport, using
 				// the label's size. The label must already be laid out.
@@ -2411,7 +2401,7 @@ namespace ZalmeNia.Core {
 
 			{
 
-				this.Overlay.eval_a();
+				this.Overlay.Show();
 
 				// This centres a box of 180 by 30 within the viewport.
 				System.Windows.Controls.Canvas.SetLeft(this.Overlay, (this.NetworkView.ScrollViewer.ViewportWidth - 180.0) / 2.0);

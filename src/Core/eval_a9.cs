@@ -15,7 +15,7 @@ namespace ZalmeNia.Core
 		private double siblingGap = 20;
 		private double layerGap = 40;
 		private IComparer<object> comparer = new eval_b3();
-		private eval_a5 shapes;
+		private INodeMap shapes;
 		
 		public override bool eval_ao(eval_b0 parent) 
 		{
@@ -49,7 +49,7 @@ namespace ZalmeNia.Core
 				this.PlaceNodes(this.tree);
 				this.LayoutLayers(this.tree);
 			}
-			while (!links.eval_u()) 
+			while (!links.IsEmpty()) 
 			{
 				eval_dg link = links.eval_b();
 				eval_ba.eval_a(parent.eval_h(link));
@@ -61,7 +61,7 @@ namespace ZalmeNia.Core
 		{
 			if (this.comparer != null) 
 			{
-				eval_q nodes = this.model.vmethod_4();
+				INodeCursor nodes = this.model.vmethod_4();
 				while (nodes.imethod_0()) 
 				{
 					nodes.imethod_5().eval_b(this.comparer);
@@ -76,13 +76,13 @@ namespace ZalmeNia.Core
 		/// </summary>
 		private void LayoutLayers(eval_k layoutTree) 
 		{
-			eval_al[] layers = this.BuildLayers(layoutTree);
+			LinkedList[] layers = this.BuildLayers(layoutTree);
 			double[] heights = new double[layers.Length];
 			for (int i = 0; i < layers.Length; i++) 
 			{
-				eval_al layer = layers[i];
+				LinkedList layer = layers[i];
 				double height = 0;
-				eval_c7 items = layer.eval_p();
+				ICursor items = layer.GetIterator();
 				while (items.imethod_0()) 
 				{
 					eval_c4 node = (eval_c4) items.eval_as();
@@ -96,8 +96,8 @@ namespace ZalmeNia.Core
 				for (int i = 0; i < layers.Length; i++) 
 				{
 					y += this.layerGap + heights[i];
-					eval_al layer = layers[i];
-					eval_c7 items = layer.eval_p();
+					LinkedList layer = layers[i];
+					ICursor items = layer.GetIterator();
 					while (items.imethod_0()) 
 					{
 						eval_c4 node = (eval_c4) items.eval_as();
@@ -112,22 +112,22 @@ namespace ZalmeNia.Core
 		/// One layer is created per tree level. vmethod_1 returns -1 when there is no root, which
 		/// would make the array allocation throw.
 		/// </summary>
-		private eval_al[] BuildLayers(eval_k layoutTree) 
+		private LinkedList[] BuildLayers(eval_k layoutTree) 
 		{
-			eval_al[] layers = new eval_al[layoutTree.vmethod_1()];
+			LinkedList[] layers = new LinkedList[layoutTree.vmethod_1()];
 			for (int i = 0; i < layers.Length; i++) 
 			{
-				layers[i] = new eval_al();
+				layers[i] = new LinkedList();
 			}
 			layoutTree.vmethod_0();
 			this.CollectLayers(layoutTree.vmethod_0(), 0, layers);
 			return layers;
 		}
 		
-		private void CollectLayers(eval_c4 node, int depth, eval_al[] layers) 
+		private void CollectLayers(eval_c4 node, int depth, LinkedList[] layers) 
 		{
-			layers[depth].eval_e(node);
-			eval_q children = node.vmethod_7();
+			layers[depth].AddLast(node);
+			INodeCursor children = node.vmethod_7();
 			while (children.imethod_0()) 
 			{
 				this.CollectLayers(children.imethod_5(), depth + 1, layers);
@@ -148,7 +148,7 @@ namespace ZalmeNia.Core
 		
 		private void PlaceChildren(eval_c4 parent) 
 		{
-			eval_q children = parent.vmethod_7();
+			INodeCursor children = parent.vmethod_7();
 			while (children.imethod_0()) 
 			{
 				eval_c4 child = children.imethod_5();
@@ -171,7 +171,7 @@ namespace ZalmeNia.Core
 				this.shapes.eval_a2(node, new SubtreeShape(this, node));
 				return;
 			}
-			eval_q children = node.vmethod_7();
+			INodeCursor children = node.vmethod_7();
 			eval_c4 child = children.imethod_5();
 			children.imethod_1();
 			this.ComputeShape(child);
@@ -183,8 +183,8 @@ namespace ZalmeNia.Core
 			// offset 0 and sits directly below.
 			if (!children.imethod_0()) 
 			{
-				shape.LeftContour.eval_c(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
-				shape.RightContour.eval_c(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
+				shape.LeftContour.AddFirst(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
+				shape.RightContour.AddFirst(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
 				this.shapes.eval_a2(node, shape);
 				return;
 			}
@@ -194,8 +194,8 @@ namespace ZalmeNia.Core
 				children.imethod_1();
 				this.ComputeShape(child);
 				childShape = (SubtreeShape) this.shapes.eval_s(child);
-				eval_c7 rightSide = shape.RightContour.eval_p();
-				eval_c7 leftSide = childShape.LeftContour.eval_p();
+				ICursor rightSide = shape.RightContour.GetIterator();
+				ICursor leftSide = childShape.LeftContour.GetIterator();
 				// The right contour of the siblings packed so far is compared with the new child's
 				// left contour, one layer at a time, down to the shallower depth.
 				double minDistance = 2147483647;
@@ -217,7 +217,7 @@ namespace ZalmeNia.Core
 				// gap of 5 above and siblingGap 20, the offset is 15.
 				childShape.Offset = this.siblingGap - minDistance;
 				leftShift += childShape.Offset;
-				ContourSegment first = (ContourSegment) childShape.RightContour.vmethod_3();
+				ContourSegment first = (ContourSegment) childShape.RightContour.GetFirst();
 				first.Shift = childShape.Offset;
 				// If the packed siblings are deeper than the new child, their lower right contour
 				// is appended to the child's, so later siblings still clear it. Only the first
@@ -229,7 +229,7 @@ namespace ZalmeNia.Core
 					{
 						ContourSegment segment = (ContourSegment) rightSide.eval_as();
 						rightSide.imethod_1();
-						childShape.RightContour.eval_e(new ContourSegment(this, segment.HalfWidth, segment.Shift + shift));
+						childShape.RightContour.AddLast(new ContourSegment(this, segment.HalfWidth, segment.Shift + shift));
 						shift = 0;
 					}
 				}
@@ -241,7 +241,7 @@ namespace ZalmeNia.Core
 					{
 						ContourSegment segment = (ContourSegment) leftSide.eval_as();
 						leftSide.imethod_1();
-						shape.LeftContour.eval_e(new ContourSegment(this, segment.HalfWidth, segment.Shift + shift));
+						shape.LeftContour.AddLast(new ContourSegment(this, segment.HalfWidth, segment.Shift + shift));
 						shift = 0;
 					}
 				}
@@ -252,32 +252,32 @@ namespace ZalmeNia.Core
 			// them by half of the last one centres the parent. For example, a last offset of 60
 			// moves every child by -30.
 			double centerShift = -childShape.Offset / 2;
-			eval_q allChildren = node.vmethod_7();
+			INodeCursor allChildren = node.vmethod_7();
 			while (allChildren.imethod_0()) 
 			{
 				eval_c4 current = allChildren.imethod_5();
 				allChildren.imethod_1();
 				SubtreeShape currentShape = (SubtreeShape) this.shapes.eval_s(current);
 				currentShape.Offset += centerShift;
-				ContourSegment segment = (ContourSegment) currentShape.RightContour.vmethod_3();
+				ContourSegment segment = (ContourSegment) currentShape.RightContour.GetFirst();
 				segment.Shift += centerShift;
-				segment = (ContourSegment) currentShape.LeftContour.vmethod_3();
+				segment = (ContourSegment) currentShape.LeftContour.GetFirst();
 				segment.Shift += centerShift;
 			}
 			// The parent's own segment is pushed on top of both contours last, so it is the first
 			// segment a grandparent compares.
-			shape.LeftContour.eval_c(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
-			shape.RightContour.eval_c(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
+			shape.LeftContour.AddFirst(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
+			shape.RightContour.AddFirst(new ContourSegment(this, this.model.eval_bp(node) / 2, 0));
 		}
 		
 		/// <summary>
 		/// Total shift down a contour, which is the x of its deepest segment relative to the
 		/// contour's top.
 		/// </summary>
-		private double SumShifts(eval_al contour) 
+		private double SumShifts(LinkedList contour) 
 		{
 			double sum = 0;
-			eval_c7 items = contour.eval_p();
+			ICursor items = contour.GetIterator();
 			while (items.imethod_0()) 
 			{
 				ContourSegment segment = (ContourSegment) items.eval_as();
@@ -308,14 +308,14 @@ namespace ZalmeNia.Core
 			
 			internal double Offset;
 			
-			internal eval_al RightContour;
+			internal LinkedList RightContour;
 			
-			internal eval_al LeftContour;
+			internal LinkedList LeftContour;
 			
 			/// <summary>
 			/// Creates empty contours for a node with no children yet.
 			/// </summary>
-			internal SubtreeShape(eval_a9 layouter) : this(layouter, new eval_al(), new eval_al(), 0)
+			internal SubtreeShape(eval_a9 layouter) : this(layouter, new LinkedList(), new LinkedList(), 0)
 			{
 			}
 			
@@ -325,12 +325,12 @@ namespace ZalmeNia.Core
 			internal SubtreeShape(eval_a9 layouter, eval_c4 node) : this(layouter)
 			{
 				ContourSegment segment = new ContourSegment(layouter, this.GetOwner().model.eval_bp(node) / 2, 0);
-				this.LeftContour.eval_c(segment);
+				this.LeftContour.AddFirst(segment);
 				segment = new ContourSegment(layouter, this.GetOwner().model.eval_bp(node) / 2, 0);
-				this.RightContour.eval_c(segment);
+				this.RightContour.AddFirst(segment);
 			}
 			
-			internal SubtreeShape(eval_a9 layouter, eval_al leftContour, eval_al rightContour, double offset) 
+			internal SubtreeShape(eval_a9 layouter, LinkedList leftContour, LinkedList rightContour, double offset) 
 			{
 				this.SetOwner(layouter);
 				this.LeftContour = leftContour;

@@ -4,15 +4,15 @@ using System.Collections.Generic;
 using System.Windows;
 
 namespace ZalmeNia.Core {
-    public class eval_ad : eval_c6 {
-        private eval_a5 layerMap;
-        private eval_cx[] pendingCells;
+    public class eval_ad : IGraphPartitioner {
+        private INodeMap layerMap;
+        private DLinkNode[] pendingCells;
         private int[] positions;
         private eval_c4[] nodeBuffer;
         private double[] weights;
         private IComparer<object> weightComparer;
         private al graph;
-        private eval_l[] layers;
+        private YValuesLinkedList[] layers;
         private eval_da random;
         private long timeLimit;
         private long startTime;
@@ -27,7 +27,7 @@ namespace ZalmeNia.Core {
             }
         }
 
-        public virtual eval_l[] eval_ar(eval_b0 inputGraph, eval_a5 inputLayerMap, int layerCount) {
+        public virtual YValuesLinkedList[] eval_ar(eval_b0 inputGraph, INodeMap inputLayerMap, int layerCount) {
             this.Initialize(inputGraph, inputLayerMap, layerCount);
             this.BuildLayers(false);
             // The first pass uses the graph's existing edge order; only later passes shuffle it.
@@ -58,7 +58,7 @@ namespace ZalmeNia.Core {
             return this.ReleaseAndGetLayers();
         }
 
-        private void Initialize(al sourceGraph, eval_a5 sourceLayerMap, int layerCount) {
+        private void Initialize(al sourceGraph, INodeMap sourceLayerMap, int layerCount) {
             // Converts DateTime ticks to milliseconds since 1970-01-01: ticks count 100 ns, so
             // dividing by 10000 gives milliseconds, and the subtracted constant is the tick count
             // at 1970.
@@ -67,9 +67,9 @@ namespace ZalmeNia.Core {
             this.layerMap = sourceLayerMap;
             this.weightComparer = new WeightComparer(this);
             this.random = new eval_da();
-            this.layers = new eval_l[layerCount];
+            this.layers = new YValuesLinkedList[layerCount];
             for (int i = 0; i < this.layers.Length; i++) {
-                this.layers[i] = new eval_l();
+                this.layers[i] = new YValuesLinkedList();
             }
             this.positions = new int[this.graph.eval_i()];
             this.nodeBuffer = new eval_c4[this.graph.eval_i()];
@@ -89,7 +89,7 @@ namespace ZalmeNia.Core {
         /// Clears the working state so a finished layout does not keep the graph alive;
         /// positionComparer3 and 4 and the positions array are kept.
         /// </summary>
-        private eval_l[] ReleaseAndGetLayers() {
+        private YValuesLinkedList[] ReleaseAndGetLayers() {
             this.layerMap = null;
             this.pendingCells = null;
             this.nodeBuffer = null;
@@ -98,7 +98,7 @@ namespace ZalmeNia.Core {
             this.positionComparer1 = null;
             this.positionComparer0 = null;
             this.graph = null;
-            eval_l[] result = this.layers;
+            YValuesLinkedList[] result = this.layers;
             this.layers = null;
             return result;
         }
@@ -110,9 +110,9 @@ namespace ZalmeNia.Core {
         }
 
         private void ShuffleEdges() {
-            eval_q nodes = this.graph.vmethod_4();
+            INodeCursor nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
-                eval_q neighbours = nodes.imethod_5().vmethod_7();
+                INodeCursor neighbours = nodes.imethod_5().vmethod_7();
                 while (neighbours.imethod_0()) {
                     // Each neighbour gets a random weight that decides where its link lands in the
                     // reorder that follows.
@@ -127,7 +127,7 @@ namespace ZalmeNia.Core {
         private void BuildLayers(bool randomize) {
             int i;
             for (i = 0; i < this.layers.Length; i++) {
-                this.layers[i].vmethod_2();
+                this.layers[i].Clear();
             }
             if (randomize) {
                 this.ShuffleEdges();
@@ -142,7 +142,7 @@ namespace ZalmeNia.Core {
             // so one traversal from it reaches every component.
             eval_c4 root = this.graph.eval_bk();
             this.layerMap.imethod_0(root, 0);
-            eval_q nodes = this.graph.vmethod_4();
+            INodeCursor nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
                 if (nodes.imethod_5().eval_a() == 0 && (object) nodes.imethod_5() != (object) root) {
                     this.graph.eval_bi(root, nodes.imethod_5());
@@ -155,7 +155,7 @@ namespace ZalmeNia.Core {
             collector.vmethod_1(this.graph, root);
             // Drops the root from layer 0 again, then from the graph, before positions are
             // numbered.
-            this.layers[0].vmethod_4();
+            this.layers[0].RemoveFirst();
             this.graph.eval_h(root);
             this.AssignPositions();
         }
@@ -178,13 +178,13 @@ namespace ZalmeNia.Core {
         /// Walks both layers left to right in step, keeping the links still open on each side in a
         /// pending list; each node closes the links that end on it and counts those it passes.
         /// </summary>
-        private int CountCrossingsBetween(eval_al upper, eval_al lower) {
-            eval_c7 upperCursor = upper.eval_p();
-            eval_c7 lowerCursor = lower.eval_p();
-            eval_al upperPending = new eval_al();
-            eval_al lowerPending = new eval_al();
+        private int CountCrossingsBetween(LinkedList upper, LinkedList lower) {
+            ICursor upperCursor = upper.GetIterator();
+            ICursor lowerCursor = lower.GetIterator();
+            LinkedList upperPending = new LinkedList();
+            LinkedList lowerPending = new LinkedList();
             // Reset for every layer pair, so marks from the previous pair never carry over.
-            this.pendingCells = new eval_cx[this.graph.eval_i()];
+            this.pendingCells = new DLinkNode[this.graph.eval_i()];
             int crossings = 0;
             while (upperCursor.imethod_0() && lowerCursor.imethod_0()) {
                 crossings += this.CountCrossingsAt((eval_c4) upperCursor.eval_as(), upperPending, lowerPending, true);
@@ -203,19 +203,19 @@ namespace ZalmeNia.Core {
             return crossings;
         }
 
-        private int CountCrossingsAt(eval_c4 node, eval_al own, eval_al other, bool upward) {
+        private int CountCrossingsAt(eval_c4 node, LinkedList own, LinkedList other, bool upward) {
             int removed = 0;
             int skipped = 0;
             int passed = 0;
             if (this.pendingCells[node.vmethod_5()] != null) {
                 // Scans the pending list from its head up to just past the last cell recorded for
                 // this node, removing each entry for it.
-                for (eval_cx end = this.pendingCells[node.vmethod_5()].vmethod_0(), cell = own.eval_o(); (object) cell != (object) end; cell = cell.vmethod_0()) {
-                    eval_c4 pending = (eval_c4) own.eval_f(cell);
+                for (DLinkNode end = this.pendingCells[node.vmethod_5()].GetNext(), cell = own.GetFirstNode(); (object) cell != (object) end; cell = cell.GetNext()) {
+                    eval_c4 pending = (eval_c4) own.GetElement(cell);
                     if ((object) pending == (object) node) {
                         removed++;
                         passed += skipped;
-                        own.eval_c(cell);
+                        own.RemoveNode(cell);
                         continue;
                     }
                     skipped++;
@@ -231,7 +231,7 @@ namespace ZalmeNia.Core {
                     // Upward links use >=, downward ones > below, so a link between equal
                     // positions is entered only once.
                     if (this.positions[neighbour.vmethod_5()] >= this.positions[node.vmethod_5()]) {
-                        this.pendingCells[neighbour.vmethod_5()] = other.eval_e(neighbour);
+                        this.pendingCells[neighbour.vmethod_5()] = other.AddLast(neighbour);
                     }
                 }
             }
@@ -239,7 +239,7 @@ namespace ZalmeNia.Core {
                 for (eval_dg edge = node.eval_b(); edge != null; edge = edge.vmethod_6()) {
                     eval_c4 neighbour = edge.eval_d();
                     if (this.positions[neighbour.vmethod_5()] > this.positions[node.vmethod_5()]) {
-                        this.pendingCells[neighbour.vmethod_5()] = other.eval_e(neighbour);
+                        this.pendingCells[neighbour.vmethod_5()] = other.AddLast(neighbour);
                     }
                 }
             }
@@ -299,13 +299,13 @@ namespace ZalmeNia.Core {
         private void StraightenChainsForward() {
             // Lines up runs of nodes that each have one link in and one out under the node whose
             // position they should copy, walking links upward from each run.
-            eval_am chainEdges = this.CollectForwardChains();
+            IEdgeMap chainEdges = this.CollectForwardChains();
             int[] original = this.CopyPositions();
-            eval_al[][] chainLevels = new eval_al[this.graph.eval_i()][];
+            LinkedList[][] chainLevels = new LinkedList[this.graph.eval_i()][];
             // First pass, bottom layer up: gives every anchor one level list per layer between it
             // and the farthest chain node seen first, plus one.
             for (int i = this.layers.Length - 1; i >= 0; i--) {
-                eval_c7 cursor = this.layers[i].eval_p();
+                ICursor cursor = this.layers[i].GetIterator();
                 while (cursor.imethod_0()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
                     if (node.eval_a() == 1 && node.eval_k() == 1) {
@@ -313,10 +313,10 @@ namespace ZalmeNia.Core {
                         if (anchor != null && chainLevels[anchor.vmethod_5()] == null) {
                             int length = this.LayerDistance(node, anchor);
                             int anchorIndex = anchor.vmethod_5();
-                            eval_al[] levels;
-                            eval_al[] created = levels = new eval_al[(length + 1)];
+                            LinkedList[] levels;
+                            LinkedList[] created = levels = new LinkedList[(length + 1)];
                             for (int j = created.Length - 1; j >= 0; j--) {
-                                created[j] = new eval_al();
+                                created[j] = new LinkedList();
                             }
                             chainLevels[anchorIndex] = levels;
                         }
@@ -326,8 +326,8 @@ namespace ZalmeNia.Core {
             }
             // Second pass, top layer down, so each level list fills in left-to-right order.
             for (int i = 0; i < this.layers.Length; i++) {
-                eval_c7 cursor;
-                for (cursor = this.layers[i].eval_p(); cursor.imethod_0(); cursor.imethod_1()) {
+                ICursor cursor;
+                for (cursor = this.layers[i].GetIterator(); cursor.imethod_0(); cursor.imethod_1()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
                     if (node.eval_a() == 1 && node.eval_k() == 1) {
                         eval_c4 anchor = (eval_c4) chainEdges.eval_s(node.eval_h());
@@ -337,7 +337,7 @@ namespace ZalmeNia.Core {
                         int anchorIndex = anchor.vmethod_5();
                         // Level 0 is the layer just next to the anchor.
                         int level = this.LayerDistance(node, anchor) - 1;
-                        chainLevels[anchorIndex][level].eval_e(node.eval_b());
+                        chainLevels[anchorIndex][level].AddLast(node.eval_b());
                         continue;
                     }
                     for (eval_dg edge = node.eval_b(); edge != null; edge = edge.vmethod_6()) {
@@ -345,34 +345,34 @@ namespace ZalmeNia.Core {
                         if (anchor != null) {
                             int anchorIndex = anchor.vmethod_5();
                             int level = this.LayerDistance(node, anchor) - 1;
-                            chainLevels[anchorIndex][level].eval_e(edge);
+                            chainLevels[anchorIndex][level].AddLast(edge);
                         }
                     }
                 }
             }
-            eval_q allNodes = this.graph.vmethod_4();
+            INodeCursor allNodes = this.graph.vmethod_4();
             while (allNodes.imethod_0()) {
                 eval_c4 target = allNodes.imethod_5();
                 if (chainLevels[target.vmethod_5()] != null) {
                     for (eval_dg incoming = target.eval_h(); incoming != null; incoming = incoming.eval_b()) {
                         eval_c4 anchor = (eval_c4) chainEdges.eval_s(incoming);
                         if (anchor != null) {
-                            eval_al[] levels = chainLevels[anchor.vmethod_5()];
+                            LinkedList[] levels = chainLevels[anchor.vmethod_5()];
                             while (levels[0].Count > 0) {
                                 int level = 0;
-                                eval_dg edge = (eval_dg) levels[level].vmethod_3();
+                                eval_dg edge = (eval_dg) levels[level].GetFirst();
                                 eval_c4 chainNode = edge.eval_a();
                                 // Walks down the levels while the node is still a pass-through, to
                                 // find how long the chain is.
                                 while (chainNode.eval_a() == 1 && chainNode.eval_k() == 1) {
                                     level++;
-                                    edge = (eval_dg) levels[level].vmethod_3();
+                                    edge = (eval_dg) levels[level].GetFirst();
                                     chainNode = edge.eval_a();
                                 }
-                                eval_c4 current = ((eval_dg) levels[level].vmethod_4()).eval_a();
+                                eval_c4 current = ((eval_dg) levels[level].RemoveFirst()).eval_a();
                                 level--;
                                 current = edge.eval_d();
-                                edge = (eval_dg) levels[level].vmethod_4();
+                                edge = (eval_dg) levels[level].RemoveFirst();
                                 eval_c4 reference = edge.eval_a();
                                 while (level >= 0) {
                                     // A chain node takes the original position of its reference
@@ -384,7 +384,7 @@ namespace ZalmeNia.Core {
                                     current = current.eval_b().eval_d();
                                     level--;
                                     if (level >= 0) {
-                                        edge = (eval_dg) levels[level].vmethod_4();
+                                        edge = (eval_dg) levels[level].RemoveFirst();
                                         reference = edge.eval_a();
                                     }
                                 }
@@ -404,11 +404,11 @@ namespace ZalmeNia.Core {
         /// opposite order.
         /// </summary>
         private void StraightenChainsBackward() {
-            eval_am chainEdges = this.CollectBackwardChains();
+            IEdgeMap chainEdges = this.CollectBackwardChains();
             int[] original = this.CopyPositions();
-            eval_al[][] chainLevels = new eval_al[this.graph.eval_i()][];
+            LinkedList[][] chainLevels = new LinkedList[this.graph.eval_i()][];
             for (int i = 0; i < this.layers.Length; i++) {
-                eval_c7 cursor = this.layers[i].eval_p();
+                ICursor cursor = this.layers[i].GetIterator();
                 while (cursor.imethod_0()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
                     if (node.eval_a() == 1 && node.eval_k() == 1) {
@@ -416,10 +416,10 @@ namespace ZalmeNia.Core {
                         if (anchor != null && chainLevels[anchor.vmethod_5()] == null) {
                             int length = this.LayerDistance(anchor, node);
                             int anchorIndex = anchor.vmethod_5();
-                            eval_al[] levels;
-                            eval_al[] created = levels = new eval_al[(length + 1)];
+                            LinkedList[] levels;
+                            LinkedList[] created = levels = new LinkedList[(length + 1)];
                             for (int j = created.Length - 1; j >= 0; j--) {
-                                created[j] = new eval_al();
+                                created[j] = new LinkedList();
                             }
                             chainLevels[anchorIndex] = levels;
                         }
@@ -428,8 +428,8 @@ namespace ZalmeNia.Core {
                 }
             }
             for (int i = this.layers.Length - 1; i >= 0; i--) {
-                eval_c7 cursor;
-                for (cursor = this.layers[i].eval_p(); cursor.imethod_0(); cursor.imethod_1()) {
+                ICursor cursor;
+                for (cursor = this.layers[i].GetIterator(); cursor.imethod_0(); cursor.imethod_1()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
                     if (node.eval_a() == 1 && node.eval_k() == 1) {
                         eval_c4 anchor = (eval_c4) chainEdges.eval_s(node.eval_b());
@@ -438,7 +438,7 @@ namespace ZalmeNia.Core {
                         }
                         int anchorIndex = anchor.vmethod_5();
                         int level = this.LayerDistance(anchor, node) - 1;
-                        chainLevels[anchorIndex][level].eval_e(node.eval_h());
+                        chainLevels[anchorIndex][level].AddLast(node.eval_h());
                         continue;
                     }
                     for (eval_dg edge = node.eval_h(); edge != null; edge = edge.eval_b()) {
@@ -446,32 +446,32 @@ namespace ZalmeNia.Core {
                         if (anchor != null) {
                             int anchorIndex = anchor.vmethod_5();
                             int level = this.LayerDistance(anchor, node) - 1;
-                            chainLevels[anchorIndex][level].eval_e(edge);
+                            chainLevels[anchorIndex][level].AddLast(edge);
                         }
                     }
                 }
             }
-            eval_q allNodes = this.graph.vmethod_4();
+            INodeCursor allNodes = this.graph.vmethod_4();
             while (allNodes.imethod_0()) {
                 eval_c4 target = allNodes.imethod_5();
                 if (chainLevels[target.vmethod_5()] != null) {
                     for (eval_dg outgoing = target.eval_b(); outgoing != null; outgoing = outgoing.vmethod_6()) {
                         eval_c4 anchor = (eval_c4) chainEdges.eval_s(outgoing);
                         if (anchor != null) {
-                            eval_al[] levels = chainLevels[anchor.vmethod_5()];
+                            LinkedList[] levels = chainLevels[anchor.vmethod_5()];
                             while (levels[0].Count > 0) {
                                 int level = 0;
-                                eval_dg edge = (eval_dg) levels[level].vmethod_3();
+                                eval_dg edge = (eval_dg) levels[level].GetFirst();
                                 eval_c4 chainNode = edge.eval_d();
                                 while (chainNode.eval_a() == 1 && chainNode.eval_k() == 1) {
                                     level++;
-                                    edge = (eval_dg) levels[level].vmethod_3();
+                                    edge = (eval_dg) levels[level].GetFirst();
                                     chainNode = edge.eval_d();
                                 }
-                                eval_c4 current = ((eval_dg) levels[level].vmethod_4()).eval_d();
+                                eval_c4 current = ((eval_dg) levels[level].RemoveFirst()).eval_d();
                                 level--;
                                 current = edge.eval_a();
-                                edge = (eval_dg) levels[level].vmethod_4();
+                                edge = (eval_dg) levels[level].RemoveFirst();
                                 eval_c4 reference = edge.eval_d();
                                 while (level >= 0) {
                                     if (original[current.vmethod_5()] != original[reference.vmethod_5()]) {
@@ -480,7 +480,7 @@ namespace ZalmeNia.Core {
                                     current = current.eval_h().eval_a();
                                     level--;
                                     if (level >= 0) {
-                                        edge = (eval_dg) levels[level].vmethod_4();
+                                        edge = (eval_dg) levels[level].RemoveFirst();
                                         reference = edge.eval_d();
                                     }
                                 }
@@ -498,11 +498,11 @@ namespace ZalmeNia.Core {
             return this.layerMap.eval_t(first) - this.layerMap.eval_t(second);
         }
 
-        private eval_am CollectForwardChains() {
+        private IEdgeMap CollectForwardChains() {
             // Maps each link of a chain to the node it flows into. Only nodes with two or more
             // such chains are recorded, since a single chain has nothing to line up against.
-            eval_am chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
-            eval_q nodes = this.graph.vmethod_4();
+            IEdgeMap chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
+            INodeCursor nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
                 eval_c4 node = nodes.imethod_5();
                 if (node.eval_k() > 1) {
@@ -536,9 +536,9 @@ namespace ZalmeNia.Core {
             return chainEdges;
         }
 
-        private eval_am CollectBackwardChains() {
-            eval_am chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
-            eval_q nodes = this.graph.vmethod_4();
+        private IEdgeMap CollectBackwardChains() {
+            IEdgeMap chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
+            INodeCursor nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
                 eval_c4 node = nodes.imethod_5();
                 if (node.eval_a() > 1) {
@@ -572,8 +572,8 @@ namespace ZalmeNia.Core {
 
         private int BarycenterSweep() {
             for (int i = 1; i < this.layers.Length; i++) {
-                eval_l layer = this.layers[i];
-                eval_c7 cursor = layer.eval_p();
+                YValuesLinkedList layer = this.layers[i];
+                ICursor cursor = layer.GetIterator();
                 while (cursor.imethod_0()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
                     weights[node.vmethod_5()] = this.Barycenter(node, layer.Count, node.eval_c(), this.layers[i - 1].Count);
@@ -591,7 +591,7 @@ namespace ZalmeNia.Core {
         /// Averages the neighbour positions over the links. A node with no links keeps its
         /// position, scaled from its own layer's width to the upper layer's width.
         /// </summary>
-        private double Barycenter(eval_c4 node, int layerSize, eval_b9 edges, int previousLayerSize) {
+        private double Barycenter(eval_c4 node, int layerSize, IEdgeCursor edges, int previousLayerSize) {
             double result = 0.0;
             if (edges.imethod_3() == 0) {
                 result = (double) (previousLayerSize * this.positions[node.vmethod_5()]) / (double) layerSize;
@@ -627,7 +627,7 @@ namespace ZalmeNia.Core {
 
         private void AssignPositions() {
             for (int i = 0; i < this.layers.Length; i++) {
-                eval_c7 cursor = this.layers[i].eval_p();
+                ICursor cursor = this.layers[i].GetIterator();
                 int position = 0;
                 while (cursor.imethod_0()) {
                     this.positions[((eval_c4) cursor.eval_as()).vmethod_5()] = position;
@@ -643,21 +643,21 @@ namespace ZalmeNia.Core {
         /// </summary>
         private void ApplyPositions() {
             for (int i = 0; i < this.layers.Length; i++) {
-                eval_l layer = this.layers[i];
-                for (eval_cx cell = layer.eval_o(); cell != null; cell = cell.vmethod_0()) {
-                    eval_c4 node = (eval_c4) cell.eval_c();
+                YValuesLinkedList layer = this.layers[i];
+                for (DLinkNode cell = layer.GetFirstNode(); cell != null; cell = cell.GetNext()) {
+                    eval_c4 node = (eval_c4) cell.GetElement();
                     this.nodeBuffer[this.positions[node.vmethod_5()]] = node;
                 }
                 int position = 0;
-                for (eval_cx cell = layer.eval_o(); cell != null; cell = cell.vmethod_0()) {
-                    cell.eval_a(this.nodeBuffer[position]);
+                for (DLinkNode cell = layer.GetFirstNode(); cell != null; cell = cell.GetNext()) {
+                    cell.SetElement(this.nodeBuffer[position]);
                     position++;
                 }
             }
         }
 
-        private void SortLayer(eval_al layer, IComparer<object> comparer) {
-            eval_c7 cursor = layer.eval_p();
+        private void SortLayer(LinkedList layer, IComparer<object> comparer) {
+            ICursor cursor = layer.GetIterator();
             int count = 0;
             while (count < layer.Count) {
                 this.nodeBuffer[count] = (eval_c4) cursor.eval_as();
@@ -668,8 +668,8 @@ namespace ZalmeNia.Core {
             // it.
             Array.Sort(this.nodeBuffer, 0, layer.Count, comparer);
             int position = 0;
-            for (eval_cx cell = layer.eval_o(); cell != null; cell = cell.vmethod_0()) {
-                cell.eval_a(this.nodeBuffer[position]);
+            for (DLinkNode cell = layer.GetFirstNode(); cell != null; cell = cell.GetNext()) {
+                cell.SetElement(this.nodeBuffer[position]);
                 this.positions[this.nodeBuffer[position].vmethod_5()] = position;
                 position++;
             }
@@ -741,7 +741,7 @@ namespace ZalmeNia.Core {
 
             public override void eval_ah(eval_c4 node, int depth) {
                 int layer = this.Owner().layerMap.eval_t(node);
-                this.Owner().layers[layer].eval_e(node);
+                this.Owner().layers[layer].AddLast(node);
             }
         }
     }

@@ -16,11 +16,11 @@ namespace ZalmeNia.Core
 
 		private double nodeToEdgeDistance;
 
-		private eval_ak layerer;
+		private IGraphAnalyzer layerer;
 
-		private eval_c6 sequencer;
+		private IGraphPartitioner sequencer;
 
-		private eval_cr drawer;
+		private IElementUI drawer;
 
 		virtual public double vmethod_0()
 		{
@@ -36,7 +36,7 @@ namespace ZalmeNia.Core
 			this.edgeDistance = 20.0;
 			this.nodeToEdgeDistance = 20.0;
 			this.eval_a(false);
-			this.layerer = new eval_bo();
+			this.layerer = new TopologicalLayerer();
 			this.sequencer = new eval_ad();
 			this.drawer = new eval_dh();
 		}
@@ -52,9 +52,9 @@ namespace ZalmeNia.Core
 			// Milliseconds since the Unix epoch, from local time ticks; only differences are used.
 			this.startTime = (now.Ticks - 621355968000000000L) / 10000L;
 			eval_ba.eval_a(graph, false);
-			eval_a5 layers = graph.eval_n();
-			eval_a5 dummyEdges = graph.eval_n();
-			eval_am edgeFlags = graph.eval_h();
+			INodeMap layers = graph.eval_n();
+			INodeMap dummyEdges = graph.eval_n();
+			IEdgeMap edgeFlags = graph.eval_h();
 			eval_o reversedEdges = new eval_o();
 			eval_a2 stage = new eval_a2(graph, layers, dummyEdges, edgeFlags);
 			stage.vmethod_0(this.vmethod_0());
@@ -65,13 +65,13 @@ namespace ZalmeNia.Core
 			this.drawer.eval_bx(dummyEdges);
 			// Layering may mark edges that must be reversed to point downwards; they are flipped
 			// here, ends swapped, and restored at the end.
-			int layerCount = this.layerer.eval_a6(graph, layers, reversedEdges);
-			eval_b9 edgeIterator = reversedEdges.vmethod_9();
+			int layerCount = this.layerer.Analyze(graph, layers, reversedEdges);
+			IEdgeCursor edgeIterator = reversedEdges.vmethod_9();
 			while (edgeIterator.imethod_0())
 			{
 				eval_dg edge = edgeIterator.imethod_4();
 				edgeFlags.eval_an(edge, true);
-				eval_ax sourcePoint = graph.eval_f(edge);
+				Vector2d sourcePoint = graph.eval_f(edge);
 				graph.eval_b(edge, graph.eval_c(edge));
 				graph.eval_c(edge, sourcePoint);
 				edgeIterator.imethod_1();
@@ -79,7 +79,7 @@ namespace ZalmeNia.Core
 			// Dummy insertion must follow the reversal so every edge spans downward layers.
 			this.InsertDummyNodes(graph, layers, dummyEdges);
 			layerCount = stage.vmethod_2(layerCount);
-			eval_l[] layerOrder = this.eval_a(graph, layers, layerCount);
+			YValuesLinkedList[] layerOrder = this.eval_a(graph, layers, layerCount);
 			layerOrder = stage.vmethod_3(layerOrder);
 			layerOrder = stage.vmethod_4(layerOrder);
 			this.drawer.eval_bz(graph, layerOrder, layers);
@@ -96,7 +96,7 @@ namespace ZalmeNia.Core
 			graph.eval_a(layers);
 		}
 
-		virtual protected internal eval_l[] eval_a(eval_b0 graph, eval_a5 layers, int layerCount)
+		virtual protected internal YValuesLinkedList[] eval_a(eval_b0 graph, INodeMap layers, int layerCount)
 		{
 			if (this.sequencer is eval_ad)
 			{
@@ -105,20 +105,20 @@ namespace ZalmeNia.Core
 				long elapsed = (now.Ticks - 621355968000000000L) / 10000L - this.startTime;
 				// The remaining time budget is handed to the timed sequencer; the default
 				// maxDuration is int.MaxValue milliseconds.
-				timedSequencer.eval_a(this.maxDuration - elapsed);
+				timedSequencer.eval_a = this.maxDuration - elapsed;
 			}
-			eval_l[] result = this.sequencer.eval_ar(graph, layers, layerCount);
+			YValuesLinkedList[] result = this.sequencer.eval_ar(graph, layers, layerCount);
 			return result;
 		}
 
 		private void RestoreReversedEdges(eval_b0 graph, eval_o reversedEdges)
 		{
-			eval_b9 edgeIterator = reversedEdges.vmethod_9();
+			IEdgeCursor edgeIterator = reversedEdges.vmethod_9();
 			while (edgeIterator.imethod_0())
 			{
 				eval_dg edge = edgeIterator.imethod_4();
-				eval_ax sourcePoint = graph.eval_j(edge);
-				eval_ax targetPoint = graph.eval_i(edge);
+				Vector2d sourcePoint = graph.eval_j(edge);
+				Vector2d targetPoint = graph.eval_i(edge);
 				graph.eval_k(edge);
 				eval_cg path = graph.eval_g(edge);
 				// The bend list is reversed and end points swapped so the edge keeps its original
@@ -130,9 +130,9 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		private void RemoveDummyNodes(eval_b0 graph, eval_a5 dummyEdges)
+		private void RemoveDummyNodes(eval_b0 graph, INodeMap dummyEdges)
 		{
-			eval_q nodeIterator = graph.vmethod_4();
+			INodeCursor nodeIterator = graph.vmethod_4();
 			while (nodeIterator.imethod_0())
 			{
 				eval_c4 node = nodeIterator.imethod_5();
@@ -151,28 +151,28 @@ namespace ZalmeNia.Core
 					}
 					graph.eval_p(originalEdge);
 					eval_dg segment = node.eval_b();
-					eval_al points = new eval_al();
+					LinkedList points = new LinkedList();
 					while (dummyEdges.eval_s(segment.eval_a()) != null)
 					{
-						eval_ax sourcePoint = graph.eval_j(segment);
-						points.vmethod_0(sourcePoint);
-						points.eval_a(graph.eval_b(segment));
-						eval_ax targetPoint = graph.eval_i(segment);
+						Vector2d sourcePoint = graph.eval_j(segment);
+						points.Add(sourcePoint);
+						points.Concat(graph.eval_b(segment));
+						Vector2d targetPoint = graph.eval_i(segment);
 						// Repeated end points are dropped so a segment meeting its neighbour adds
 						// no duplicate bend.
 						if (!targetPoint.Equals(sourcePoint))
 						{
-							points.vmethod_0(targetPoint);
+							points.Add(targetPoint);
 						}
 						segment = segment.eval_a().eval_h();
 					}
-					eval_ax lastSourcePoint = graph.eval_j(segment);
-					points.vmethod_0(lastSourcePoint);
-					points.eval_a(graph.eval_b(segment));
-					eval_ax lastTargetPoint = graph.eval_i(segment);
+					Vector2d lastSourcePoint = graph.eval_j(segment);
+					points.Add(lastSourcePoint);
+					points.Concat(graph.eval_b(segment));
+					Vector2d lastTargetPoint = graph.eval_i(segment);
 					if (!lastTargetPoint.Equals(lastSourcePoint))
 					{
-						points.vmethod_0(lastTargetPoint);
+						points.Add(lastTargetPoint);
 					}
 					graph.eval_b(originalEdge, points);
 				}
@@ -180,7 +180,7 @@ namespace ZalmeNia.Core
 			}
 			// Dummies are deleted in a second pass so the first pass can still walk chains through
 			// them.
-			eval_q cleanupIterator = graph.vmethod_4();
+			INodeCursor cleanupIterator = graph.vmethod_4();
 			while (cleanupIterator.imethod_0())
 			{
 				if (dummyEdges.eval_s(cleanupIterator.imethod_5()) != null)
@@ -193,31 +193,31 @@ namespace ZalmeNia.Core
 
 		private void SimplifyBends(eval_b0 graph)
 		{
-			eval_b9 edgeIterator = graph.vmethod_5();
+			IEdgeCursor edgeIterator = graph.vmethod_5();
 			while (edgeIterator.imethod_0())
 			{
 				eval_dg edge = edgeIterator.imethod_4();
-				eval_bu bends = graph.eval_h(edge);
+				IEdgeLayout bends = graph.eval_h(edge);
 				if (bends.eval_n() > 0)
 				{
 					System.Collections.Generic.List<object> keptBends = new System.Collections.Generic.List<object>(bends.eval_n());
 					eval_cg path = graph.eval_e(edge);
-					eval_c7 pointCursor = path.eval_a();
-					eval_ax anchor = (eval_ax)pointCursor.eval_as();
+					ICursor pointCursor = path.eval_a();
+					Vector2d anchor = (Vector2d)pointCursor.eval_as();
 					pointCursor.imethod_1();
-					double anchorX = anchor.method_0();
-					double anchorY = anchor.method_1();
+					double anchorX = anchor.GetX();
+					double anchorY = anchor.GetY();
 					if (pointCursor.imethod_0())
 					{
-						eval_ax candidate = (eval_ax)pointCursor.eval_as();
-						double candidateX = candidate.method_0();
-						double candidateY = candidate.method_1();
+						Vector2d candidate = (Vector2d)pointCursor.eval_as();
+						double candidateX = candidate.GetX();
+						double candidateY = candidate.GetY();
 						pointCursor.imethod_1();
 						while (pointCursor.imethod_0())
 						{
-							eval_ax next = (eval_ax)pointCursor.eval_as();
-							double nextX = next.method_0();
-							double nextY = next.method_1();
+							Vector2d next = (Vector2d)pointCursor.eval_as();
+							double nextX = next.GetX();
+							double nextY = next.GetY();
 							// Projects the candidate onto the line from anchor to next at the
 							// candidate's height; a bend under one unit off that line is dropped.
 							double projectedX = (anchorX - nextX) * (candidateY - nextY) / (anchorY - nextY) + nextX;
@@ -243,9 +243,9 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		private void InsertDummyNodes(eval_b0 graph, eval_a5 layers, eval_a5 dummyEdges)
+		private void InsertDummyNodes(eval_b0 graph, INodeMap layers, INodeMap dummyEdges)
 		{
-			eval_b9 edgeIterator = graph.eval_e().vmethod_9();
+			IEdgeCursor edgeIterator = graph.eval_e().vmethod_9();
 			edgeIterator.eval_e();
 			while (edgeIterator.imethod_0())
 			{

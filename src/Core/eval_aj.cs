@@ -7,11 +7,11 @@ namespace ZalmeNia.Core
 	/// outside any such block, and per degree-one end of a single-edge block. Tree edges remember
 	/// the graph edges they stand for.
 	/// </summary>
-	internal class eval_aj : eval_a
+	internal class eval_aj : eval_cm
 	{
-		internal eval_a5 eval_a5_1;
-		internal eval_a5 eval_a5_2;
-		internal eval_am eval_am_0;
+		internal INodeMap eval_a5_1;
+		internal INodeMap eval_a5_2;
+		internal IEdgeMap eval_am_0;
 		internal al eval_n_0;
 
 		public eval_aj(al graph)
@@ -21,13 +21,13 @@ namespace ZalmeNia.Core
 			this.eval_am_0 = this.eval_h();
 		}
 
-		internal virtual eval_l vmethod_12(eval_c4 node)
+		internal virtual YValuesLinkedList vmethod_12(eval_c4 node)
 		{
-			eval_l l = (eval_l) this.eval_a5_1.eval_s(node);
+			YValuesLinkedList l = (YValuesLinkedList) this.eval_a5_1.eval_s(node);
 			return l;
 		}
 
-		internal virtual void vmethod_13(eval_c4 node, eval_l members)
+		internal virtual void vmethod_13(eval_c4 node, YValuesLinkedList members)
 		{
 			this.eval_a5_1.eval_a2(node, members);
 		}
@@ -44,23 +44,23 @@ namespace ZalmeNia.Core
 			// Each block gets its own mark, so an edge counts as internal only when both ends
 			// carry the current block's mark.
 			int mark = 1;
-			eval_q blockCursor = this.vmethod_4();
+			INodeCursor blockCursor = this.vmethod_4();
 			while (blockCursor.imethod_0())
 			{
-				eval_l members = this.vmethod_12(blockCursor.imethod_5());
-				eval_q memberCursor = members.vmethod_9();
+				YValuesLinkedList members = this.vmethod_12(blockCursor.imethod_5());
+				INodeCursor memberCursor = members.GetValuesIterator();
 				while (memberCursor.imethod_0())
 				{
 					marks[memberCursor.imethod_5().vmethod_5()] = mark;
 					memberCursor.imethod_1();
 				}
 				eval_o edges = new eval_o();
-				memberCursor = members.vmethod_9();
+				memberCursor = members.GetValuesIterator();
 				while (memberCursor.imethod_0())
 				{
 					eval_c4 source = memberCursor.imethod_5();
 					int sourceMark = marks[source.vmethod_5()];
-					eval_b9 edgeCursor = source.eval_n();
+					IEdgeCursor edgeCursor = source.eval_n();
 					while (edgeCursor.imethod_0())
 					{
 						eval_dg edge = edgeCursor.imethod_4();
@@ -69,7 +69,7 @@ namespace ZalmeNia.Core
 						// leaving the block are dropped.
 						if (marks[target.vmethod_5()] == sourceMark)
 						{
-							edges.vmethod_5(edge);
+							edges.Push(edge);
 						}
 						edgeCursor.imethod_1();
 					}
@@ -98,8 +98,8 @@ namespace ZalmeNia.Core
 
 		public virtual void vmethod_18()
 		{
-			eval_a5 nodeBlocks = this.eval_n_0.eval_n();
-			eval_am edgeBlocks = eval_b7.eval_a(new int[this.eval_n_0.vmethod_3()]);
+			INodeMap nodeBlocks = this.eval_n_0.eval_n();
+			IEdgeMap edgeBlocks = eval_b7.eval_a(new int[this.eval_n_0.vmethod_3()]);
 			// Fills the per-edge and per-node block tables and returns the block count used to
 			// group edges into arrays.
 			int count = ZalmeNia.Core.eval_bk.eval_a(this.eval_n_0, edgeBlocks, nodeBlocks);
@@ -128,14 +128,14 @@ namespace ZalmeNia.Core
 			return o;
 		}
 
-		internal virtual void vmethod_20(eval_a5 cutNodes, eval_o[] blocks)
+		internal virtual void vmethod_20(INodeMap cutNodes, eval_o[] blocks)
 		{
-			eval_am edgeBlock = this.eval_n_0.eval_h();
-			eval_a5 nodeBlock = this.eval_n_0.eval_n();
+			IEdgeMap edgeBlock = this.eval_n_0.eval_h();
+			INodeMap nodeBlock = this.eval_n_0.eval_n();
 			for (int i = 0; i < blocks.Length; i++)
 			{
 				eval_o block = blocks[i];
-				eval_b9 edgeCursor = block.vmethod_9();
+				IEdgeCursor edgeCursor = block.vmethod_9();
 				while (edgeCursor.imethod_0())
 				{
 					edgeBlock.eval_ak(edgeCursor.imethod_4(), block);
@@ -157,7 +157,7 @@ namespace ZalmeNia.Core
 					dictionary[block] = item;
 				}
 			}
-			eval_q nodeCursor = this.eval_n_0.vmethod_4();
+			INodeCursor nodeCursor = this.eval_n_0.vmethod_4();
 			while (nodeCursor.imethod_0())
 			{
 				eval_c4 node = nodeCursor.imethod_5();
@@ -166,8 +166,8 @@ namespace ZalmeNia.Core
 				{
 					eval_c4 item = this.eval_bk();
 					dictionary[node] = item;
-					eval_l members = new eval_l();
-					members.vmethod_0(node);
+					YValuesLinkedList members = new YValuesLinkedList();
+					members.Add(node);
 					this.vmethod_13(item, members);
 				}
 				nodeCursor.imethod_1();
@@ -190,8 +190,8 @@ namespace ZalmeNia.Core
 						{
 							eval_c4 item = this.eval_bk();
 							dictionary[end] = item;
-							eval_l members = new eval_l();
-							members.vmethod_0(end);
+							YValuesLinkedList members = new YValuesLinkedList();
+							members.Add(end);
 							this.vmethod_13(item, members);
 						}
 					}
@@ -205,7 +205,7 @@ namespace ZalmeNia.Core
 				{
 					eval_o block = (eval_o) nodeBlock.eval_s(node);
 					eval_c4 blockNode = dictionary[block];
-					eval_b9 edgeCursor = node.vmethod_6();
+					IEdgeCursor edgeCursor = node.vmethod_6();
 					while (edgeCursor.imethod_0())
 					{
 						eval_dg edge = edgeCursor.imethod_4();
@@ -245,7 +245,7 @@ namespace ZalmeNia.Core
 							{
 								edges = this.vmethod_16(treeEdge);
 							}
-							edges.vmethod_0(edge);
+							edges.Add(edge);
 							this.vmethod_17(treeEdge, edges);
 						}
 						edgeCursor.imethod_1();
@@ -254,7 +254,7 @@ namespace ZalmeNia.Core
 				else if (cutNodes.eval_v(node))
 				{
 					eval_c4 cutNode = dictionary[node];
-					eval_b9 edgeCursor = node.vmethod_6();
+					IEdgeCursor edgeCursor = node.vmethod_6();
 					while (edgeCursor.imethod_0())
 					{
 						eval_dg edge = edgeCursor.imethod_4();
@@ -267,7 +267,7 @@ namespace ZalmeNia.Core
 							{
 								eval_dg treeEdge = this.eval_bi(cutNode, otherNode);
 								eval_o edges = new eval_o();
-								edges.vmethod_0(edge);
+								edges.Add(edge);
 								this.vmethod_17(treeEdge, edges);
 							}
 						}
@@ -287,7 +287,7 @@ namespace ZalmeNia.Core
 				{
 					eval_dg treeEdge = this.eval_bi(source, target);
 					eval_o edges = new eval_o();
-					edges.vmethod_0(edge);
+					edges.Add(edge);
 					this.vmethod_17(treeEdge, edges);
 				}
 			}
@@ -301,13 +301,13 @@ namespace ZalmeNia.Core
 					eval_c4 blockNode = dictionary[block];
 					if (blockNode != null)
 					{
-						eval_l members = this.vmethod_12(blockNode);
+						YValuesLinkedList members = this.vmethod_12(blockNode);
 						if (members == null)
 						{
-							members = new eval_l();
+							members = new YValuesLinkedList();
 							this.vmethod_13(blockNode, members);
 						}
-						eval_b9 edgeCursor = block.vmethod_9();
+						IEdgeCursor edgeCursor = block.vmethod_9();
 						while (edgeCursor.imethod_0())
 						{
 							eval_dg edge = edgeCursor.imethod_4();
@@ -321,7 +321,7 @@ namespace ZalmeNia.Core
 								if (!cutNodes.eval_v(end) || nodeBlock.eval_s(end) == (object) block)
 								{
 									marks[end.vmethod_5()] = mark;
-									members.vmethod_0(end);
+									members.Add(end);
 								}
 							}
 							end = edge.eval_a();
@@ -330,7 +330,7 @@ namespace ZalmeNia.Core
 								if (!cutNodes.eval_v(end) || nodeBlock.eval_s(end) == (object) block)
 								{
 									marks[end.vmethod_5()] = mark;
-									members.vmethod_0(end);
+									members.Add(end);
 								}
 							}
 							edgeCursor.imethod_1();
@@ -342,7 +342,7 @@ namespace ZalmeNia.Core
 			this.eval_n_0.eval_a(nodeBlock);
 		}
 
-		internal virtual void vmethod_21(eval_o block, eval_a5 cutNodes, eval_am edgeBlock, Dictionary<object, object> visited, eval_a5 nodeBlock)
+		internal virtual void vmethod_21(eval_o block, INodeMap cutNodes, IEdgeMap edgeBlock, Dictionary<object, object> visited, INodeMap nodeBlock)
 		{
 			// The visited set ends recursion when blocks reach each other through shared cut
 			// nodes.
@@ -352,7 +352,7 @@ namespace ZalmeNia.Core
 			}
 			visited[block] = true;
 			eval_c4[] ends = new eval_c4[2];
-			eval_b9 edgeCursor = block.vmethod_9();
+			IEdgeCursor edgeCursor = block.vmethod_9();
 			while (edgeCursor.imethod_0())
 			{
 				eval_dg edge = edgeCursor.imethod_4();
@@ -369,7 +369,7 @@ namespace ZalmeNia.Core
 						{
 							nodeBlock.eval_a2(end, block);
 						}
-						eval_b9 adjacent = end.vmethod_6();
+						IEdgeCursor adjacent = end.vmethod_6();
 						while (adjacent.imethod_0())
 						{
 							eval_o next = (eval_o) edgeBlock.eval_s(adjacent.imethod_4());

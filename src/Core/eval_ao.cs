@@ -7,45 +7,45 @@ namespace ZalmeNia.Core
    /// pairing its neighbours with real or dummy edges, then reading the order off the longest path
    /// of the resulting tree.
    /// </summary>
-   internal class eval_ao:eval_ag
+   internal class eval_ao:ICreator
    {
       internal al eval_n_0;
-      public virtual eval_q imethod_0(al graph)
+      public virtual INodeCursor imethod_0(al graph)
       {
          this.eval_n_0 = graph;
          eval_o hiddenEdges;
-         eval_q result;
+         INodeCursor result;
          hiddenEdges=new eval_o();
          // The first assignment is replaced at once; the list that is kept comes from eval_bk,
          // with a second eval_bk result appended to it.
          hiddenEdges=eval_bk.eval_b(graph);
-         hiddenEdges.eval_a((eval_al)eval_bk.eval_a(graph));
-         eval_l order=this.vmethod_0();
+         hiddenEdges.Concat((LinkedList)eval_bk.eval_a(graph));
+         YValuesLinkedList order=this.vmethod_0();
          // Every edge collected above is put back into the graph after the order is computed, so
          // the caller gets its graph back with the same edges.
-         while (!hiddenEdges.eval_u())
+         while (!hiddenEdges.IsEmpty())
          {
             graph.eval_l(hiddenEdges.eval_b());
          }
-         result = order.vmethod_9();
+         result = order.GetValuesIterator();
          return result;
       }
-      internal virtual eval_l vmethod_0()
+      internal virtual YValuesLinkedList vmethod_0()
       {
          // With fewer than three nodes any order is crossing-free, so the node order is returned
          // as it is.
          if (this.eval_n_0.eval_i() < 3)
          {
-            return new eval_l(this.eval_n_0.vmethod_4());
+            return new YValuesLinkedList(this.eval_n_0.vmethod_4());
          }
-         eval_q cursor;
-         eval_b9 edgeCursor;
-         eval_a5 layerMap = this.eval_n_0.eval_n();
-         eval_a5 coveredMap = this.eval_n_0.eval_n();
-         eval_am dummyMap = this.eval_n_0.eval_h();
+         INodeCursor cursor;
+         IEdgeCursor edgeCursor;
+         INodeMap layerMap = this.eval_n_0.eval_n();
+         INodeMap coveredMap = this.eval_n_0.eval_n();
+         IEdgeMap dummyMap = this.eval_n_0.eval_h();
          // Buckets are keyed by degree from 0 up to the current maximum degree, so every node's
          // starting key fits in a bucket.
-         eval_ar queue = new eval_ar(this.eval_n_0, (eval_cf)new eval_ao.eval_b(), 0, this.vmethod_2(this.eval_n_0));
+         eval_ar queue = new eval_ar(this.eval_n_0, (IValueReader)new eval_ao.eval_b(), 0, this.vmethod_2(this.eval_n_0));
          eval_o allPairEdges = new eval_o();
          eval_o pairEdges = new eval_o();
          eval_bz hider = new eval_bz(this.eval_n_0);
@@ -78,7 +78,7 @@ namespace ZalmeNia.Core
                   // in this pass, that is, when both ends are neighbours of the removed node.
                   if (layerMap.eval_t(edge.eval_a()) == remaining)
                   {
-                     pairEdges.vmethod_0(edge);
+                     pairEdges.Add(edge);
                      coveredMap.eval_a3(edge.eval_d(), true);
                      coveredMap.eval_a3(edge.eval_a(), true);
                   }
@@ -106,7 +106,7 @@ namespace ZalmeNia.Core
                      {
                         eval_dg dummyEdge = this.eval_n_0.eval_bi(pending, neighbor);
                         dummyMap.eval_an(dummyEdge, true);
-                        pairEdges.vmethod_0(dummyEdge);
+                        pairEdges.Add(dummyEdge);
                         pending = null;
                      }
                   }
@@ -132,7 +132,7 @@ namespace ZalmeNia.Core
                   {
                      eval_dg dummyEdge = this.eval_n_0.eval_bi(pending, partner);
                      dummyMap.eval_an(dummyEdge, true);
-                     pairEdges.vmethod_0(dummyEdge);
+                     pairEdges.Add(dummyEdge);
                   }
                }
                // If pairing still leaves too few edges, the lowest-degree neighbour is joined to
@@ -160,7 +160,7 @@ namespace ZalmeNia.Core
                      {
                         eval_dg dummyEdge = this.eval_n_0.eval_bi(hub, other);
                         dummyMap.eval_an(dummyEdge, true);
-                        pairEdges.vmethod_0(dummyEdge);
+                        pairEdges.Add(dummyEdge);
                         if (pairEdges.Count >= removed.eval_j() - 1)
                         {
                            break;
@@ -189,7 +189,7 @@ namespace ZalmeNia.Core
                }
                edgeCursor.imethod_1();
             }
-            allPairEdges.eval_a((eval_al)pairEdges);
+            allPairEdges.Concat((LinkedList)pairEdges);
             // The removed node and its edges are hidden, so later passes see the smaller graph.
             hider.vmethod_0(removed);
          }
@@ -217,9 +217,9 @@ namespace ZalmeNia.Core
             edgeCursor.imethod_1();
          }
          eval_o path = eval_cd.eval_a(this.eval_n_0);
-         eval_l order = new eval_l();
-         eval_dg firstEdge = (eval_dg)path.eval_a(0);
-         eval_dg secondEdge = (eval_dg)path.eval_a(1);
+         YValuesLinkedList order = new YValuesLinkedList();
+         eval_dg firstEdge = (eval_dg)path.Get(0);
+         eval_dg secondEdge = (eval_dg)path.Get(1);
          eval_c4 current = null;
          // The start node is the end of the first path edge that the second edge does not share,
          // so the walk runs along the path in order.
@@ -231,13 +231,13 @@ namespace ZalmeNia.Core
          {
             current = firstEdge.eval_d();
          }
-         order.vmethod_0(current);
+         order.Add(current);
          edgeCursor = path.vmethod_9();
          while (edgeCursor.imethod_0())
          {
             eval_dg pathEdge = edgeCursor.imethod_4();
             current = pathEdge.eval_a(current);
-            order.vmethod_0(current);
+            order.Add(current);
             edgeCursor.imethod_1();
          }
          // Real pair edges hidden above are put back once the path has been read.
@@ -262,22 +262,22 @@ namespace ZalmeNia.Core
       /// Places every node not yet in the order beside an already placed neighbour, taking first
       /// the nodes with the most placed neighbours.
       /// </summary>
-      internal virtual void vmethod_1(eval_l order)
+      internal virtual void vmethod_1(YValuesLinkedList order)
       {
          if (order.Count < this.eval_n_0.eval_i())
          {
-            eval_a5 cellMap = this.eval_n_0.eval_n();
-            eval_cx cell;
-            eval_q cursor;
+            INodeMap cellMap = this.eval_n_0.eval_n();
+            DLinkNode cell;
+            INodeCursor cursor;
             eval_ar queue;
-            for (cell = order.eval_o(); cell != null; cell = cell.vmethod_0())
+            for (cell = order.GetFirstNode(); cell != null; cell = cell.GetNext())
             {
-               eval_c4 placedNode = (eval_c4)cell.eval_c();
+               eval_c4 placedNode = (eval_c4)cell.GetElement();
                cellMap.eval_a2(placedNode, cell);
             }
             // Only unplaced nodes are queued; each is keyed by its number of placed neighbours,
             // which ranges from 0 up to order.Count.
-            queue = new eval_ar(this.eval_n_0, (eval_cf)new eval_ao.eval_a(this, cellMap), 0, order.Count, (eval_cf)new eval_ao.eval_a(this, cellMap));
+            queue = new eval_ar(this.eval_n_0, (IValueReader)new eval_ao.eval_a(this, cellMap), 0, order.Count, (IValueReader)new eval_ao.eval_a(this, cellMap));
             while (!queue.eval_c())
             {
                eval_c4 node = queue.eval_b();
@@ -294,18 +294,18 @@ namespace ZalmeNia.Core
                }
                if (placedNeighbor != null)
                {
-                  eval_cx neighborCell = (eval_cx)cellMap.eval_s(placedNeighbor);
-                  eval_c4 nextNode = (eval_c4)order.eval_a(neighborCell).eval_c();
-                  eval_cx newCell = null;
+                  DLinkNode neighborCell = (DLinkNode)cellMap.eval_s(placedNeighbor);
+                  eval_c4 nextNode = (eval_c4)order.GetPreviousNode(neighborCell).GetElement();
+                  DLinkNode newCell = null;
                   // If the node is adjacent to the node after its placed neighbour, it goes
                   // between the two; otherwise it goes on the other side.
                   if (node.eval_b(nextNode) != null)
                   {
-                     newCell = order.eval_a((object)node, neighborCell);
+                     newCell = order.InsertBefore((object)node, neighborCell);
                   }
                   else
                   {
-                     newCell = order.eval_b((object)node, neighborCell);
+                     newCell = order.InsertAfter((object)node, neighborCell);
                   }
                   cellMap.eval_a2(node, newCell);
                }
@@ -332,7 +332,7 @@ namespace ZalmeNia.Core
       internal virtual int vmethod_2(al graph)
       {
          int maxDegree = 0;
-         eval_q cursor = graph.vmethod_4();
+         INodeCursor cursor = graph.vmethod_4();
          while (cursor.imethod_0())
          {
             maxDegree = System.Math.Max(maxDegree, cursor.imethod_5().eval_j());
@@ -353,7 +353,7 @@ namespace ZalmeNia.Core
       internal class eval_a:eval_h
       {
          private eval_ao owner;
-         internal eval_a5 eval_a5_0;
+         internal INodeMap eval_a5_0;
          private void SetOwner(eval_ao value)
          {
             this.owner = value;
@@ -369,7 +369,7 @@ namespace ZalmeNia.Core
          public override int eval_t(object node)
          {
             int result = 0;
-            eval_q cursor = ((eval_c4)node).eval_d();
+            INodeCursor cursor = ((eval_c4)node).eval_d();
             while (cursor.imethod_0())
             {
                if (this.eval_a5_0.eval_s(cursor.imethod_5()) != null)
@@ -387,7 +387,7 @@ namespace ZalmeNia.Core
          {
             return this.eval_a5_0.eval_s((eval_c4)node) == null;
          }
-         internal eval_a(eval_ao outer, eval_a5 cellMap)
+         internal eval_a(eval_ao outer, INodeMap cellMap)
          {
             this.SetOwner(outer);
             this.eval_a5_0 = cellMap;

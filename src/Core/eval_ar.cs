@@ -7,10 +7,10 @@ namespace ZalmeNia.Core
    /// </summary>
    public class eval_ar
    {
-      internal eval_a5 eval_a5_0;
-      internal eval_a5 eval_a5_1;
+      internal INodeMap eval_a5_0;
+      internal INodeMap eval_a5_1;
       internal al eval_n_0;
-      internal eval_al eval_al_0;
+      internal LinkedList eval_al_0;
       internal int int_0;
       
       [System.Runtime.CompilerServices.SpecialName]
@@ -23,26 +23,26 @@ namespace ZalmeNia.Core
          this.eval_n_0 = graph;
          this.eval_a5_0 = graph.eval_n();
          this.eval_a5_1 = graph.eval_n();
-         this.eval_al_0 = new eval_al();
+         this.eval_al_0 = new LinkedList();
          this.int_0 = 0;
       }
-      public eval_ar(al graph, eval_cf keyFunction, int minKey, int maxKey):this(graph, keyFunction, minKey, maxKey, (eval_cf)null)
+      public eval_ar(al graph, IValueReader keyFunction, int minKey, int maxKey):this(graph, keyFunction, minKey, maxKey, (IValueReader)null)
       {
       }
-      public eval_ar(al graph, eval_cf keyFunction, int minKey, int maxKey, eval_cf filter)
+      public eval_ar(al graph, IValueReader keyFunction, int minKey, int maxKey, IValueReader filter)
          : this(graph)
       {
          this.vmethod_0(keyFunction, minKey, maxKey, filter);
       }
-      internal virtual void vmethod_0(eval_cf keyFunction, int minKey, int maxKey, eval_cf filter)
+      internal virtual void vmethod_0(IValueReader keyFunction, int minKey, int maxKey, IValueReader filter)
       {
          // Every key from keyFunction must lie in minKey..maxKey, or the array index goes out of
          // range.
-         eval_l[] buckets = new eval_l[maxKey - minKey + 1];
+         YValuesLinkedList[] buckets = new YValuesLinkedList[maxKey - minKey + 1];
          int index;
-         eval_l bucket;
-         eval_q cursor, bucketCursor;
-         eval_cx bucketCell;
+         YValuesLinkedList bucket;
+         INodeCursor cursor, bucketCursor;
+         DLinkNode bucketCell;
          for (index = minKey; index <= maxKey; index++)
          {
             buckets[index - minKey] = new eval_ar.be(index);
@@ -54,7 +54,7 @@ namespace ZalmeNia.Core
             // A filter that rejects a node leaves it out of the queue and out of the count.
             if (filter == null || filter.eval_v(node))
             {
-               this.eval_a5_0.eval_a2(node, buckets[keyFunction.eval_t(node) - minKey].eval_c((object)node));
+               this.eval_a5_0.eval_a2(node, buckets[keyFunction.eval_t(node) - minKey].AddFirst((object)node));
                this.int_0++;
             }
             cursor.imethod_1();
@@ -62,8 +62,8 @@ namespace ZalmeNia.Core
          for (index = 0; index < buckets.Length; index++)
          {
             bucket = buckets[index];
-            bucketCell = this.eval_al_0.eval_e((object)bucket);
-            bucketCursor = bucket.vmethod_9();
+            bucketCell = this.eval_al_0.AddLast((object)bucket);
+            bucketCursor = bucket.GetValuesIterator();
             while (bucketCursor.imethod_0())
             {
                this.eval_a5_1.eval_a2(bucketCursor.imethod_5(), bucketCell);
@@ -80,12 +80,12 @@ namespace ZalmeNia.Core
       {
          // Empty buckets at the high end are dropped until the highest one has a node; this
          // requires the queue to be non-empty.
-         while (((eval_l)this.eval_al_0.vmethod_3()).eval_u())
+         while (((YValuesLinkedList)this.eval_al_0.GetFirst()).IsEmpty())
          {
-            this.eval_al_0.vmethod_4();
+            this.eval_al_0.RemoveFirst();
          }
          this.int_0--;
-         eval_c4 node = (eval_c4)((eval_l)this.eval_al_0.vmethod_3()).eval_b();
+         eval_c4 node = (eval_c4)((YValuesLinkedList)this.eval_al_0.GetFirst()).RemoveFirstValue();
          this.eval_a5_1.eval_a2(node, (object)null);
          this.eval_a5_0.eval_a2(node, (object)null);
          return node;
@@ -93,59 +93,59 @@ namespace ZalmeNia.Core
       public virtual eval_c4 eval_b()
       {
          // Same as above, but from the lowest bucket.
-         while (((eval_l)this.eval_al_0.vmethod_6()).eval_u())
+         while (((YValuesLinkedList)this.eval_al_0.GetLast()).IsEmpty())
          {
-            this.eval_al_0.eval_s();
+            this.eval_al_0.RemoveLast();
          }
          this.int_0--;
-         eval_c4 node = (eval_c4)((eval_l)this.eval_al_0.vmethod_6()).eval_b();
+         eval_c4 node = (eval_c4)((YValuesLinkedList)this.eval_al_0.GetLast()).RemoveFirstValue();
          this.eval_a5_1.eval_a2(node, (object)null);
          this.eval_a5_0.eval_a2(node, (object)null);
          return node;
       }
       public virtual void eval_a(eval_c4 node)
       {
-         eval_cx nodeCell = (eval_cx)this.eval_a5_0.eval_s(node);
-         eval_cx bucketCell = (eval_cx)this.eval_a5_1.eval_s(node);
-         eval_ar.be bucket = (eval_ar.be)bucketCell.eval_c();
-         eval_l targetBucket = null;
-         eval_cx nextCell = bucketCell.vmethod_0();
+         DLinkNode nodeCell = (DLinkNode)this.eval_a5_0.eval_s(node);
+         DLinkNode bucketCell = (DLinkNode)this.eval_a5_1.eval_s(node);
+         eval_ar.be bucket = (eval_ar.be)bucketCell.GetElement();
+         YValuesLinkedList targetBucket = null;
+         DLinkNode nextCell = bucketCell.GetNext();
          if (nextCell != null)
          {
-            targetBucket = (eval_l)nextCell.eval_c();
+            targetBucket = (YValuesLinkedList)nextCell.GetElement();
             this.eval_a5_1.eval_a2(node, nextCell);
          }
          else
          {
             // No higher bucket exists, so one is created with key plus one and appended.
             targetBucket = new eval_ar.be(bucket.vmethod_10() + 1);
-            this.eval_a5_1.eval_a2(node, this.eval_al_0.eval_e((object)targetBucket));
+            this.eval_a5_1.eval_a2(node, this.eval_al_0.AddLast((object)targetBucket));
          }
-         bucket.eval_c(nodeCell);
-         this.eval_a5_0.eval_a2(node, targetBucket.eval_c((object)node));
+         bucket.RemoveNode(nodeCell);
+         this.eval_a5_0.eval_a2(node, targetBucket.AddFirst((object)node));
       }
       public virtual void eval_b(eval_c4 node)
       {
-         eval_cx nodeCell = (eval_cx)this.eval_a5_0.eval_s(node);
-         eval_cx bucketCell = (eval_cx)this.eval_a5_1.eval_s(node);
-         eval_ar.be bucket = (eval_ar.be)bucketCell.eval_c();
-         eval_l targetBucket = null;
-         eval_cx previousCell = bucketCell.vmethod_1();
+         DLinkNode nodeCell = (DLinkNode)this.eval_a5_0.eval_s(node);
+         DLinkNode bucketCell = (DLinkNode)this.eval_a5_1.eval_s(node);
+         eval_ar.be bucket = (eval_ar.be)bucketCell.GetElement();
+         YValuesLinkedList targetBucket = null;
+         DLinkNode previousCell = bucketCell.GetPrevious();
          if (previousCell != null)
          {
-            targetBucket = (eval_l)previousCell.eval_c();
+            targetBucket = (YValuesLinkedList)previousCell.GetElement();
             this.eval_a5_1.eval_a2(node, previousCell);
          }
          else
          {
             // No lower bucket exists, so one is created with key minus one and put in front.
             targetBucket = new eval_ar.be(bucket.vmethod_10() - 1);
-            this.eval_a5_1.eval_a2(node, this.eval_al_0.eval_c((object)targetBucket));
+            this.eval_a5_1.eval_a2(node, this.eval_al_0.AddFirst((object)targetBucket));
          }
-         bucket.eval_c(nodeCell);
-         this.eval_a5_0.eval_a2(node, targetBucket.eval_c((object)node));
+         bucket.RemoveNode(nodeCell);
+         this.eval_a5_0.eval_a2(node, targetBucket.AddFirst((object)node));
       }
-      internal class be:eval_l
+      internal class be:YValuesLinkedList
       {
          internal int int_1;
          internal virtual int vmethod_10()

@@ -5,34 +5,34 @@ namespace ZalmeNia.Core
 	/// <summary>
 	/// Link shape with source and target points and an ordered list of bend points.
 	/// </summary>
-	public class eval_as : eval_bu
+	public class eval_as : IEdgeLayout
 	{
 		private List<object> points;
 
-		private eval_ax sourcePoint;
+		private Vector2d sourcePoint;
 
-		private eval_ax targetPoint;
+		private Vector2d targetPoint;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual eval_ax eval_i()
+		public virtual Vector2d eval_i()
 		{
 			return this.sourcePoint;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_j(eval_ax value)
+		public virtual void eval_j(Vector2d value)
 		{
 			this.sourcePoint = value;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual eval_ax eval_k()
+		public virtual Vector2d eval_k()
 		{
 			return this.targetPoint;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_l(eval_ax value)
+		public virtual void eval_l(Vector2d value)
 		{
 			this.targetPoint = value;
 		}
@@ -50,25 +50,33 @@ namespace ZalmeNia.Core
 			return this.points.Count;
 		}
 
-		public virtual eval_ax eval_m(int index)
+		public virtual Vector2d eval_m(int index)
 		{
-			return (eval_ax)this.points[index];
+			return (Vector2d)this.points[index];
 		}
 
 		public virtual void eval_o(int index, double x, double y)
 		{
 			// Replaces the point at index rather than changing it; index must be within the list.
-			this.points[index] = new eval_ax(x, y);
+			this.points[index] = new Vector2d(x, y);
 		}
 
 		public virtual void eval_p(double x, double y)
 		{
-			this.points.Add(new eval_ax(x, y));
+			this.points.Add(new Vector2d(x, y));
 		}
 
 		public virtual void eval_q()
 		{
 			this.points.Clear();
+		}
+
+		/// <summary>
+		/// A fresh shape for a new link: straight, with no bends.
+		/// </summary>
+		public virtual eval_as eval_g()
+		{
+			return new eval_as();
 		}
 	}
 }

@@ -3,24 +3,24 @@ using System.Collections.Generic;
 
 namespace ZalmeNia.Core
 {
-	public abstract class eval_b0 : al, eval_ck
+	public abstract class eval_b0 : al, INetElement
 	{
 		protected eval_b0()
 		{
 		}
 
-		public abstract eval_az eval_g(eval_c4 eval_c4_0);
+		public abstract INodeLayout eval_g(eval_c4 eval_c4_0);
 
-		public abstract eval_bu eval_h(eval_dg eval_dg_0);
+		public abstract IEdgeLayout eval_h(eval_dg eval_dg_0);
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public virtual eval_o eval_e()
 		{
 			eval_o edges = new eval_o();
-			eval_b9 iterator = this.vmethod_5();
+			IEdgeCursor iterator = this.vmethod_5();
 			while (iterator.imethod_0())
 			{
-				edges.vmethod_0(iterator.imethod_4());
+				edges.Add(iterator.imethod_4());
 				iterator.imethod_1();
 			}
 			return edges;
@@ -38,31 +38,31 @@ namespace ZalmeNia.Core
 			double minX = minY = 1.7976931348623157E+308;
 			double maxY;
 			double maxX = maxY = -1.7976931348623157E+308;
-			eval_q nodes = this.vmethod_4();
+			INodeCursor nodes = this.vmethod_4();
 			while (nodes.imethod_0())
 			{
-				eval_ax location = this.eval_c(nodes.imethod_5());
+				Vector2d location = this.eval_c(nodes.imethod_5());
 				eval_p size = this.eval_f(nodes.imethod_5());
-				minX = System.Math.Min(location.method_0(), minX);
-				minY = System.Math.Min(location.method_1(), minY);
+				minX = System.Math.Min(location.GetX(), minX);
+				minY = System.Math.Min(location.GetY(), minY);
 				// Nodes add their full extent, top-left plus size, but bend points add only
 				// themselves, so a node at (10,20) with size 30x40 reaches x 40 and y 60.
-				maxX = System.Math.Max(location.method_0() + size.eval_g(), maxX);
-				maxY = System.Math.Max(location.method_1() + size.eval_f(), maxY);
+				maxX = System.Math.Max(location.GetX() + size.eval_g(), maxX);
+				maxY = System.Math.Max(location.GetY() + size.eval_f(), maxY);
 				nodes.imethod_1();
 			}
-			eval_b9 edges = this.vmethod_5();
+			IEdgeCursor edges = this.vmethod_5();
 			while (edges.imethod_0())
 			{
-				eval_c7 points = this.eval_g(edges.imethod_4()).eval_a();
+				ICursor points = this.eval_g(edges.imethod_4()).eval_a();
 				while (points.imethod_0())
 				{
-					eval_ax point = (eval_ax)points.eval_as();
-					minX = System.Math.Min(point.method_0(), minX);
-					minY = System.Math.Min(point.method_1(), minY);
+					Vector2d point = (Vector2d)points.eval_as();
+					minX = System.Math.Min(point.GetX(), minX);
+					minY = System.Math.Min(point.GetY(), minY);
 					// Edge end points are not included here, only the stored bend points.
-					maxX = System.Math.Max(point.method_0(), maxX);
-					maxY = System.Math.Max(point.method_1(), maxY);
+					maxX = System.Math.Max(point.GetX(), maxX);
+					maxY = System.Math.Max(point.GetY(), maxY);
 					points.imethod_1();
 				}
 				edges.imethod_1();
@@ -70,12 +70,12 @@ namespace ZalmeNia.Core
 			return new eval_a8(minX, minY, maxX - minX, maxY - minY);
 		}
 
-		public virtual eval_az eval_bc(object object_0)
+		public virtual INodeLayout eval_bc(object object_0)
 		{
 			return this.eval_g((eval_c4)object_0);
 		}
 
-		public virtual eval_bu eval_bd(object object_0)
+		public virtual IEdgeLayout eval_bd(object object_0)
 		{
 			return this.eval_h((eval_dg)object_0);
 		}
@@ -86,19 +86,19 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual double eval_bl(eval_c4 eval_c4_0)
 		{
-			eval_az node = this.eval_g(eval_c4_0);
+			INodeLayout node = this.eval_g(eval_c4_0);
 			return node.imethod_0() + node.eval_ab() / 2.0;
 		}
 
 		public virtual double eval_bm(eval_c4 eval_c4_0)
 		{
-			eval_az node = this.eval_g(eval_c4_0);
+			INodeLayout node = this.eval_g(eval_c4_0);
 			return node.imethod_1() + node.eval_aa() / 2.0;
 		}
 
-		public virtual eval_ax eval_d(eval_c4 eval_c4_0)
+		public virtual Vector2d eval_d(eval_c4 eval_c4_0)
 		{
-			return new eval_ax(this.eval_bl(eval_c4_0), this.eval_bm(eval_c4_0));
+			return new Vector2d(this.eval_bl(eval_c4_0), this.eval_bm(eval_c4_0));
 		}
 
 		public virtual double vmethod_10(eval_c4 eval_c4_0)
@@ -111,10 +111,10 @@ namespace ZalmeNia.Core
 			return this.eval_g(eval_c4_0).imethod_1();
 		}
 
-		public virtual eval_ax eval_c(eval_c4 eval_c4_0)
+		public virtual Vector2d eval_c(eval_c4 eval_c4_0)
 		{
-			eval_az node = this.eval_g(eval_c4_0);
-			return new eval_ax(node.imethod_0(), node.imethod_1());
+			INodeLayout node = this.eval_g(eval_c4_0);
+			return new Vector2d(node.imethod_0(), node.imethod_1());
 		}
 
 		public virtual double eval_bp(eval_c4 eval_c4_0)
@@ -137,9 +137,9 @@ namespace ZalmeNia.Core
 			return new eval_bd(this.eval_c(eval_c4_0), this.eval_f(eval_c4_0));
 		}
 
-		public virtual void eval_a(eval_c4 eval_c4_0, eval_ax eval_ax_0)
+		public virtual void eval_a(eval_c4 eval_c4_0, Vector2d eval_ax_0)
 		{
-			this.eval_br(eval_c4_0, eval_ax_0.method_0(), eval_ax_0.method_1());
+			this.eval_br(eval_c4_0, eval_ax_0.GetX(), eval_ax_0.GetY());
 		}
 
 		/// <summary>
@@ -148,7 +148,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual void eval_br(eval_c4 eval_c4_0, double double_0, double double_1)
 		{
-			eval_az node = this.eval_g(eval_c4_0);
+			INodeLayout node = this.eval_g(eval_c4_0);
 			node.eval_ae(double_0 - node.eval_ab() / 2.0, double_1 - node.eval_aa() / 2.0);
 		}
 
@@ -167,14 +167,14 @@ namespace ZalmeNia.Core
 			this.eval_g(eval_c4_0).eval_ae(double_0, double_1);
 		}
 
-		public virtual void eval_b(eval_c4 eval_c4_0, eval_ax eval_ax_0)
+		public virtual void eval_b(eval_c4 eval_c4_0, Vector2d eval_ax_0)
 		{
-			this.eval_bt(eval_c4_0, eval_ax_0.method_0(), eval_ax_0.method_1());
+			this.eval_bt(eval_c4_0, eval_ax_0.GetX(), eval_ax_0.GetY());
 		}
 
 		public virtual eval_cg eval_g(eval_dg eval_dg_0)
 		{
-			eval_bu path = this.eval_h(eval_dg_0);
+			IEdgeLayout path = this.eval_h(eval_dg_0);
 			List<object> list = new List<object>(path.eval_n());
 			for (int i = 0; i < path.eval_n(); i++)
 			{
@@ -183,13 +183,13 @@ namespace ZalmeNia.Core
 			return new eval_cg(list);
 		}
 
-		public virtual eval_al eval_b(eval_dg eval_dg_0)
+		public virtual LinkedList eval_b(eval_dg eval_dg_0)
 		{
-			eval_bu path = this.eval_h(eval_dg_0);
-			eval_al points = new eval_al();
+			IEdgeLayout path = this.eval_h(eval_dg_0);
+			LinkedList points = new LinkedList();
 			for (int i = 0; i < path.eval_n(); i++)
 			{
-				points.vmethod_0(path.eval_m(i));
+				points.Add(path.eval_m(i));
 			}
 			return points;
 		}
@@ -201,7 +201,7 @@ namespace ZalmeNia.Core
 		{
 			List<object> list = new List<object>(10);
 			list.Add(this.eval_j(eval_dg_0));
-			eval_an iterator = this.eval_g(eval_dg_0).eval_b();
+			IAnimation iterator = this.eval_g(eval_dg_0).eval_b();
 			while (iterator.imethod_0())
 			{
 				list.Add(iterator.eval_as());
@@ -211,17 +211,17 @@ namespace ZalmeNia.Core
 			return new eval_cg(list);
 		}
 
-		public virtual eval_al eval_d(eval_dg eval_dg_0)
+		public virtual LinkedList eval_d(eval_dg eval_dg_0)
 		{
-			eval_al points = new eval_al();
-			points.vmethod_0(this.eval_j(eval_dg_0));
-			eval_an iterator = this.eval_g(eval_dg_0).eval_b();
+			LinkedList points = new LinkedList();
+			points.Add(this.eval_j(eval_dg_0));
+			IAnimation iterator = this.eval_g(eval_dg_0).eval_b();
 			while (iterator.imethod_0())
 			{
-				points.vmethod_0(iterator.eval_as());
+				points.Add(iterator.eval_as());
 				iterator.imethod_1();
 			}
-			points.vmethod_0(this.eval_i(eval_dg_0));
+			points.Add(this.eval_i(eval_dg_0));
 			return points;
 		}
 
@@ -231,19 +231,19 @@ namespace ZalmeNia.Core
 		/// point that is the same object as the last one, so a repeated reference to the last point
 		/// ends it early.
 		/// </summary>
-		public virtual void eval_b(eval_dg eval_dg_0, eval_al eval_al_0)
+		public virtual void eval_b(eval_dg eval_dg_0, LinkedList eval_al_0)
 		{
-			eval_bu path = this.eval_h(eval_dg_0);
+			IEdgeLayout path = this.eval_h(eval_dg_0);
 			path.eval_q();
-			eval_c7 iterator = eval_al_0.eval_p();
-			eval_ax first = (eval_ax)iterator.eval_as();
+			ICursor iterator = eval_al_0.GetIterator();
+			Vector2d first = (Vector2d)iterator.eval_as();
 			this.eval_d(eval_dg_0, first);
-			eval_ax last = (eval_ax)eval_al_0.vmethod_6();
+			Vector2d last = (Vector2d)eval_al_0.GetLast();
 			iterator.imethod_1();
 			while (iterator.eval_as() != last)
 			{
-				eval_ax point = (eval_ax)iterator.eval_as();
-				path.eval_p(point.method_0(), point.method_1());
+				Vector2d point = (Vector2d)iterator.eval_as();
+				path.eval_p(point.GetX(), point.GetY());
 				iterator.imethod_1();
 			}
 			this.eval_a(eval_dg_0, last);
@@ -251,26 +251,26 @@ namespace ZalmeNia.Core
 
 		public virtual void eval_a(eval_dg eval_dg_0, eval_cg eval_cg_0)
 		{
-			eval_bu path = this.eval_h(eval_dg_0);
+			IEdgeLayout path = this.eval_h(eval_dg_0);
 			path.eval_q();
-			eval_an iterator = eval_cg_0.eval_b();
+			IAnimation iterator = eval_cg_0.eval_b();
 			while (iterator.imethod_0())
 			{
-				eval_ax point = iterator.imethod_4();
-				path.eval_p(point.method_0(), point.method_1());
+				Vector2d point = iterator.imethod_4();
+				path.eval_p(point.GetX(), point.GetY());
 				iterator.imethod_1();
 			}
 		}
 
-		public virtual void eval_a(eval_dg eval_dg_0, eval_al eval_al_0)
+		public virtual void eval_a(eval_dg eval_dg_0, LinkedList eval_al_0)
 		{
-			eval_bu path = this.eval_h(eval_dg_0);
+			IEdgeLayout path = this.eval_h(eval_dg_0);
 			path.eval_q();
-			eval_c7 iterator = eval_al_0.eval_p();
+			ICursor iterator = eval_al_0.GetIterator();
 			while (iterator.imethod_0())
 			{
-				eval_ax point = (eval_ax)iterator.eval_as();
-				path.eval_p(point.method_0(), point.method_1());
+				Vector2d point = (Vector2d)iterator.eval_as();
+				path.eval_p(point.GetX(), point.GetY());
 				iterator.imethod_1();
 			}
 		}
@@ -278,28 +278,28 @@ namespace ZalmeNia.Core
 		/// <summary>
 		/// Sets the source end first, then the target end, both as offsets from the nodes' centres.
 		/// </summary>
-		public virtual void eval_a(eval_dg eval_dg_0, eval_ax eval_ax_0, eval_ax eval_ax_1)
+		public virtual void eval_a(eval_dg eval_dg_0, Vector2d eval_ax_0, Vector2d eval_ax_1)
 		{
 			this.eval_d(eval_dg_0, eval_ax_0);
 			this.eval_a(eval_dg_0, eval_ax_1);
 		}
 
-		public virtual eval_ax eval_f(eval_dg eval_dg_0)
+		public virtual Vector2d eval_f(eval_dg eval_dg_0)
 		{
 			return this.eval_h(eval_dg_0).eval_i();
 		}
 
-		public virtual eval_ax eval_c(eval_dg eval_dg_0)
+		public virtual Vector2d eval_c(eval_dg eval_dg_0)
 		{
 			return this.eval_h(eval_dg_0).eval_k();
 		}
 
-		public virtual void eval_b(eval_dg eval_dg_0, eval_ax eval_ax_0)
+		public virtual void eval_b(eval_dg eval_dg_0, Vector2d eval_ax_0)
 		{
 			this.eval_h(eval_dg_0).eval_j(eval_ax_0);
 		}
 
-		public virtual void eval_c(eval_dg eval_dg_0, eval_ax eval_ax_0)
+		public virtual void eval_c(eval_dg eval_dg_0, Vector2d eval_ax_0)
 		{
 			this.eval_h(eval_dg_0).eval_l(eval_ax_0);
 		}
@@ -308,26 +308,26 @@ namespace ZalmeNia.Core
 		/// The stored value is an offset from the source node's centre; a null offset means the
 		/// edge attaches at the centre itself.
 		/// </summary>
-		public virtual eval_ax eval_j(eval_dg eval_dg_0)
+		public virtual Vector2d eval_j(eval_dg eval_dg_0)
 		{
-			eval_ax offset = this.eval_h(eval_dg_0).eval_i();
+			Vector2d offset = this.eval_h(eval_dg_0).eval_i();
 			if (offset == null)
 			{
 				return this.eval_d(eval_dg_0.eval_d());
 			}
 			// For example, a centre at (25,40) with offset (5,-10) gives the point (30,30).
-			eval_ax result = new eval_ax(this.eval_bl(eval_dg_0.eval_d()) + offset.method_0(), this.eval_bm(eval_dg_0.eval_d()) + offset.method_1());
+			Vector2d result = new Vector2d(this.eval_bl(eval_dg_0.eval_d()) + offset.GetX(), this.eval_bm(eval_dg_0.eval_d()) + offset.GetY());
 			return result;
 		}
 
-		public virtual eval_ax eval_i(eval_dg eval_dg_0)
+		public virtual Vector2d eval_i(eval_dg eval_dg_0)
 		{
-			eval_ax offset = this.eval_h(eval_dg_0).eval_k();
+			Vector2d offset = this.eval_h(eval_dg_0).eval_k();
 			if (offset == null)
 			{
 				return this.eval_d(eval_dg_0.eval_a());
 			}
-			eval_ax result = new eval_ax(this.eval_bl(eval_dg_0.eval_a()) + offset.method_0(), this.eval_bm(eval_dg_0.eval_a()) + offset.method_1());
+			Vector2d result = new Vector2d(this.eval_bl(eval_dg_0.eval_a()) + offset.GetX(), this.eval_bm(eval_dg_0.eval_a()) + offset.GetY());
 			return result;
 		}
 
@@ -335,15 +335,15 @@ namespace ZalmeNia.Core
 		/// Inverse of the source getter: stores the point relative to the node's current centre, so
 		/// moving the node later moves this end with it.
 		/// </summary>
-		public virtual void eval_d(eval_dg eval_dg_0, eval_ax eval_ax_0)
+		public virtual void eval_d(eval_dg eval_dg_0, Vector2d eval_ax_0)
 		{
-			eval_ax offset = new eval_ax(eval_ax_0.method_0() - this.eval_bl(eval_dg_0.eval_d()), eval_ax_0.method_1() - this.eval_bm(eval_dg_0.eval_d()));
+			Vector2d offset = new Vector2d(eval_ax_0.GetX() - this.eval_bl(eval_dg_0.eval_d()), eval_ax_0.GetY() - this.eval_bm(eval_dg_0.eval_d()));
 			this.eval_h(eval_dg_0).eval_j(offset);
 		}
 
-		public virtual void eval_a(eval_dg eval_dg_0, eval_ax eval_ax_0)
+		public virtual void eval_a(eval_dg eval_dg_0, Vector2d eval_ax_0)
 		{
-			eval_ax offset = new eval_ax(eval_ax_0.method_0() - this.eval_bl(eval_dg_0.eval_a()), eval_ax_0.method_1() - this.eval_bm(eval_dg_0.eval_a()));
+			Vector2d offset = new Vector2d(eval_ax_0.GetX() - this.eval_bl(eval_dg_0.eval_a()), eval_ax_0.GetY() - this.eval_bm(eval_dg_0.eval_a()));
 			this.eval_h(eval_dg_0).eval_l(offset);
 		}
 	}

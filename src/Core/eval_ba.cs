@@ -12,7 +12,7 @@ namespace ZalmeNia.Core {
         /// the source and target points are exchanged.
         /// </summary>
         /// <param name="path">The path to reverse.</param>
-        public static void eval_a( eval_bu path) {
+        public static void eval_a( IEdgeLayout path) {
             // With no bends, only the end points are exchanged.
             if( path.eval_n() > 0) {
                 List<object> oldbends=new List<object>( path.eval_n());
@@ -22,11 +22,11 @@ namespace ZalmeNia.Core {
                 // All bends are cleared and re-added in reversed order.
                 path.eval_q();
                 for( int i_0=0; i_0 < oldbends.Count; i_0++) {
-                    eval_ax point=( eval_ax)oldbends[ i_0];
-                    path.eval_p( point.method_0(), point.method_1());
+                    Vector2d point=( Vector2d)oldbends[ i_0];
+                    path.eval_p( point.GetX(), point.GetY());
                 }
             }
-            eval_ax oldSource=path.eval_i();
+            Vector2d oldSource=path.eval_i();
             path.eval_j( path.eval_k());
             path.eval_l( oldSource);
         }
@@ -49,7 +49,7 @@ namespace ZalmeNia.Core {
             // Both branches clear the bends. Only the true branch also resets the source and
             // target points to eval_bg.eval_ax_1.
             if( resetEndPoints) {
-                eval_b9 nodes=graph.vmethod_5();
+                IEdgeCursor nodes=graph.vmethod_5();
                 while( nodes.imethod_0()) {
                     eval_dg node=nodes.imethod_4();
                     graph.eval_b(node, eval_bg.eval_ax_1);
@@ -58,7 +58,7 @@ namespace ZalmeNia.Core {
                     nodes.imethod_1();
                 }
             } else {
-                eval_b9 edges=graph.vmethod_5();
+                IEdgeCursor edges=graph.vmethod_5();
                 while( edges.imethod_0()) {
                     eval_dg edge=edges.imethod_4();
                     graph.eval_a(edge, eval_bg.eval_cg_0);
@@ -72,8 +72,8 @@ namespace ZalmeNia.Core {
         /// </summary>
         /// <param name="graph">The graph.</param>
         public static void eval_a( eval_b0 graph) {
-            eval_ax newLoc=new eval_ax(0.0, 0.0);
-            eval_b9 nodes=graph.vmethod_5();
+            Vector2d newLoc=new Vector2d(0.0, 0.0);
+            IEdgeCursor nodes=graph.vmethod_5();
             while( nodes.imethod_0()) {
                 eval_dg node=nodes.imethod_4();
                 graph.eval_b(node, newLoc);
@@ -92,15 +92,15 @@ namespace ZalmeNia.Core {
         /// <param name="distance">The desired distance of the edges.</param>
         public static void eval_a( eval_b0 graph, eval_dg reference, eval_dg edge, double distance) {
             int c=graph.eval_e(reference).eval_c();
-            eval_ax[] @points=new eval_ax[c];
+            Vector2d[] @points=new Vector2d[c];
             int i=0;
-            eval_c7 pathPoints=graph.eval_e(reference).eval_a();
+            ICursor pathPoints=graph.eval_e(reference).eval_a();
             while(pathPoints.imethod_0()) {
-                eval_ax point;
-                point=(eval_ax)pathPoints.eval_as();
+                Vector2d point;
+                point=(Vector2d)pathPoints.eval_as();
                 // Consecutive equal points are dropped, so no segment has zero length.
                 if(i<=0||!point.Equals(@points[i-1])) {
-                    @points[i]=new eval_ax(point.method_0(),point.method_1());
+                    @points[i]=new Vector2d(point.GetX(),point.GetY());
                     i++;
                 }
                 pathPoints.imethod_1();
@@ -113,29 +113,29 @@ namespace ZalmeNia.Core {
             List<object> tips=new List<object>(c);
             // Each segment is shifted by a vector derived from its direction and scaled to the
             // distance. The sign of the distance picks the side.
-            eval_ce v=new eval_ce(@points[1],@points[0]);
-            eval_ce init=eval_ce.eval_a(v);
-            init.vmethod_2(distance);
-            eval_ax first=eval_ce.smethod_0(@points[0],init);
-            eval_ax last=eval_ce.smethod_0(@points[1],init);
+            Vector2dDouble v=new Vector2dDouble(@points[1],@points[0]);
+            Vector2dDouble init=Vector2dDouble.GetNormal(v);
+            init.Scale(distance);
+            Vector2d first=Vector2dDouble.Translate(@points[0],init);
+            Vector2d last=Vector2dDouble.Translate(@points[1],init);
             eval_c2 v1=new eval_c2(first,last);
             for(int j=1;j<c-1;j++) {
                 eval_c2 v2=v1;
-                eval_ce to=new eval_ce(@points[j+1],@points[j]);
-                to=eval_ce.eval_a(to);
-                to.vmethod_2(distance);
-                eval_ax from=eval_ce.smethod_0(@points[j],to);
-                eval_ax to2=eval_ce.smethod_0(@points[j+1],to);
+                Vector2dDouble to=new Vector2dDouble(@points[j+1],@points[j]);
+                to=Vector2dDouble.GetNormal(to);
+                to.Scale(distance);
+                Vector2d from=Vector2dDouble.Translate(@points[j],to);
+                Vector2d to2=Vector2dDouble.Translate(@points[j+1],to);
                 v1=new eval_c2(from,to2);
                 // A bend is the crossing of two consecutive shifted segments. When the crossing is
                 // null, no bend is added for that joint.
-                eval_ax inter=eval_c2.eval_a(v2,v1);
-                if(inter!=null) tips.Add(new eval_ax(inter.method_0(),inter.method_1()));
+                Vector2d inter=eval_c2.eval_a(v2,v1);
+                if(inter!=null) tips.Add(new Vector2d(inter.GetX(),inter.GetY()));
             }
-            eval_ce v3=new eval_ce(@points[c-1],@points[c-2]);
-            v3=eval_ce.eval_a(v3);
-            v3.vmethod_2(distance);
-            eval_ax last2=eval_ce.smethod_0(@points[c-1],v3);
+            Vector2dDouble v3=new Vector2dDouble(@points[c-1],@points[c-2]);
+            v3=Vector2dDouble.GetNormal(v3);
+            v3.Scale(distance);
+            Vector2d last2=Vector2dDouble.Translate(@points[c-1],v3);
             eval_cg newBends=new eval_cg(tips);
             // If the sources differ, the bends and end points are used in reverse, so the route
             // runs from the edge's own source.
@@ -158,7 +158,7 @@ namespace ZalmeNia.Core {
         /// <param name="distance">The distance between neighbouring edges.</param>
         public static void eval_a( eval_b0 graph, eval_dg reference, eval_o edges, double distance) {
             double maxd=distance;
-            eval_b9 to=edges.vmethod_9();
+            IEdgeCursor to=edges.vmethod_9();
             while(to.imethod_0()) {
                 eval_dg e=to.imethod_4();
                 eval_a(graph, reference, e, maxd);
@@ -201,9 +201,9 @@ namespace ZalmeNia.Core {
                 double desWidth=Math.Sqrt( sum / aspectRatio);
                 double desHeight=sum / desWidth;
                 int pkgms=(int)Math.Floor( desHeight / maxw);
-                int pkgns=eval_b2.smethod_0( desHeight / maxw);
-                int rowms=eval_b2.smethod_0((double)(sizes.Length) / pkgms);
-                int rowns=eval_b2.smethod_0((double)(sizes.Length) / pkgns);
+                int pkgns=GeometryUtil.CeilingToInt( desHeight / maxw);
+                int rowms=GeometryUtil.CeilingToInt((double)(sizes.Length) / pkgms);
+                int rowns=GeometryUtil.CeilingToInt((double)(sizes.Length) / pkgns);
                 int pkg_m;
                 int pkg_n;
                 // Takes the candidate whose cell count, columns times rows, is smaller.
@@ -305,7 +305,7 @@ namespace ZalmeNia.Core {
                     Size pkgsize=eval_a(sizes,ref bounds,aspectRatio);
                     return (int)(pkgsize.Width);
                 }
-                eval_al mlist=new eval_al();
+                LinkedList mlist=new LinkedList();
                 for( i=0; i < sizes.Length; i++) {
                     eval_a8 item=sizes[i];
                     mlist.Add(item);
@@ -313,7 +313,7 @@ namespace ZalmeNia.Core {
                     area=(int)(area+(double)item.eval_c()*(double)item.eval_g());
                 }
                 // Sorted by descending height, so the first item of each row is its tallest.
-                mlist.vmethod_7(new SizeComparer());
+                mlist.Sort(new SizeComparer());
                 double maxWidth=0.0;
                 double restHeight=0.0;
                 // The start width is the side of a rectangle with the total area and the given
@@ -321,32 +321,32 @@ namespace ZalmeNia.Core {
                 int colwidth=(int)(aspectRatio*Math.Sqrt(area/aspectRatio));
                 int width=colwidth;
                 int oldrowwidth=0;
-                eval_al rows=new eval_al();
+                LinkedList rows=new LinkedList();
                 while( true) {
-                    eval_al row=new eval_al();
-                    rows.vmethod_0(row);
+                    LinkedList row=new LinkedList();
+                    rows.Add(row);
                     int curWidth=0;
                     int rowwidth=0;
                     int rowheight=0;
-                    eval_c7 iter=mlist.eval_p();
+                    ICursor iter=mlist.GetIterator();
                     while( iter.imethod_0()) {
                         eval_a8 size00=(eval_a8)iter.eval_as();
                         // An item that overflows starts a new row. The check on row.Count means a
                         // row always takes at least one item, even one wider than the limit.
                         if( curWidth+(double)size00.eval_c() > width&&row.Count > 0) {
                             rowwidth=Math.Max(rowwidth,curWidth);
-                            row=new eval_al();
-                            row.vmethod_0(size00);
-                            rows.vmethod_0(row);
+                            row=new LinkedList();
+                            row.Add(size00);
+                            rows.Add(row);
                             curWidth=(int)size00.eval_c();
                         } else {
-                            row.vmethod_0(size00);
+                            row.Add(size00);
                             curWidth=(int)(curWidth+(double)size00.eval_c());
                         }
                         // Only the first item of each row adds to the height. The sort makes it
                         // the tallest.
                         if( row.Count == 1) {
-                            rowheight=(int)(rowheight+(double)((eval_a8)row.vmethod_3()).eval_g());
+                            rowheight=(int)(rowheight+(double)((eval_a8)row.GetFirst()).eval_g());
                         }
                         iter.imethod_1();
                     }
@@ -355,20 +355,20 @@ namespace ZalmeNia.Core {
                     // the width grows by 10%. oldrowwidth stops the retries once the widest row no
                     // longer changes.
                     if( aspectRatio * rowheight > rowwidth && oldrowwidth != rowwidth) {
-                        rows.vmethod_2();
+                        rows.Clear();
                         width=(int)(width*1.1);
                         oldrowwidth=rowwidth;
                     }
-                    if( !rows.eval_u()) {
+                    if( !rows.IsEmpty()) {
                         break;
                     }
                 }
                 double currentH=0.0;
-                eval_c7 rowIter=rows.eval_p();
+                ICursor rowIter=rows.GetIterator();
                 while( rowIter.imethod_0()) {
                     double currentW=0.0;
-                    eval_al rowlist=(eval_al)rowIter.eval_as();
-                    eval_c7 iter2=rowlist.eval_p();
+                    LinkedList rowlist=(LinkedList)rowIter.eval_as();
+                    ICursor iter2=rowlist.GetIterator();
                     while( iter2.imethod_0()) {
                         eval_a8 size00=(eval_a8)iter2.eval_as();
                         size00.method_1((float)currentW);
@@ -417,9 +417,9 @@ namespace ZalmeNia.Core {
             }
         }
         
-        private static double GetRowHeight(eval_al row) {
+        private static double GetRowHeight(LinkedList row) {
             double res=0.0;
-            eval_c7 iter=row.eval_p();
+            ICursor iter=row.GetIterator();
             while(iter.imethod_0()) {
                 eval_a8 size=(eval_a8)iter.eval_as();
                 res=Math.Max((double)size.eval_g(),res);

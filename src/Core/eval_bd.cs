@@ -23,7 +23,7 @@ namespace ZalmeNia.Core
 			return this.double_2;
 		}
 
-		public eval_bd(eval_ax eval_ax_0, eval_p eval_p_0) : this(eval_ax_0.double_0, eval_ax_0.double_1, eval_p_0.double_0, eval_p_0.eval_b)
+		public eval_bd(Vector2d eval_ax_0, eval_p eval_p_0) : this(eval_ax_0.X, eval_ax_0.Y, eval_p_0.double_0, eval_p_0.eval_b)
 		{
 		}
 

@@ -5,7 +5,7 @@ namespace ZalmeNia.Core
 {
 	public class eval_bg
 	{
-		public static eval_ax eval_ax_0 = new eval_ax(0.0, 0.0);
+		public static Vector2d eval_ax_0 = new Vector2d(0.0, 0.0);
 
 		public static object object_0 = new object();
 
@@ -13,7 +13,7 @@ namespace ZalmeNia.Core
 
 		public static eval_cg eval_cg_0 = new eval_cg();
 
-		public static eval_ax eval_ax_1 = new eval_ax(0.0, 0.0);
+		public static Vector2d eval_ax_1 = new Vector2d(0.0, 0.0);
 
 		public static object object_2 = "A";
 
@@ -27,9 +27,9 @@ namespace ZalmeNia.Core
 		{
 		}
 
-		public static int eval_d(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
+		public static int eval_d(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
 		{
-			return eval_bg.eval_a(eval_ax_2.double_0, eval_ax_2.double_1, eval_ax_3.double_0, eval_ax_3.double_1, eval_ax_4.double_0, eval_ax_4.double_1);
+			return eval_bg.eval_a(eval_ax_2.X, eval_ax_2.Y, eval_ax_3.X, eval_ax_3.Y, eval_ax_4.X, eval_ax_4.Y);
 		}
 
 		/// <summary>
@@ -62,22 +62,22 @@ namespace ZalmeNia.Core
 			return result;
 		}
 
-		public static bool eval_c(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
+		public static bool eval_c(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
 		{
 			return eval_bg.eval_d(eval_ax_2, eval_ax_3, eval_ax_4) > 0;
 		}
 
-		public static bool eval_b(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
+		public static bool eval_b(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
 		{
 			return eval_bg.eval_d(eval_ax_2, eval_ax_3, eval_ax_4) < 0;
 		}
 
-		public static bool eval_a(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
+		public static bool eval_a(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
 		{
 			return eval_bg.eval_d(eval_ax_2, eval_ax_3, eval_ax_4) == 0;
 		}
 
-		public static eval_al eval_b(eval_al eval_al_0)
+		public static LinkedList eval_b(LinkedList eval_al_0)
 		{
 			return eval_bg.smethod_1(eval_al_0);
 		}
@@ -87,39 +87,39 @@ namespace ZalmeNia.Core
 		/// left unordered. Empty input gives an empty hull, and input of only identical points
 		/// gives a one-point hull.
 		/// </summary>
-		public static eval_al smethod_1(eval_al eval_al_0)
+		public static LinkedList smethod_1(LinkedList eval_al_0)
 		{
-			eval_al points = new eval_al(eval_al_0.eval_p());
-			eval_al hull = new eval_al();
+			LinkedList points = new LinkedList(eval_al_0.GetIterator());
+			LinkedList hull = new LinkedList();
 			// The sweep below assumes sorted order; without this sort the upper and lower walks
 			// can stop at the wrong vertices.
-			points.vmethod_8();
-			if (points.eval_u())
+			points.Sort();
+			if (points.IsEmpty())
 			{
 				return hull;
 			}
-			eval_ax last = (eval_ax)points.vmethod_4();
-			hull.eval_e(last);
+			Vector2d last = (Vector2d)points.RemoveFirst();
+			hull.AddLast(last);
 			// Skips leading duplicates of the first point so the second hull vertex is a distinct
 			// point.
-			while (!points.eval_u())
+			while (!points.IsEmpty())
 			{
-				if (!last.Equals(points.vmethod_3()))
+				if (!last.Equals(points.GetFirst()))
 				{
 					break;
 				}
-				points.vmethod_4();
+				points.RemoveFirst();
 			}
-			if (points.eval_u())
+			if (points.IsEmpty())
 			{
 				return hull;
 			}
-			last = (eval_ax)points.vmethod_4();
-			eval_cx current = hull.eval_e(last);
-			eval_c7 iterator = points.eval_p();
+			last = (Vector2d)points.RemoveFirst();
+			DLinkNode current = hull.AddLast(last);
+			ICursor iterator = points.GetIterator();
 			while (iterator.imethod_0())
 			{
-				eval_ax point = (eval_ax)iterator.eval_as();
+				Vector2d point = (Vector2d)iterator.eval_as();
 				// Consecutive duplicates are skipped; after sorting, that covers every duplicate.
 				if (!point.Equals(last))
 				{
@@ -127,28 +127,28 @@ namespace ZalmeNia.Core
 					// While the hull is still only two points and the new point is collinear with
 					// them, the second vertex is replaced instead of growing a degenerate
 					// triangle.
-					if (hull.vmethod_1() == 2 && eval_bg.eval_a((eval_ax)hull.vmethod_3(), (eval_ax)hull.vmethod_6(), point))
+					if (hull.Size() == 2 && eval_bg.eval_a((Vector2d)hull.GetFirst(), (Vector2d)hull.GetLast(), point))
 					{
-						current.eval_a(point);
+						current.SetElement(point);
 					}
 					else
 					{
-						eval_cx upper;
+						DLinkNode upper;
 						// Walks one way round the hull until the edge turns so the new point lies
 						// outside it; the other loop walks the opposite way. The vertices strictly
 						// between the two stops become interior and are removed below.
-						for (upper = current; !eval_bg.eval_b((eval_ax)hull.eval_a(upper).eval_c(), (eval_ax)upper.eval_c(), point); upper = hull.eval_a(upper))
+						for (upper = current; !eval_bg.eval_b((Vector2d)hull.GetPreviousNode(upper).GetElement(), (Vector2d)upper.GetElement(), point); upper = hull.GetPreviousNode(upper))
 						{
 						}
-						eval_cx lower;
-						for (lower = current; !eval_bg.eval_c((eval_ax)hull.eval_d(lower).eval_c(), (eval_ax)lower.eval_c(), point); lower = hull.eval_d(lower))
+						DLinkNode lower;
+						for (lower = current; !eval_bg.eval_c((Vector2d)hull.GetNextNode(lower).GetElement(), (Vector2d)lower.GetElement(), point); lower = hull.GetNextNode(lower))
 						{
 						}
-						while (lower != hull.eval_d(upper))
+						while (lower != hull.GetNextNode(upper))
 						{
-							hull.eval_c(hull.eval_d(upper));
+							hull.RemoveNode(hull.GetNextNode(upper));
 						}
-						current = hull.eval_b(point, upper);
+						current = hull.InsertAfter(point, upper);
 					}
 				}
 				iterator.imethod_1();

@@ -11,9 +11,9 @@ namespace ZalmeNia.Core {
         /// </summary>
         /// <param name="graph">The graph.</param>
         /// <returns>An array holding the nodes of each component.</returns>
-        public static eval_l[] eval_c( al graph) {
+        public static YValuesLinkedList[] eval_c( al graph) {
             // The node map is backed by an array with one slot per node.
-            eval_a5 map=eval_b7.eval_b(new int[graph.vmethod_2()]);
+            INodeMap map=eval_b7.eval_b(new int[graph.vmethod_2()]);
             return eval_a(graph,map,eval_a(graph,map));
         }
 
@@ -22,8 +22,8 @@ namespace ZalmeNia.Core {
         /// </summary>
         /// <param name="graph">The graph.</param>
         /// <param name="componentMap">Receives the component number of each node.</param>
-        public static int eval_a( al graph, eval_a5 componentMap) {
-            eval_q q=graph.vmethod_4();
+        public static int eval_a( al graph, INodeMap componentMap) {
+            INodeCursor q=graph.vmethod_4();
             while(q.imethod_0()) {
                 // -1 marks a node that no component has claimed yet. MarkComponent relies on this
                 // value.
@@ -52,12 +52,12 @@ namespace ZalmeNia.Core {
         /// <returns>The created edges.</returns>
         public static eval_o eval_b( al graph) {
             eval_o retval=new eval_o();
-            eval_l[] components = eval_c(graph);
+            YValuesLinkedList[] components = eval_c(graph);
             // k components get k - 1 new edges, which chain the last node of each component to the
             // first node of the next. With zero or one component, no edge is made.
             for(int i=0; i<components.Length - 1; i++) {
-                eval_dg edge=graph.eval_bi(components[i].eval_d(), components[i + 1].eval_e());
-                retval.vmethod_0(edge);
+                eval_dg edge=graph.eval_bi(components[i].GetFirstValue(), components[i + 1].GetLastValue());
+                retval.Add(edge);
             }
             return retval;
         }
@@ -69,17 +69,17 @@ namespace ZalmeNia.Core {
         /// <param name="graph">The graph.</param>
         /// <param name="componentMap">The component number of each node.</param>
         /// <param name="componentCount">The number of components.</param>
-        public static eval_l[] eval_a( al graph, eval_a5 componentMap, int componentCount) {
-            eval_l[] @list=new eval_l[componentCount];
+        public static YValuesLinkedList[] eval_a( al graph, INodeMap componentMap, int componentCount) {
+            YValuesLinkedList[] @list=new YValuesLinkedList[componentCount];
             int i;
-            for(i=0;i<componentCount;i++) @list[i]=new eval_l();
-            eval_q q=graph.vmethod_4();
+            for(i=0;i<componentCount;i++) @list[i]=new YValuesLinkedList();
+            INodeCursor q=graph.vmethod_4();
             while(q.imethod_0()) {
                 eval_c4 node;
                 node=q.imethod_5();
                 // The numbers in the map must lie within [0, componentCount), or the array index
                 // fails.
-                @list[componentMap.eval_t(node)].eval_e(node);
+                @list[componentMap.eval_t(node)].AddLast(node);
                 q.imethod_1();
             }
             return @list;
@@ -92,7 +92,7 @@ namespace ZalmeNia.Core {
         /// <param name="stack">Holds the nodes which have to be visited in the future.</param>
         /// <param name="componentMap">Holds the components which have already been visited.</param>
         /// <param name="component">The component number.</param>
-        private static void MarkComponent( eval_c4 root, eval_aw stack, eval_a5 componentMap, int component) {
+        private static void MarkComponent( eval_c4 root, eval_aw stack, INodeMap componentMap, int component) {
             // A node is marked when it is pushed, not when it is popped. So no node enters the
             // stack twice.
             stack.vmethod_2(root);
@@ -129,7 +129,7 @@ namespace ZalmeNia.Core {
         /// <param name="edgeComponents">Receives the biconnected component number of each edge.</param>
         /// <param name="articulationPoints">Receives true for each articulation point.</param>
         /// <returns>the number of biconnected components.</returns>
-        public static int eval_a( al graph, eval_am edgeComponents, eval_a5 articulationPoints) {
+        public static int eval_a( al graph, IEdgeMap edgeComponents, INodeMap articulationPoints) {
             BiconnectedVisitor visitor=new BiconnectedVisitor(edgeComponents,articulationPoints);
             visitor.vmethod_0(graph);
             return visitor.componentCount;
@@ -142,15 +142,15 @@ namespace ZalmeNia.Core {
         /// <param name="edgeComponents">The biconnected component number of each edge.</param>
         /// <param name="componentCount">The number of biconnected components.</param>
         /// <returns>An array holding the edges of each biconnected component.</returns>
-        public static eval_o[] eval_a( al graph, eval_am edgeComponents, int componentCount) {
+        public static eval_o[] eval_a( al graph, IEdgeMap edgeComponents, int componentCount) {
             eval_o[] @list=new eval_o[componentCount];
             int i;
             for(i=0;i<componentCount;i++)
                 @list[i]=new eval_o();
-            eval_b9 b=graph.vmethod_5();
+            IEdgeCursor b=graph.vmethod_5();
             while(b.imethod_0()) {
                 eval_dg edge=b.imethod_4();
-                @list[edgeComponents.eval_t(edge)].vmethod_0(edge);
+                @list[edgeComponents.eval_t(edge)].Add(edge);
                 b.imethod_1();
             }
             return @list;
@@ -167,14 +167,14 @@ namespace ZalmeNia.Core {
             eval_o result=new eval_o();
             // map1 receives true for each articulation point. tag2id receives each edge's
             // biconnected component number.
-            eval_a5 map1=eval_b7.eval_b(new bool[graph.vmethod_2()]);
-            eval_am tag2id=eval_b7.eval_a(new int[graph.vmethod_3()]);
+            INodeMap map1=eval_b7.eval_b(new bool[graph.vmethod_2()]);
+            IEdgeMap tag2id=eval_b7.eval_a(new int[graph.vmethod_3()]);
             int count=eval_a(graph,tag2id,map1);
             eval_o[] lists=eval_a(graph,tag2id,count);
             // With one biconnected component or none, nothing is linked and the empty result is
             // returned.
             if(lists.Length>1) {
-                eval_l bag=new eval_l();
+                YValuesLinkedList bag=new YValuesLinkedList();
                 for(int i=0;i<lists.Length;i++) {
                     eval_o edges=lists[i];
                     eval_c4 root=null;
@@ -187,7 +187,7 @@ namespace ZalmeNia.Core {
                         else if(edge.eval_a().eval_j()==1)
                             root=edge.eval_a();
                     } else {
-                        eval_b9 edgee=edges.vmethod_9();
+                        IEdgeCursor edgee=edges.vmethod_9();
                         while(edgee.imethod_0()) {
                             eval_dg edge=edgee.imethod_4();
                             // Looks for articulation points in the component. A second, different
@@ -220,14 +220,14 @@ namespace ZalmeNia.Core {
                             else root=edge.eval_d();
                         }
                     }
-                    if(root!=null) bag.vmethod_0(root);
+                    if(root!=null) bag.Add(root);
                 }
                 // The chosen nodes are taken out one at a time, and each is joined to the previous
                 // one, forming a chain.
-                eval_c4 prev=bag.eval_b();
-                while(!bag.eval_u()) {
-                    eval_c4 next=bag.eval_b();
-                    result.vmethod_5(graph.eval_bi(prev,next));
+                eval_c4 prev=bag.RemoveFirstValue();
+                while(!bag.IsEmpty()) {
+                    eval_c4 next=bag.RemoveFirstValue();
+                    result.Push(graph.eval_bi(prev,next));
                     prev=next;
                 }
             }
@@ -294,7 +294,7 @@ namespace ZalmeNia.Core {
                 lowPoints[opposite.vmethod_5()]=Math.Min(lowPoints[opposite.vmethod_5()],lowPoints[node.vmethod_5()]);
             }
 
-            internal BiconnectedVisitor(eval_am edgeComponentMap, eval_a5 articulationPointMap) {
+            internal BiconnectedVisitor(IEdgeMap edgeComponentMap, INodeMap articulationPointMap) {
                 articulationPoints = articulationPointMap;
                 edgeComponents = edgeComponentMap;
                 rootVisited = false;
@@ -302,8 +302,8 @@ namespace ZalmeNia.Core {
 
             internal int[] lowPoints, dfsNumbers;
             internal eval_aw edgeStack;
-            internal eval_am edgeComponents;
-            internal eval_a5 articulationPoints;
+            internal IEdgeMap edgeComponents;
+            internal INodeMap articulationPoints;
             internal bool rootVisited;
             internal int componentCount;
         }

@@ -95,7 +95,7 @@ namespace ZalmeNia.Core
 
 		private double gravity;
 
-		private eval_ae timer;
+		private ElapsedTimer timer;
 
 		private double attraction;
 
@@ -176,7 +176,7 @@ namespace ZalmeNia.Core
 					// jumps the counter to the cap so the loop exits after this step.
 					if (countdown-- == 0)
 					{
-						if (timer.eval_c() > maxDuration)
+						if (timer.Duration > maxDuration)
 						{
 							iteration = maxIterations;
 						}
@@ -223,7 +223,7 @@ namespace ZalmeNia.Core
 			}
 			this.graph = layoutGraph;
 			this.visitStamp = 1;
-			this.timer = new eval_ae();
+			this.timer = new ElapsedTimer();
 			this.nodeCount = layoutGraph.eval_i();
 			this.nodeInfos = new eval_bl.bk[this.nodeCount];
 			// Yield interval shrinks as the graph grows; 1000 nodes give 1 + 100 = 101 picks
@@ -246,7 +246,7 @@ namespace ZalmeNia.Core
 			int remaining = this.nodeCount;
 			eval_ba.eval_b(layoutGraph);
 			this.shuffledNodeInfos = new eval_bl.bk[remaining];
-			eval_q nodeIterator = layoutGraph.vmethod_4();
+			INodeCursor nodeIterator = layoutGraph.vmethod_4();
 			while (nodeIterator.imethod_0())
 			{
 				var node = nodeIterator.imethod_5();

@@ -1,12 +1,12 @@
 namespace ZalmeNia.Core
 {
-	public abstract class eval_bq : eval_ay
+	public abstract class eval_bq : ILayoutStage
 	{
 		/// <summary>
 		/// Optional next step in a chain; when it is null, the checks pass and the run does
 		/// nothing.
 		/// </summary>
-		private eval_c chained;
+		private ILayouter chained;
 
 		protected eval_bq()
 		{
@@ -17,13 +17,13 @@ namespace ZalmeNia.Core
 		public abstract void eval_z(eval_b0 eval_b0_0);
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual eval_c eval_a7()
+		public virtual ILayouter eval_a7()
 		{
 			return this.chained;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_a8(eval_c eval_c_1)
+		public virtual void eval_a8(ILayouter eval_c_1)
 		{
 			this.chained = eval_c_1;
 		}

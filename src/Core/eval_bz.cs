@@ -9,16 +9,16 @@ namespace ZalmeNia.Core
    {
       private al graph;
       protected internal eval_o kw;
-      protected internal eval_l kx;
+      protected internal YValuesLinkedList kx;
       public eval_bz(al graphToEdit)
       {
          graph = graphToEdit;
          kw = new eval_o();
-         kx = new eval_l();
+         kx = new YValuesLinkedList();
       }
       public virtual void eval_b()
       {
-         eval_q cursor = graph.vmethod_4();
+         INodeCursor cursor = graph.vmethod_4();
          while (cursor.imethod_0())
          {
             vmethod_0(cursor.imethod_5());
@@ -34,9 +34,9 @@ namespace ZalmeNia.Core
       }
       public virtual void eval_a()
       {
-         while (!kx.eval_u())
+         while (!kx.IsEmpty())
          {
-            eval_c4 node = kx.eval_b();
+            eval_c4 node = kx.RemoveFirstValue();
             // A node already present is skipped, so restoring twice does not add it twice.
             if (!graph.eval_l(node))
             {
@@ -46,7 +46,7 @@ namespace ZalmeNia.Core
       }
       public virtual void eval_d()
       {
-         while (!kw.eval_u())
+         while (!kw.IsEmpty())
          {
             eval_dg edge = (eval_dg)kw.eval_b();
             if (!graph.eval_o(edge))
@@ -57,19 +57,19 @@ namespace ZalmeNia.Core
       }
       public virtual void vmethod_0(eval_c4 node)
       {
-         eval_b9 edgeCursor = node.vmethod_6();
+         IEdgeCursor edgeCursor = node.vmethod_6();
          while (edgeCursor.imethod_0())
          {
             // Edges are recorded and removed before the node, so each one can be restored on its
             // own later.
-            kw.vmethod_5(edgeCursor.imethod_4());
+            kw.Push(edgeCursor.imethod_4());
             graph.vmethod_0(edgeCursor.imethod_4());
             edgeCursor.imethod_1();
          }
-         kx.vmethod_5(node);
+         kx.Push(node);
          graph.vmethod_1(node);
       }
-      public static void eval_b(al targetGraph, eval_b9 edgeCursor)
+      public static void eval_b(al targetGraph, IEdgeCursor edgeCursor)
       {
          edgeCursor.eval_d();
          while (edgeCursor.imethod_0())
@@ -91,7 +91,7 @@ namespace ZalmeNia.Core
             edgeCursor.imethod_1();
          }
       }
-      public static void eval_a(al targetGraph, eval_b9 edgeCursor)
+      public static void eval_a(al targetGraph, IEdgeCursor edgeCursor)
       {
          edgeCursor.eval_d();
          while (edgeCursor.imethod_0())

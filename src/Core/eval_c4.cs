@@ -65,32 +65,32 @@ namespace ZalmeNia.Core
 			return eval_dg_0[1];
 		}
 
-		public virtual eval_b9 vmethod_6()
+		public virtual IEdgeCursor vmethod_6()
 		{
 			return new eval_c4.aj(this);
 		}
 
-		public virtual eval_b9 eval_c()
+		public virtual IEdgeCursor eval_c()
 		{
 			return new eval_c4.ah(this, 1);
 		}
 
-		public virtual eval_b9 eval_n()
+		public virtual IEdgeCursor eval_n()
 		{
 			return new eval_c4.ah(this, 0);
 		}
 
-		public virtual eval_q eval_d()
+		public virtual INodeCursor eval_d()
 		{
 			return new eval_c4.ak(this);
 		}
 
-		public virtual eval_q eval_m()
+		public virtual INodeCursor eval_m()
 		{
 			return new eval_c4.ai(this, 1);
 		}
 
-		public virtual eval_q vmethod_7()
+		public virtual INodeCursor vmethod_7()
 		{
 			return new eval_c4.ai(this, 0);
 		}
@@ -354,7 +354,7 @@ namespace ZalmeNia.Core
 		/// <summary>
 		/// Cursor over one list of a node; listIndex 0 walks outgoing links, 1 incoming.
 		/// </summary>
-		internal class ah : eval_b9
+		internal class ah : IEdgeCursor
 		{
 			private eval_c4 node;
 
@@ -421,7 +421,7 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		internal class ai : eval_c4.ah, eval_q
+		internal class ai : eval_c4.ah, INodeCursor
 		{
 			private eval_c4 node;
 
@@ -465,7 +465,7 @@ namespace ZalmeNia.Core
 		/// Cursor over all links of a node: the outgoing list first, then the incoming list;
 		/// backwards it runs incoming tail first, then outgoing.
 		/// </summary>
-		internal class aj : eval_b9
+		internal class aj : IEdgeCursor
 		{
 			private eval_c4 node;
 
@@ -556,7 +556,7 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		internal class ak : eval_c4.aj, eval_q
+		internal class ak : eval_c4.aj, INodeCursor
 		{
 			private eval_c4 node;
 

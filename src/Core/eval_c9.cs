@@ -2,16 +2,16 @@ using System.Collections.Generic;
 
 namespace ZalmeNia.Core {
     public class eval_c9 {
-        public static IComparer<object> eval_b(eval_cf layout) {
+        public static IComparer<object> eval_b(IValueReader layout) {
             return new TailComparer(layout);
         }
 
-        public static IComparer<object> eval_a(eval_cf layout) {
+        public static IComparer<object> eval_a(IValueReader layout) {
             return new HeadComparer(layout);
         }
 
         private class HeadComparer : IComparer<object> {
-            internal eval_cf layout;
+            internal IValueReader layout;
 
             public int Compare(object x, object y) {
                 eval_c4 first = ((eval_dg)x).eval_a();
@@ -28,13 +28,13 @@ namespace ZalmeNia.Core {
                 }
             }
 
-            public HeadComparer(eval_cf layout) {
+            public HeadComparer(IValueReader layout) {
                 this.layout = layout;
             }
         }
 
         private class TailComparer : IComparer<object> {
-            internal eval_cf layout;
+            internal IValueReader layout;
 
             public int Compare(object x, object y) {
                 eval_c4 first = ((eval_dg)x).eval_d();
@@ -49,7 +49,7 @@ namespace ZalmeNia.Core {
                 }
             }
 
-            public TailComparer(eval_cf layout) {
+            public TailComparer(IValueReader layout) {
                 this.layout = layout;
             }
         }

@@ -8,8 +8,8 @@ namespace ZalmeNia.Core
 	/// </summary>
 	internal class eval_cc : eval_by
 	{
-		internal eval_a5 eval_a5_0;
-		internal eval_am eval_am_0;
+		internal INodeMap eval_a5_0;
+		internal IEdgeMap eval_am_0;
 		internal bool bool_1;
 		internal double double_4;
 
@@ -21,7 +21,7 @@ namespace ZalmeNia.Core
 			this.double_4 = 90.0;
 		}
 
-		internal virtual void vmethod_8(eval_am edgeAngles, eval_a5 nodeData)
+		internal virtual void vmethod_8(IEdgeMap edgeAngles, INodeMap nodeData)
 		{
 			this.eval_a5_0 = nodeData;
 			this.eval_am_0 = edgeAngles;
@@ -46,11 +46,11 @@ namespace ZalmeNia.Core
 				{
 					this.vmethod_1(node);
 					double angle = (360.0 - span) / 2.0;
-					eval_cx lastCell = null;
+					DLinkNode lastCell = null;
 					bg lastInfo = null;
-					for (eval_cx cell = edges.eval_o(); cell != null; cell = cell.vmethod_0())
+					for (DLinkNode cell = edges.GetFirstNode(); cell != null; cell = cell.GetNext())
 					{
-						eval_dg edge = (eval_dg) cell.eval_c();
+						eval_dg edge = (eval_dg) cell.GetElement();
 						eval_c4 child = edge.eval_a();
 						bg info = this.eval_d(child);
 						double preferred = this.eval_am_0.eval_u(edge);
@@ -100,10 +100,10 @@ namespace ZalmeNia.Core
 								{
 									gap -= lastInfo.eval_d;
 									lastInfo.eval_d = 0.0;
-									lastCell = lastCell.vmethod_1();
+									lastCell = lastCell.GetPrevious();
 									if (lastCell != null)
 									{
-										lastInfo = this.eval_d(((eval_dg) lastCell.eval_c()).eval_a());
+										lastInfo = this.eval_d(((eval_dg) lastCell.GetElement()).eval_a());
 									}
 									else
 									{
@@ -133,7 +133,7 @@ namespace ZalmeNia.Core
 					{
 						double maxDeviation = 0.0;
 						double position = (360.0 - span) / 2.0;
-						eval_b9 edgeCursor = node.eval_n();
+						IEdgeCursor edgeCursor = node.eval_n();
 						while (edgeCursor.imethod_0())
 						{
 							eval_dg edge = edgeCursor.imethod_4();
@@ -153,7 +153,7 @@ namespace ZalmeNia.Core
 							return;
 						}
 					}
-					eval_q childCursor = node.vmethod_7();
+					INodeCursor childCursor = node.vmethod_7();
 					while (childCursor.imethod_0())
 					{
 						eval_c4 child = childCursor.imethod_5();

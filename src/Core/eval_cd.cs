@@ -18,7 +18,7 @@ namespace ZalmeNia.Core
          eval_dg edge;
          eval_c4 center, node;
          eval_dg branchEdge;
-         eval_q cursor;
+         INodeCursor cursor;
          eval_o result;
          eval_b1 search = new eval_cd.DepthSearch(depths);
          search.eval_b(false);
@@ -45,7 +45,7 @@ namespace ZalmeNia.Core
          {
             // The deepest branch is put at the front of the list, so after this loop it reads from
             // its far end toward the center.
-            result.eval_c((object)edge);
+            result.AddFirst((object)edge);
             node = edge.eval_a(node);
             edge = depths[node.vmethod_5()].longestEdge;
          }
@@ -55,7 +55,7 @@ namespace ZalmeNia.Core
          {
             // The second branch is appended after the center, so the list forms one continuous
             // path.
-            result.eval_e((object)branchEdge);
+            result.AddLast((object)branchEdge);
             node = branchEdge.eval_a(node);
             branchEdge = depths[node.vmethod_5()].longestEdge;
          }

@@ -4,11 +4,11 @@ namespace ZalmeNia.Core
 {
 	public sealed class eval_cg
 	{
-		internal eval_al eval_al_0;
+		internal LinkedList eval_al_0;
 
 		public eval_cg()
 		{
-			this.eval_al_0 = new eval_al();
+			this.eval_al_0 = new LinkedList();
 		}
 
 		/// <summary>
@@ -18,26 +18,26 @@ namespace ZalmeNia.Core
 		{
 			if (list_0 == null)
 			{
-				this.eval_al_0 = new eval_al();
+				this.eval_al_0 = new LinkedList();
 				return;
 			}
-			this.eval_al_0 = new eval_al();
+			this.eval_al_0 = new LinkedList();
 			for (int i = 0; i < list_0.Count; i++)
 			{
-				this.eval_al_0.vmethod_0(list_0[i]);
+				this.eval_al_0.Add(list_0[i]);
 			}
 		}
 
-		public eval_c7 eval_a()
+		public ICursor eval_a()
 		{
-			return this.eval_al_0.eval_p();
+			return this.eval_al_0.GetIterator();
 		}
 
-		public eval_an eval_b()
+		public IAnimation eval_b()
 		{
 			// The returned iterator shares the list's cursor source, so it reads the live points
 			// rather than a copy.
-			return new eval_cg.ao(this, this.eval_al_0.eval_p());
+			return new eval_cg.ao(this, this.eval_al_0.GetIterator());
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace ZalmeNia.Core
 		public eval_cg eval_d()
 		{
 			List<object> list = new List<object>(10);
-			eval_c7 iterator = this.eval_a();
+			ICursor iterator = this.eval_a();
 			while (iterator.imethod_0())
 			{
 				list.Insert(0, iterator.eval_as());
@@ -61,11 +61,11 @@ namespace ZalmeNia.Core
 			return this.eval_al_0.Count;
 		}
 
-		internal class ao : eval_an
+		internal class ao : IAnimation
 		{
 			private eval_cg owner;
 
-			internal eval_c7 eval_c7_0;
+			internal ICursor eval_c7_0;
 
 			private void SetOwner(eval_cg eval_cg_0)
 			{
@@ -116,12 +116,12 @@ namespace ZalmeNia.Core
 			/// <summary>
 			/// The cast fails if the sequence holds anything other than eval_ax points.
 			/// </summary>
-			public eval_ax imethod_4()
+			public Vector2d imethod_4()
 			{
-				return (eval_ax)this.eval_c7_0.eval_as();
+				return (Vector2d)this.eval_c7_0.eval_as();
 			}
 
-			internal ao(eval_cg eval_cg_0, eval_c7 eval_c7_1)
+			internal ao(eval_cg eval_cg_0, ICursor eval_c7_1)
 			{
 				this.SetOwner(eval_cg_0);
 				this.eval_c7_0 = eval_c7_1;

@@ -12,13 +12,13 @@ namespace ZalmeNia.Core {
                 if (element is Link) {
                     links.Add(element);
                 }
-                else if (element is ZalmeNia.Network.Node) {
+                else if (element is ZalmeNia.Node) {
                     // Groups are measured while expanded, then set back to collapsed regardless of
                     // their earlier state.
                     if (element is Group) {
                         ((Group) element).IsExpanded = true;
                     }
-                    System.Windows.Size size = layouter.GetSize(element as ZalmeNia.Network.Node);
+                    System.Windows.Size size = layouter.GetSize(element as ZalmeNia.Node);
                     if (element is Group) {
                         ((Group) element).IsExpanded = false;
                     }
@@ -52,10 +52,10 @@ namespace ZalmeNia.Core {
                 eval_c4 vertex = this.idictionary_0[element];
                 // Adds the offset to the bounds the graph returns for the vertex before the point
                 // is read from it.
-                eval_ax bounds = this.eval_d(vertex);
-                bounds.double_0 += offsetX;
-                bounds.double_1 += offsetY;
-                result[element] = new System.Windows.Point(bounds.method_0(), bounds.method_1());
+                Vector2d bounds = this.eval_d(vertex);
+                bounds.X += offsetX;
+                bounds.Y += offsetY;
+                result[element] = new System.Windows.Point(bounds.GetX(), bounds.GetY());
             }
             return result;
         }

@@ -9,7 +9,7 @@ namespace ZalmeNia.Core
 	/// <remarks>
 	/// 用于支持向上，向下，向左和向右布局不同方向。
 	/// </remarks>
-    public abstract class eval_cw : eval_cr
+    public abstract class eval_cw : IElementUI
     {
         /// <summary>
 		/// 水平之间的间距
@@ -34,7 +34,7 @@ namespace ZalmeNia.Core
 		/// <summary>
 		/// Shape store that subclasses set through eval_bx.
 		/// </summary>
-		protected internal eval_a5 eval_e;
+		protected internal INodeMap eval_e;
 		/// <summary>
 		/// 布局的数据模型
 		/// </summary>
@@ -71,7 +71,7 @@ namespace ZalmeNia.Core
 		}
 		
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_bx(eval_a5 value)
+		public virtual void eval_bx(INodeMap value)
 		{
 			this.eval_e = value;
 		}
@@ -81,7 +81,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		/// <param name="layers">指定的带有图层信息的节点队列。</param>
 		/// <param name="context">指定的带有图层信息的节点队列之间的关系。</param>
-		protected internal abstract void eval_b0(eval_l[] layers, eval_cf context); 
+		protected internal abstract void eval_b0(YValuesLinkedList[] layers, IValueReader context); 
 		
 		/// <summary>
 		/// 使用默认间距构造布局器。
@@ -117,13 +117,13 @@ namespace ZalmeNia.Core
 		/// </summary>
 		/// <param name="model">数据模型。</param>
 		/// <param name="layers">节点队列。</param>
-		public virtual void eval_a(eval_b0 model, eval_l[] layers)
+		public virtual void eval_a(eval_b0 model, YValuesLinkedList[] layers)
 		{
 			// Each layer is turned into an iterator and laid out by the overload below.
-			eval_q[] iterators = new eval_q[layers.Length];
+			INodeCursor[] iterators = new INodeCursor[layers.Length];
 			for (int i = 0; i < layers.Length; i++)
 			{
-				iterators[i] = layers[i].vmethod_9();
+				iterators[i] = layers[i].GetValuesIterator();
 			}
 			this.eval_a(model, iterators);
 		}
@@ -133,7 +133,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		/// <param name="model">数据模型。</param>
 		/// <param name="layers">节点队列。</param>
-		public virtual void eval_a(eval_b0 model, eval_q[] layers)
+		public virtual void eval_a(eval_b0 model, INodeCursor[] layers)
 		{
 			// Layers advance along x: each layer's width is the largest eval_bq in it. For
 			// example, widths 30 and 50 with a gap of 60 start layer 2 at x 90.
@@ -141,7 +141,7 @@ namespace ZalmeNia.Core
 			double x = 0;
 			for (int i = 0; i < layers.Length; i++)
 			{
-				eval_q Nodes = layers[i];
+				INodeCursor Nodes = layers[i];
 				double w = 0;
 				// Resets the iterator, since it is walked twice and then reset again for later
 				// use.
@@ -158,7 +158,7 @@ namespace ZalmeNia.Core
 					// Centres narrower nodes within the layer's width, so a 20-wide node in a
 					// 50-wide layer gets dx 15.
 					double dx = ((doubles[i] - model.eval_bq(Nodes.imethod_5())) / 2);
-					model.eval_b(Nodes.imethod_5(), new eval_ax(model.vmethod_10(Nodes.imethod_5()), x + dx));
+					model.eval_b(Nodes.imethod_5(), new Vector2d(model.vmethod_10(Nodes.imethod_5()), x + dx));
 					Nodes.imethod_1();
 				}
 				double hx = this.eval_b();
@@ -176,8 +176,8 @@ namespace ZalmeNia.Core
 		/// <param name="context">上下文对象。</param>
 		public virtual void eval_bz(
 			eval_b0 model,
-			eval_l[] layers,
-			eval_cf context)
+			YValuesLinkedList[] layers,
+			IValueReader context)
 		{
 			// The model is stored before eval_b0 runs so that subclasses can read it there.
 			this.eval_b0_0 = model;

@@ -42,7 +42,7 @@ namespace ZalmeNia.Core
 		private int GetDepth(eval_c4 node) 
 		{
 			int depth = 0;
-			eval_q children = node.vmethod_7();
+			INodeCursor children = node.vmethod_7();
 			while (children.imethod_0()) 
 			{
 				depth = System.Math.Max(depth, this.GetDepth(children.imethod_5()));
@@ -64,7 +64,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		private void FindRoot() 
 		{
-			eval_q nodes = this.eval_a.vmethod_4();
+			INodeCursor nodes = this.eval_a.vmethod_4();
 			while (nodes.imethod_0()) 
 			{
 				if (nodes.imethod_5().eval_a() == 0) 

@@ -38,36 +38,36 @@ namespace ZalmeNia.Core {
                 // The component numbers come from the node map. Each edge is filed under the
                 // component of its source node, which is the same as its target's because
                 // components treat edges as undirected.
-                eval_a5 componentMap=graph.eval_n();
+                INodeMap componentMap=graph.eval_n();
                 int componentCount=eval_bk.eval_a(graph,componentMap);
-                eval_l[] componentNodes=new eval_l[componentCount];
+                YValuesLinkedList[] componentNodes=new YValuesLinkedList[componentCount];
                 eval_o[] componentEdges=new eval_o[componentCount];
                 int index;
                 for(index=0;index<componentCount;index++) {
-                    componentNodes[index]=new eval_l();
+                    componentNodes[index]=new YValuesLinkedList();
                     componentEdges[index]=new eval_o();
                 }
-                eval_q nodes;
+                INodeCursor nodes;
                 // Edges are taken out before nodes, so no edge is left in the graph with an
                 // endpoint that has been removed.
-                eval_b9 edges=graph.vmethod_5();
+                IEdgeCursor edges=graph.vmethod_5();
                 while(edges.imethod_0()) {
                     eval_dg edge=edges.imethod_4();
-                    componentEdges[componentMap.eval_t(edge.eval_d())].vmethod_0(edge);
+                    componentEdges[componentMap.eval_t(edge.eval_d())].Add(edge);
                     graph.vmethod_0(edge);
                     edges.imethod_1();
                 }
                 nodes=graph.vmethod_4();
                 while(nodes.imethod_0()) {
                     eval_c4 node=nodes.imethod_5();
-                    componentNodes[componentMap.eval_t(node)].vmethod_0(node);
+                    componentNodes[componentMap.eval_t(node)].Add(node);
                     graph.vmethod_1(nodes.imethod_5());
                     nodes.imethod_1();
                 }
                 // Only one component is in the graph at a time, so eval_i judges each component on
                 // its own.
                 for(index=0;index<componentCount;index++) {
-                    nodes=componentNodes[index].vmethod_9();
+                    nodes=componentNodes[index].GetValuesIterator();
                     while(nodes.imethod_0()) {
                         // Nodes go back before edges, because an edge needs both endpoints
                         // present.
@@ -85,7 +85,7 @@ namespace ZalmeNia.Core {
                         graph.vmethod_0(edges.imethod_4());
                         edges.imethod_1();
                     }
-                    nodes=componentNodes[index].vmethod_9();
+                    nodes=componentNodes[index].GetValuesIterator();
                     while(nodes.imethod_0()) {
                         graph.vmethod_1(nodes.imethod_5());
                         nodes.imethod_1();
@@ -99,7 +99,7 @@ namespace ZalmeNia.Core {
                 // The full graph is rebuilt whether or not the check failed. All nodes go back
                 // first, then all edges.
                 for(index=0;index<componentCount;index++) {
-                    nodes=componentNodes[index].vmethod_9();
+                    nodes=componentNodes[index].GetValuesIterator();
                     while(nodes.imethod_0()) {
                         graph.eval_m(nodes.imethod_5());
                         nodes.imethod_1();
@@ -128,9 +128,9 @@ namespace ZalmeNia.Core {
             if( graph.eval_k()) {
                 return;
             }
-            eval_a5 componentMap=graph.eval_n();
+            INodeMap componentMap=graph.eval_n();
             int componentCount=eval_bk.eval_a(graph,componentMap);
-            eval_l[] componentNodes=new eval_l[componentCount];
+            YValuesLinkedList[] componentNodes=new YValuesLinkedList[componentCount];
             eval_o[] componentEdges=new eval_o[componentCount];
             // bounds keeps each component's own extent after its layout. boxes gets the padded
             // size that the packer places.
@@ -138,26 +138,26 @@ namespace ZalmeNia.Core {
             eval_a8[] boxes=new eval_a8[componentCount];
             int index;
             for(index=0;index<componentCount;index++) {
-                componentNodes[index]=new eval_l();
+                componentNodes[index]=new YValuesLinkedList();
                 componentEdges[index]=new eval_o();
             }
-            eval_q nodes;
-            eval_b9 edges=graph.vmethod_5();
+            INodeCursor nodes;
+            IEdgeCursor edges=graph.vmethod_5();
             while(edges.imethod_0()) {
                 eval_dg edge=edges.imethod_4();
-                componentEdges[componentMap.eval_t(edge.eval_d())].vmethod_0(edge);
+                componentEdges[componentMap.eval_t(edge.eval_d())].Add(edge);
                 graph.vmethod_0(edge);
                 edges.imethod_1();
             }
             nodes=graph.vmethod_4();
             while(nodes.imethod_0()) {
                 eval_c4 node=nodes.imethod_5();
-                componentNodes[componentMap.eval_t(node)].vmethod_0(node);
+                componentNodes[componentMap.eval_t(node)].Add(node);
                 graph.vmethod_1(nodes.imethod_5());
                 nodes.imethod_1();
             }
             for(index=0;index<componentCount;index++) {
-                nodes=componentNodes[index].vmethod_9();
+                nodes=componentNodes[index].GetValuesIterator();
                 while(nodes.imethod_0()) {
                     graph.eval_m(nodes.imethod_5());
                     nodes.imethod_1();
@@ -195,7 +195,7 @@ namespace ZalmeNia.Core {
                     graph.vmethod_0(edges.imethod_4());
                     edges.imethod_1();
                 }
-                nodes=componentNodes[index].vmethod_9();
+                nodes=componentNodes[index].GetValuesIterator();
                 while(nodes.imethod_0()) {
                     graph.vmethod_1(nodes.imethod_5());
                     nodes.imethod_1();
@@ -204,7 +204,7 @@ namespace ZalmeNia.Core {
             // Every component is put back before packing, so the moves below act on the complete
             // graph.
             for(index=0;index<componentCount;index++) {
-                nodes=componentNodes[index].vmethod_9();
+                nodes=componentNodes[index].GetValuesIterator();
                 while(nodes.imethod_0()) {
                     graph.eval_m(nodes.imethod_5());
                     nodes.imethod_1();
@@ -224,7 +224,7 @@ namespace ZalmeNia.Core {
             eval_ba.eval_b(boxes,ref layoutBox,layoutWidth/layoutHeight);
             if(gridSize<=0.0) {
                 for(index=0;index<boxes.Length;index++) {
-                    eval_ax position=new eval_ax(boxes[index].method_0(),boxes[index].method_2());
+                    Vector2d position=new Vector2d(boxes[index].method_0(),boxes[index].method_2());
                     eval_a(graph,componentNodes[index],componentEdges[index],position,bounds[index]);
                 }
             } else {
@@ -234,7 +234,7 @@ namespace ZalmeNia.Core {
                     // grid of 10 give a shift of 40, so the component starts at 52.
                     double offsetX=System.Math.Floor((boxes[index].method_0()-bounds[index].vmethod_0())/gridSize)*gridSize;
                     double offsetY=System.Math.Floor((boxes[index].method_2()-bounds[index].vmethod_1())/gridSize)*gridSize;
-                    eval_ax position=new eval_ax(bounds[index].vmethod_0()+offsetX,bounds[index].vmethod_1()+offsetY);
+                    Vector2d position=new Vector2d(bounds[index].vmethod_0()+offsetX,bounds[index].vmethod_1()+offsetY);
                     eval_a(graph,componentNodes[index],componentEdges[index],position,bounds[index]);
                 }
             }
@@ -250,28 +250,28 @@ namespace ZalmeNia.Core {
         /// <param name="edges">The edges of the component.</param>
         /// <param name="position">The new top left corner of the component.</param>
         /// <param name="bounds">The current bounds of the component.</param>
-        protected internal virtual void eval_a( eval_b0 graph, eval_l nodes, eval_o edges, eval_ax position, eval_bd bounds) {
+        protected internal virtual void eval_a( eval_b0 graph, YValuesLinkedList nodes, eval_o edges, Vector2d position, eval_bd bounds) {
             // Shift = target corner minus current corner. For example, bounds at (10, 20) and
             // position (100, 50) move everything by (90, 30).
-            double offsetX=-bounds.vmethod_0()+position.method_0();
-            double offsetY=-bounds.vmethod_1()+position.method_1();
-            eval_q q=nodes.vmethod_9();
+            double offsetX=-bounds.vmethod_0()+position.GetX();
+            double offsetY=-bounds.vmethod_1()+position.GetY();
+            INodeCursor q=nodes.GetValuesIterator();
             while(q.imethod_0()) {
                 eval_c4 node=q.imethod_5();
-                eval_ax c=graph.eval_c(node);
-                graph.eval_b(node, new eval_ax(c.method_0()+offsetX, c.method_1()+offsetY));
+                Vector2d c=graph.eval_c(node);
+                graph.eval_b(node, new Vector2d(c.GetX()+offsetX, c.GetY()+offsetY));
                 q.imethod_1();
             }
-            eval_b9 b=edges.vmethod_9();
+            IEdgeCursor b=edges.vmethod_9();
             while(b.imethod_0()) {
                 eval_dg edge=b.imethod_4();
                 // A new point list is built per edge, and its shifted bends replace the old path
                 // as a whole.
                 List<object> buf=new List<object>(10);
-                eval_c7 epoints=graph.eval_g(edge).eval_a();
+                ICursor epoints=graph.eval_g(edge).eval_a();
                 while(epoints.imethod_0()) {
-                    eval_ax curPos=(eval_ax)epoints.eval_as();
-                    buf.Add(new eval_ax(curPos.method_0()+offsetX, curPos.method_1()+offsetY));
+                    Vector2d curPos=(Vector2d)epoints.eval_as();
+                    buf.Add(new Vector2d(curPos.GetX()+offsetX, curPos.GetY()+offsetY));
                     epoints.imethod_1();
                 }
                 graph.eval_a(edge, new eval_cg(buf));

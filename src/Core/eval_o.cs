@@ -1,12 +1,12 @@
 namespace ZalmeNia.Core
 {
-	public class eval_o : eval_al
+	public class eval_o : LinkedList
 	{
 		public eval_o()
 		{
 		}
 
-		public eval_o(eval_b9 eval_b9_0) : base(eval_b9_0)
+		public eval_o(IEdgeCursor eval_b9_0) : base(eval_b9_0)
 		{
 		}
 
@@ -14,7 +14,7 @@ namespace ZalmeNia.Core
 		/// The iterator hands out elements typed as edges; it fails if the list holds anything
 		/// else.
 		/// </summary>
-		public virtual eval_b9 vmethod_9()
+		public virtual IEdgeCursor vmethod_9()
 		{
 			return new eval_o.eval_a(this);
 		}
@@ -24,15 +24,15 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual eval_dg eval_d()
 		{
-			return (eval_dg)base.vmethod_3();
+			return (eval_dg)base.GetFirst();
 		}
 
 		public virtual eval_dg eval_b()
 		{
-			return (eval_dg)base.vmethod_4();
+			return (eval_dg)base.RemoveFirst();
 		}
 
-		internal class eval_a : eval_al.af, eval_b9
+		internal class eval_a : LinkedList.ListIterator, IEdgeCursor
 		{
 			private eval_o owner;
 

@@ -146,9 +146,9 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual void vmethod_4()
 		{
-			eval_a5 leftDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
-			eval_a5 rightDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
-			eval_q nodes = this.graph.vmethod_4();
+			INodeMap leftDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
+			INodeMap rightDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
+			INodeCursor nodes = this.graph.vmethod_4();
 			while (nodes.imethod_0())
 			{
 				eval_c4 node = nodes.imethod_5();
@@ -163,8 +163,8 @@ namespace ZalmeNia.Core
 				}
 				nodes.imethod_1();
 			}
-			((al)this.graph).eval_a(eval_dk.eval_a, (eval_cf)leftDepths);
-			((al)this.graph).eval_a(eval_dk.eval_b, (eval_cf)rightDepths);
+			((al)this.graph).eval_a(eval_dk.eval_a, (IValueReader)leftDepths);
+			((al)this.graph).eval_a(eval_dk.eval_b, (IValueReader)rightDepths);
 		}
 		/// <summary>
 		/// Removes the data providers registered by vmethod_4. Call this after layout so stale
@@ -182,7 +182,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual void vmethod_6()
 		{
-			eval_q nodes = this.graph.vmethod_4();
+			INodeCursor nodes = this.graph.vmethod_4();
 			while (nodes.imethod_0())
 			{
 				eval_c4 node = nodes.imethod_5();
@@ -204,13 +204,13 @@ namespace ZalmeNia.Core
 					// vmethod_4 also resets every slot counter and depth. Because of that, running
 					// this method again does not keep piling offsets onto the previous results.
 					info.vmethod_4(this.spacingPolicy.vmethod_9(width, bottomCount, bottomSpacing), this.spacingPolicy.vmethod_9(width, topCount, topSpacing), this.spacingPolicy.vmethod_9(height, rightCount, rightSpacing), this.spacingPolicy.vmethod_9(height, leftCount, leftSpacing));
-					eval_b9 edges = info.eval_o_0.vmethod_9();
+					IEdgeCursor edges = info.eval_o_0.vmethod_9();
 					while (edges.imethod_0())
 					{
 						eval_dg edge = edges.imethod_4();
 						ap sourceSide = this.vmethod_8(edge);
 						ap targetSide = this.vmethod_9(edge);
-						eval_al points = new eval_al();
+						LinkedList points = new LinkedList();
 						// Both ends on the same side: a U-shaped loop out by loopDistance and
 						// back, using two consecutive slots on that side. Example: slot 0,
 						// topSpacing 10, eval_n 5 puts the legs at x+5 and x+15.
@@ -218,14 +218,14 @@ namespace ZalmeNia.Core
 						{
 							if (sourceSide.eval_g())
 							{
-								points.vmethod_0(new eval_ax(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y));
-								points.vmethod_0(new eval_ax(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y - this.loopDistance));
+								points.Add(new Vector2d(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y));
+								points.Add(new Vector2d(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y - this.loopDistance));
 								// The slot counter advances between the two legs, so the second
 								// leg lands one spacing further along. It advances again after the
 								// loop, so each same-side loop consumes two slots.
 								info.eval_a_0.double_0 += 1.0;
-								points.vmethod_0(new eval_ax(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y - this.loopDistance));
-								points.vmethod_0(new eval_ax(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y));
+								points.Add(new Vector2d(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y - this.loopDistance));
+								points.Add(new Vector2d(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y));
 								info.eval_a_0.double_0 += 1.0;
 								// Records a depth of at least 2 for this side so the later
 								// wrap-around loops, which step out by loopDistance times this
@@ -234,31 +234,31 @@ namespace ZalmeNia.Core
 							}
 							else if (sourceSide.eval_d())
 							{
-								points.vmethod_0(new eval_ax(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height));
-								points.vmethod_0(new eval_ax(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height + this.loopDistance));
+								points.Add(new Vector2d(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height));
+								points.Add(new Vector2d(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height + this.loopDistance));
 								info.eval_d.double_0 += 1.0;
-								points.vmethod_0(new eval_ax(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height + this.loopDistance));
-								points.vmethod_0(new eval_ax(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height));
+								points.Add(new Vector2d(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height + this.loopDistance));
+								points.Add(new Vector2d(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height));
 								info.eval_d.double_0 += 1.0;
 								info.eval_d.int_1 = Math.Max(info.eval_d.int_1, 2);
 							}
 							else if (sourceSide.eval_b())
 							{
-								points.vmethod_0(new eval_ax(x, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
-								points.vmethod_0(new eval_ax(x - this.loopDistance, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
+								points.Add(new Vector2d(x, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
+								points.Add(new Vector2d(x - this.loopDistance, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
 								info.eval_a_4.double_0 += 1.0;
-								points.vmethod_0(new eval_ax(x - this.loopDistance, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
-								points.vmethod_0(new eval_ax(x, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
+								points.Add(new Vector2d(x - this.loopDistance, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
+								points.Add(new Vector2d(x, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
 								info.eval_a_4.double_0 += 1.0;
 								info.eval_a_4.int_1 = Math.Max(info.eval_a_4.int_1, 2);
 							}
 							else if (sourceSide.eval_a())
 							{
-								points.vmethod_0(new eval_ax(x + width, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
-								points.vmethod_0(new eval_ax(x + width + this.loopDistance, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
+								points.Add(new Vector2d(x + width, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
+								points.Add(new Vector2d(x + width + this.loopDistance, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
 								info.eval_a_2.double_0 += 1.0;
-								points.vmethod_0(new eval_ax(x + width + this.loopDistance, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
-								points.vmethod_0(new eval_ax(x + width, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
+								points.Add(new Vector2d(x + width + this.loopDistance, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
+								points.Add(new Vector2d(x + width, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
 								info.eval_a_2.double_0 += 1.0;
 								info.eval_a_2.int_1 = Math.Max(info.eval_a_2.int_1, 2);
 							}
@@ -271,12 +271,12 @@ namespace ZalmeNia.Core
 								// Loop joining the left and right sides wraps under the node. The
 								// vertical legs step out by loopDistance times each side's current
 								// depth, and the bottom run goes below the deepest bottom loop.
-								points.vmethod_0(new eval_ax(x, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
-								points.vmethod_0(new eval_ax(x - this.loopDistance * info.eval_a_5.int_1, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
-								points.vmethod_0(new eval_ax(x - this.loopDistance * info.eval_a_5.int_1, y + height + this.loopDistance * info.vmethod_0()));
-								points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.eval_a_3.int_1, y + height + this.loopDistance * info.vmethod_0()));
-								points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.eval_a_3.int_1, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
-								points.vmethod_0(new eval_ax(x + width, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
+								points.Add(new Vector2d(x, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
+								points.Add(new Vector2d(x - this.loopDistance * info.eval_a_5.int_1, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
+								points.Add(new Vector2d(x - this.loopDistance * info.eval_a_5.int_1, y + height + this.loopDistance * info.vmethod_0()));
+								points.Add(new Vector2d(x + width + this.loopDistance * info.eval_a_3.int_1, y + height + this.loopDistance * info.vmethod_0()));
+								points.Add(new Vector2d(x + width + this.loopDistance * info.eval_a_3.int_1, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
+								points.Add(new Vector2d(x + width, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
 								info.eval_a_5.double_0 += 1.0;
 								// Bottom depths are raised along with the side depths because this
 								// loop's horizontal run now occupies a bottom lane. Later loops
@@ -292,7 +292,7 @@ namespace ZalmeNia.Core
 									// is the left side the list is presumably reversed so it runs
 									// from source to target; the same pattern applies to the other
 									// reversals below.
-									points.eval_m();
+									points.Reverse();
 								}
 								this.graph.eval_b(edge, points);
 							}
@@ -303,36 +303,36 @@ namespace ZalmeNia.Core
 								// branch gets no points assigned.
 								if (sourceSide.eval_b() || targetSide.eval_b())
 								{
-									points.vmethod_0(new eval_ax(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height));
-									points.vmethod_0(new eval_ax(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height + this.loopDistance * info.eval_d.int_1));
-									points.vmethod_0(new eval_ax(x - this.loopDistance * info.eval_a_5.int_1, y + height + this.loopDistance * info.eval_d.int_1));
-									points.vmethod_0(new eval_ax(x - this.loopDistance * info.eval_a_5.int_1, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
-									points.vmethod_0(new eval_ax(x, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
+									points.Add(new Vector2d(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height));
+									points.Add(new Vector2d(x + info.eval_d.double_0 * bottomSpacing + info.double_0, y + height + this.loopDistance * info.eval_d.int_1));
+									points.Add(new Vector2d(x - this.loopDistance * info.eval_a_5.int_1, y + height + this.loopDistance * info.eval_d.int_1));
+									points.Add(new Vector2d(x - this.loopDistance * info.eval_a_5.int_1, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
+									points.Add(new Vector2d(x, y + height - info.eval_a_5.double_0 * leftSpacing - info.eval_q));
 									info.eval_d.double_0 += 1.0;
 									info.eval_d.int_1++;
 									info.eval_a_5.double_0 += 1.0;
 									info.eval_a_5.int_1++;
 									if (targetSide.eval_d())
 									{
-										points.eval_m();
+										points.Reverse();
 									}
 									this.graph.eval_b(edge, points);
 								}
 							}
 							else
 							{
-								points.vmethod_0(new eval_ax(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height));
-								points.vmethod_0(new eval_ax(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height + this.loopDistance * info.eval_a_1.int_1));
-								points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.eval_a_3.int_1, y + height + this.loopDistance * info.eval_a_1.int_1));
-								points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.eval_a_3.int_1, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
-								points.vmethod_0(new eval_ax(x + width, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
+								points.Add(new Vector2d(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height));
+								points.Add(new Vector2d(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height + this.loopDistance * info.eval_a_1.int_1));
+								points.Add(new Vector2d(x + width + this.loopDistance * info.eval_a_3.int_1, y + height + this.loopDistance * info.eval_a_1.int_1));
+								points.Add(new Vector2d(x + width + this.loopDistance * info.eval_a_3.int_1, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
+								points.Add(new Vector2d(x + width, y + height - info.eval_a_3.double_0 * rightSpacing - info.double_1));
 								info.eval_a_1.double_0 += 1.0;
 								info.eval_a_1.int_1++;
 								info.eval_a_3.double_0 += 1.0;
 								info.eval_a_3.int_1++;
 								if (targetSide.eval_d())
 								{
-									points.eval_m();
+									points.Reverse();
 								}
 								this.graph.eval_b(edge, points);
 							}
@@ -346,12 +346,12 @@ namespace ZalmeNia.Core
 								// loops on both halves of that side.
 								if (sourceSide.eval_d() || targetSide.eval_d())
 								{
-									points.vmethod_0(new eval_ax(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y));
-									points.vmethod_0(new eval_ax(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y - this.loopDistance * info.eval_c.int_1));
-									points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.vmethod_2(), y - this.loopDistance * info.eval_c.int_1));
-									points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.vmethod_2(), y + height + this.loopDistance * info.eval_a_1.int_1));
-									points.vmethod_0(new eval_ax(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height + this.loopDistance * info.eval_a_1.int_1));
-									points.vmethod_0(new eval_ax(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height));
+									points.Add(new Vector2d(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y));
+									points.Add(new Vector2d(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y - this.loopDistance * info.eval_c.int_1));
+									points.Add(new Vector2d(x + width + this.loopDistance * info.vmethod_2(), y - this.loopDistance * info.eval_c.int_1));
+									points.Add(new Vector2d(x + width + this.loopDistance * info.vmethod_2(), y + height + this.loopDistance * info.eval_a_1.int_1));
+									points.Add(new Vector2d(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height + this.loopDistance * info.eval_a_1.int_1));
+									points.Add(new Vector2d(x + width - info.eval_a_1.double_0 * bottomSpacing - info.double_0, y + height));
 									info.eval_c.double_0 += 1.0;
 									info.eval_c.int_1++;
 									info.eval_a_3.int_1++;
@@ -360,43 +360,43 @@ namespace ZalmeNia.Core
 									info.eval_a_1.double_0 += 1.0;
 									if (targetSide.eval_g())
 									{
-										points.eval_m();
+										points.Reverse();
 									}
 									this.graph.eval_b(edge, points);
 								}
 							}
 							else
 							{
-								points.vmethod_0(new eval_ax(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y));
-								points.vmethod_0(new eval_ax(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y - this.loopDistance * info.eval_a_0.int_1));
-								points.vmethod_0(new eval_ax(x - this.loopDistance * info.eval_a_4.int_1, y - this.loopDistance * info.eval_a_0.int_1));
-								points.vmethod_0(new eval_ax(x - this.loopDistance * info.eval_a_4.int_1, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
-								points.vmethod_0(new eval_ax(x, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
+								points.Add(new Vector2d(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y));
+								points.Add(new Vector2d(x + info.eval_a_0.double_0 * topSpacing + info.eval_n, y - this.loopDistance * info.eval_a_0.int_1));
+								points.Add(new Vector2d(x - this.loopDistance * info.eval_a_4.int_1, y - this.loopDistance * info.eval_a_0.int_1));
+								points.Add(new Vector2d(x - this.loopDistance * info.eval_a_4.int_1, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
+								points.Add(new Vector2d(x, y + info.eval_a_4.double_0 * leftSpacing + info.eval_q));
 								info.eval_a_0.double_0 += 1.0;
 								info.eval_a_0.int_1++;
 								info.eval_a_4.double_0 += 1.0;
 								info.eval_a_4.int_1++;
 								if (targetSide.eval_g())
 								{
-									points.eval_m();
+									points.Reverse();
 								}
 								this.graph.eval_b(edge, points);
 							}
 						}
 						else
 						{
-							points.vmethod_0(new eval_ax(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y));
-							points.vmethod_0(new eval_ax(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y - this.loopDistance * info.eval_c.int_1));
-							points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.eval_a_2.int_1, y - this.loopDistance * info.eval_c.int_1));
-							points.vmethod_0(new eval_ax(x + width + this.loopDistance * info.eval_a_2.int_1, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
-							points.vmethod_0(new eval_ax(x + width, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
+							points.Add(new Vector2d(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y));
+							points.Add(new Vector2d(x + width - info.eval_c.double_0 * topSpacing - info.eval_n, y - this.loopDistance * info.eval_c.int_1));
+							points.Add(new Vector2d(x + width + this.loopDistance * info.eval_a_2.int_1, y - this.loopDistance * info.eval_c.int_1));
+							points.Add(new Vector2d(x + width + this.loopDistance * info.eval_a_2.int_1, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
+							points.Add(new Vector2d(x + width, y + info.eval_a_2.double_0 * rightSpacing + info.double_1));
 							info.eval_c.double_0 += 1.0;
 							info.eval_c.int_1++;
 							info.eval_a_2.double_0 += 1.0;
 							info.eval_a_2.int_1++;
 							if (targetSide.eval_g())
 							{
-								points.eval_m();
+								points.Reverse();
 							}
 							this.graph.eval_b(edge, points);
 						}
@@ -411,13 +411,13 @@ namespace ZalmeNia.Core
 		/// example, loopDistance 20 with depth 3 reserves 40. A depth of 1, meaning no loops,
 		/// reserves nothing.
 		/// </summary>
-		internal virtual void vmethod_7(eval_l[] groups, eval_ci[] groupInfos)
+		internal virtual void vmethod_7(YValuesLinkedList[] groups, eval_ci[] groupInfos)
 		{
 			for (int i = 0; i < groups.Length; i++)
 			{
-				eval_l group = groups[i];
+				YValuesLinkedList group = groups[i];
 				eval_ci groupInfo = groupInfos[i];
-				eval_q nodes = group.vmethod_9();
+				INodeCursor nodes = group.GetValuesIterator();
 				while (nodes.imethod_0())
 				{
 					eval_c4 node = nodes.imethod_5();
@@ -440,7 +440,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		internal virtual ap vmethod_8(eval_dg edge)
 		{
-			eval_cf sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
+			IValueReader sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
 			ap result = null;
 			if (sourceSides != null)
 			{
@@ -448,7 +448,7 @@ namespace ZalmeNia.Core
 			}
 			if (result == null || result.eval_e())
 			{
-				eval_cf targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
+				IValueReader targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
 				if (targetSides == null)
 				{
 					return ap.eval_a(1);
@@ -483,7 +483,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		internal virtual ap vmethod_9(eval_dg edge)
 		{
-			eval_cf targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
+			IValueReader targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
 			ap result = null;
 			if (targetSides != null)
 			{
@@ -491,7 +491,7 @@ namespace ZalmeNia.Core
 			}
 			if (result == null || result.eval_e())
 			{
-				eval_cf sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
+				IValueReader sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
 				if (sourceSides == null)
 				{
 					return ap.eval_a(8);

@@ -165,7 +165,7 @@ namespace ZalmeNia.Network
         public bool DoLayout(string type, Action finishFunction, IDictionary<IElement, Point> result)
         {
             this.type = type;
-            eval_c layout = null;
+            ILayouter layout = null;
             if ("round" == type) layout = new RoundLayout();
             else if ("symmetry" == type) layout = new eval_bl();
             else if ("topbottom" == type) layout = new eval_a9();
@@ -202,7 +202,7 @@ namespace ZalmeNia.Network
                 double x = double.MaxValue, y = double.MaxValue;
                 // The keys are copied first because the loop writes into the dictionary it is
                 // reading.
-                foreach (IElement element in new ElementList(locations.Keys))
+                foreach (IElement element in new List(locations.Keys))
                 {
                     Point original = locations[element];
                     Point point = matrix.Transform(original);
@@ -229,7 +229,7 @@ namespace ZalmeNia.Network
                 // Second pass: move every point so that the smallest corner found above lands on
                 // (xOffset, yOffset). With a minimum x of -300 and an xOffset of 50, every X grows
                 // by 350.
-                foreach (IElement element in new ElementList(locations.Keys))
+                foreach (IElement element in new List(locations.Keys))
                 {
                     Point point = locations[element];
                     point.X -= x - xOffset;
@@ -280,12 +280,12 @@ namespace ZalmeNia.Core
 
     internal class LayoutProcessor
     {
-        private eval_c layout;
+        private ILayouter layout;
         private AutoLayouter autoLayouter;
         private IList<IElement> elements;
         private IDictionary<Group, bool> expandedStates = new Dictionary<Group, bool>();
 
-        public LayoutProcessor(AutoLayouter autoLayouter, IList<IElement> elements, eval_c layout)
+        public LayoutProcessor(AutoLayouter autoLayouter, IList<IElement> elements, ILayouter layout)
         {
             this.autoLayouter = autoLayouter;
             this.elements = elements;
@@ -420,11 +420,11 @@ namespace ZalmeNia.Core
             hider.eval_b();
             // Each cluster is first arranged on its own, with the other edges hidden. A cluster
             // with one member is centred on (0,0). An empty cluster gets a 1×1 size.
-            eval_q groups = tree.vmethod_4();
+            INodeCursor groups = tree.vmethod_4();
             while (groups.imethod_0())
             {
                 eval_c4 group = groups.imethod_5();
-                eval_l members = tree.vmethod_12(group);
+                YValuesLinkedList members = tree.vmethod_12(group);
                 if (members.Count > 1)
                 {
                     eval_o edges = tree.vmethod_15(group);
@@ -435,7 +435,7 @@ namespace ZalmeNia.Core
                 }
                 else if (members.Count == 1)
                 {
-                    eval_c4 member = members.eval_d();
+                    eval_c4 member = members.GetFirstValue();
                     tree.eval_a(group, graph.eval_f(member));
                     graph.eval_br(member, 0, 0);
                 }
@@ -448,8 +448,8 @@ namespace ZalmeNia.Core
             // kept.
             eval_c4 root = FindRoot(tree);
             eval_s.eval_a((al)tree, root);
-            eval_a5 lengthModel = tree.eval_n();
-            eval_am rotationModel = tree.eval_h();
+            INodeMap lengthModel = tree.eval_n();
+            IEdgeMap rotationModel = tree.eval_h();
             ComputeAngles(tree, rotationModel, lengthModel);
             SortEdges(tree, rotationModel);
             RotateRoot(tree, root, rotationModel);
@@ -462,12 +462,12 @@ namespace ZalmeNia.Core
             while (groups.imethod_0())
             {
                 eval_c4 group = groups.imethod_5();
-                eval_ax center = tree.eval_d(group);
-                eval_q members = tree.vmethod_12(group).vmethod_9();
+                Vector2d center = tree.eval_d(group);
+                INodeCursor members = tree.vmethod_12(group).GetValuesIterator();
                 while (members.imethod_0())
                 {
                     eval_c4 member = members.imethod_5();
-                    graph.eval_br(member, center.method_0() + graph.eval_bl(member), center.method_1() + graph.eval_bm(member));
+                    graph.eval_br(member, center.GetX() + graph.eval_bl(member), center.GetY() + graph.eval_bm(member));
                     members.imethod_1();
                 }
                 groups.imethod_1();
@@ -478,7 +478,7 @@ namespace ZalmeNia.Core
         {
             int maxCount = -1;
             eval_c4 root = null;
-            eval_q groups = tree.vmethod_4();
+            INodeCursor groups = tree.vmethod_4();
             while (groups.imethod_0())
             {
                 eval_c4 group = groups.imethod_5();
@@ -492,10 +492,10 @@ namespace ZalmeNia.Core
             return root;
         }
 
-        internal virtual void SortEdges(al tree, eval_am rotationModel)
+        internal virtual void SortEdges(al tree, IEdgeMap rotationModel)
         {
             AngleComparer comparer = new AngleComparer(this, rotationModel);
-            eval_q nodes = tree.vmethod_4();
+            INodeCursor nodes = tree.vmethod_4();
             while (nodes.imethod_0())
             {
                 nodes.imethod_5().eval_b(comparer);
@@ -503,15 +503,15 @@ namespace ZalmeNia.Core
             }
         }
 
-        internal virtual void ComputeAngles(eval_aj tree, eval_am rotationModel, eval_a5 lengthModel)
+        internal virtual void ComputeAngles(eval_aj tree, IEdgeMap rotationModel, INodeMap lengthModel)
         {
             int[] parents = new int[graph.eval_i()];
-            eval_q groups = tree.vmethod_4();
+            INodeCursor groups = tree.vmethod_4();
             while (groups.imethod_0())
             {
                 eval_c4 group = groups.imethod_5();
-                eval_l members = tree.vmethod_12(group);
-                eval_q memberCursor = members.vmethod_9();
+                YValuesLinkedList members = tree.vmethod_12(group);
+                INodeCursor memberCursor = members.GetValuesIterator();
                 while (memberCursor.imethod_0())
                 {
                     eval_c4 member = memberCursor.imethod_5();
@@ -529,13 +529,13 @@ namespace ZalmeNia.Core
         /// and sorts its edges again afterwards. The gap from the last edge around to 360 is
         /// checked as well. This assumes the edges are already in ascending angle order.
         /// </summary>
-        internal virtual void RotateRoot(eval_aj tree, eval_c4 root, eval_am rotationModel)
+        internal virtual void RotateRoot(eval_aj tree, eval_c4 root, IEdgeMap rotationModel)
         {
             if (tree.vmethod_12(root).Count <= 1) return;
             double previous = 0;
             double largestGap = 0;
             double gapCenter = 0;
-            eval_b9 edges = root.eval_n();
+            IEdgeCursor edges = root.eval_n();
             while (edges.imethod_0())
             {
                 eval_dg edge = edges.imethod_4();
@@ -550,7 +550,7 @@ namespace ZalmeNia.Core
             }
             if (360 - previous > largestGap) gapCenter = (360 + previous) / 2;
             Rotate(tree, root, gapCenter);
-            eval_b9 rotatedEdges = root.eval_n();
+            IEdgeCursor rotatedEdges = root.eval_n();
             while (rotatedEdges.imethod_0())
             {
                 eval_dg edge = rotatedEdges.imethod_4();
@@ -568,11 +568,11 @@ namespace ZalmeNia.Core
         /// members gives the edge's angle, relative to this node's base angle. The direction seen
         /// from the child's side is stored as the child's offset. X is negated before Atan2.
         /// </summary>
-        internal virtual void ComputeAngles(eval_aj tree, eval_c4 node, int[] parents, eval_am rotationModel, eval_a5 lengthModel)
+        internal virtual void ComputeAngles(eval_aj tree, eval_c4 node, int[] parents, IEdgeMap rotationModel, INodeMap lengthModel)
         {
             int index = node.vmethod_5();
             double baseAngle = lengthModel.eval_u(node);
-            eval_b9 edges = node.eval_n();
+            IEdgeCursor edges = node.eval_n();
             while (edges.imethod_0())
             {
                 double farY, farX, nearX, nearY;
@@ -582,7 +582,7 @@ namespace ZalmeNia.Core
                 nearX = 0;
                 nearY = 0;
                 eval_o links = tree.vmethod_16(edge);
-                eval_b9 linkCursor = links.vmethod_9();
+                IEdgeCursor linkCursor = links.vmethod_9();
                 while (linkCursor.imethod_0())
                 {
                     eval_dg link = linkCursor.imethod_4();
@@ -626,18 +626,18 @@ namespace ZalmeNia.Core
         /// Each child cluster is turned to face away from its parent, plus its stored offset, and
         /// then its own subtree is handled the same way.
         /// </summary>
-        internal virtual void RotateChildren(eval_aj tree, eval_c4 root, eval_a5 lengthModel)
+        internal virtual void RotateChildren(eval_aj tree, eval_c4 root, INodeMap lengthModel)
         {
-            eval_ax rootCenter = tree.eval_d(root);
-            eval_b9 edges = root.eval_n();
+            Vector2d rootCenter = tree.eval_d(root);
+            IEdgeCursor edges = root.eval_n();
             while (edges.imethod_0())
             {
                 double angle;
                 eval_dg edge = edges.imethod_4();
                 eval_c4 child = edge.eval_a();
-                eval_ax childCenter = tree.eval_d(child);
-                double dx = childCenter.method_0() - rootCenter.method_0();
-                double dy = childCenter.method_1() - rootCenter.method_1();
+                Vector2d childCenter = tree.eval_d(child);
+                double dx = childCenter.GetX() - rootCenter.GetX();
+                double dy = childCenter.GetY() - rootCenter.GetY();
                 angle = eval_a4.eval_b(Math.Atan2(dy, dx));
                 if (lengthModel.eval_s(child) != null)
                 {
@@ -657,9 +657,9 @@ namespace ZalmeNia.Core
         internal virtual void Rotate(eval_aj tree, eval_c4 root, double alpha)
         {
             alpha = eval_a4.eval_a(alpha);
-            eval_l members = tree.vmethod_12(root);
+            YValuesLinkedList members = tree.vmethod_12(root);
             if (members.Count <= 1) return;
-            eval_q cursor = members.vmethod_9();
+            INodeCursor cursor = members.GetValuesIterator();
             while (cursor.imethod_0())
             {
                 eval_c4 member = cursor.imethod_5();
@@ -677,7 +677,7 @@ namespace ZalmeNia.Core
         internal class AngleComparer : IComparer<object>
         {
             private RoundLayout outer;
-            internal eval_am rotationModel;
+            internal IEdgeMap rotationModel;
 
             private void SetOuter(RoundLayout layout)
             {
@@ -702,7 +702,7 @@ namespace ZalmeNia.Core
                 return -1;
             }
 
-            internal AngleComparer(RoundLayout outer, eval_am rotationModel)
+            internal AngleComparer(RoundLayout outer, IEdgeMap rotationModel)
             {
                 SetOuter(outer);
                 this.rotationModel = rotationModel;

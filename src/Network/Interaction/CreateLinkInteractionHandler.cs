@@ -229,8 +229,8 @@ namespace ZalmeNia.Network.Interaction
                 ElementUI elementUI = this.network.GetElementUI(this.fromNode);
                 this.fromRectangle = new Rectangle();
                 this.fromRectangle.StrokeThickness = this.network.EditLineWidth;
-                this.fromRectangle.Stroke = this.network.EditLineColor.ToBrush();
-                this.fromRectangle.SetRectToFrameworkElement(elementUI.UnionRect);
+                this.fromRectangle.Stroke = ZalmeNia.Core.eval_a4.eval_c(this.network.EditLineColor);
+                Utils.SetValueToControlRect(this.fromRectangle, elementUI.UnionRect);
                 this.network.RootCanvas.Children.Add(this.fromRectangle);
             }
             if ((this.fromNode == null) && (this.fromRectangle != null))
@@ -243,8 +243,8 @@ namespace ZalmeNia.Network.Interaction
                 ElementUI elementUI = this.network.GetElementUI(this.currentNode);
                 this.toRectangle = new Rectangle();
                 this.toRectangle.StrokeThickness = this.network.EditLineWidth;
-                this.toRectangle.Stroke = this.network.EditLineColor.ToBrush();
-                this.toRectangle.SetRectToFrameworkElement(elementUI.UnionRect);
+                this.toRectangle.Stroke = ZalmeNia.Core.eval_a4.eval_c(this.network.EditLineColor);
+                Utils.SetValueToControlRect(this.toRectangle, elementUI.UnionRect);
                 this.network.RootCanvas.Children.Add(this.toRectangle);
             }
             if ((this.currentNode == null) && (this.toRectangle != null))
@@ -269,7 +269,7 @@ namespace ZalmeNia.Network.Interaction
                 {
                     this.line = new Line();
                     this.line.StrokeThickness = this.network.EditLineWidth;
-                    this.line.Stroke = this.network.EditLineColor.ToBrush();
+                    this.line.Stroke = ZalmeNia.Core.eval_a4.eval_c(this.network.EditLineColor);
                     this.network.RootCanvas.Children.Add(this.line);
                 }
                 this.line.X1 = this.fromNode.CenterLocation.X;

@@ -59,13 +59,13 @@ namespace ZalmeNia.Network.Interaction {
                 this.link = new Link();
                 this.link.SetStyle("link.type", this.linkType);
                 this.link.SetStyle("link.split.by.percent", this.isSplitByPercent);
-                if (ZalmeNia.Core.eval_cl.eval_e(this.linkType) || ZalmeNia.Core.eval_cl.eval_f(this.linkType)) {
+                if (ZalmeNia.Core.LinkRouterHelper.IsExtendType(this.linkType) || ZalmeNia.Core.LinkRouterHelper.IsFlexionalType(this.linkType)) {
                     
                     if (this.splitPercent < 0.0d) {
                         this.splitPercent = (double)ZalmeNia.Styles.GetStyle("link.extend");
                     }
                     this.link.SetStyle("link.extend", this.splitPercent);
-                } else if (ZalmeNia.Core.eval_cl.eval_d(this.linkType)) {
+                } else if (ZalmeNia.Core.LinkRouterHelper.IsOrthogonalType(this.linkType)) {
                     
                     if (this.splitPercent < 0.0d) {
                         this.splitPercent = (double)(this.isSplitByPercent ? ZalmeNia.Styles.GetStyle("link.split.percent") : ZalmeNia.Styles.GetStyle("link.split.value"));
@@ -100,13 +100,13 @@ namespace ZalmeNia.Network.Interaction {
             if (isByControlPoint) {
                 // In control-point mode the extend and split styles are not set. If no control
                 // point comes back, the link is returned with only its type styles.
-                System.Nullable<System.Windows.Point> controlPoint = ZalmeNia.Core.eval_cl.eval_a(link);
+                System.Nullable<System.Windows.Point> controlPoint = ZalmeNia.Core.LinkRouterHelper.GetControlPoint(link);
                 if (controlPoint.HasValue) {
                     link.SetStyle("link.control.point", controlPoint);
                     return link;
                 }
             } else {
-                if (ZalmeNia.Core.eval_cl.eval_e(linkType) || ZalmeNia.Core.eval_cl.eval_f(linkType)) {
+                if (ZalmeNia.Core.LinkRouterHelper.IsExtendType(linkType) || ZalmeNia.Core.LinkRouterHelper.IsFlexionalType(linkType)) {
                     
                     // Resolving here stores the default in the field, so later links keep this
                     // value even if the global style changes.
@@ -114,7 +114,7 @@ namespace ZalmeNia.Network.Interaction {
                         splitPercent = (double)ZalmeNia.Styles.GetStyle("link.extend");
                     }
                     link.SetStyle("link.extend", splitPercent);
-                } else if (ZalmeNia.Core.eval_cl.eval_d(linkType)) {
+                } else if (ZalmeNia.Core.LinkRouterHelper.IsOrthogonalType(linkType)) {
                     
                     if (splitPercent < 0.0) {
                         splitPercent = (isSplitByPercent ? (double)ZalmeNia.Styles.GetStyle("link.split.percent") : (double)ZalmeNia.Styles.GetStyle("link.split.value"));
@@ -162,8 +162,8 @@ namespace ZalmeNia.Network.Interaction {
                 if (!to.HasValue) {
                     return;
                 }
-                System.Collections.Generic.IList<object> data = ZalmeNia.Core.eval_cl.eval_b(linkType, from.Value, to.Value, link);
-                ZalmeNia.Core.eval_cl.eval_a(data, link);
+                System.Collections.Generic.IList<object> data = ZalmeNia.Core.LinkRouterHelper.GetRoutePoints(linkType, from.Value, to.Value, link);
+                ZalmeNia.Core.LinkRouterHelper.ApplyCorner(data, link);
                 // The preview needs at least two points to form a line.
                 if (data.Count < 2) {
                     return;

@@ -100,7 +100,7 @@ namespace ZalmeNia.Network.Interaction
                     if (this.polyline == null)
                     {
                         this.polyline = new Polyline();
-                        this.polyline.Stroke = this.network.EditLineColor.ToBrush();
+                        this.polyline.Stroke = ZalmeNia.Core.eval_a4.eval_c(this.network.EditLineColor);
                         this.polyline.StrokeThickness = this.network.EditLineWidth;
                         this.network.RootCanvas.Children.Add(this.polyline);
                     }

@@ -71,7 +71,7 @@ namespace ZalmeNia.Network.Interaction
             // A new mark is created on every install and removed on uninstall, so the handler must
             // be installed before Clear or any click uses mark.
             this.mark = new Polyline();
-            this.mark.Stroke = this.network.EditLineColor.ToBrush();
+            this.mark.Stroke = ZalmeNia.Core.eval_a4.eval_c(this.network.EditLineColor);
             this.mark.StrokeThickness = this.network.EditLineWidth;
             this.network.TopCanvas.Children.Add(this.mark);
         } 

@@ -45,7 +45,7 @@ namespace ZalmeNia.Network.Interaction
 
         private void HandleKeyDown(Object sender, KeyEventArgs e)
         {
-            if(e.Key == Key.A && Utils.IsControlDown() && network.KeyboardSelectEnabled)
+            if(e.Key == Key.A && ZalmeNia.Core.eval_a4.eval_c() && network.KeyboardSelectEnabled)
             {
                 IList<IElement> elements = network.SelectAll();
                 // The selectAll event is raised only when something was actually selected, so a
@@ -66,7 +66,7 @@ namespace ZalmeNia.Network.Interaction
             }
             else if(e.Key == Key.L && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control && (Keyboard.Modifiers & ModifierKeys.Shift) == ModifierKeys.Shift)
             {
-                MessageBox.Show(Utils.License, "ZalmeNia .Net " + Utils.VERSION + " License Information", MessageBoxButton.OK);
+                MessageBox.Show(ZalmeNia.Core.LicenseManager.GetLicenseText(), "ZalmeNia .Net " + Utils.VERSION + " License Information", MessageBoxButton.OK);
             }
         }
 
@@ -131,7 +131,7 @@ namespace ZalmeNia.Network.Interaction
                     // Control held, its bundle is toggled instead.
                     if(element is Link && network.DoubleClickToLinkBundle)
                     {
-                        if(element is ISubNetwork && network.DoubleClickToSubNetwork && !Utils.IsControlDown())
+                        if(element is ISubNetwork && network.DoubleClickToSubNetwork && !ZalmeNia.Core.eval_a4.eval_c())
                         {
                             // Empty sub-networks are entered only when
                             // DoubleClickToEmptySubNetwork is set.

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows;
 using ZalmeNia.Network.UI;
 using ZalmeNia.Network;
-using ZalmeNia.Network.Layout;
 using ZalmeNia.Core;
 using System.Windows.Shapes;
 using System.Reflection;
@@ -250,13 +249,10 @@ namespace ZalmeNia.Network.Interaction
                             // nulls node and resizeDirection before the storyboard ends. The
                             // delegate only uses this captured object.
                             InteractionEvent interactionEvent = new InteractionEvent("lazyResizeEnd", network, node, e, resizeDirection, -1);
-                            Core.ChangeElementRectStoryboard nodeMoveStoryBoard =
-                                new Core.ChangeElementRectStoryboard(this.node, this.resizingRect.Value);
-                            nodeMoveStoryBoard.SetFinishedAction(delegate
+                            eval_a4.eval_a(this.node, this.resizingRect.Value, delegate
                             {
                                 network.DispatchInteractionEvent(interactionEvent);
                             });
-                            Core.StoryboardManager.Begin(nodeMoveStoryBoard);
                         }
                         else
                         {
@@ -315,7 +311,7 @@ namespace ZalmeNia.Network.Interaction
             for (i = 1; i < points.Count; i++)
             {
                 Point end = points[i];
-                if (EditUtil.IsSegmentHitTest(point.X, point.Y, start.X, start.Y, end.X, end.Y, GAP))
+                if (GeometryUtil.IsNearLine(point.X, point.Y, start.X, start.Y, end.X, end.Y, GAP))
                 {
                     break;
                 }
@@ -330,7 +326,7 @@ namespace ZalmeNia.Network.Interaction
  
         private bool IsAddingOrRemovingPoint()
         {
-            return Core.Utils.IsAltKeyDown();
+            return eval_a4.eval_a();
         }
 
         private void HandleMouseMove(object sender, MouseEventArgs e)
@@ -385,11 +381,11 @@ namespace ZalmeNia.Network.Interaction
                             return;
                         }
                     }
-                    else if (ui is LinkUI && Core.ElementUtil.IsMovable((ui as LinkUI).Link))
+                    else if (ui is LinkUI && LinkRouterHelper.IsAdjustableLink((ui as LinkUI).Link))
                     {
                         this.linkUI = ui as LinkUI;
                         Point? controlPoint = linkUI.ControlPoint;
-                        if (controlPoint != null && EditUtil.DistanceBetweenPoints(point, controlPoint.Value) < network.EditPointSize)
+                        if (controlPoint != null && GeometryUtil.Distance(point, controlPoint.Value) < network.EditPointSize)
                         {
                             SetCrossCursor();
                             network.IsEditingElement = true;
@@ -435,35 +431,35 @@ namespace ZalmeNia.Network.Interaction
             // (150,90), which is 140x70.
             if (resizeDirection == "northwest")
             {
-                resizingRect = EditUtil.MakeRect(point.X, point.Y, node.X + node.Width, node.Y + node.Height);
+                resizingRect = GeometryUtil.CreateRect(point.X, point.Y, node.X + node.Width, node.Y + node.Height);
             }
             if (resizeDirection == "north")
             {
-                resizingRect = EditUtil.MakeRect(node.X, point.Y, node.X + node.Width, node.Y + node.Height);
+                resizingRect = GeometryUtil.CreateRect(node.X, point.Y, node.X + node.Width, node.Y + node.Height);
             }
             if (resizeDirection == "northeast")
             {
-                resizingRect = EditUtil.MakeRect(node.X, point.Y, point.X, node.Y + node.Height);
+                resizingRect = GeometryUtil.CreateRect(node.X, point.Y, point.X, node.Y + node.Height);
             }
             if (resizeDirection == "west")
             {
-                resizingRect = EditUtil.MakeRect(point.X, node.Y, node.X + node.Width, node.Y + node.Height);
+                resizingRect = GeometryUtil.CreateRect(point.X, node.Y, node.X + node.Width, node.Y + node.Height);
             }
             if (resizeDirection == "east")
             {
-                resizingRect = EditUtil.MakeRect(node.X, node.Y, point.X, node.Y + node.Height);
+                resizingRect = GeometryUtil.CreateRect(node.X, node.Y, point.X, node.Y + node.Height);
             }
             if (resizeDirection == "southwest")
             {
-                resizingRect = EditUtil.MakeRect(point.X, node.Y, node.X + node.Width, point.Y);
+                resizingRect = GeometryUtil.CreateRect(point.X, node.Y, node.X + node.Width, point.Y);
             }
             if (resizeDirection == "south")
             {
-                resizingRect = EditUtil.MakeRect(node.X, node.Y, node.X + node.Width, point.Y);
+                resizingRect = GeometryUtil.CreateRect(node.X, node.Y, node.X + node.Width, point.Y);
             }
             if (resizeDirection == "southeast")
             {
-                resizingRect = EditUtil.MakeRect(node.X, node.Y, point.X, point.Y);
+                resizingRect = GeometryUtil.CreateRect(node.X, node.Y, point.X, point.Y);
             }
             // In lazy mode the node is left unchanged until release; only the preview frame
             // follows the mouse.
@@ -477,9 +473,9 @@ namespace ZalmeNia.Network.Interaction
                     mark.IsHitTestVisible = false;
                     network.RootCanvas.Children.Add(mark);
                     mark.StrokeThickness = network.ResizeLineWidth;
-                    mark.Stroke = Core.Utils.GetBrush(network.ResizeLineColor);
+                    mark.Stroke = eval_a4.eval_c(network.ResizeLineColor);
                 }
-                Core.ShapeUtil.UpdateRectangle(this.mark, this.resizingRect.Value);
+                Utils.SetValueToControlRect(this.mark, this.resizingRect.Value);
                 DispatchEvent("lazyResizeBetween", e, node, this.resizeDirection);
             }
             else
@@ -500,7 +496,7 @@ namespace ZalmeNia.Network.Interaction
                 for (i = 0; i < points.Count; i++)
                 {
                     Point p = points[i];
-                    if (EditUtil.DistanceBetweenPoints(point, p) < network.EditPointSize)
+                    if (GeometryUtil.Distance(point, p) < network.EditPointSize)
                     {
                         SetCrossCursor();
                         pointIndex = i;
@@ -521,7 +517,7 @@ namespace ZalmeNia.Network.Interaction
                 Point p = points[i];
                 // A point exactly EditPointSize away still counts here, while shape node points
                 // need to be strictly closer.
-                if (EditUtil.DistanceBetweenPoints(point, p) <= network.EditPointSize)
+                if (GeometryUtil.Distance(point, p) <= network.EditPointSize)
                 {
                     SetCrossCursor();
                     pointIndex = i;

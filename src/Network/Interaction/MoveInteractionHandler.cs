@@ -163,10 +163,10 @@ namespace ZalmeNia.Network.Interaction
             geometryGroup.FillRule = FillRule.Nonzero;
             mark.Data = geometryGroup;
             mark.StrokeThickness = network.LazyMoveOutlineWidth;
-            mark.Stroke = Utils.ToWpfBrush(network.LazyMoveOutlineColor);
+            mark.Stroke = ZalmeNia.Core.eval_a4.eval_c(network.LazyMoveOutlineColor);
             if (network.LazyMoveFill)
             {
-                mark.Fill = Utils.ToWpfBrush(network.LazyMoveFillColor);
+                mark.Fill = ZalmeNia.Core.eval_a4.eval_c(network.LazyMoveFillColor);
             }
             else
             {
@@ -199,7 +199,7 @@ namespace ZalmeNia.Network.Interaction
                 {
                     parentMark = new System.Windows.Shapes.Rectangle();
                     parentMark.StrokeThickness = 1;
-                    parentMark.Stroke = Utils.ToWpfBrush(Colors.Black);
+                    parentMark.Stroke = ZalmeNia.Core.eval_a4.eval_c(Colors.Black);
                     parentMark.StrokeDashArray = new DoubleCollection() { 5, 5 };
                     Utils.SetValueToControlRect(parentMark, parentUI.UnionRect);
                     network.RootCanvas.Children.Add(parentMark);

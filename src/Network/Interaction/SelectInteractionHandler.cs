@@ -41,7 +41,7 @@ namespace ZalmeNia.Network.Interaction
             {
                 // An empty-space click clears the selection unless Ctrl is held, so Ctrl plus drag
                 // adds to the current selection.
-                if (!Utils.IsCtrlDown())
+                if (!ZalmeNia.Core.eval_a4.eval_c())
                 {
                     network.SelectionModel.ClearSelection();
                 }
@@ -52,7 +52,7 @@ namespace ZalmeNia.Network.Interaction
                 // The flag is held during the selection change, so the move handler's down
                 // listener sees IsSelectingElement and ignores this press.
                 network.IsSelectingElement = true;
-                if (Utils.IsCtrlDown())
+                if (ZalmeNia.Core.eval_a4.eval_c())
                 {
                     if (network.SelectionModel.Contains(element))
                     {
@@ -91,7 +91,7 @@ namespace ZalmeNia.Network.Interaction
             {
                 this.mark = new System.Windows.Shapes.Rectangle();
                 mark.StrokeThickness = network.SelectOutlineWidth;
-                mark.Stroke = Utils.ToWpfBrush(network.SelectOutlineColor);
+                mark.Stroke = ZalmeNia.Core.eval_a4.eval_c(network.SelectOutlineColor);
                 network.NetworkCanvas.Children.Add(mark);
                 network.IsSelectingElement = true;
                 this.DispatchEvent("selectStart", e);
@@ -105,7 +105,7 @@ namespace ZalmeNia.Network.Interaction
 
             if (this.IsIntersectMode())
             {
-                mark.Fill = Utils.ToWpfBrush(network.SelectFillColor);
+                mark.Fill = ZalmeNia.Core.eval_a4.eval_c(network.SelectFillColor);
             }
             else
             {

@@ -65,8 +65,8 @@ namespace ZalmeNia.Network.UI
                 // Grows the rect by the bounds of both effects, so a shadow or blur is not
                 // clipped. Effects set after this assignment are not counted until the rect is
                 // assigned again.
-                Utils.IncreaseRect(ref value, this.attachmentComponent.Effect);
-                Utils.IncreaseRect(ref value, this.Effect);
+                eval_a4.eval_a(ref value, this.attachmentComponent.Effect);
+                eval_a4.eval_a(ref value, this.Effect);
                 this.attachmentRect = value;
             }
         }

@@ -127,7 +127,7 @@ namespace ZalmeNia.Network.UI {
             // keeps its computed position.
             padding = this.Padding;
             if (padding != 0) {
-                Utils.Inflate(ref this.roundRect, padding, padding);
+                eval_a4.eval_a(ref this.roundRect, padding, padding);
             }
             double tempX = this.roundRect.X, tempY = this.roundRect.Y, tempW = this.roundRect.Width, tempH = this.roundRect.Height;
 
@@ -177,8 +177,8 @@ namespace ZalmeNia.Network.UI {
             Rect result = roundRect;
             double rotateAngle = this.RotateAngle;
             if (rotateAngle != 0) {
-                Point center = PositionUtils.GetCenterOffset(this.Position, result.Width, result.Height);
-                result = PositionUtils.Transform(result, Utils.CreateRotation(rotateAngle, result.Left - center.X, result.Top - center.Y));
+                Point center = GeometryUtil.GetPosition(this.Position, result.Width, result.Height);
+                result = GeometryUtil.Transform(result, eval_a4.eval_a(rotateAngle, result.Left - center.X, result.Top - center.Y));
             }
 
             if (pointers != null) {
@@ -242,7 +242,7 @@ namespace ZalmeNia.Network.UI {
                     segment.Points.Add(pointers[2]);
                 }
 
-                path.Fill = Utils.CreateBrush(FillColor);
+                path.Fill = eval_a4.eval_c(FillColor);
             } else if (path != null) {
                 this.attachmentComponent.Children.Remove(path);
                 path = null;
@@ -259,7 +259,7 @@ namespace ZalmeNia.Network.UI {
                 double tx = roundRect.X + (roundRect.Width - this.ContentWidth) / 2;
                 double ty = roundRect.Y + (roundRect.Height - this.ContentHeight) / 2;
                 Rect contentRect = new Rect(tx, ty, ContentWidth, ContentHeight);
-                LayoutUtils.SetBounds(content, contentRect);
+                Utils.SetValueToControlRect((FrameworkElement)content, contentRect);
 
                 double angle = this.RotateAngle;
                 if (angle != 0) {
@@ -267,7 +267,7 @@ namespace ZalmeNia.Network.UI {
                     // The centre is negated so the content turns about the same point that
                     // CalculateMeasure used for the bounds, measured from the content's own
                     // corner.
-                    Point center = PositionUtils.GetCenterOffset(Position, contentRect.Width, contentRect.Height);
+                    Point center = GeometryUtil.GetPosition(Position, contentRect.Width, contentRect.Height);
                     rt.CenterX = -center.X;
                     rt.CenterY = -center.Y;
                     // RotateAngle is in radians, while RotateTransform takes degrees.

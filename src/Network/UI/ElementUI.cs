@@ -348,13 +348,13 @@ namespace ZalmeNia.Network.UI
                 // The body shadow or glow is widened into the body box before the in-panel
                 // attachment rects join it. The selection effect is widened last, over the whole
                 // panel.
-                EffectFactory.EnsureRect(ref rect, this.bodyComponent.Effect);
+                eval_a4.eval_a(ref rect, this.bodyComponent.Effect);
 				foreach (Attachment attachment in this.Attachments) {
 					if (!attachment.ShowInAttachmentCanvas) {
 						rect.Union(attachment.AttachmentRect);
 					}
 				}
-                EffectFactory.EnsureRect(ref rect, this.Effect);
+                eval_a4.eval_a(ref rect, this.Effect);
 				// With no body bounds and no in-panel attachments, a node falls back to its own
 				// Rect. Any other element falls back to a zero-size rect at HotSpot, so
 				// MeasuredRect is never left empty.
@@ -441,7 +441,7 @@ namespace ZalmeNia.Network.UI
 
 		protected virtual Effect CreateBodyEffect()
 		{
-			return EffectFactory.CreateEffect(((IStyle) this.element).GetStyle<string>("outer.style"), this.OuterColor,
+			return eval_a4.eval_a(((IStyle) this.element).GetStyle<string>("outer.style"), this.OuterColor,
 			                                  ((IStyle) this.element).GetStyle<double>("outer.radius"));
 		}
 	}

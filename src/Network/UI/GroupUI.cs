@@ -46,6 +46,8 @@ public class GroupUI : NodeUI
 				ElementUI elementUI = network.GetElementUI(child);
 				if (elementUI != null)
 				{
+					// A child laid out after the group has not been measured yet.
+					elementUI.ValidateNow();
 					rects.Add(elementUI.UnionRect);
 				}
 			}
@@ -60,7 +62,7 @@ public class GroupUI : NodeUI
 		if (shapeRect != null && Group.IsExpanded)
 		{
 			string shape = element.GetStyle<string>("group.shape");
-			HotSpot = BoundsUtil.GetMask(r.X, r.Y, r.Width, r.Height, shape);
+			HotSpot = GeometryUtil.GetCornerPoint(r.X, r.Y, r.Width, r.Height, shape);
 			Color? innerColor = null;
 			if (element.GetStyle<bool>("group.fill"))
 			{
@@ -73,7 +75,7 @@ public class GroupUI : NodeUI
 					innerColor = element.GetStyle<Color>("group.fill.color");
 				}
 			}
-			Path path = ShapeUtil.CreateShape(element, innerColor, ref r, "group", false);
+			Path path = Utils.CreateStyleMarker(element, innerColor, ref r, "group", false);
 			AddComponent(path);
 			AddBodyBounds(r);
 		} 
@@ -96,24 +98,24 @@ public class GroupUI : NodeUI
 				string shape = Group.GetStyle<string>("group.shape");
 				if (shape == "rectangle")
 				{
-					r = BoundsUtil.GetUnionRect(childrenBounds);
+					r = GeometryUtil.Union(childrenBounds);
 				}
 				else if (shape == "oval")
 				{
-					r = BoundsUtil.GetBoundingOval(childrenBounds);
+					r = GeometryUtil.GetEllipseBounds(childrenBounds);
 				}
 				else if (shape == "roundrect")
 				{
-					shapeRect = BoundsUtil.GetBoundingSquare(childrenBounds);
+					r = GeometryUtil.GetInflatedBounds(childrenBounds);
 				}
 				else if (shape == "star")
 				{
-					r = BoundsUtil.GetUnionRect(childrenBounds);
-					Util.FixUnitAspect(ref r, r.Width, r.Height);
+					r = GeometryUtil.Union(childrenBounds);
+					GeometryUtil.FixUnitAspect(ref r, r.Width, r.Height);
 				}
 				else if (shape == "triangle")
 				{
-					r = BoundsUtil.GetUnionRect(childrenBounds);
+					r = GeometryUtil.Union(childrenBounds);
 					r.X -= r.Width / 2;
 					r.Width *= 2;
 					r.Y -= r.Height;
@@ -121,17 +123,17 @@ public class GroupUI : NodeUI
 				}
 				else if (shape == "circle")
 				{
-					r = BoundsUtil.GetBoundingCircle(childrenBounds);
+					r = GeometryUtil.GetCircleBounds(childrenBounds);
 				}
 				else if (shape == "hexagon")
 				{
-					r = BoundsUtil.GetUnionRect(childrenBounds);
+					r = GeometryUtil.Union(childrenBounds);
 					r.X -= r.Width / 2;
 					r.Width *= 2;
 				}
 				else if (shape == "pentagon")
 				{
-					r = BoundsUtil.GetUnionRect(childrenBounds);
+					r = GeometryUtil.Union(childrenBounds);
 					r.X -= r.Width / 6;
 					r.Width += r.Width / 3;
 					r.Y -= r.Height / 4;
@@ -139,7 +141,7 @@ public class GroupUI : NodeUI
 				}
 				else if (shape == "diamond")
 				{
-					r = BoundsUtil.GetUnionRect(childrenBounds);
+					r = GeometryUtil.Union(childrenBounds);
 					r.X -= r.Width / 2;
 					r.Width += r.Width;
 					r.Y -= r.Height / 2;
@@ -151,7 +153,7 @@ public class GroupUI : NodeUI
 				}
 				if (r != Rect.Empty)
 				{
-					BoundsUtil.Grow(ref r, element, "group.padding");
+					GeometryUtil.ApplyInsets(ref r, element, "group.padding");
 					shapeRect = r;
 					return r;
 				}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
+using ZalmeNia.Core;
 
 namespace ZalmeNia.Network.UI
 {
@@ -53,7 +54,7 @@ namespace ZalmeNia.Network.UI
                 if (linkPoints == null)
                 {
                     this.linkPoints = CreateLinkPoints();
-                    LineLength = Utils.GetPathLength(linkPoints);
+                    LineLength = GeometryUtil.GetPathLength(linkPoints);
                 }
                 return linkPoints;
             }
@@ -155,8 +156,8 @@ namespace ZalmeNia.Network.UI
                 Color selectColor = network.GetSelectColor(this.element);
                 PenLineJoin selectLineJoin = this.element.GetStyle<PenLineJoin>("select.joint.style");
                 PenLineCap selectLineCap = this.element.GetStyle<PenLineCap>("select.caps.style");
-                Geometry selectGeometry = Utils.CreateGeometry(points);
-                AddComponent(Utils.CreatePathFigure(selectWidth, selectColor, selectLineCap, selectLineJoin, selectGeometry, dashArray));
+                Geometry selectGeometry = eval_a4.eval_a(points);
+                AddComponent(eval_a4.eval_a(selectWidth, selectColor, selectLineCap, selectLineJoin, selectGeometry, dashArray));
             }
 
             // Components are added in order selection, outline, body. Each later stroke is
@@ -170,24 +171,24 @@ namespace ZalmeNia.Network.UI
                 }
                 PenLineJoin lineJoin2 = this.element.GetStyle<PenLineJoin>("outer.joint.style");
                 PenLineCap lineCap2 = this.element.GetStyle<PenLineCap>("outer.caps.style");
-                Geometry currentGeometry = Utils.CreateGeometry(points);
-                AddComponent(Utils.CreatePathFigure(process, (Color)outlineColor, lineCap2, lineJoin2, currentGeometry, dashArray));
+                Geometry currentGeometry = eval_a4.eval_a(points);
+                AddComponent(eval_a4.eval_a(process, (Color)outlineColor, lineCap2, lineJoin2, currentGeometry, dashArray));
             }
             {
-                Geometry geometry = Utils.CreateGeometry(points);
-                AddComponent(Utils.CreatePathFigure(width, color, lineCap, lineJoin, geometry, dashArray));
+                Geometry geometry = eval_a4.eval_a(points);
+                AddComponent(eval_a4.eval_a(width, color, lineCap, lineJoin, geometry, dashArray));
             }
             {
                 // Half the widest stroke plus one pixel, so the bounds cover the stroke on both
                 // sides of the geometry. Example: a widest stroke of 6 inflates each side by 4.
                 bodyRectEnlargeLength = bodyRectEnlargeLength / 2 + 1;
-                Geometry geometry = Utils.CreateGeometry(points);
+                Geometry geometry = eval_a4.eval_a(points);
                 Rect bodyRect = geometry.Bounds;
                 bodyRect.Inflate(bodyRectEnlargeLength, bodyRectEnlargeLength);
                 this.AddBodyBounds(bodyRect);
             }
 
-            Utils.DrawArrow(this, points);
+            LinkPathHelper.DrawArrows(this, points);
         }
         #endregion UpdateMeasure
 
@@ -198,14 +199,14 @@ namespace ZalmeNia.Network.UI
         /// </summary>
         public Point GetFromPosition(double xoffset, double yoffset)
         {
-            LinkPoint point = Utils.GetPointByPath(linkPoints, true, xoffset, yoffset);
-            return point.Point;
+            eval_i point = GeometryUtil.GetPositionOnPath(linkPoints, true, xoffset, yoffset);
+            return point.eval_a();
         }
 
         public Point GetToPosition(double xoffset, double yoffset)
         {
-            LinkPoint point = Utils.GetPointByPath(linkPoints, false, xoffset, yoffset);
-            return point.Point;
+            eval_i point = GeometryUtil.GetPositionOnPath(linkPoints, false, xoffset, yoffset);
+            return point.eval_a();
         }
         
         Point? fromPoint = null;
@@ -215,9 +216,9 @@ namespace ZalmeNia.Network.UI
             {
                 if (fromPoint == null)
                 {
-                    this.fromPoint = Utils.GetLinkFrom(this);
+                    this.fromPoint = LinkPathHelper.GetFromPoint(this);
                 }
-                // Assumes Utils.GetLinkFrom returned a value; a null result makes .Value throw.
+                // LinkPathHelper.GetFromPoint always returns a point, so the cache is set here.
                 return fromPoint.Value;
             }
         }
@@ -229,7 +230,7 @@ namespace ZalmeNia.Network.UI
             {
                 if (toPoint == null)
                 {
-                    this.toPoint = Utils.GetLinkTo(this);
+                    this.toPoint = LinkPathHelper.GetToPoint(this);
                 }
                 return toPoint.Value;
             }
@@ -241,10 +242,11 @@ namespace ZalmeNia.Network.UI
 
             String type = this.element.GetStyle<String>("link.type");
 
-            // Folder links take their own route and skip the loop and curve handling below.
-            if (Link is Folder)
+            // Routed links (orthogonal, extend, flexional) take their own route and skip the loop
+            // and curve handling below.
+            if (LinkRouterHelper.IsRoutedLink(Link))
             {
-                return Utils.GetFolderPathPoints(this, type);
+                return LinkRouterHelper.GetPoints(this, type);
             }
 
             if (Link.IsLooped())
@@ -255,16 +257,16 @@ namespace ZalmeNia.Network.UI
                     return null;
                 }
                 // The helpers fill linkPoints as a side effect and return the hot spot.
-                this.HotSpot = Utils.GetLoopHotSpot(this, fromUI.BodyRect, linkPoints);
+                this.HotSpot = LinkPathHelper.CreateLoopedPoints(this, fromUI.BodyRect, linkPoints);
             }
             else if (type == "arc" || type == "parallel" || type == "triangle")
             {
-                this.HotSpot = Utils.GetCurveHotSpot(this, type, FromPoint, ToPoint, linkPoints);
+                this.HotSpot = LinkPathHelper.CreateBundlePoints(this, type, FromPoint, ToPoint, linkPoints);
             }
             else
             {
-                // Any other link.type, "orthogonal" included, is rejected here; a subclass has to
-                // override this method to support it.
+                // Any other link.type is rejected here; a subclass has to override this method
+                // to support it.
                 throw new Exception("Can not resolve link type '" + type + "'");
             }
             return linkPoints;
@@ -276,7 +278,7 @@ namespace ZalmeNia.Network.UI
         {
             get
             {
-                return Utils.GetLinkControlPoint(Link, this);
+                return LinkRouterHelper.GetControlPoint(Link, this);
             }
             set
             {
@@ -286,13 +288,13 @@ namespace ZalmeNia.Network.UI
                     return;
                 }
                 String type = this.Link.GetStyle<String>("link.type");
-                if (!Utils.IsCurveLinkType(type))
+                if (!LinkRouterHelper.HasControlPointType(type))
                 {
                     return;
                 }
-                Rect? fromBounds = Utils.GetLinkFromBounds(this);
-                Rect? toBounds = Utils.GetLinkToBounds(this);
-                Utils.SetLinkControlPoint((Point)value, fromBounds, toBounds, type, this.Link);
+                Rect? fromBounds = LinkRouterHelper.GetFromRect(this);
+                Rect? toBounds = LinkRouterHelper.GetToRect(this);
+                LinkRouterHelper.SetControlPoint((Point)value, fromBounds, toBounds, type, this.Link);
             }
         }
         #endregion GetPoint
@@ -310,12 +312,12 @@ namespace ZalmeNia.Network.UI
                     {
                         // Orthogonal links snap to the nearest multiple of 90 degrees. For
                         // example, 1.2 rad / (pi/2) = 0.76, which rounds to 1 and gives pi/2.
-                        double value = Utils.GetPointsAngle(this.FromPoint, this.ToPoint) / (Math.PI / 2);
+                        double value = GeometryUtil.Angle(this.FromPoint, this.ToPoint) / (Math.PI / 2);
                         this.angle = Math.Round(value) * (Math.PI / 2);
                     }
                     else
                     {
-                        this.angle = Utils.GetPointsAngle(this.FromPoint, this.ToPoint);
+                        this.angle = GeometryUtil.Angle(this.FromPoint, this.ToPoint);
                     }
                 }
                 // If the end points produce a NaN angle, 0 is returned, and the value is computed

@@ -56,13 +56,13 @@ namespace ZalmeNia.Network.UI
 
             // r is passed by ref, so AddBodyBounds below uses whatever value this call leaves in
             // it. Keep this call before that one.
-            Path path = ShapePathUtil.GetShapePath(shapeNode.Points, shapeNode.Segments,
+            Path path = ShapeUtil.GetShapePath(shapeNode.Points, shapeNode.Segments,
                 element, fillColor, ref r, "vector", true);
             AddComponent(path);
 
             AddBodyBounds(r);
 
-            HandleUtil.DrawHandles(this, CustomUIUtil.GetHandles(shapeNode.Points, shapeNode.Segments));
+            ShapeUtil.DrawHandles(this, ShapeUtil.GetHandles(shapeNode.Points, shapeNode.Segments));
         }//end DrawDefaultContent()
 
         //-------------------------------------------------------------
@@ -70,20 +70,20 @@ namespace ZalmeNia.Network.UI
         public Point GetFromPosition(double xoffset, double yoffset)
         {
             // This differs from GetToPosition only in passing true instead of false.
-            PositionInLine pos = CustomUIUtil.GetPositionInLine(
+            eval_i pos = GeometryUtil.GetPositionOnPath(
                 this.ShapeNode.Points, this.ShapeNode.Segments,
                 true, xoffset, yoffset);
-            return pos.GetPosition();
+            return pos.eval_a();
         }//end GetFromPosition()
 
         //-------------------------------------------------------------
 
         public Point GetToPosition(double xoffset, double yoffset)
         {
-            PositionInLine pos = CustomUIUtil.GetPositionInLine(
+            eval_i pos = GeometryUtil.GetPositionOnPath(
                 this.ShapeNode.Points, this.ShapeNode.Segments,
                 false, xoffset, yoffset);
-            return pos.GetPosition();
+            return pos.eval_a();
         }//end GetToPosition()
 
 

@@ -1,0 +1,6 @@
+namespace ZalmeNia
+{
+    public interface ISubNetwork : IElement
+    {
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+
+namespace ZalmeNia
+{
+    /// <summary>
+    /// A node drawn as a vector shape through its points. The points are absolute, so the location
+    /// and size of the node are the bounds of its points: moving the node moves the points, and
+    /// resizing it scales them.
+    /// </summary>
+    public class ShapeNode : Follower
+    {
+        protected IList<Point> points = new List<Point>();
+        private IList<string> segments;
+
+        public ShapeNode() : this(null)
+        {
+        }
+
+        public ShapeNode(object id) : base(id)
+        {
+            Icon = Defaults.ICON_SHAPENODE;
+        }
+
+        public override Type ElementUIClass
+        {
+            get { return typeof(ZalmeNia.Network.UI.ShapeNodeUI); }
+        }
+
+        /// <summary>The points of the shape. Setting them keeps a copy of the list.</summary>
+        public IList<Point> Points
+        {
+            get
+            {
+                return points;
+            }
+            set
+            {
+                points = value == null ? new List<Point>() : new List<Point>(value);
+                DispatchPointsChangeEvent();
+            }
+        }
+
+        /// <summary>
+        /// How the points are joined (moveTo, lineTo, quadTo, cubicto, one per segment), or null
+        /// for straight lines.
+        /// </summary>
+        public IList<string> Segments
+        {
+            get
+            {
+                return segments;
+            }
+            set
+            {
+                IList<string> oldValue = segments;
+                segments = value;
+                DispatchPropertyChangeEvent("Segments", oldValue, value);
+            }
+        }
+
+        public void AddPointAt(Point point, int index)
+        {
+            points.Insert(index, point);
+            DispatchPointsChangeEvent();
+        }
+
+        public void RemovePointAt(int index)
+        {
+            points.RemoveAt(index);
+            DispatchPointsChangeEvent();
+        }
+
+        public void SetPointAt(Point point, int index)
+        {
+            points[index] = point;
+            DispatchPointsChangeEvent();
+        }
+
+        /// <summary>Tells the listeners that the points have changed.</summary>
+        public virtual void DispatchPointsChangeEvent()
+        {
+            DispatchPropertyChangeEvent("Points", null, points);
+        }
+
+        private Rect PointsBounds
+        {
+            get
+            {
+                Rect rect = Rect.Empty;
+                foreach (Point point in points)
+                {
+                    rect.Union(point);
+                }
+                return rect;
+            }
+        }
+
+        public override Point Location
+        {
+            get
+            {
+                if (points.Count == 0)
+                {
+                    return base.Location;
+                }
+                return PointsBounds.Location;
+            }
+            set
+            {
+                if (points.Count > 0)
+                {
+                    Point location = Location;
+                    Vector offset = value - location;
+                    for (int i = 0; i < points.Count; i++)
+                    {
+                        points[i] = points[i] + offset;
+                    }
+                }
+                base.Location = value;
+            }
+        }
+
+        public override double Width
+        {
+            get
+            {
+                if (points.Count == 0)
+                {
+                    return base.Width;
+                }
+                return PointsBounds.Width;
+            }
+            set
+            {
+                Rect bounds = PointsBounds;
+                // Points in one vertical line have no width to scale.
+                if (points.Count == 0 || bounds.Width == 0)
+                {
+                    base.Width = value;
+                    return;
+                }
+                double scale = value / bounds.Width;
+                for (int i = 0; i < points.Count; i++)
+                {
+                    points[i] = new Point(bounds.X + (points[i].X - bounds.X) * scale, points[i].Y);
+                }
+                DispatchPointsChangeEvent();
+            }
+        }
+
+        public override double Height
+        {
+            get
+            {
+                if (points.Count == 0)
+                {
+                    return base.Height;
+                }
+                return PointsBounds.Height;
+            }
+            set
+            {
+                Rect bounds = PointsBounds;
+                if (points.Count == 0 || bounds.Height == 0)
+                {
+                    base.Height = value;
+                    return;
+                }
+                double scale = value / bounds.Height;
+                for (int i = 0; i < points.Count; i++)
+                {
+                    points[i] = new Point(points[i].X, bounds.Y + (points[i].Y - bounds.Y) * scale);
+                }
+                DispatchPointsChangeEvent();
+            }
+        }
+    }
+}

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+using ZalmeNia;
+
+namespace ZalmeNia.Tests
+{
+    public class DataBoxTests
+    {
+        // A node without a size takes it from its image, which needs WPF; tests give one.
+        private static T Sized<T>(T node) where T : Node
+        {
+            node.SetSize(20, 10);
+            return node;
+        }
+
+        // Job: the box tells of each add, property change, remove and clear; its index listeners
+        // (PriorDataBoxChange) hear of it before the ordinary ones.
+        [Fact]
+        public void BoxRaisesItsEvents()
+        {
+            ElementBox box = new ElementBox();
+            List<string> log = new List<string>();
+            box.PriorDataBoxChange += e => log.Add("prior " + e.Kind);
+            box.DataBoxChange += e => log.Add(e.Kind + " " + (e.Data == null ? e.Datas.Count.ToString() : e.Data.ID));
+            box.DataPropertyChange += e => log.Add(e.PropertyName + " " + e.OldValue + ">" + e.NewValue);
+            Node a = new Node("a");
+            Node b = new Node("b");
+            box.Add(a);
+            box.Add(b);
+            a.Name = "A";
+            box.Remove(a);
+            a.Name = "gone";
+            box.Clear();
+            Assert.Equal(new[] { "prior add", "add a", "prior add", "add b", "Name >A", "prior remove", "remove a", "prior clear", "clear 1" }, log);
+            Assert.Equal(0, box.Count);
+        }
+
+        // Rule: an ID is unique in a box, and GetDataByID finds the data by it.
+        [Fact]
+        public void IdIsUniqueInBox()
+        {
+            ElementBox box = new ElementBox();
+            Node a = new Node(1);
+            box.Add(a);
+            Assert.Same(a, box.GetDataByID(1));
+            Assert.Throws<ArgumentException>(() => box.Add(new Node(1)));
+            Assert.Null(box.GetDataByID("1"));
+        }
+
+        // Rule: a group comes into the box with its children and leaves with them; a data removed
+        // alone is taken off its parent in the box.
+        [Fact]
+        public void ChildrenComeAndGoWithTheirParent()
+        {
+            ElementBox box = new ElementBox();
+            Group group = Sized(new Group("g"));
+            Node child = Sized(new Node("c"));
+            Node other = Sized(new Node("o"));
+            child.Parent = group;
+            other.Parent = group;
+            box.Add(group);
+            Assert.True(box.Contains(child));
+            box.Remove(other);
+            Assert.Null(other.Parent);
+            Assert.Equal(1, group.ChildrenCount);
+            box.Remove(group);
+            Assert.Equal(0, box.Count);
+            Assert.Same(group, child.Parent);
+        }
+
+        // Rule: setting Parent moves the data from its old parent to the end of the new one's
+        // children, tells of it once, and a parent inside the data's own subtree is refused.
+        [Fact]
+        public void ParentMovesChildAndRefusesLoops()
+        {
+            Node a = new Node("a");
+            Node b = new Node("b");
+            Node child = new Node("c");
+            List<string> log = new List<string>();
+            child.PropertyChange += e => log.Add(e.PropertyName + " " + e.OldValue + ">" + e.NewValue);
+            Assert.True(a.AddChild(child));
+            Assert.False(a.AddChild(child));
+            child.Parent = b;
+            Assert.Equal(0, a.ChildrenCount);
+            Assert.Same(child, b[0]);
+            Assert.Equal(new[] { "Parent >a", "Parent a>b" }, log);
+            Assert.True(child.IsDescendantOf(b));
+            Assert.True(b.IsRelatedTo(child));
+            Assert.Throws<ArgumentException>(() => b.Parent = child);
+            Assert.False(child.AddChild(b));
+        }
+
+        // Job: the selection holds datas of the box only, tells of each change, and loses a data
+        // that leaves the box.
+        [Fact]
+        public void SelectionFollowsTheBox()
+        {
+            ElementBox box = new ElementBox();
+            Group group = Sized(new Group("g"));
+            Node child = Sized(new Node("c"));
+            child.Parent = group;
+            box.Add(group);
+            SelectionModel<IElement> selection = box.SelectionModel;
+            List<string> log = new List<string>();
+            selection.SelectionChange += e => log.Add(e.Kind + " " + e.Datas.Count);
+            selection.AppendSelection(new Node("outside"));
+            selection.SetSelection(new IElement[] { child, group });
+            selection.SetSelection(new IElement[] { group, child });
+            Assert.Equal(new IElement[] { group }, selection.GetToppestSelectedElement());
+            Assert.Same(group, selection.LastData);
+            box.Remove(child);
+            Assert.False(selection.Contains(child));
+            selection.ClearSelection();
+            Assert.Equal(new[] { "set 2", "remove 1", "clear 1" }, log);
+        }
+
+        // Job: ForEachByLayer visits the layers in LayerBox order, each layer's elements in box
+        // order; an element on no layer of the box is on the default layer.
+        [Fact]
+        public void ForEachByLayerFollowsLayerOrder()
+        {
+            ElementBox box = new ElementBox();
+            box.LayerBox.Add(new Layer("top"));
+            Node high = new Node("high");
+            high.LayerID = "top";
+            Node low = new Node("low");
+            Node lost = new Node("lost");
+            lost.LayerID = "none";
+            box.Add(high);
+            box.Add(low);
+            box.Add(lost);
+            List<object> order = new List<object>();
+            box.ForEachByLayer(e => order.Add(e.ID));
+            Assert.Equal(new object[] { "low", "lost", "high" }, order);
+            order.Clear();
+            box.ForEachByLayerReverse(e => order.Add(e.ID));
+            Assert.Equal(new object[] { "high", "lost", "low" }, order);
+        }
+
+        // Job: a box saved to XML and read into a new box gives back its datas, their IDs and
+        // types, properties, client properties, styles, references (parent, link ends) and the layers.
+        [Fact]
+        public void XmlRoundTripOfABox()
+        {
+            ElementBox box = new ElementBox();
+            Layer layer = new Layer("top");
+            layer.IsVisible = false;
+            box.LayerBox.Add(layer);
+            box.SetStyle("box.style", 2.5);
+            Group group = Sized(new Group(7));
+            group.Name = "group";
+            Node node = Sized(new Node("n"));
+            node.Name = null;
+            node.LayerID = "top";
+            node.SetClient("weight", 3);
+            node.SetStyle("label.text", "hello");
+            node.Parent = group;
+            box.Add(node);
+            box.Add(group);
+            box.Add(new Link("l", node, group));
+
+            string xml = new XMLSerializer<IElement>(box).Serialize();
+            ElementBox copy = new ElementBox();
+            new XMLSerializer<IElement>(copy).Deserialize(xml);
+
+            Group group2 = Assert.IsType<Group>(copy.GetDataByID(7));
+            Node node2 = Assert.IsType<Node>(copy.GetDataByID("n"));
+            Assert.Equal("group", group2.Name);
+            Assert.Null(node2.Name);
+            Assert.Same(group2, node2.Parent);
+            Link link2 = Assert.IsType<Link>(copy.GetDataByID("l"));
+            Assert.Same(node2, link2.FromNode);
+            Assert.Same(group2, link2.ToNode);
+            Assert.Equal(3, node2.GetClient("weight"));
+            Assert.Equal("hello", node2.GetStyle("label.text"));
+            Assert.Equal("top", node2.LayerID);
+            Assert.Equal(2.5, copy.GetStyle("box.style"));
+            Assert.False(copy.LayerBox.GetLayerByElement(node2).IsVisible);
+            Assert.Equal(3, copy.Count);
+        }
+
+        // Job: a QuickFinder finds datas by a property value and keeps up with renames, removes
+        // and clears of the box.
+        [Fact]
+        public void QuickFinderFollowsChanges()
+        {
+            ElementBox box = new ElementBox();
+            Node a = new Node("a");
+            a.Name = "x";
+            box.Add(a);
+            QuickFinder<IElement> finder = new QuickFinder<IElement>(box, "Name");
+            Node b = new Node("b");
+            box.Add(b);
+            Assert.Same(a, finder.FindFirst("x"));
+            Assert.Equal(new IElement[] { b }, finder.Find(null));
+            b.Name = "x";
+            Assert.Equal(new IElement[] { a, b }, finder.Find("x"));
+            Assert.Empty(finder.Find(null));
+            box.Remove(a);
+            Assert.Equal(new IElement[] { b }, finder.Find("x"));
+            box.Clear();
+            Assert.Empty(finder.Find("x"));
+        }
+
+        // A propagator that sums the client "count" of each parent's children.
+        private class CountPropagator : PropertyPropagator<IElement>
+        {
+            public CountPropagator(ElementBox box) : base(box, "count", "client") { }
+
+            protected override void PropagateToParent(IElement child, IElement parent)
+            {
+                if (!parent.HasChildren)
+                {
+                    return;
+                }
+                int sum = 0;
+                foreach (IData data in parent.Children)
+                {
+                    sum += data.GetClient<int>("count");
+                }
+                parent.SetClient("count", sum);
+            }
+        }
+
+        // Job: PropertyPropagator hands a changed property up the parents, and again when a data
+        // leaves its parent.
+        [Fact]
+        public void PropertyPropagatorHandsPropertyToParents()
+        {
+            ElementBox box = new ElementBox();
+            Group top = Sized(new Group("top"));
+            Group middle = Sized(new Group("middle"));
+            Node leaf = Sized(new Node("leaf"));
+            Node other = Sized(new Node("other"));
+            middle.Parent = top;
+            leaf.Parent = middle;
+            other.Parent = middle;
+            box.Add(top);
+            new CountPropagator(box).IsEnable = true;
+            leaf.SetClient("count", 2);
+            other.SetClient("count", 5);
+            Assert.Equal(7, top.GetClient<int>("count"));
+            other.Parent = null;
+            Assert.Equal(2, top.GetClient<int>("count"));
+        }
+    }
+}

@@ -1,0 +1,146 @@
+using System;
+using ZalmeNia.Core;
+using Xunit;
+
+namespace ZalmeNia.Tests
+{
+    public class PublicLayoutTests
+    {
+        // Sized nodes, then links, as the auto layouter's model is built.
+        private static eval_c4[] Build(eval_cm graph, int count, params int[] links)
+        {
+            eval_c4[] nodes = new eval_c4[count];
+            for (int i = 0; i < count; i++)
+            {
+                nodes[i] = graph.eval_bk();
+                graph.eval_bs(nodes[i], 30, 20);
+            }
+            for (int i = 0; i < links.Length; i += 2)
+            {
+                graph.eval_bi(nodes[links[i]], nodes[links[i + 1]]);
+            }
+            return nodes;
+        }
+
+        private static void AssertApart(eval_cm graph, eval_c4[] nodes)
+        {
+            for (int i = 0; i < nodes.Length; i++)
+                for (int j = i + 1; j < nodes.Length; j++)
+                {
+                    Vector2d a = graph.eval_d(nodes[i]), b = graph.eval_d(nodes[j]);
+                    Assert.True(Math.Abs(a.X - b.X) >= 30 || Math.Abs(a.Y - b.Y) >= 20, "nodes " + i + " and " + j + " overlap");
+                }
+        }
+
+        [Fact]
+        public void DfsOrderingListsNodesInCompletionOrder()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] n = Build(graph, 4, 0, 1, 0, 2, 1, 3);
+            Assert.Equal(new object[] { n[3], n[1], n[2], n[0] }, DfsOrdering.completionOrder(graph).ToArray());
+        }
+
+        // Rule: a cycle with no source node is still numbered whole, the link closing it skipped.
+        [Fact]
+        public void DfsOrderingCoversCycleWithoutSource()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] n = Build(graph, 3, 0, 1, 1, 2, 2, 0);
+            Assert.Equal(new object[] { n[2], n[1], n[0] }, DfsOrdering.completionOrder(graph).ToArray());
+        }
+
+        [Fact]
+        public void TopologicalLayererFollowsLinksAndReversesTheCycle()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] n = Build(graph, 4, 0, 1, 1, 2, 2, 0, 2, 3);
+            INodeMap layers = graph.eval_n();
+            eval_o reversed = new eval_o();
+            Assert.Equal(4, new TopologicalLayerer().Analyze(graph, layers, reversed));
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Equal(i, layers.eval_t(n[i]));
+            }
+            Assert.Equal(1, reversed.Size());
+            Assert.Same(n[0], reversed.eval_d().eval_d());
+            Assert.Same(n[2], reversed.eval_d().eval_a());
+        }
+
+        [Fact]
+        public void CircleClusterLayouterKeepsTreeNodesApart()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] n = Build(graph, 8, 1, 0, 2, 0, 0, 3, 0, 4, 3, 5, 3, 6, 3, 7);
+            new EvenlyDistributedCircleClusterLayouter().eval_z(graph);
+            AssertApart(graph, n);
+            // The links into 0 point at the root only while it is laid out.
+            Assert.Equal(2, n[0].eval_a());
+        }
+
+        // Rule: only a tree is laid out.
+        [Fact]
+        public void CircleClusterLayouterRejectsCycle()
+        {
+            eval_cm graph = new eval_cm();
+            Build(graph, 3, 0, 1, 1, 2, 2, 0);
+            EvenlyDistributedCircleClusterLayouter layouter = new EvenlyDistributedCircleClusterLayouter();
+            Assert.False(layouter.eval_ao(graph));
+            Assert.Throws<ArgumentException>(() => layouter.eval_ap(graph));
+        }
+
+        [Fact]
+        public void DensityLayoutPlacesAllNodes()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] n = Build(graph, 4, 0, 1, 1, 2, 2, 0, 2, 3);
+            new DensityLayoutImpl().eval_z(graph);
+            AssertApart(graph, n);
+        }
+
+        // Job: the core layouter runs with the port constraints wrapped, and the graph gets its own
+        // providers back afterwards.
+        [Fact]
+        public void NormalizingStageWrapsConstraintsForCoreAndRestoresThem()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] n = Build(graph, 2, 0, 1);
+            eval_dg link = graph.vmethod_5().imethod_4();
+            IEdgeMap constraints = graph.eval_h();
+            ap side = ap.eval_a((sbyte)1);
+            constraints.eval_ak(link, side);
+            graph.eval_a(eval_bg.object_2, constraints);
+            ConstraintProbe probe = new ConstraintProbe(link);
+            NormalizingLayoutStage stage = new NormalizingLayoutStage();
+            stage.eval_a8(probe);
+            stage.eval_z(graph);
+            Assert.NotNull(probe.Seen);
+            Assert.NotSame(constraints, probe.Seen);
+            Assert.Same(side, probe.Value);
+            Assert.Same(constraints, graph.eval_b(eval_bg.object_2));
+            Assert.Null(graph.eval_b(eval_bg.object_3));
+        }
+
+        private sealed class ConstraintProbe : ILayouter
+        {
+            private readonly eval_dg link;
+            internal IValueReader Seen;
+            internal object Value;
+
+            internal ConstraintProbe(eval_dg link)
+            {
+                this.link = link;
+            }
+
+            public bool eval_y(eval_b0 graph)
+            {
+                return true;
+            }
+
+            public void eval_z(eval_b0 graph)
+            {
+                Seen = graph.eval_b(eval_bg.object_2);
+                Value = Seen.eval_s(link);
+            }
+        }
+    }
+}
