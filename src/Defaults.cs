@@ -6,9 +6,9 @@ namespace ZalmeNia
 {
     /// <summary>
     /// Default values of ZalmeNia: image and icon names of the elements, the default layer, sizes,
-    /// and the initial settings of attachments and charts. Colors and fonts are read-only
-    /// properties, the rest constants or fields, so the data model uses this class without loading
-    /// the drawing types.
+    /// and the initial settings of attachments and charts. What has a color or font in its type is
+    /// a read-only property, the rest constants or fields, so the data model uses this class
+    /// without loading the drawing types.
     /// </summary>
     public static class Defaults
     {
@@ -74,10 +74,10 @@ namespace ZalmeNia
 
         #region charts
 
-        public static Func<IData, IList<double>> CHART_XAXIS_VALUES_FUNCTION = null;
-        public static Func<IData, IList<double>> CHART_YAXIS_VALUES_FUNCTION = null;
-        public static Func<IData, IList<string>> CHART_NAMES_FUNCTION = null;
-        public static Func<IData, string> CHART_BUBBLE_SHAPE_FUNCTION = null;
+        public static Func<IData, IList<double>> CHART_XAXIS_VALUES_FUNCTION = data => data.GetClient<IList<double>>("chart.xaxis.values");
+        public static Func<IData, IList<double>> CHART_YAXIS_VALUES_FUNCTION = data => data.GetClient<IList<double>>("chart.yaxis.values");
+        public static Func<IData, IList<string>> CHART_NAMES_FUNCTION = data => data.GetClient<IList<string>>("chart.names");
+        public static Func<IData, string> CHART_BUBBLE_SHAPE_FUNCTION = data => data.GetClient<string>("chart.bubble.shape") ?? Consts.SHAPE_CIRCLE;
 
         public const string PIECHART_TYPE = Consts.PIECHART_TYPE_CIRCLE;
         public const double PIECHART_SELECT_OFFSET = 10;
@@ -166,13 +166,15 @@ namespace ZalmeNia
         public const bool BUBBLECHART_YSCALE_MIN_TEXT_VISIBLE = true;
 
         /// <summary>
-        /// What every chart reads from its datas unless its functions are set: the client
-        /// properties "chart.value" (a double), "chart.values" (an IList of double), "chart.color"
-        /// (a Color) and the data's ToolTip.
+        /// What the charts read from their datas unless their functions are set: the client
+        /// properties "chart.value" (a double), "chart.values", "chart.xaxis.values" and
+        /// "chart.yaxis.values" (ILists of double), "chart.names", "chart.bubble.shape" and
+        /// "chart.color" (a Color), and the data's ToolTip.
         /// </summary>
         public static Func<IData, double> CHART_VALUE_FUNCTION = data => data.GetClient<double>("chart.value");
         public static Func<IData, IList<double>> CHART_VALUES_FUNCTION = data => data.GetClient<IList<double>>("chart.values");
-        public static Func<IData, Color?> CHART_COLOR_FUNCTION = data => data.GetClient<Color?>("chart.color");
+        public static Func<IData, Color?> CHART_COLOR_FUNCTION { get { return new Func<IData, Color?>(GetChartColor); } }
+        private static Color? GetChartColor(IData data) { return data.GetClient<Color?>("chart.color"); }
         public static Func<IData, string> CHART_TOOLTIP_FUNCTION = data => data.ToolTip;
         public const double CHART_XGAP = 10;
         public const double CHART_YGAP = 10;

@@ -88,12 +88,15 @@ namespace ZalmeNia
         {
             get
             {
-                Rect rect = Rect.Empty;
+                double left = double.MaxValue, top = double.MaxValue, right = double.MinValue, bottom = double.MinValue;
                 foreach (Point point in points)
                 {
-                    rect.Union(point);
+                    left = Math.Min(left, point.X);
+                    top = Math.Min(top, point.Y);
+                    right = Math.Max(right, point.X);
+                    bottom = Math.Max(bottom, point.Y);
                 }
-                return rect;
+                return new Rect(left, top, right - left, bottom - top);
             }
         }
 
@@ -134,13 +137,13 @@ namespace ZalmeNia
             }
             set
             {
-                Rect bounds = PointsBounds;
                 // Points in one vertical line have no width to scale.
-                if (points.Count == 0 || bounds.Width == 0)
+                if (points.Count == 0 || PointsBounds.Width == 0)
                 {
                     base.Width = value;
                     return;
                 }
+                Rect bounds = PointsBounds;
                 double scale = value / bounds.Width;
                 for (int i = 0; i < points.Count; i++)
                 {
@@ -162,12 +165,12 @@ namespace ZalmeNia
             }
             set
             {
-                Rect bounds = PointsBounds;
-                if (points.Count == 0 || bounds.Height == 0)
+                if (points.Count == 0 || PointsBounds.Height == 0)
                 {
                     base.Height = value;
                     return;
                 }
+                Rect bounds = PointsBounds;
                 double scale = value / bounds.Height;
                 for (int i = 0; i < points.Count; i++)
                 {

@@ -113,6 +113,11 @@ namespace ZalmeNia
             Register("tree.message.ypadding", 0.0);
             Register("tree.message.percent", 0.0);
             Register("tree.message.deep", 0.0);
+            // the markers the tree draws for alarms and messages (Utils.CreateStyleMarker)
+            Register("tree.alarm.shape", Consts.SHAPE_CIRCLE);
+            Register("tree.alarm.outline.width", 0.0);
+            Register("tree.message.shape", Consts.SHAPE_ROUNDRECT);
+            Register("tree.message.outline.width", 0.0);
         }
 
         private static void Register(string styleProp, object value)
@@ -163,6 +168,7 @@ namespace ZalmeNia
                 styleMap["tree.label.color"] = Consts.COLOR_BLACK;
                 styleMap["tree.message.font"] = new FontFamily("Arial");
                 styleMap["tree.message.color"] = Consts.COLOR_DARK;
+                styleMap["tree.message.background.color"] = Consts.COLOR_GRAY;
             }
         }
     }

@@ -4,6 +4,7 @@ namespace ZalmeNia {
     using System.Collections;
     using System.Windows.Data;
     using ZalmeNia.Core;
+    using Utils_Base = ZalmeNia.Core.ImageManager;
     using System.Collections.Generic;
     using System.Windows.Media;
     using System.Windows;
@@ -106,14 +107,14 @@ namespace ZalmeNia {
         /// Registers an image asset for later use with the <see cref="GetImageAsset"/> method.
         /// </summary>
         public static void RegisterImage(string name, IImageAsset image) {
-            ImageManager.RegisterImage(name, image);
+            Utils_Base.RegisterImage(name, image);
         }
 
         /// <summary>
         /// Unregisters a previously registered image for use with the <see cref="GetImageAsset"/> method.
         /// </summary>
         public static void UnregisterImage(string name) {
-            ImageManager.UnregisterImage(name);
+            Utils_Base.UnregisterImage(name);
         }
 
         /// <summary>
@@ -126,7 +127,7 @@ namespace ZalmeNia {
         public static void RegisterImageByImageSource(string name, ImageSource imageSource, double width, double height) {
             // Wraps the ImageSource with the given size, so the asset carries its own width and
             // height.
-            ImageManager.RegisterImage(name, new ImageAsset(imageSource, width, height));
+            Utils_Base.RegisterImage(name, new ImageAsset(imageSource, width, height));
         }
 
         /// <summary>
@@ -138,7 +139,7 @@ namespace ZalmeNia {
         /// <param name="height">The height of the image.</param>
         public static void RegisterImageByXamlString(string name, string xamlString, double width, double height) {
             // The XAML string is stored in the asset together with the size it should be shown at.
-            ImageManager.RegisterImage(name, new ImageAsset(xamlString, width, height));
+            Utils_Base.RegisterImage(name, new ImageAsset(xamlString, width, height));
         }
 
         /// <summary>
@@ -151,7 +152,7 @@ namespace ZalmeNia {
         public static void RegisterImageByComponentClass(string name, Type componentClass, double width, double height) {
             // The component type is stored in the asset together with the size it should be shown
             // at.
-            ImageManager.RegisterImage(name, new ImageAsset(componentClass, width, height));
+            Utils_Base.RegisterImage(name, new ImageAsset(componentClass, width, height));
         }
 
         /// <summary>
@@ -162,7 +163,7 @@ namespace ZalmeNia {
         public static ImageSource GetImageSource(string image) {
             // Passes false, so a missing asset gives null instead of an error. GetImageSource
             // therefore returns null for an unknown name.
-            IImageAsset asset = ImageManager.GetImageAsset(image, false);
+            IImageAsset asset = Utils_Base.GetImageAsset(image, false);
             if (asset != null)
                 return asset.ImageSource;
             return null;
@@ -175,7 +176,7 @@ namespace ZalmeNia {
         /// <returns>The <see cref="IImageAsset"/> if found, otherwise <c>null</c>.</returns>
         public static IImageAsset GetImageAsset(string image) {
             // Same lookup as the two-argument overload with errorWhenNull set to false.
-            return ImageManager.GetImageAsset(image, false);
+            return Utils_Base.GetImageAsset(image, false);
         }
 
         /// <summary>
@@ -185,7 +186,7 @@ namespace ZalmeNia {
         /// <param name="errorWhenNull">set<c>true</c> if the error message does display wnen the result is null, otherwise <c>false</c></param>
         /// <returns>The <see cref="IImageAsset"/> if found, otherwise <c>null</c> or if the errorwhenNull is true throw a exception.</returns>
         public static IImageAsset GetImageAsset(string name, bool errorWhenNull) {
-            return ImageManager.GetImageAsset(name, errorWhenNull);
+            return Utils_Base.GetImageAsset(name, errorWhenNull);
         }
 
 

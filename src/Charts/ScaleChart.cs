@@ -87,18 +87,14 @@ namespace ZalmeNia.Charts {
         }
 
         /// <summary>
-        /// Proportions are the values divided by the range. NaN stays NaN to keep indexes aligned,
-        /// and a zero range gives 0.
+        /// Proportions are the values divided by the range, one per value to keep indexes aligned.
+        /// A NaN value and a zero range give 0, which the layouts skip as a gap.
         /// </summary>
         protected void InitValuesProportion() {
             foreach(TData data in this.PublishedDatas) {
                 ScaleChartData<TData> info = (ScaleChartData<TData>)this.GetChartInfo(data);
                 foreach(double value in info.Values) {
-                    if(double.IsNaN(value)) {
-                        info.Proportions.Add(double.NaN);
-                    } else {
-                        info.Proportions.Add(this.range == 0 ? 0 : value / this.range);
-                    }
+                    info.Proportions.Add(this.range == 0 || double.IsNaN(value) ? 0 : value / this.range);
                 }
             }
         }

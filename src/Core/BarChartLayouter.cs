@@ -103,6 +103,9 @@ namespace ZalmeNia.Core
             int columnCount = this.barChart.ColumnCount;
 
             double columnWidth = this.barChart.ColumnWidth;
+            // Labels take pooled text blocks in the order they are drawn, so skipped columns take
+            // none.
+            int text = 0;
 
             for (int i = 0; i < columnCount; i++)
             {
@@ -113,8 +116,9 @@ namespace ZalmeNia.Core
                     continue;
                 Double p = this.data.Proportions[i];
 
-                // Zero-height segments are skipped so that they add no rectangle and no label.
-                if (p == 0.0)
+                // Zero-height segments are skipped so that they add no rectangle and no label, and
+                // so are NaN ones, which percent gives for a missing value or a zero column total.
+                if (p == 0.0 || double.IsNaN(p))
                     continue;
 
                 double height = validHeight * p;
@@ -129,7 +133,7 @@ namespace ZalmeNia.Core
                 if (base.SetValue(this.data.Values, i))
                 {
                     // Stacked labels are centred vertically inside their segment.
-                    this.MeasureAndCalculate(col_x + columnWidth / 2, y + height / 2, i, true);
+                    this.MeasureAndCalculate(col_x + columnWidth / 2, y + height / 2, text++, true);
                 }
             }
         }
@@ -144,6 +148,7 @@ namespace ZalmeNia.Core
             // Each layer narrows by 3/8 of the column width divided by the series count. For
             // example, 3 series in a column 80 wide give a step of 10.
             double width = columnWidth * 3 / 8 / len;
+            int text = 0;
 
             for (int i = 0; i < columnCount; i++)
             {
@@ -173,7 +178,7 @@ namespace ZalmeNia.Core
                 this.Bar(this.data.Color, c_x, y, c_width, height);
                 if (base.SetValue(this.data.Values, i))
                 {
-                    this.MeasureAndCalculate(c_x + c_width / 2, y, i, false);
+                    this.MeasureAndCalculate(c_x + c_width / 2, y, text++, false);
                 }
 
             }
@@ -190,6 +195,7 @@ namespace ZalmeNia.Core
             // The column width is split evenly among all published series, and Index chooses this
             // series' slot. If there are no published series, this divides by zero.
             double width = columnWidth / len;
+            int text = 0;
 
             for (int i = 0; i < columnCount; i++)
             {
@@ -212,7 +218,7 @@ namespace ZalmeNia.Core
 
                 if (base.SetValue(this.data.Values, i))
                 {
-                    this.MeasureAndCalculate(x + width * (this.data.Index) + width / 2, y, i, false);
+                    this.MeasureAndCalculate(x + width * (this.data.Index) + width / 2, y, text++, false);
                 }
             }
         }

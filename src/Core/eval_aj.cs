@@ -259,7 +259,7 @@ namespace ZalmeNia.Core
 					{
 						eval_dg edge = edgeCursor.imethod_4();
 						eval_c4 opposite = edge.eval_a(node);
-						eval_c4 otherNode = dictionary[opposite];
+						eval_c4 otherNode; dictionary.TryGetValue(opposite, out otherNode);
 						if (otherNode != null)
 						{
 							eval_dg existing = cutNode.eval_b(otherNode);

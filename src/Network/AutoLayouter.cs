@@ -6,7 +6,7 @@ namespace ZalmeNia.Network
     using System.Windows.Media;
     using ZalmeNia.Core;
     using ZalmeNia.Network.UI;
-    using ElementList = System.Collections.Generic.List<ZalmeNia.Core.IElement>;
+    using ElementList = System.Collections.Generic.List<ZalmeNia.IElement>;
 
     public class AutoLayouter
     {
@@ -202,7 +202,7 @@ namespace ZalmeNia.Network
                 double x = double.MaxValue, y = double.MaxValue;
                 // The keys are copied first because the loop writes into the dictionary it is
                 // reading.
-                foreach (IElement element in new List(locations.Keys))
+                foreach (IElement element in new ElementList(locations.Keys))
                 {
                     Point original = locations[element];
                     Point point = matrix.Transform(original);
@@ -229,7 +229,7 @@ namespace ZalmeNia.Network
                 // Second pass: move every point so that the smallest corner found above lands on
                 // (xOffset, yOffset). With a minimum x of -300 and an xOffset of 50, every X grows
                 // by 350.
-                foreach (IElement element in new List(locations.Keys))
+                foreach (IElement element in new ElementList(locations.Keys))
                 {
                     Point point = locations[element];
                     point.X -= x - xOffset;
@@ -244,7 +244,7 @@ namespace ZalmeNia.Network
             {
                 eval_c0.eval_a();
                 eval_br animation = new eval_br((System.Collections.IDictionary)locations);
-                animation.eval_a(() =>
+                animation.Start(() =>
                 {
                     processor.RestoreGroups();
                     if (finishFunction != null) finishFunction();

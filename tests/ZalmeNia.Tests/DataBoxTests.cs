@@ -36,6 +36,25 @@ namespace ZalmeNia.Tests
             Assert.Equal(0, box.Count);
         }
 
+        // Job: the ElementBox keeps a child over its parent, telling each move by IndexChange.
+        [Fact]
+        public void ElementBoxRaisesChildAndTellsIndexChange()
+        {
+            ElementBox box = new ElementBox();
+            Node a = new Node("a");
+            Node b = new Node("b");
+            Node c = new Node("c");
+            box.Add(a);
+            box.Add(b);
+            box.Add(c);
+            List<string> log = new List<string>();
+            box.IndexChange += e => log.Add(e.Element.ID + " " + e.OldIndex + ">" + e.NewIndex);
+            a.Parent = b;
+            c.Parent = b;
+            Assert.Equal(new[] { "a 0>2", "c 1>2" }, log);
+            Assert.Equal(new IElement[] { b, a, c }, box.Datas);
+        }
+
         // Rule: an ID is unique in a box, and GetDataByID finds the data by it.
         [Fact]
         public void IdIsUniqueInBox()
