@@ -1,7 +1,7 @@
 namespace ZalmeNia.Core
 {
 	/// <summary>
-	/// Animation contract whose running object is obtained through GetAnimator.
+	/// Cursor over the points of a path; imethod_4 gives the current point.
 	/// </summary>
 	public interface IAnimation : ICursor
 	{

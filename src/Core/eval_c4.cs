@@ -285,9 +285,9 @@ namespace ZalmeNia.Core
 			else
 			{
 				eval_dg[] nextPrevious = next.eval_dg_1;
-				// Slot 0 when this node is the neighbour's source, else slot 1; for a self-loop
-				// this always picks 0.
-				int nextLink = next.eval_b(this) ? 0 : 1;
+				// Slot 0 when this node is the neighbour's source, else slot 1; a self-loop sits in
+				// both lists, so its slot follows linkIndex.
+				int nextLink = (this.eval_b(next) == this.eval_a(next)) ? linkIndex : (next.eval_b(this) ? 0 : 1);
 				nextPrevious[nextLink] = previous;
 			}
 			if (previous == null)
@@ -297,7 +297,7 @@ namespace ZalmeNia.Core
 			else
 			{
 				eval_dg[] previousNext = previous.eval_dg_0;
-				int previousLink = previous.eval_b(this) ? 0 : 1;
+				int previousLink = (this.eval_b(previous) == this.eval_a(previous)) ? linkIndex : (previous.eval_b(this) ? 0 : 1);
 				previousNext[previousLink] = next;
 			}
 			this.int_0[listIndex]--;

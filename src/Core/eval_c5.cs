@@ -4,8 +4,8 @@ namespace ZalmeNia.Core
 {
 	/// <summary>
 	/// Orders links by the position of one end within its layer: modes 0 and 3 by the target,
-	/// modes 1 and 4 by the source. Modes 3 and 4 break ties by link index, so equal positions
-	/// keep one fixed order.
+	/// modes 1 and 4 by the source. Equal positions compare as equal, so a sort of short lists
+	/// keeps their order.
 	/// </summary>
 	internal class eval_c5 : IComparer<object>
 	{
@@ -26,11 +26,7 @@ namespace ZalmeNia.Core
 			bool byTarget = this.mode == 0 || this.mode == 3;
 			int firstPosition = this.positions[(byTarget ? firstEdge.eval_a() : firstEdge.eval_d()).vmethod_5()];
 			int secondPosition = this.positions[(byTarget ? secondEdge.eval_a() : secondEdge.eval_d()).vmethod_5()];
-			if (firstPosition != secondPosition || this.mode < 3)
-			{
-				return firstPosition - secondPosition;
-			}
-			return firstEdge.vmethod_5() - secondEdge.vmethod_5();
+			return firstPosition - secondPosition;
 		}
 	}
 }

@@ -158,7 +158,8 @@ namespace ZalmeNia.Tests
         }
 
         // Job: a box saved to XML and read into a new box gives back its datas, their IDs and
-        // types, properties, client properties, styles, references (parent, link ends) and the layers.
+        // types, properties (null ones too; defaults are not written), client properties,
+        // styles, references (parent, link ends) and the layers.
         [Fact]
         public void XmlRoundTripOfABox()
         {
@@ -170,7 +171,7 @@ namespace ZalmeNia.Tests
             Group group = Sized(new Group(7));
             group.Name = "group";
             Node node = Sized(new Node("n"));
-            node.Name = null;
+            node.Icon = null;
             node.LayerID = "top";
             node.SetClient("weight", 3);
             node.SetStyle("label.text", "hello");
@@ -186,7 +187,8 @@ namespace ZalmeNia.Tests
             Group group2 = Assert.IsType<Group>(copy.GetDataByID(7));
             Node node2 = Assert.IsType<Node>(copy.GetDataByID("n"));
             Assert.Equal("group", group2.Name);
-            Assert.Null(node2.Name);
+            Assert.Null(node2.Icon);
+            Assert.DoesNotContain("\"IsExpanded\"", xml);
             Assert.Same(group2, node2.Parent);
             Link link2 = Assert.IsType<Link>(copy.GetDataByID("l"));
             Assert.Same(node2, link2.FromNode);

@@ -191,5 +191,27 @@ namespace ZalmeNia.Tests
             INodeMap connected = graph.eval_n();
             Assert.Equal(1, eval_bk.eval_a(graph, connected));
         }
+
+        private static int Walk(IEdgeCursor cursor)
+        {
+            int count = 0;
+            for (; cursor.imethod_0() && count < 10; cursor.imethod_1())
+            {
+                count++;
+            }
+            return count;
+        }
+
+        [Fact]
+        public void RemovingALinkNextToASelfLoopKeepsBothListsWhole()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = Build(graph, 3, 0, 0, 0, 1, 2, 0);
+            eval_dg incoming = nodes[2].eval_h();
+            graph.eval_l(incoming);
+            Assert.Equal(2, Walk(nodes[0].eval_n()));
+            Assert.Equal(1, Walk(nodes[0].eval_c()));
+            Assert.Equal(3, Walk(nodes[0].vmethod_6()));
+        }
     }
 }
