@@ -21,9 +21,21 @@ internal sealed class ImageManager
     static ImageManager()
     {
       assets = new Dictionary<string, IImageAsset>();
-      // The element art (images and icons under Core/Image/Element) is not shipped, so no
-      // built-in image is registered: an element draws blank until an image is registered under
-      // its image name, and a node without a size set takes the default size.
+      RegisterElementXaml(Defaults.IMAGE_NODE, 32, 32);
+      RegisterElementXaml(Defaults.IMAGE_GROUP, 32, 32);
+      RegisterElementXaml(Defaults.IMAGE_SUBNETWORK, 64, 46);
+      RegisterElementIcon(Defaults.ICON_DATABOX, 16, 16);
+      RegisterElementIcon(Defaults.ICON_DATA, 16, 16);
+      RegisterElementIcon(Defaults.ICON_NODE, 16, 16);
+      RegisterElementIcon(Defaults.ICON_LINK, 16, 16);
+      RegisterElementIcon(Defaults.ICON_GROUP, 16, 16);
+      RegisterElementIcon(Defaults.ICON_SUBNETWORK, 16, 16);
+      RegisterElementIcon(Defaults.ICON_GRID, 16, 16);
+      RegisterElementIcon(Defaults.ICON_BUS, 16, 16);
+      RegisterElementIcon(Defaults.ICON_SHAPENODE, 16, 16);
+      RegisterElementIcon(Defaults.ICON_SHAPELINK, 16, 16);
+      RegisterElementIcon(Defaults.ICON_LINKSUBNETWORK, 16, 16);
+      RegisterElementIcon(Defaults.ICON_SHAPESUBNETWORK, 16, 16);
     }
 
     internal static void RegisterImage(string name, IImageAsset asset)

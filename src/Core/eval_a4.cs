@@ -30,7 +30,7 @@ namespace ZalmeNia.Core {
 
 		internal static System.Uri eval_b(string relativePath) {
 
-			string uriString = "/ZalmeNia.Wpf;component/" + relativePath;
+			string uriString = "/ZalmeNia;component/" + relativePath;
 
 			return new System.Uri(uriString, System.UriKind.RelativeOrAbsolute);
 

@@ -15,8 +15,10 @@ namespace ZalmeNia.Tests
         {
             ElementBox box = new ElementBox();
             Group group = new Group("g");
+            group.SetSize(60, 50);
             group.IsExpanded = true;
             Node a = new Node("a");
+            a.SetSize(20, 20);
             a.Parent = group;
             SubNetwork subNetwork = new SubNetwork("s");
             Node inner = new Node("inner");
@@ -49,7 +51,9 @@ namespace ZalmeNia.Tests
         public void CollapsedGroupIsAgentOfChildLinks()
         {
             Group group = new Group("g");
+            group.SetSize(60, 50);
             Node a = new Node("a");
+            a.SetSize(20, 20);
             Node b = new Node("b");
             Link link = new Link(a, b);
             List<string> log = new List<string>();
@@ -115,7 +119,9 @@ namespace ZalmeNia.Tests
             Assert.Equal(new Point(3, 4), second.Location);
 
             Group group = new Group("g");
+            group.SetSize(60, 50);
             Follower child = new Follower("c");
+            child.SetSize(20, 20);
             child.Parent = group;
             child.Host = group;
             Point start = child.Location;
@@ -192,6 +198,7 @@ namespace ZalmeNia.Tests
         {
             ElementBox box = new ElementBox();
             Group group = new Group("g");
+            group.SetSize(60, 50);
             group.IsExpanded = true;
             Node a = new Node("a");
             a.SetLocation(10, 20);

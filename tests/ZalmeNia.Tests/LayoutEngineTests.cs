@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using ZalmeNia.Core;
 using Xunit;
 
@@ -42,6 +41,16 @@ namespace ZalmeNia.Tests
             Assert.True(graph.eval_d(nodes[1]).Y > graph.eval_d(nodes[0]).Y);
             Assert.True(graph.eval_d(nodes[3]).Y > graph.eval_d(nodes[1]).Y);
             Assert.Equal(graph.eval_d(nodes[1]).Y, graph.eval_d(nodes[2]).Y);
+            AssertApart(graph, nodes);
+        }
+
+        [Fact]
+        public void TreeLayoutLaysOutEachTreeOfAForestApart()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = Build(graph, 5, 0, 1, 0, 2, 3, 4);
+            new eval_a9().eval_z(graph);
+            Assert.True(graph.eval_d(nodes[4]).Y > graph.eval_d(nodes[3]).Y);
             AssertApart(graph, nodes);
         }
 
