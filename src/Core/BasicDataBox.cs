@@ -1,3 +1,8 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_q = ZalmeNia.Core.INodeCursor;
 namespace ZalmeNia.Core
 {
     using System;
@@ -240,7 +245,7 @@ namespace ZalmeNia.Core
             return freeSlot;
         }
 
-        internal virtual INodeMap vmethod_0(eval_co list)
+        internal virtual eval_a5 vmethod_0(eval_co list)
         {
             int slot = this.NextFreeSlot(list);
             eval_bn map = new eval_bn(slot, this);
@@ -249,7 +254,7 @@ namespace ZalmeNia.Core
             return map;
         }
 
-        internal virtual IEdgeMap vmethod_1(eval_co list)
+        internal virtual eval_am vmethod_1(eval_co list)
         {
             int slot = this.NextFreeSlot(list);
             eval_b5 map = new eval_b5(slot, this);
@@ -296,7 +301,7 @@ namespace ZalmeNia.Core
         /// Releasing a map that already reports itself disposed throws. A slot already on the free
         /// list is not cleared or added a second time, so a slot is never handed out twice.
         /// </summary>
-        internal virtual void vmethod_5(INodeMap nodeMap, eval_co list)
+        internal virtual void vmethod_5(eval_a5 nodeMap, eval_co list)
         {
             if (nodeMap is eval_bn)
             {
@@ -316,7 +321,7 @@ namespace ZalmeNia.Core
             }
         }
 
-        internal virtual void vmethod_6(IEdgeMap edgeMap, eval_co list)
+        internal virtual void vmethod_6(eval_am edgeMap, eval_co list)
         {
             if (edgeMap is eval_b5)
             {
@@ -382,7 +387,7 @@ namespace ZalmeNia.Core
     /// </summary>
     public class eval_b1
     {
-        private IEdgeMap edgeMarks;
+        private eval_am edgeMarks;
         private int dfsCounter;
         private int completionCounter;
         private bool visitAllComponents;
@@ -391,7 +396,7 @@ namespace ZalmeNia.Core
         /// The node marker is null while a node is unvisited, object_0 while it is on the recursion
         /// path, and object_1 once it is finished.
         /// </summary>
-        protected internal INodeMap eval_f;
+        protected internal eval_a5 eval_f;
 
         public virtual void eval_b(bool value)
         {
@@ -434,7 +439,7 @@ namespace ZalmeNia.Core
             this.Visit(startNode);
             if (this.visitAllComponents)
             {
-                INodeCursor nodes = graph.vmethod_4();
+                eval_q nodes = graph.vmethod_4();
                 while (nodes.imethod_0())
                 {
                     eval_c4 node = nodes.imethod_5();
@@ -466,7 +471,7 @@ namespace ZalmeNia.Core
             int dfsNumber = next;
             this.eval_f.eval_a2(node, eval_bg.object_0);
             this.eval_ah(node, dfsNumber);
-            IEdgeCursor edges = this.useAllEdges ? node.eval_n() : node.vmethod_6();
+            eval_b9 edges = this.useAllEdges ? node.eval_n() : node.vmethod_6();
             while (edges.imethod_0())
             {
                 eval_dg edge = edges.imethod_4();
@@ -568,37 +573,37 @@ namespace ZalmeNia.Core
     /// </summary>
     public class eval_b7
     {
-        public static INodeMap eval_a(double[] values)
+        public static eval_a5 eval_a(double[] values)
         {
             return new av(values, null, null, null);
         }
 
-        public static INodeMap eval_b(int[] values)
+        public static eval_a5 eval_b(int[] values)
         {
             return new av(null, values, null, null);
         }
 
-        public static INodeMap eval_b(bool[] values)
+        public static eval_a5 eval_b(bool[] values)
         {
             return new av(null, null, values, null);
         }
 
-        public static IEdgeMap eval_a(int[] values)
+        public static eval_am eval_a(int[] values)
         {
             return new EdgeArrayMap(null, values, null, null);
         }
 
-        public static IEdgeMap eval_a(bool[] values)
+        public static eval_am eval_a(bool[] values)
         {
             return new EdgeArrayMap(null, null, values, null);
         }
 
-        public static IEdgeMap eval_a(object[] values)
+        public static eval_am eval_a(object[] values)
         {
             return new EdgeArrayMap(null, null, null, values);
         }
 
-        private sealed class EdgeArrayMap : IEdgeMap
+        private sealed class EdgeArrayMap : eval_am
         {
             internal double[] doubles;
             internal int[] ints;
@@ -654,7 +659,7 @@ namespace ZalmeNia.Core
             }
         }
 
-        internal sealed class av : INodeMap
+        internal sealed class av : eval_a5
         {
             internal double[] double_0;
             internal int[] int_0;
@@ -721,7 +726,7 @@ namespace ZalmeNia.Core
         private double b;
         private double c;
 
-        public eval_c2(Vector2d start, Vector2d end)
+        public eval_c2(eval_ax start, eval_ax end)
         {
             // A vertical line (equal x within tolerance) is stored as x - x0 = 0. Any other line
             // is stored as slope*x - y + intercept = 0. Example: (0,1) to (2,5) gives slope 2 and
@@ -746,7 +751,7 @@ namespace ZalmeNia.Core
         /// Returns null when both lines are horizontal (both a near zero) or both are vertical
         /// (both b near zero).
         /// </summary>
-        public static Vector2d eval_a(eval_c2 first, eval_c2 second)
+        public static eval_ax eval_a(eval_c2 first, eval_c2 second)
         {
             if (IsZero(first.vmethod_0()) && IsZero(second.vmethod_0()))
             {

@@ -1,9 +1,10 @@
+using eval_c7 = ZalmeNia.Core.ICursor;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core {
 	public sealed class Enumeration {
-		public static IEnumerator<object> Create(ICursor iterator) {
+		public static IEnumerator<object> Create(eval_c7 iterator) {
 			return new IteratorEnumerator(iterator);
 		}
 
@@ -30,7 +31,7 @@ namespace ZalmeNia.Core {
 				throw new System.NotSupportedException();
 			}
 
-			public IteratorEnumerator(ICursor iterator) {
+			public IteratorEnumerator(eval_c7 iterator) {
 				this.iterator = iterator;
 			}
 
@@ -39,7 +40,7 @@ namespace ZalmeNia.Core {
 			/// </summary>
 			public void Reset() {}
 
-			private ICursor iterator;
+			private eval_c7 iterator;
 		}
 	}
 }

@@ -1,6 +1,7 @@
+using eval_q = ZalmeNia.Core.INodeCursor;
 namespace ZalmeNia.Core {
 /// <summary>
-/// Factory that creates an INodeCursor from a source.
+/// Factory that creates an eval_q from a source.
 /// </summary>
 public interface ICreator
 {

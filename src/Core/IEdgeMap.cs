@@ -1,8 +1,9 @@
+using eval_cf = ZalmeNia.Core.IValueReader;
 namespace ZalmeNia.Core {
     /// <summary>
     /// Per-edge map with typed setters.
     /// </summary>
-    public interface IEdgeMap : IValueReader
+    public interface IEdgeMap : eval_cf
     {
 
         void eval_ak(object key, object value);

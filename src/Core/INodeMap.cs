@@ -1,8 +1,9 @@
+using eval_cf = ZalmeNia.Core.IValueReader;
 namespace ZalmeNia.Core {
     /// <summary>
     /// Per-node map with typed setters.
     /// </summary>
-    public interface INodeMap : IValueReader
+    public interface INodeMap : eval_cf
     {
         void eval_a2(object key, object value);
 

@@ -1,3 +1,4 @@
+using eval_c7 = ZalmeNia.Core.ICursor;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace ZalmeNia.Core {
 		public LinkedList() {
 		}
 
-		public LinkedList(ICursor iterator) {
+		public LinkedList(eval_c7 iterator) {
 			iterator.eval_d();
 			while (iterator.imethod_0()) {
 				this.AddLast(iterator.eval_as());
@@ -107,7 +108,7 @@ namespace ZalmeNia.Core {
 			return changed;
 		}
 
-		public virtual void AddAll(ICursor iterator) {
+		public virtual void AddAll(eval_c7 iterator) {
 			while (iterator.imethod_0()) {
 				this.AddLast(iterator.eval_as());
 				iterator.imethod_1();
@@ -537,12 +538,12 @@ namespace ZalmeNia.Core {
 		// 	element of the removed node
 		// 	</returns>
 		public virtual object
-		RemoveCurrent(ICursor iterator) {
+		RemoveCurrent(eval_c7 iterator) {
 			ListIterator listIterator = (ListIterator) iterator;
 			return this.RemoveNode(listIterator.current);
 		}
 
-		public virtual ICursor GetIterator() {
+		public virtual eval_c7 GetIterator() {
 			return new ListIterator(this);
 		}
 
@@ -697,7 +698,7 @@ namespace ZalmeNia.Core {
 		// 	<summary>
 		// 	internal iteration structure
 		// 	</summary>
-		public class ListIterator : ICursor {
+		public class ListIterator : eval_c7 {
 			private void SetList(LinkedList list) {
 				this.list = list;
 			}

@@ -1,3 +1,4 @@
+using eval_bu = ZalmeNia.Core.IEdgeLayout;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core {
@@ -9,7 +10,7 @@ namespace ZalmeNia.Core {
 	///  <li>add/clear point
 	///  </ul>
 	/// </summary>
-	public class PolylineCollection : IEdgeLayout {
+	public class PolylineCollection : eval_bu {
 		private eval_ab startPoint;
 
 		private eval_ab endPoint;

@@ -1,3 +1,4 @@
+using eval_q = ZalmeNia.Core.INodeCursor;
 namespace ZalmeNia.Core {
 	/// <summary>
 	/// YValuesLinkedList class
@@ -10,7 +11,7 @@ namespace ZalmeNia.Core {
 		/// <summary>
 		/// 自存储区初始化.
 		/// </summary>
-		public YValuesLinkedList(INodeCursor source):base(source) {
+		public YValuesLinkedList(eval_q source):base(source) {
 
 		}
 
@@ -22,7 +23,7 @@ namespace ZalmeNia.Core {
 				this.AddLast(values[i]);
 		}
 
-		public virtual INodeCursor GetValuesIterator() {
+		public virtual eval_q GetValuesIterator() {
 			return new ValuesIterator(this);
 		}
 
@@ -42,7 +43,7 @@ namespace ZalmeNia.Core {
 		/// Same walk as ListIterator, with each element cast to eval_c4; a different element type
 		/// throws InvalidCastException.
 		/// </summary>
-		internal class ValuesIterator : LinkedList.ListIterator, INodeCursor {
+		internal class ValuesIterator : LinkedList.ListIterator, eval_q {
 			private YValuesLinkedList valuesList;
 
 			public ValuesIterator(YValuesLinkedList list):base(list) {

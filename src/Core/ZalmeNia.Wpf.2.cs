@@ -1,3 +1,11 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_az = ZalmeNia.Core.INodeLayout;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_cf = ZalmeNia.Core.IValueReader;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
 using System;
 using System.Collections.Generic;
 
@@ -5,17 +13,17 @@ namespace ZalmeNia.Core
 {
 	internal class eval_a2
 	{
-		private INodeMap dummyOwnerMap;
+		private eval_a5 dummyOwnerMap;
 
-		private IEdgeMap sourceConstraints;
+		private eval_am sourceConstraints;
 
-		private IEdgeMap targetConstraints;
+		private eval_am targetConstraints;
 
 		private eval_b0 graph;
 
-		private IValueReader previousSourceProvider;
+		private eval_cf previousSourceProvider;
 
-		private IValueReader previousTargetProvider;
+		private eval_cf previousTargetProvider;
 
 		private bool hasPortConstraints;
 
@@ -23,19 +31,19 @@ namespace ZalmeNia.Core
 
 		private eval_w portGroups;
 
-		private INodeMap nodeDataMap;
+		private eval_a5 nodeDataMap;
 
-		private INodeMap dummyEdgeMap;
+		private eval_a5 dummyEdgeMap;
 
-		private IEdgeMap reversedEdges;
+		private eval_am reversedEdges;
 
 		private double minimumDistance = 20.0;
 
-		private INodeMap sideNodesMap;
+		private eval_a5 sideNodesMap;
 
-		private IEdgeMap originalSourcePoints;
+		private eval_am originalSourcePoints;
 
-		private IEdgeMap originalTargetPoints;
+		private eval_am originalTargetPoints;
 
 		private double borderRatio = 0.5;
 
@@ -43,7 +51,7 @@ namespace ZalmeNia.Core
 
 		private static ap defaultTargetConstraint;
 
-		public eval_a2(eval_b0 layoutGraph, INodeMap nodeData, INodeMap dummyEdges, IEdgeMap reversed)
+		public eval_a2(eval_b0 layoutGraph, eval_a5 nodeData, eval_a5 dummyEdges, eval_am reversed)
 		{
 			this.graph = layoutGraph;
 			nodeDataMap = nodeData;
@@ -74,14 +82,14 @@ namespace ZalmeNia.Core
 			return value;
 		}
 
-		public virtual YValuesLinkedList[] vmethod_3(YValuesLinkedList[] layers)
+		public virtual eval_l[] vmethod_3(eval_l[] layers)
 		{
 			layers = sameLayerEdges.vmethod_1(layers);
 			RestorePortConstraints();
 			return layers;
 		}
 
-		public virtual YValuesLinkedList[] vmethod_4(YValuesLinkedList[] layers)
+		public virtual eval_l[] vmethod_4(eval_l[] layers)
 		{
 			CreatePortConstraints();
 			layers = sameLayerEdges.vmethod_2(layers);
@@ -90,13 +98,13 @@ namespace ZalmeNia.Core
 			return layers;
 		}
 
-		public virtual YValuesLinkedList[] vmethod_5(YValuesLinkedList[] layers)
+		public virtual eval_l[] vmethod_5(eval_l[] layers)
 		{
 			portGroups.vmethod_5();
 			return layers;
 		}
 
-		public virtual void vmethod_6(YValuesLinkedList[] layers)
+		public virtual void vmethod_6(eval_l[] layers)
 		{
 			layers = RouteSideEdges(layers);
 			portGroups.vmethod_6();
@@ -155,7 +163,7 @@ namespace ZalmeNia.Core
 			{
 				targetConstraints = graph.eval_h();
 			}
-			IEdgeCursor edges = graph.vmethod_5();
+			eval_b9 edges = graph.vmethod_5();
 			while (edges.imethod_0())
 			{
 				eval_dg edge = edges.imethod_4();
@@ -212,7 +220,7 @@ namespace ZalmeNia.Core
 			((al)graph).eval_a(eval_bg.object_3, targetConstraints);
 		}
 
-		private YValuesLinkedList[] InsertSideDummies(YValuesLinkedList[] layers)
+		private eval_l[] InsertSideDummies(eval_l[] layers)
 		{
 			dummyOwnerMap = graph.eval_n();
 			originalSourcePoints = graph.eval_h();
@@ -226,7 +234,7 @@ namespace ZalmeNia.Core
 			eval_o topExtraEdges = new eval_o();
 			eval_o topOutEdges = new eval_o();
 			eval_o beforeEdges = new eval_o();
-			INodeMap positions = graph.eval_n();
+			eval_a5 positions = graph.eval_n();
 			for (int i = 0; i < layers.Length; i++)
 			{
 				double position = 0.0;
@@ -240,7 +248,7 @@ namespace ZalmeNia.Core
 			IComparer<object> targetOrder = eval_c9.eval_b(positions);
 			for (int j = 0; j < layers.Length; j++)
 			{
-				YValuesLinkedList layer = layers[j];
+				eval_l layer = layers[j];
 				for (DLinkNode cell = layer.GetFirstNode(); cell != null; cell = cell.GetNext())
 				{
 					eval_c4 node = (eval_c4)cell.GetElement();
@@ -255,7 +263,7 @@ namespace ZalmeNia.Core
 					topExtraEdges.Clear();
 					topOutEdges.Clear();
 					beforeEdges.Clear();
-					for (IEdgeCursor outEdges = node.eval_n(); outEdges.imethod_0(); outEdges.imethod_1())
+					for (eval_b9 outEdges = node.eval_n(); outEdges.imethod_0(); outEdges.imethod_1())
 					{
 						eval_dg edge = outEdges.imethod_4();
 						ap constraint = GetSourceConstraint(edge);
@@ -281,7 +289,7 @@ namespace ZalmeNia.Core
 							freeOutEdges.Add(edge);
 						}
 					}
-					for (IEdgeCursor inEdges = node.eval_c(); inEdges.imethod_0(); inEdges.imethod_1())
+					for (eval_b9 inEdges = node.eval_c(); inEdges.imethod_0(); inEdges.imethod_1())
 					{
 						eval_dg edge2 = inEdges.imethod_4();
 						ap constraint2 = GetTargetConstraint(edge2);
@@ -408,7 +416,7 @@ namespace ZalmeNia.Core
 						// bottom-pinned edges, then free out-edges, then extra edges, then the
 						// remaining group ports. Free edges start after the first two groups.
 						double portX = -0.5 * width + vmethod_9(graph.eval_bp(node), portCount, spacing) + spacing * (double)(groupInfo.eval_d.Count + bottomInEdges.Count);
-						for (IEdgeCursor outEdges2 = node.eval_n(); outEdges2.imethod_0(); outEdges2.imethod_1())
+						for (eval_b9 outEdges2 = node.eval_n(); outEdges2.imethod_0(); outEdges2.imethod_1())
 						{
 							eval_dg edge5 = outEdges2.imethod_4();
 							if (!HasStrongSourcePort(edge5) && dummyEdgeMap.eval_s(edge5.eval_d()) == null)
@@ -441,7 +449,7 @@ namespace ZalmeNia.Core
 						// on the upper right, then group ports.
 						double portX2 = -0.5 * width2 + offset + spacing2 * (double)(groupInfo.eval_a_0.Count + sameLayerTopLeft + topOutEdges.Count);
 						double topY = (0.0 - graph.eval_bq(node)) / 2.0;
-						for (IEdgeCursor inEdges2 = node.eval_c(); inEdges2.imethod_0(); inEdges2.imethod_1())
+						for (eval_b9 inEdges2 = node.eval_c(); inEdges2.imethod_0(); inEdges2.imethod_1())
 						{
 							eval_dg edge6 = inEdges2.imethod_4();
 							if (!HasStrongTargetPort(edge6) && dummyEdgeMap.eval_s(edge6.eval_a()) == null)
@@ -456,7 +464,7 @@ namespace ZalmeNia.Core
 							// starting at the last slot of their group, so the innermost edge ends
 							// nearest the free ports.
 							double sameLayerX = -0.5 * width2 + offset + spacing2 * (double)(groupInfo.eval_a_0.Count + topOutEdges.Count + sameLayerInfo.eval_o_3.Count - 1);
-							for (IEdgeCursor sameLayerCursor = sameLayerInfo.eval_o_3.vmethod_9(); sameLayerCursor.imethod_0(); sameLayerCursor.imethod_1())
+							for (eval_b9 sameLayerCursor = sameLayerInfo.eval_o_3.vmethod_9(); sameLayerCursor.imethod_0(); sameLayerCursor.imethod_1())
 							{
 								eval_dg edge7 = sameLayerCursor.imethod_4();
 								graph.eval_p(edge7);
@@ -475,7 +483,7 @@ namespace ZalmeNia.Core
 							// Upper-right same-layer edges start just inside the right-hand group
 							// ports and extra edges and also step leftwards.
 							sameLayerX = 0.5 * width2 - offset - spacing2 * (double)(groupInfo.eval_c.Count + topExtraEdges.Count);
-							for (IEdgeCursor sameLayerCursor2 = sameLayerInfo.eval_o_2.vmethod_9(); sameLayerCursor2.imethod_0(); sameLayerCursor2.imethod_1())
+							for (eval_b9 sameLayerCursor2 = sameLayerInfo.eval_o_2.vmethod_9(); sameLayerCursor2.imethod_0(); sameLayerCursor2.imethod_1())
 							{
 								eval_dg edge8 = sameLayerCursor2.imethod_4();
 								graph.eval_p(edge8);
@@ -531,13 +539,13 @@ namespace ZalmeNia.Core
 			return (length - spacing * (double)(count - 1)) * 0.5;
 		}
 
-		private YValuesLinkedList[] RouteSideEdges(YValuesLinkedList[] layers)
+		private eval_l[] RouteSideEdges(eval_l[] layers)
 		{
 			double distance = vmethod_1();
 			sideNodesMap = graph.eval_n();
 			for (int i = 0; i < layers.Length; i++)
 			{
-				YValuesLinkedList layer = layers[i];
+				eval_l layer = layers[i];
 				DLinkNode cell = layer.GetFirstNode();
 				while (cell != null)
 				{
@@ -636,7 +644,7 @@ namespace ZalmeNia.Core
 			}
 			for (int k = 0; k < layers.Length; k++)
 			{
-				YValuesLinkedList layer2 = layers[k];
+				eval_l layer2 = layers[k];
 				for (INodeCursor nodes2 = layer2.GetValuesIterator(); nodes2.imethod_0(); nodes2.imethod_1())
 				{
 					eval_c4 layerNode2 = nodes2.imethod_5();
@@ -661,12 +669,12 @@ namespace ZalmeNia.Core
 						continue;
 					}
 					SideNodes sides2 = (SideNodes)sideNodesMap.eval_s(node2);
-					YValuesLinkedList right = sides2.rightNodes;
-					YValuesLinkedList left = sides2.leftNodes;
-					YValuesLinkedList topAfter = sides2.topAfterNodes;
-					YValuesLinkedList topBefore = sides2.topBeforeNodes;
-					YValuesLinkedList bottomAfter = sides2.bottomAfterNodes;
-					YValuesLinkedList bottomBefore = sides2.bottomBeforeNodes;
+					eval_l right = sides2.rightNodes;
+					eval_l left = sides2.leftNodes;
+					eval_l topAfter = sides2.topAfterNodes;
+					eval_l topBefore = sides2.topBeforeNodes;
+					eval_l bottomAfter = sides2.bottomAfterNodes;
+					eval_l bottomBefore = sides2.bottomBeforeNodes;
 					eval_o nodeOutEdges = sides2.outEdges;
 					eval_o nodeInEdges = sides2.inEdges;
 					int sameLayerRight = 0;
@@ -700,7 +708,7 @@ namespace ZalmeNia.Core
 							// helpers share a single spacing. Same-layer edges come after the
 							// group ports and after helpers whose edge comes in.
 							double portY = nodeY + offset + spacing * (double)(groupInfo.eval_a_2.Count + CountSingleInEdgeNodes(right));
-							for (IEdgeCursor edges = sameLayerInfo.eval_o_0.vmethod_9(); edges.imethod_0(); edges.imethod_1())
+							for (eval_b9 edges = sameLayerInfo.eval_o_0.vmethod_9(); edges.imethod_0(); edges.imethod_1())
 							{
 								eval_dg edge = edges.imethod_4();
 								graph.eval_p(edge);
@@ -728,7 +736,7 @@ namespace ZalmeNia.Core
 							double spacing2 = vmethod_8(nodeHeight, count2);
 							double offset2 = vmethod_9(nodeHeight, count2, spacing2);
 							double portY2 = nodeY + offset2 + spacing2 * (double)(groupInfo.eval_a_4.Count + CountSingleInEdgeNodes(left));
-							for (IEdgeCursor edges2 = sameLayerInfo.eval_o_1.vmethod_9(); edges2.imethod_0(); edges2.imethod_1())
+							for (eval_b9 edges2 = sameLayerInfo.eval_o_1.vmethod_9(); edges2.imethod_0(); edges2.imethod_1())
 							{
 								eval_dg edge2 = edges2.imethod_4();
 								graph.eval_p(edge2);
@@ -771,7 +779,7 @@ namespace ZalmeNia.Core
 									portY3 += spacing3 * (double)sameLayerRight;
 								}
 								eval_dg edge3 = dummy3.eval_h();
-								LinkedList path = graph.eval_d(edge3);
+								eval_al path = graph.eval_d(edge3);
 								Vector2d lastPoint = (Vector2d)path.RemoveFirst();
 								// The edge leaves the layer band vertically, turns to the port
 								// height and runs into the side of the node. Strong ports use the
@@ -779,7 +787,7 @@ namespace ZalmeNia.Core
 								path.AddFirst(new Vector2d(lastPoint.GetX(), layerInfo.vmethod_1()));
 								if (HasStrongSourcePort(edge3))
 								{
-									Vector2d originalPoint = (Vector2d)originalSourcePoints.eval_s(edge3);
+									eval_ax originalPoint = (eval_ax)originalSourcePoints.eval_s(edge3);
 									path.AddFirst(new Vector2d(lastPoint.GetX(), originalPoint.GetY() + graph.eval_bm(node2)));
 									path.AddFirst(new Vector2d(originalPoint.GetX() + graph.eval_bl(node2), originalPoint.GetY() + graph.eval_bm(node2)));
 								}
@@ -796,12 +804,12 @@ namespace ZalmeNia.Core
 							else
 							{
 								eval_dg edge4 = dummy3.eval_b();
-								LinkedList path2 = graph.eval_d(edge4);
+								eval_al path2 = graph.eval_d(edge4);
 								Vector2d firstPoint = (Vector2d)path2.RemoveLast();
 								path2.AddLast(new Vector2d(firstPoint.GetX(), layerInfo.vmethod_0()));
 								if (HasStrongTargetPort(edge4))
 								{
-									Vector2d originalPoint2 = (Vector2d)originalTargetPoints.eval_s(edge4);
+									eval_ax originalPoint2 = (eval_ax)originalTargetPoints.eval_s(edge4);
 									path2.AddLast(new Vector2d(firstPoint.GetX(), originalPoint2.GetY() + graph.eval_bm(node2)));
 									path2.AddLast(new Vector2d(originalPoint2.GetX() + graph.eval_bl(node2), originalPoint2.GetY() + graph.eval_bm(node2)));
 								}
@@ -836,12 +844,12 @@ namespace ZalmeNia.Core
 									portY4 += spacing4 * (double)sameLayerLeft;
 								}
 								eval_dg edge5 = dummy4.eval_h();
-								LinkedList path3 = graph.eval_d(edge5);
+								eval_al path3 = graph.eval_d(edge5);
 								Vector2d lastPoint2 = (Vector2d)path3.RemoveFirst();
 								path3.Push(new Vector2d(lastPoint2.GetX(), layerInfo.vmethod_1()));
 								if (HasStrongSourcePort(edge5))
 								{
-									Vector2d originalPoint3 = (Vector2d)originalSourcePoints.eval_s(edge5);
+									eval_ax originalPoint3 = (eval_ax)originalSourcePoints.eval_s(edge5);
 									path3.AddFirst(new Vector2d(lastPoint2.GetX(), originalPoint3.GetY() + graph.eval_bm(node2)));
 									path3.AddFirst(new Vector2d(originalPoint3.GetX() + graph.eval_bl(node2), originalPoint3.GetY() + graph.eval_bm(node2)));
 								}
@@ -856,12 +864,12 @@ namespace ZalmeNia.Core
 							else
 							{
 								eval_dg edge6 = dummy4.eval_b();
-								LinkedList path4 = graph.eval_d(edge6);
+								eval_al path4 = graph.eval_d(edge6);
 								Vector2d firstPoint2 = (Vector2d)path4.RemoveLast();
 								path4.AddLast(new Vector2d(firstPoint2.GetX(), layerInfo.vmethod_0()));
 								if (HasStrongTargetPort(edge6))
 								{
-									Vector2d originalPoint4 = (Vector2d)originalTargetPoints.eval_s(edge6);
+									eval_ax originalPoint4 = (eval_ax)originalTargetPoints.eval_s(edge6);
 									path4.AddLast(new Vector2d(firstPoint2.GetX(), originalPoint4.GetY() + graph.eval_bm(node2)));
 									path4.AddLast(new Vector2d(originalPoint4.GetX() + graph.eval_bl(node2), originalPoint4.GetY() + graph.eval_bm(node2)));
 								}
@@ -897,13 +905,13 @@ namespace ZalmeNia.Core
 						{
 							eval_c4 dummy5 = topBefore.RemoveFirstValue();
 							eval_dg edge7 = dummy5.eval_h();
-							LinkedList path5 = graph.eval_d(edge7);
+							eval_al path5 = graph.eval_d(edge7);
 							Vector2d lastPoint3 = (Vector2d)path5.RemoveFirst();
 							path5.AddFirst(new Vector2d(lastPoint3.GetX(), layerInfo.vmethod_1()));
 							path5.AddFirst(new Vector2d(lastPoint3.GetX(), rowY));
 							if (HasStrongSourcePort(edge7))
 							{
-								Vector2d originalPoint5 = (Vector2d)originalSourcePoints.eval_s(edge7);
+								eval_ax originalPoint5 = (eval_ax)originalSourcePoints.eval_s(edge7);
 								path5.AddFirst(new Vector2d(originalPoint5.GetX() + graph.eval_bl(node2), rowY));
 								path5.AddFirst(new Vector2d(originalPoint5.GetX() + graph.eval_bl(node2), originalPoint5.GetY() + graph.eval_bm(node2)));
 							}
@@ -932,13 +940,13 @@ namespace ZalmeNia.Core
 						{
 							eval_c4 dummy6 = topAfter.RemoveFirstValue();
 							eval_dg edge8 = dummy6.eval_h();
-							LinkedList path6 = graph.eval_d(edge8);
+							eval_al path6 = graph.eval_d(edge8);
 							Vector2d lastPoint4 = (Vector2d)path6.RemoveFirst();
 							path6.AddFirst(new Vector2d(lastPoint4.GetX(), layerInfo.vmethod_1()));
 							path6.AddFirst(new Vector2d(lastPoint4.GetX(), rowY2));
 							if (HasStrongSourcePort(edge8))
 							{
-								Vector2d originalPoint6 = (Vector2d)originalSourcePoints.eval_s(edge8);
+								eval_ax originalPoint6 = (eval_ax)originalSourcePoints.eval_s(edge8);
 								path6.AddFirst(new Vector2d(originalPoint6.GetX() + graph.eval_bl(node2), rowY2));
 								path6.AddFirst(new Vector2d(originalPoint6.GetX() + graph.eval_bl(node2), originalPoint6.GetY() + graph.eval_bm(node2)));
 							}
@@ -967,13 +975,13 @@ namespace ZalmeNia.Core
 						{
 							eval_c4 dummy7 = bottomBefore.RemoveFirstValue();
 							eval_dg edge9 = dummy7.eval_b();
-							LinkedList path7 = graph.eval_d(edge9);
+							eval_al path7 = graph.eval_d(edge9);
 							Vector2d firstPoint3 = (Vector2d)path7.RemoveLast();
 							path7.AddLast(new Vector2d(firstPoint3.GetX(), layerInfo.vmethod_0()));
 							path7.AddLast(new Vector2d(firstPoint3.GetX(), rowY3));
 							if (HasStrongTargetPort(edge9))
 							{
-								Vector2d originalPoint7 = (Vector2d)originalTargetPoints.eval_s(edge9);
+								eval_ax originalPoint7 = (eval_ax)originalTargetPoints.eval_s(edge9);
 								path7.AddLast(new Vector2d(originalPoint7.GetX() + graph.eval_bl(node2), rowY3));
 								path7.AddLast(new Vector2d(originalPoint7.GetX() + graph.eval_bl(node2), originalPoint7.GetY() + graph.eval_bm(node2)));
 							}
@@ -1000,13 +1008,13 @@ namespace ZalmeNia.Core
 						{
 							eval_c4 dummy8 = bottomAfter.RemoveFirstValue();
 							eval_dg edge10 = dummy8.eval_b();
-							LinkedList path8 = graph.eval_d(edge10);
+							eval_al path8 = graph.eval_d(edge10);
 							Vector2d firstPoint4 = (Vector2d)path8.RemoveLast();
 							path8.AddLast(new Vector2d(firstPoint4.GetX(), layerInfo.vmethod_0()));
 							path8.AddLast(new Vector2d(firstPoint4.GetX(), rowY4));
 							if (HasStrongTargetPort(edge10))
 							{
-								Vector2d originalPoint8 = (Vector2d)originalTargetPoints.eval_s(edge10);
+								eval_ax originalPoint8 = (eval_ax)originalTargetPoints.eval_s(edge10);
 								path8.AddLast(new Vector2d(originalPoint8.GetX() + graph.eval_bl(node2), rowY4));
 								path8.AddLast(new Vector2d(originalPoint8.GetX() + graph.eval_bl(node2), originalPoint8.GetY() + graph.eval_bm(node2)));
 							}
@@ -1025,7 +1033,7 @@ namespace ZalmeNia.Core
 					while (!nodeInEdges.IsEmpty())
 					{
 						eval_dg inEdge = nodeInEdges.eval_b();
-						Vector2d targetPoint = graph.eval_i(inEdge);
+						eval_ax targetPoint = graph.eval_i(inEdge);
 						// A bend is added at the layer edge only when the end point lies more than
 						// 12 inside the band, so the edge enters straight down.
 						if (layerInfo.vmethod_0() + 12.0 < targetPoint.GetY())
@@ -1036,10 +1044,10 @@ namespace ZalmeNia.Core
 					while (!nodeOutEdges.IsEmpty())
 					{
 						eval_dg outEdge = nodeOutEdges.eval_b();
-						Vector2d sourcePoint = graph.eval_j(outEdge);
+						eval_ax sourcePoint = graph.eval_j(outEdge);
 						if (layerInfo.vmethod_1() - 12.0 > sourcePoint.GetY())
 						{
-							LinkedList path9 = graph.eval_b(outEdge);
+							eval_al path9 = graph.eval_b(outEdge);
 							path9.AddFirst(new Vector2d(sourcePoint.GetX(), layerInfo.vmethod_1()));
 							graph.eval_a(outEdge, path9);
 						}
@@ -1048,7 +1056,7 @@ namespace ZalmeNia.Core
 			}
 			for (int m = 0; m < layers.Length; m++)
 			{
-				YValuesLinkedList layer3 = layers[m];
+				eval_l layer3 = layers[m];
 				for (DLinkNode cell2 = layer3.GetFirstNode(); cell2 != null; cell2 = cell2.GetNext())
 				{
 					eval_c4 node3 = (eval_c4)cell2.GetElement();
@@ -1134,7 +1142,7 @@ namespace ZalmeNia.Core
 			return node.eval_a() == 1;
 		}
 
-		private int CountSingleInEdgeNodes(YValuesLinkedList nodes)
+		private int CountSingleInEdgeNodes(eval_l nodes)
 		{
 			int count = 0;
 			for (DLinkNode cell = nodes.GetFirstNode(); cell != null; cell = cell.GetNext())
@@ -1147,7 +1155,7 @@ namespace ZalmeNia.Core
 			return count;
 		}
 
-		internal virtual eval_ci[] vmethod_10(YValuesLinkedList[] layers)
+		internal virtual eval_ci[] vmethod_10(eval_l[] layers)
 		{
 			double distance = minimumDistance;
 			// One extra entry is allocated beyond the layers. The port group helper may use it
@@ -1155,7 +1163,7 @@ namespace ZalmeNia.Core
 			eval_ci[] infos = new eval_ci[layers.Length + 1];
 			for (int i = 0; i < layers.Length; i++)
 			{
-				YValuesLinkedList layer = layers[i];
+				eval_l layer = layers[i];
 				eval_ci info = new eval_ci();
 				infos[i] = info;
 				info.double_0 = double.MaxValue;
@@ -1163,7 +1171,7 @@ namespace ZalmeNia.Core
 				for (INodeCursor nodes = layer.GetValuesIterator(); nodes.imethod_0(); nodes.imethod_1())
 				{
 					eval_c4 node = nodes.imethod_5();
-					INodeLayout bounds = graph.eval_bc(node);
+					eval_az bounds = graph.eval_bc(node);
 					info.double_0 = Math.Min(info.double_0, bounds.imethod_1());
 					info.double_1 = Math.Max(info.double_1, bounds.imethod_1() + bounds.eval_aa());
 				}
@@ -1197,23 +1205,23 @@ namespace ZalmeNia.Core
 
 		private class SideNodes
 		{
-			internal YValuesLinkedList rightNodes;
+			internal eval_l rightNodes;
 
-			internal YValuesLinkedList leftNodes;
+			internal eval_l leftNodes;
 
-			internal YValuesLinkedList topAfterNodes;
+			internal eval_l topAfterNodes;
 
-			internal YValuesLinkedList topBeforeNodes;
+			internal eval_l topBeforeNodes;
 
-			internal YValuesLinkedList bottomAfterNodes;
+			internal eval_l bottomAfterNodes;
 
-			internal YValuesLinkedList bottomBeforeNodes;
+			internal eval_l bottomBeforeNodes;
 
 			internal eval_o inEdges;
 
 			internal eval_o outEdges;
 
-			internal SideNodes(YValuesLinkedList right, YValuesLinkedList left, YValuesLinkedList topAfter, YValuesLinkedList topBefore, YValuesLinkedList bottomAfter, YValuesLinkedList bottomBefore, eval_o incoming, eval_o outgoing)
+			internal SideNodes(eval_l right, eval_l left, eval_l topAfter, eval_l topBefore, eval_l bottomAfter, eval_l bottomBefore, eval_o incoming, eval_o outgoing)
 			{
 				rightNodes = right;
 				leftNodes = left;

@@ -1,3 +1,8 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_cf = ZalmeNia.Core.IValueReader;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 using System.Collections.Generic;
 
@@ -27,7 +32,7 @@ namespace ZalmeNia.Core
 
 		private eval_b4 edgeData;
 
-		private Dictionary<object, IValueReader> dataProviders;
+		private Dictionary<object, eval_cf> dataProviders;
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public virtual bool eval_k()
@@ -43,7 +48,7 @@ namespace ZalmeNia.Core
 			this.edgeData = new eval_b4(3, 5);
 			this.bool_0 = false;
 			this.bool_1 = false;
-			this.dataProviders = new Dictionary<object, IValueReader>(11);
+			this.dataProviders = new Dictionary<object, eval_cf>(11);
 		}
 
 		public virtual eval_c4 eval_bk()
@@ -239,12 +244,12 @@ namespace ZalmeNia.Core
 			return (eval_c4)this.eval_co_0.vmethod_2();
 		}
 
-		public virtual INodeCursor vmethod_4()
+		public virtual eval_q vmethod_4()
 		{
 			return this.eval_co_0.vmethod_7();
 		}
 
-		public virtual IEdgeCursor vmethod_5()
+		public virtual eval_b9 vmethod_5()
 		{
 			return this.eval_co_1.vmethod_7();
 		}
@@ -257,7 +262,7 @@ namespace ZalmeNia.Core
 			// With both comparers null nothing is sorted.
 			if (incomingComparer != null && outgoingComparer != null)
 			{
-				INodeCursor nodes = this.vmethod_4();
+				eval_q nodes = this.vmethod_4();
 				while (nodes.imethod_0())
 				{
 					nodes.imethod_5().vmethod_14(incomingComparer, 1, buffer);
@@ -268,7 +273,7 @@ namespace ZalmeNia.Core
 			}
 			if (outgoingComparer == null && incomingComparer != null)
 			{
-				INodeCursor nodes = this.vmethod_4();
+				eval_q nodes = this.vmethod_4();
 				while (nodes.imethod_0())
 				{
 					nodes.imethod_5().vmethod_14(incomingComparer, 1, buffer);
@@ -278,7 +283,7 @@ namespace ZalmeNia.Core
 			}
 			if (outgoingComparer != null && incomingComparer == null)
 			{
-				INodeCursor nodes = this.vmethod_4();
+				eval_q nodes = this.vmethod_4();
 				while (nodes.imethod_0())
 				{
 					nodes.imethod_5().vmethod_14(outgoingComparer, 0, buffer);
@@ -287,27 +292,27 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		public virtual INodeMap eval_n()
+		public virtual eval_a5 eval_n()
 		{
 			return this.nodeData.vmethod_0(this.eval_co_0);
 		}
 
-		public virtual IEdgeMap eval_h()
+		public virtual eval_am eval_h()
 		{
 			return this.edgeData.vmethod_1(this.eval_co_1);
 		}
 
-		public virtual void eval_a(INodeMap nodeMap)
+		public virtual void eval_a(eval_a5 nodeMap)
 		{
 			this.nodeData.vmethod_5(nodeMap, this.eval_co_0);
 		}
 
-		public virtual void eval_a(IEdgeMap edgeMap)
+		public virtual void eval_a(eval_am edgeMap)
 		{
 			this.edgeData.vmethod_6(edgeMap, this.eval_co_1);
 		}
 
-		public virtual IValueReader eval_b(object key)
+		public virtual eval_cf eval_b(object key)
 		{
 			if (this.dataProviders.ContainsKey(key))
 			{
@@ -316,7 +321,7 @@ namespace ZalmeNia.Core
 			return null;
 		}
 
-		public virtual void eval_a(object key, IValueReader provider)
+		public virtual void eval_a(object key, eval_cf provider)
 		{
 			this.dataProviders[key] = provider;
 		}
@@ -341,7 +346,7 @@ namespace ZalmeNia.Core
 		internal virtual void vmethod_6()
 		{
 			int index = 0;
-			INodeCursor nodes = this.vmethod_4();
+			eval_q nodes = this.vmethod_4();
 			while (nodes.imethod_0())
 			{
 				nodes.imethod_5().int_1 = index++;
@@ -353,7 +358,7 @@ namespace ZalmeNia.Core
 		internal virtual void vmethod_7()
 		{
 			int index = 0;
-			IEdgeCursor edges = this.vmethod_5();
+			eval_b9 edges = this.vmethod_5();
 			while (edges.imethod_0())
 			{
 				edges.imethod_4().int_0 = index++;

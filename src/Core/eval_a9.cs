@@ -1,3 +1,6 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +18,7 @@ namespace ZalmeNia.Core
 		private double siblingGap = 20;
 		private double layerGap = 40;
 		private IComparer<object> comparer = new eval_b3();
-		private INodeMap shapes;
+		private eval_a5 shapes;
 		
 		public override bool eval_ao(eval_b0 parent) 
 		{
@@ -61,7 +64,7 @@ namespace ZalmeNia.Core
 		{
 			if (this.comparer != null) 
 			{
-				INodeCursor nodes = this.model.vmethod_4();
+				eval_q nodes = this.model.vmethod_4();
 				while (nodes.imethod_0()) 
 				{
 					nodes.imethod_5().eval_b(this.comparer);
@@ -76,11 +79,11 @@ namespace ZalmeNia.Core
 		/// </summary>
 		private void LayoutLayers(eval_k layoutTree) 
 		{
-			LinkedList[] layers = this.BuildLayers(layoutTree);
+			eval_al[] layers = this.BuildLayers(layoutTree);
 			double[] heights = new double[layers.Length];
 			for (int i = 0; i < layers.Length; i++) 
 			{
-				LinkedList layer = layers[i];
+				eval_al layer = layers[i];
 				double height = 0;
 				ICursor items = layer.GetIterator();
 				while (items.imethod_0()) 
@@ -96,7 +99,7 @@ namespace ZalmeNia.Core
 				for (int i = 0; i < layers.Length; i++) 
 				{
 					y += this.layerGap + heights[i];
-					LinkedList layer = layers[i];
+					eval_al layer = layers[i];
 					ICursor items = layer.GetIterator();
 					while (items.imethod_0()) 
 					{
@@ -112,9 +115,9 @@ namespace ZalmeNia.Core
 		/// One layer is created per tree level. vmethod_1 returns -1 when there is no root, which
 		/// would make the array allocation throw.
 		/// </summary>
-		private LinkedList[] BuildLayers(eval_k layoutTree) 
+		private eval_al[] BuildLayers(eval_k layoutTree) 
 		{
-			LinkedList[] layers = new LinkedList[layoutTree.vmethod_1()];
+			eval_al[] layers = new eval_al[layoutTree.vmethod_1()];
 			for (int i = 0; i < layers.Length; i++) 
 			{
 				layers[i] = new LinkedList();
@@ -124,10 +127,10 @@ namespace ZalmeNia.Core
 			return layers;
 		}
 		
-		private void CollectLayers(eval_c4 node, int depth, LinkedList[] layers) 
+		private void CollectLayers(eval_c4 node, int depth, eval_al[] layers) 
 		{
 			layers[depth].AddLast(node);
-			INodeCursor children = node.vmethod_7();
+			eval_q children = node.vmethod_7();
 			while (children.imethod_0()) 
 			{
 				this.CollectLayers(children.imethod_5(), depth + 1, layers);
@@ -148,7 +151,7 @@ namespace ZalmeNia.Core
 		
 		private void PlaceChildren(eval_c4 parent) 
 		{
-			INodeCursor children = parent.vmethod_7();
+			eval_q children = parent.vmethod_7();
 			while (children.imethod_0()) 
 			{
 				eval_c4 child = children.imethod_5();
@@ -171,7 +174,7 @@ namespace ZalmeNia.Core
 				this.shapes.eval_a2(node, new SubtreeShape(this, node));
 				return;
 			}
-			INodeCursor children = node.vmethod_7();
+			eval_q children = node.vmethod_7();
 			eval_c4 child = children.imethod_5();
 			children.imethod_1();
 			this.ComputeShape(child);
@@ -252,7 +255,7 @@ namespace ZalmeNia.Core
 			// them by half of the last one centres the parent. For example, a last offset of 60
 			// moves every child by -30.
 			double centerShift = -childShape.Offset / 2;
-			INodeCursor allChildren = node.vmethod_7();
+			eval_q allChildren = node.vmethod_7();
 			while (allChildren.imethod_0()) 
 			{
 				eval_c4 current = allChildren.imethod_5();
@@ -274,7 +277,7 @@ namespace ZalmeNia.Core
 		/// Total shift down a contour, which is the x of its deepest segment relative to the
 		/// contour's top.
 		/// </summary>
-		private double SumShifts(LinkedList contour) 
+		private double SumShifts(eval_al contour) 
 		{
 			double sum = 0;
 			ICursor items = contour.GetIterator();
@@ -308,9 +311,9 @@ namespace ZalmeNia.Core
 			
 			internal double Offset;
 			
-			internal LinkedList RightContour;
+			internal eval_al RightContour;
 			
-			internal LinkedList LeftContour;
+			internal eval_al LeftContour;
 			
 			/// <summary>
 			/// Creates empty contours for a node with no children yet.
@@ -330,7 +333,7 @@ namespace ZalmeNia.Core
 				this.RightContour.AddFirst(segment);
 			}
 			
-			internal SubtreeShape(eval_a9 layouter, LinkedList leftContour, LinkedList rightContour, double offset) 
+			internal SubtreeShape(eval_a9 layouter, eval_al leftContour, eval_al rightContour, double offset) 
 			{
 				this.SetOwner(layouter);
 				this.LeftContour = leftContour;

@@ -1,18 +1,27 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_c6 = ZalmeNia.Core.IGraphPartitioner;
+using eval_c7 = ZalmeNia.Core.ICursor;
+using eval_cx = ZalmeNia.Core.DLinkNode;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 
 namespace ZalmeNia.Core {
-    public class eval_ad : IGraphPartitioner {
-        private INodeMap layerMap;
-        private DLinkNode[] pendingCells;
+    public class eval_ad : eval_c6 {
+        private eval_a5 layerMap;
+        private eval_cx[] pendingCells;
         private int[] positions;
         private eval_c4[] nodeBuffer;
         private double[] weights;
         private IComparer<object> weightComparer;
         private al graph;
-        private YValuesLinkedList[] layers;
+        private eval_l[] layers;
         private eval_da random;
         private long timeLimit;
         private long startTime;
@@ -27,7 +36,7 @@ namespace ZalmeNia.Core {
             }
         }
 
-        public virtual YValuesLinkedList[] eval_ar(eval_b0 inputGraph, INodeMap inputLayerMap, int layerCount) {
+        public virtual eval_l[] eval_ar(eval_b0 inputGraph, eval_a5 inputLayerMap, int layerCount) {
             this.Initialize(inputGraph, inputLayerMap, layerCount);
             this.BuildLayers(false);
             // The first pass uses the graph's existing edge order; only later passes shuffle it.
@@ -58,7 +67,7 @@ namespace ZalmeNia.Core {
             return this.ReleaseAndGetLayers();
         }
 
-        private void Initialize(al sourceGraph, INodeMap sourceLayerMap, int layerCount) {
+        private void Initialize(al sourceGraph, eval_a5 sourceLayerMap, int layerCount) {
             // Converts DateTime ticks to milliseconds since 1970-01-01: ticks count 100 ns, so
             // dividing by 10000 gives milliseconds, and the subtracted constant is the tick count
             // at 1970.
@@ -67,7 +76,7 @@ namespace ZalmeNia.Core {
             this.layerMap = sourceLayerMap;
             this.weightComparer = new WeightComparer(this);
             this.random = new eval_da();
-            this.layers = new YValuesLinkedList[layerCount];
+            this.layers = new eval_l[layerCount];
             for (int i = 0; i < this.layers.Length; i++) {
                 this.layers[i] = new YValuesLinkedList();
             }
@@ -89,7 +98,7 @@ namespace ZalmeNia.Core {
         /// Clears the working state so a finished layout does not keep the graph alive;
         /// positionComparer3 and 4 and the positions array are kept.
         /// </summary>
-        private YValuesLinkedList[] ReleaseAndGetLayers() {
+        private eval_l[] ReleaseAndGetLayers() {
             this.layerMap = null;
             this.pendingCells = null;
             this.nodeBuffer = null;
@@ -98,7 +107,7 @@ namespace ZalmeNia.Core {
             this.positionComparer1 = null;
             this.positionComparer0 = null;
             this.graph = null;
-            YValuesLinkedList[] result = this.layers;
+            eval_l[] result = this.layers;
             this.layers = null;
             return result;
         }
@@ -110,9 +119,9 @@ namespace ZalmeNia.Core {
         }
 
         private void ShuffleEdges() {
-            INodeCursor nodes = this.graph.vmethod_4();
+            eval_q nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
-                INodeCursor neighbours = nodes.imethod_5().vmethod_7();
+                eval_q neighbours = nodes.imethod_5().vmethod_7();
                 while (neighbours.imethod_0()) {
                     // Each neighbour gets a random weight that decides where its link lands in the
                     // reorder that follows.
@@ -142,7 +151,7 @@ namespace ZalmeNia.Core {
             // so one traversal from it reaches every component.
             eval_c4 root = this.graph.eval_bk();
             this.layerMap.imethod_0(root, 0);
-            INodeCursor nodes = this.graph.vmethod_4();
+            eval_q nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
                 if (nodes.imethod_5().eval_a() == 0 && (object) nodes.imethod_5() != (object) root) {
                     this.graph.eval_bi(root, nodes.imethod_5());
@@ -178,13 +187,13 @@ namespace ZalmeNia.Core {
         /// Walks both layers left to right in step, keeping the links still open on each side in a
         /// pending list; each node closes the links that end on it and counts those it passes.
         /// </summary>
-        private int CountCrossingsBetween(LinkedList upper, LinkedList lower) {
+        private int CountCrossingsBetween(eval_al upper, eval_al lower) {
             ICursor upperCursor = upper.GetIterator();
             ICursor lowerCursor = lower.GetIterator();
             LinkedList upperPending = new LinkedList();
             LinkedList lowerPending = new LinkedList();
             // Reset for every layer pair, so marks from the previous pair never carry over.
-            this.pendingCells = new DLinkNode[this.graph.eval_i()];
+            this.pendingCells = new eval_cx[this.graph.eval_i()];
             int crossings = 0;
             while (upperCursor.imethod_0() && lowerCursor.imethod_0()) {
                 crossings += this.CountCrossingsAt((eval_c4) upperCursor.eval_as(), upperPending, lowerPending, true);
@@ -203,7 +212,7 @@ namespace ZalmeNia.Core {
             return crossings;
         }
 
-        private int CountCrossingsAt(eval_c4 node, LinkedList own, LinkedList other, bool upward) {
+        private int CountCrossingsAt(eval_c4 node, eval_al own, eval_al other, bool upward) {
             int removed = 0;
             int skipped = 0;
             int passed = 0;
@@ -299,9 +308,9 @@ namespace ZalmeNia.Core {
         private void StraightenChainsForward() {
             // Lines up runs of nodes that each have one link in and one out under the node whose
             // position they should copy, walking links upward from each run.
-            IEdgeMap chainEdges = this.CollectForwardChains();
+            eval_am chainEdges = this.CollectForwardChains();
             int[] original = this.CopyPositions();
-            LinkedList[][] chainLevels = new LinkedList[this.graph.eval_i()][];
+            eval_al[][] chainLevels = new eval_al[this.graph.eval_i()][];
             // First pass, bottom layer up: gives every anchor one level list per layer between it
             // and the farthest chain node seen first, plus one.
             for (int i = this.layers.Length - 1; i >= 0; i--) {
@@ -313,8 +322,8 @@ namespace ZalmeNia.Core {
                         if (anchor != null && chainLevels[anchor.vmethod_5()] == null) {
                             int length = this.LayerDistance(node, anchor);
                             int anchorIndex = anchor.vmethod_5();
-                            LinkedList[] levels;
-                            LinkedList[] created = levels = new LinkedList[(length + 1)];
+                            eval_al[] levels;
+                            eval_al[] created = levels = new eval_al[(length + 1)];
                             for (int j = created.Length - 1; j >= 0; j--) {
                                 created[j] = new LinkedList();
                             }
@@ -326,7 +335,7 @@ namespace ZalmeNia.Core {
             }
             // Second pass, top layer down, so each level list fills in left-to-right order.
             for (int i = 0; i < this.layers.Length; i++) {
-                ICursor cursor;
+                eval_c7 cursor;
                 for (cursor = this.layers[i].GetIterator(); cursor.imethod_0(); cursor.imethod_1()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
                     if (node.eval_a() == 1 && node.eval_k() == 1) {
@@ -350,14 +359,14 @@ namespace ZalmeNia.Core {
                     }
                 }
             }
-            INodeCursor allNodes = this.graph.vmethod_4();
+            eval_q allNodes = this.graph.vmethod_4();
             while (allNodes.imethod_0()) {
                 eval_c4 target = allNodes.imethod_5();
                 if (chainLevels[target.vmethod_5()] != null) {
                     for (eval_dg incoming = target.eval_h(); incoming != null; incoming = incoming.eval_b()) {
                         eval_c4 anchor = (eval_c4) chainEdges.eval_s(incoming);
                         if (anchor != null) {
-                            LinkedList[] levels = chainLevels[anchor.vmethod_5()];
+                            eval_al[] levels = chainLevels[anchor.vmethod_5()];
                             while (levels[0].Count > 0) {
                                 int level = 0;
                                 eval_dg edge = (eval_dg) levels[level].GetFirst();
@@ -404,9 +413,9 @@ namespace ZalmeNia.Core {
         /// opposite order.
         /// </summary>
         private void StraightenChainsBackward() {
-            IEdgeMap chainEdges = this.CollectBackwardChains();
+            eval_am chainEdges = this.CollectBackwardChains();
             int[] original = this.CopyPositions();
-            LinkedList[][] chainLevels = new LinkedList[this.graph.eval_i()][];
+            eval_al[][] chainLevels = new eval_al[this.graph.eval_i()][];
             for (int i = 0; i < this.layers.Length; i++) {
                 ICursor cursor = this.layers[i].GetIterator();
                 while (cursor.imethod_0()) {
@@ -416,8 +425,8 @@ namespace ZalmeNia.Core {
                         if (anchor != null && chainLevels[anchor.vmethod_5()] == null) {
                             int length = this.LayerDistance(anchor, node);
                             int anchorIndex = anchor.vmethod_5();
-                            LinkedList[] levels;
-                            LinkedList[] created = levels = new LinkedList[(length + 1)];
+                            eval_al[] levels;
+                            eval_al[] created = levels = new eval_al[(length + 1)];
                             for (int j = created.Length - 1; j >= 0; j--) {
                                 created[j] = new LinkedList();
                             }
@@ -428,7 +437,7 @@ namespace ZalmeNia.Core {
                 }
             }
             for (int i = this.layers.Length - 1; i >= 0; i--) {
-                ICursor cursor;
+                eval_c7 cursor;
                 for (cursor = this.layers[i].GetIterator(); cursor.imethod_0(); cursor.imethod_1()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
                     if (node.eval_a() == 1 && node.eval_k() == 1) {
@@ -451,14 +460,14 @@ namespace ZalmeNia.Core {
                     }
                 }
             }
-            INodeCursor allNodes = this.graph.vmethod_4();
+            eval_q allNodes = this.graph.vmethod_4();
             while (allNodes.imethod_0()) {
                 eval_c4 target = allNodes.imethod_5();
                 if (chainLevels[target.vmethod_5()] != null) {
                     for (eval_dg outgoing = target.eval_b(); outgoing != null; outgoing = outgoing.vmethod_6()) {
                         eval_c4 anchor = (eval_c4) chainEdges.eval_s(outgoing);
                         if (anchor != null) {
-                            LinkedList[] levels = chainLevels[anchor.vmethod_5()];
+                            eval_al[] levels = chainLevels[anchor.vmethod_5()];
                             while (levels[0].Count > 0) {
                                 int level = 0;
                                 eval_dg edge = (eval_dg) levels[level].GetFirst();
@@ -498,11 +507,11 @@ namespace ZalmeNia.Core {
             return this.layerMap.eval_t(first) - this.layerMap.eval_t(second);
         }
 
-        private IEdgeMap CollectForwardChains() {
+        private eval_am CollectForwardChains() {
             // Maps each link of a chain to the node it flows into. Only nodes with two or more
             // such chains are recorded, since a single chain has nothing to line up against.
-            IEdgeMap chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
-            INodeCursor nodes = this.graph.vmethod_4();
+            eval_am chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
+            eval_q nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
                 eval_c4 node = nodes.imethod_5();
                 if (node.eval_k() > 1) {
@@ -536,9 +545,9 @@ namespace ZalmeNia.Core {
             return chainEdges;
         }
 
-        private IEdgeMap CollectBackwardChains() {
-            IEdgeMap chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
-            INodeCursor nodes = this.graph.vmethod_4();
+        private eval_am CollectBackwardChains() {
+            eval_am chainEdges = eval_b7.eval_a(new eval_c4[this.graph.eval_f()]);
+            eval_q nodes = this.graph.vmethod_4();
             while (nodes.imethod_0()) {
                 eval_c4 node = nodes.imethod_5();
                 if (node.eval_a() > 1) {
@@ -572,7 +581,7 @@ namespace ZalmeNia.Core {
 
         private int BarycenterSweep() {
             for (int i = 1; i < this.layers.Length; i++) {
-                YValuesLinkedList layer = this.layers[i];
+                eval_l layer = this.layers[i];
                 ICursor cursor = layer.GetIterator();
                 while (cursor.imethod_0()) {
                     eval_c4 node = (eval_c4) cursor.eval_as();
@@ -591,7 +600,7 @@ namespace ZalmeNia.Core {
         /// Averages the neighbour positions over the links. A node with no links keeps its
         /// position, scaled from its own layer's width to the upper layer's width.
         /// </summary>
-        private double Barycenter(eval_c4 node, int layerSize, IEdgeCursor edges, int previousLayerSize) {
+        private double Barycenter(eval_c4 node, int layerSize, eval_b9 edges, int previousLayerSize) {
             double result = 0.0;
             if (edges.imethod_3() == 0) {
                 result = (double) (previousLayerSize * this.positions[node.vmethod_5()]) / (double) layerSize;
@@ -643,7 +652,7 @@ namespace ZalmeNia.Core {
         /// </summary>
         private void ApplyPositions() {
             for (int i = 0; i < this.layers.Length; i++) {
-                YValuesLinkedList layer = this.layers[i];
+                eval_l layer = this.layers[i];
                 for (DLinkNode cell = layer.GetFirstNode(); cell != null; cell = cell.GetNext()) {
                     eval_c4 node = (eval_c4) cell.GetElement();
                     this.nodeBuffer[this.positions[node.vmethod_5()]] = node;
@@ -656,7 +665,7 @@ namespace ZalmeNia.Core {
             }
         }
 
-        private void SortLayer(LinkedList layer, IComparer<object> comparer) {
+        private void SortLayer(eval_al layer, IComparer<object> comparer) {
             ICursor cursor = layer.GetIterator();
             int count = 0;
             while (count < layer.Count) {

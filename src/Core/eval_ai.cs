@@ -1,3 +1,14 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_ak = ZalmeNia.Core.IGraphAnalyzer;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_bu = ZalmeNia.Core.IEdgeLayout;
+using eval_c6 = ZalmeNia.Core.IGraphPartitioner;
+using eval_c7 = ZalmeNia.Core.ICursor;
+using eval_cr = ZalmeNia.Core.IElementUI;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 
 namespace ZalmeNia.Core
@@ -16,11 +27,11 @@ namespace ZalmeNia.Core
 
 		private double nodeToEdgeDistance;
 
-		private IGraphAnalyzer layerer;
+		private eval_ak layerer;
 
-		private IGraphPartitioner sequencer;
+		private eval_c6 sequencer;
 
-		private IElementUI drawer;
+		private eval_cr drawer;
 
 		virtual public double vmethod_0()
 		{
@@ -52,9 +63,9 @@ namespace ZalmeNia.Core
 			// Milliseconds since the Unix epoch, from local time ticks; only differences are used.
 			this.startTime = (now.Ticks - 621355968000000000L) / 10000L;
 			eval_ba.eval_a(graph, false);
-			INodeMap layers = graph.eval_n();
-			INodeMap dummyEdges = graph.eval_n();
-			IEdgeMap edgeFlags = graph.eval_h();
+			eval_a5 layers = graph.eval_n();
+			eval_a5 dummyEdges = graph.eval_n();
+			eval_am edgeFlags = graph.eval_h();
 			eval_o reversedEdges = new eval_o();
 			eval_a2 stage = new eval_a2(graph, layers, dummyEdges, edgeFlags);
 			stage.vmethod_0(this.vmethod_0());
@@ -66,12 +77,12 @@ namespace ZalmeNia.Core
 			// Layering may mark edges that must be reversed to point downwards; they are flipped
 			// here, ends swapped, and restored at the end.
 			int layerCount = this.layerer.Analyze(graph, layers, reversedEdges);
-			IEdgeCursor edgeIterator = reversedEdges.vmethod_9();
+			eval_b9 edgeIterator = reversedEdges.vmethod_9();
 			while (edgeIterator.imethod_0())
 			{
 				eval_dg edge = edgeIterator.imethod_4();
 				edgeFlags.eval_an(edge, true);
-				Vector2d sourcePoint = graph.eval_f(edge);
+				eval_ax sourcePoint = graph.eval_f(edge);
 				graph.eval_b(edge, graph.eval_c(edge));
 				graph.eval_c(edge, sourcePoint);
 				edgeIterator.imethod_1();
@@ -79,7 +90,7 @@ namespace ZalmeNia.Core
 			// Dummy insertion must follow the reversal so every edge spans downward layers.
 			this.InsertDummyNodes(graph, layers, dummyEdges);
 			layerCount = stage.vmethod_2(layerCount);
-			YValuesLinkedList[] layerOrder = this.eval_a(graph, layers, layerCount);
+			eval_l[] layerOrder = this.eval_a(graph, layers, layerCount);
 			layerOrder = stage.vmethod_3(layerOrder);
 			layerOrder = stage.vmethod_4(layerOrder);
 			this.drawer.eval_bz(graph, layerOrder, layers);
@@ -96,7 +107,7 @@ namespace ZalmeNia.Core
 			graph.eval_a(layers);
 		}
 
-		virtual protected internal YValuesLinkedList[] eval_a(eval_b0 graph, INodeMap layers, int layerCount)
+		virtual protected internal eval_l[] eval_a(eval_b0 graph, eval_a5 layers, int layerCount)
 		{
 			if (this.sequencer is eval_ad)
 			{
@@ -107,18 +118,18 @@ namespace ZalmeNia.Core
 				// maxDuration is int.MaxValue milliseconds.
 				timedSequencer.eval_a = this.maxDuration - elapsed;
 			}
-			YValuesLinkedList[] result = this.sequencer.eval_ar(graph, layers, layerCount);
+			eval_l[] result = this.sequencer.eval_ar(graph, layers, layerCount);
 			return result;
 		}
 
 		private void RestoreReversedEdges(eval_b0 graph, eval_o reversedEdges)
 		{
-			IEdgeCursor edgeIterator = reversedEdges.vmethod_9();
+			eval_b9 edgeIterator = reversedEdges.vmethod_9();
 			while (edgeIterator.imethod_0())
 			{
 				eval_dg edge = edgeIterator.imethod_4();
-				Vector2d sourcePoint = graph.eval_j(edge);
-				Vector2d targetPoint = graph.eval_i(edge);
+				eval_ax sourcePoint = graph.eval_j(edge);
+				eval_ax targetPoint = graph.eval_i(edge);
 				graph.eval_k(edge);
 				eval_cg path = graph.eval_g(edge);
 				// The bend list is reversed and end points swapped so the edge keeps its original
@@ -130,9 +141,9 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		private void RemoveDummyNodes(eval_b0 graph, INodeMap dummyEdges)
+		private void RemoveDummyNodes(eval_b0 graph, eval_a5 dummyEdges)
 		{
-			INodeCursor nodeIterator = graph.vmethod_4();
+			eval_q nodeIterator = graph.vmethod_4();
 			while (nodeIterator.imethod_0())
 			{
 				eval_c4 node = nodeIterator.imethod_5();
@@ -154,10 +165,10 @@ namespace ZalmeNia.Core
 					LinkedList points = new LinkedList();
 					while (dummyEdges.eval_s(segment.eval_a()) != null)
 					{
-						Vector2d sourcePoint = graph.eval_j(segment);
+						eval_ax sourcePoint = graph.eval_j(segment);
 						points.Add(sourcePoint);
 						points.Concat(graph.eval_b(segment));
-						Vector2d targetPoint = graph.eval_i(segment);
+						eval_ax targetPoint = graph.eval_i(segment);
 						// Repeated end points are dropped so a segment meeting its neighbour adds
 						// no duplicate bend.
 						if (!targetPoint.Equals(sourcePoint))
@@ -166,10 +177,10 @@ namespace ZalmeNia.Core
 						}
 						segment = segment.eval_a().eval_h();
 					}
-					Vector2d lastSourcePoint = graph.eval_j(segment);
+					eval_ax lastSourcePoint = graph.eval_j(segment);
 					points.Add(lastSourcePoint);
 					points.Concat(graph.eval_b(segment));
-					Vector2d lastTargetPoint = graph.eval_i(segment);
+					eval_ax lastTargetPoint = graph.eval_i(segment);
 					if (!lastTargetPoint.Equals(lastSourcePoint))
 					{
 						points.Add(lastTargetPoint);
@@ -180,7 +191,7 @@ namespace ZalmeNia.Core
 			}
 			// Dummies are deleted in a second pass so the first pass can still walk chains through
 			// them.
-			INodeCursor cleanupIterator = graph.vmethod_4();
+			eval_q cleanupIterator = graph.vmethod_4();
 			while (cleanupIterator.imethod_0())
 			{
 				if (dummyEdges.eval_s(cleanupIterator.imethod_5()) != null)
@@ -193,29 +204,29 @@ namespace ZalmeNia.Core
 
 		private void SimplifyBends(eval_b0 graph)
 		{
-			IEdgeCursor edgeIterator = graph.vmethod_5();
+			eval_b9 edgeIterator = graph.vmethod_5();
 			while (edgeIterator.imethod_0())
 			{
 				eval_dg edge = edgeIterator.imethod_4();
-				IEdgeLayout bends = graph.eval_h(edge);
+				eval_bu bends = graph.eval_h(edge);
 				if (bends.eval_n() > 0)
 				{
 					System.Collections.Generic.List<object> keptBends = new System.Collections.Generic.List<object>(bends.eval_n());
 					eval_cg path = graph.eval_e(edge);
-					ICursor pointCursor = path.eval_a();
-					Vector2d anchor = (Vector2d)pointCursor.eval_as();
+					eval_c7 pointCursor = path.eval_a();
+					eval_ax anchor = (eval_ax)pointCursor.eval_as();
 					pointCursor.imethod_1();
 					double anchorX = anchor.GetX();
 					double anchorY = anchor.GetY();
 					if (pointCursor.imethod_0())
 					{
-						Vector2d candidate = (Vector2d)pointCursor.eval_as();
+						eval_ax candidate = (eval_ax)pointCursor.eval_as();
 						double candidateX = candidate.GetX();
 						double candidateY = candidate.GetY();
 						pointCursor.imethod_1();
 						while (pointCursor.imethod_0())
 						{
-							Vector2d next = (Vector2d)pointCursor.eval_as();
+							eval_ax next = (eval_ax)pointCursor.eval_as();
 							double nextX = next.GetX();
 							double nextY = next.GetY();
 							// Projects the candidate onto the line from anchor to next at the
@@ -243,9 +254,9 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		private void InsertDummyNodes(eval_b0 graph, INodeMap layers, INodeMap dummyEdges)
+		private void InsertDummyNodes(eval_b0 graph, eval_a5 layers, eval_a5 dummyEdges)
 		{
-			IEdgeCursor edgeIterator = graph.eval_e().vmethod_9();
+			eval_b9 edgeIterator = graph.eval_e().vmethod_9();
 			edgeIterator.eval_e();
 			while (edgeIterator.imethod_0())
 			{

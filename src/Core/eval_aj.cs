@@ -1,3 +1,9 @@
+using eval_a = ZalmeNia.Core.eval_cm;
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 namespace ZalmeNia.Core
 {
 	using System.Collections.Generic;
@@ -7,11 +13,11 @@ namespace ZalmeNia.Core
 	/// outside any such block, and per degree-one end of a single-edge block. Tree edges remember
 	/// the graph edges they stand for.
 	/// </summary>
-	internal class eval_aj : eval_cm
+	internal class eval_aj : eval_a
 	{
-		internal INodeMap eval_a5_1;
-		internal INodeMap eval_a5_2;
-		internal IEdgeMap eval_am_0;
+		internal eval_a5 eval_a5_1;
+		internal eval_a5 eval_a5_2;
+		internal eval_am eval_am_0;
 		internal al eval_n_0;
 
 		public eval_aj(al graph)
@@ -21,13 +27,13 @@ namespace ZalmeNia.Core
 			this.eval_am_0 = this.eval_h();
 		}
 
-		internal virtual YValuesLinkedList vmethod_12(eval_c4 node)
+		internal virtual eval_l vmethod_12(eval_c4 node)
 		{
-			YValuesLinkedList l = (YValuesLinkedList) this.eval_a5_1.eval_s(node);
+			eval_l l = (eval_l) this.eval_a5_1.eval_s(node);
 			return l;
 		}
 
-		internal virtual void vmethod_13(eval_c4 node, YValuesLinkedList members)
+		internal virtual void vmethod_13(eval_c4 node, eval_l members)
 		{
 			this.eval_a5_1.eval_a2(node, members);
 		}
@@ -44,10 +50,10 @@ namespace ZalmeNia.Core
 			// Each block gets its own mark, so an edge counts as internal only when both ends
 			// carry the current block's mark.
 			int mark = 1;
-			INodeCursor blockCursor = this.vmethod_4();
+			eval_q blockCursor = this.vmethod_4();
 			while (blockCursor.imethod_0())
 			{
-				YValuesLinkedList members = this.vmethod_12(blockCursor.imethod_5());
+				eval_l members = this.vmethod_12(blockCursor.imethod_5());
 				INodeCursor memberCursor = members.GetValuesIterator();
 				while (memberCursor.imethod_0())
 				{
@@ -60,7 +66,7 @@ namespace ZalmeNia.Core
 				{
 					eval_c4 source = memberCursor.imethod_5();
 					int sourceMark = marks[source.vmethod_5()];
-					IEdgeCursor edgeCursor = source.eval_n();
+					eval_b9 edgeCursor = source.eval_n();
 					while (edgeCursor.imethod_0())
 					{
 						eval_dg edge = edgeCursor.imethod_4();
@@ -98,8 +104,8 @@ namespace ZalmeNia.Core
 
 		public virtual void vmethod_18()
 		{
-			INodeMap nodeBlocks = this.eval_n_0.eval_n();
-			IEdgeMap edgeBlocks = eval_b7.eval_a(new int[this.eval_n_0.vmethod_3()]);
+			eval_a5 nodeBlocks = this.eval_n_0.eval_n();
+			eval_am edgeBlocks = eval_b7.eval_a(new int[this.eval_n_0.vmethod_3()]);
 			// Fills the per-edge and per-node block tables and returns the block count used to
 			// group edges into arrays.
 			int count = ZalmeNia.Core.eval_bk.eval_a(this.eval_n_0, edgeBlocks, nodeBlocks);
@@ -128,14 +134,14 @@ namespace ZalmeNia.Core
 			return o;
 		}
 
-		internal virtual void vmethod_20(INodeMap cutNodes, eval_o[] blocks)
+		internal virtual void vmethod_20(eval_a5 cutNodes, eval_o[] blocks)
 		{
-			IEdgeMap edgeBlock = this.eval_n_0.eval_h();
-			INodeMap nodeBlock = this.eval_n_0.eval_n();
+			eval_am edgeBlock = this.eval_n_0.eval_h();
+			eval_a5 nodeBlock = this.eval_n_0.eval_n();
 			for (int i = 0; i < blocks.Length; i++)
 			{
 				eval_o block = blocks[i];
-				IEdgeCursor edgeCursor = block.vmethod_9();
+				eval_b9 edgeCursor = block.vmethod_9();
 				while (edgeCursor.imethod_0())
 				{
 					edgeBlock.eval_ak(edgeCursor.imethod_4(), block);
@@ -157,7 +163,7 @@ namespace ZalmeNia.Core
 					dictionary[block] = item;
 				}
 			}
-			INodeCursor nodeCursor = this.eval_n_0.vmethod_4();
+			eval_q nodeCursor = this.eval_n_0.vmethod_4();
 			while (nodeCursor.imethod_0())
 			{
 				eval_c4 node = nodeCursor.imethod_5();
@@ -205,7 +211,7 @@ namespace ZalmeNia.Core
 				{
 					eval_o block = (eval_o) nodeBlock.eval_s(node);
 					eval_c4 blockNode = dictionary[block];
-					IEdgeCursor edgeCursor = node.vmethod_6();
+					eval_b9 edgeCursor = node.vmethod_6();
 					while (edgeCursor.imethod_0())
 					{
 						eval_dg edge = edgeCursor.imethod_4();
@@ -254,7 +260,7 @@ namespace ZalmeNia.Core
 				else if (cutNodes.eval_v(node))
 				{
 					eval_c4 cutNode = dictionary[node];
-					IEdgeCursor edgeCursor = node.vmethod_6();
+					eval_b9 edgeCursor = node.vmethod_6();
 					while (edgeCursor.imethod_0())
 					{
 						eval_dg edge = edgeCursor.imethod_4();
@@ -301,13 +307,13 @@ namespace ZalmeNia.Core
 					eval_c4 blockNode = dictionary[block];
 					if (blockNode != null)
 					{
-						YValuesLinkedList members = this.vmethod_12(blockNode);
+						eval_l members = this.vmethod_12(blockNode);
 						if (members == null)
 						{
 							members = new YValuesLinkedList();
 							this.vmethod_13(blockNode, members);
 						}
-						IEdgeCursor edgeCursor = block.vmethod_9();
+						eval_b9 edgeCursor = block.vmethod_9();
 						while (edgeCursor.imethod_0())
 						{
 							eval_dg edge = edgeCursor.imethod_4();
@@ -342,7 +348,7 @@ namespace ZalmeNia.Core
 			this.eval_n_0.eval_a(nodeBlock);
 		}
 
-		internal virtual void vmethod_21(eval_o block, INodeMap cutNodes, IEdgeMap edgeBlock, Dictionary<object, object> visited, INodeMap nodeBlock)
+		internal virtual void vmethod_21(eval_o block, eval_a5 cutNodes, eval_am edgeBlock, Dictionary<object, object> visited, eval_a5 nodeBlock)
 		{
 			// The visited set ends recursion when blocks reach each other through shared cut
 			// nodes.
@@ -352,7 +358,7 @@ namespace ZalmeNia.Core
 			}
 			visited[block] = true;
 			eval_c4[] ends = new eval_c4[2];
-			IEdgeCursor edgeCursor = block.vmethod_9();
+			eval_b9 edgeCursor = block.vmethod_9();
 			while (edgeCursor.imethod_0())
 			{
 				eval_dg edge = edgeCursor.imethod_4();
@@ -369,7 +375,7 @@ namespace ZalmeNia.Core
 						{
 							nodeBlock.eval_a2(end, block);
 						}
-						IEdgeCursor adjacent = end.vmethod_6();
+						eval_b9 adjacent = end.vmethod_6();
 						while (adjacent.imethod_0())
 						{
 							eval_o next = (eval_o) edgeBlock.eval_s(adjacent.imethod_4());

@@ -1,3 +1,11 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_ag = ZalmeNia.Core.ICreator;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_cf = ZalmeNia.Core.IValueReader;
+using eval_cx = ZalmeNia.Core.DLinkNode;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 using System.Runtime.CompilerServices;
 namespace ZalmeNia.Core
@@ -7,20 +15,20 @@ namespace ZalmeNia.Core
    /// pairing its neighbours with real or dummy edges, then reading the order off the longest path
    /// of the resulting tree.
    /// </summary>
-   internal class eval_ao:ICreator
+   internal class eval_ao:eval_ag
    {
       internal al eval_n_0;
-      public virtual INodeCursor imethod_0(al graph)
+      public virtual eval_q imethod_0(al graph)
       {
          this.eval_n_0 = graph;
          eval_o hiddenEdges;
-         INodeCursor result;
+         eval_q result;
          hiddenEdges=new eval_o();
          // The first assignment is replaced at once; the list that is kept comes from eval_bk,
          // with a second eval_bk result appended to it.
          hiddenEdges=eval_bk.eval_b(graph);
          hiddenEdges.Concat((LinkedList)eval_bk.eval_a(graph));
-         YValuesLinkedList order=this.vmethod_0();
+         eval_l order=this.vmethod_0();
          // Every edge collected above is put back into the graph after the order is computed, so
          // the caller gets its graph back with the same edges.
          while (!hiddenEdges.IsEmpty())
@@ -30,7 +38,7 @@ namespace ZalmeNia.Core
          result = order.GetValuesIterator();
          return result;
       }
-      internal virtual YValuesLinkedList vmethod_0()
+      internal virtual eval_l vmethod_0()
       {
          // With fewer than three nodes any order is crossing-free, so the node order is returned
          // as it is.
@@ -38,14 +46,14 @@ namespace ZalmeNia.Core
          {
             return new YValuesLinkedList(this.eval_n_0.vmethod_4());
          }
-         INodeCursor cursor;
-         IEdgeCursor edgeCursor;
-         INodeMap layerMap = this.eval_n_0.eval_n();
-         INodeMap coveredMap = this.eval_n_0.eval_n();
-         IEdgeMap dummyMap = this.eval_n_0.eval_h();
+         eval_q cursor;
+         eval_b9 edgeCursor;
+         eval_a5 layerMap = this.eval_n_0.eval_n();
+         eval_a5 coveredMap = this.eval_n_0.eval_n();
+         eval_am dummyMap = this.eval_n_0.eval_h();
          // Buckets are keyed by degree from 0 up to the current maximum degree, so every node's
          // starting key fits in a bucket.
-         eval_ar queue = new eval_ar(this.eval_n_0, (IValueReader)new eval_ao.eval_b(), 0, this.vmethod_2(this.eval_n_0));
+         eval_ar queue = new eval_ar(this.eval_n_0, (eval_cf)new eval_ao.eval_b(), 0, this.vmethod_2(this.eval_n_0));
          eval_o allPairEdges = new eval_o();
          eval_o pairEdges = new eval_o();
          eval_bz hider = new eval_bz(this.eval_n_0);
@@ -262,13 +270,13 @@ namespace ZalmeNia.Core
       /// Places every node not yet in the order beside an already placed neighbour, taking first
       /// the nodes with the most placed neighbours.
       /// </summary>
-      internal virtual void vmethod_1(YValuesLinkedList order)
+      internal virtual void vmethod_1(eval_l order)
       {
          if (order.Count < this.eval_n_0.eval_i())
          {
-            INodeMap cellMap = this.eval_n_0.eval_n();
-            DLinkNode cell;
-            INodeCursor cursor;
+            eval_a5 cellMap = this.eval_n_0.eval_n();
+            eval_cx cell;
+            eval_q cursor;
             eval_ar queue;
             for (cell = order.GetFirstNode(); cell != null; cell = cell.GetNext())
             {
@@ -277,7 +285,7 @@ namespace ZalmeNia.Core
             }
             // Only unplaced nodes are queued; each is keyed by its number of placed neighbours,
             // which ranges from 0 up to order.Count.
-            queue = new eval_ar(this.eval_n_0, (IValueReader)new eval_ao.eval_a(this, cellMap), 0, order.Count, (IValueReader)new eval_ao.eval_a(this, cellMap));
+            queue = new eval_ar(this.eval_n_0, (eval_cf)new eval_ao.eval_a(this, cellMap), 0, order.Count, (eval_cf)new eval_ao.eval_a(this, cellMap));
             while (!queue.eval_c())
             {
                eval_c4 node = queue.eval_b();
@@ -294,9 +302,9 @@ namespace ZalmeNia.Core
                }
                if (placedNeighbor != null)
                {
-                  DLinkNode neighborCell = (DLinkNode)cellMap.eval_s(placedNeighbor);
+                  eval_cx neighborCell = (eval_cx)cellMap.eval_s(placedNeighbor);
                   eval_c4 nextNode = (eval_c4)order.GetPreviousNode(neighborCell).GetElement();
-                  DLinkNode newCell = null;
+                  eval_cx newCell = null;
                   // If the node is adjacent to the node after its placed neighbour, it goes
                   // between the two; otherwise it goes on the other side.
                   if (node.eval_b(nextNode) != null)
@@ -332,7 +340,7 @@ namespace ZalmeNia.Core
       internal virtual int vmethod_2(al graph)
       {
          int maxDegree = 0;
-         INodeCursor cursor = graph.vmethod_4();
+         eval_q cursor = graph.vmethod_4();
          while (cursor.imethod_0())
          {
             maxDegree = System.Math.Max(maxDegree, cursor.imethod_5().eval_j());
@@ -353,7 +361,7 @@ namespace ZalmeNia.Core
       internal class eval_a:eval_h
       {
          private eval_ao owner;
-         internal INodeMap eval_a5_0;
+         internal eval_a5 eval_a5_0;
          private void SetOwner(eval_ao value)
          {
             this.owner = value;
@@ -369,7 +377,7 @@ namespace ZalmeNia.Core
          public override int eval_t(object node)
          {
             int result = 0;
-            INodeCursor cursor = ((eval_c4)node).eval_d();
+            eval_q cursor = ((eval_c4)node).eval_d();
             while (cursor.imethod_0())
             {
                if (this.eval_a5_0.eval_s(cursor.imethod_5()) != null)
@@ -387,7 +395,7 @@ namespace ZalmeNia.Core
          {
             return this.eval_a5_0.eval_s((eval_c4)node) == null;
          }
-         internal eval_a(eval_ao outer, INodeMap cellMap)
+         internal eval_a(eval_ao outer, eval_a5 cellMap)
          {
             this.SetOwner(outer);
             this.eval_a5_0 = cellMap;

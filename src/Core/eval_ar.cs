@@ -1,3 +1,9 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_cf = ZalmeNia.Core.IValueReader;
+using eval_cx = ZalmeNia.Core.DLinkNode;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System.Runtime.CompilerServices;
 namespace ZalmeNia.Core
 {
@@ -7,10 +13,10 @@ namespace ZalmeNia.Core
    /// </summary>
    public class eval_ar
    {
-      internal INodeMap eval_a5_0;
-      internal INodeMap eval_a5_1;
+      internal eval_a5 eval_a5_0;
+      internal eval_a5 eval_a5_1;
       internal al eval_n_0;
-      internal LinkedList eval_al_0;
+      internal eval_al eval_al_0;
       internal int int_0;
       
       [System.Runtime.CompilerServices.SpecialName]
@@ -26,23 +32,23 @@ namespace ZalmeNia.Core
          this.eval_al_0 = new LinkedList();
          this.int_0 = 0;
       }
-      public eval_ar(al graph, IValueReader keyFunction, int minKey, int maxKey):this(graph, keyFunction, minKey, maxKey, (IValueReader)null)
+      public eval_ar(al graph, eval_cf keyFunction, int minKey, int maxKey):this(graph, keyFunction, minKey, maxKey, (eval_cf)null)
       {
       }
-      public eval_ar(al graph, IValueReader keyFunction, int minKey, int maxKey, IValueReader filter)
+      public eval_ar(al graph, eval_cf keyFunction, int minKey, int maxKey, eval_cf filter)
          : this(graph)
       {
          this.vmethod_0(keyFunction, minKey, maxKey, filter);
       }
-      internal virtual void vmethod_0(IValueReader keyFunction, int minKey, int maxKey, IValueReader filter)
+      internal virtual void vmethod_0(eval_cf keyFunction, int minKey, int maxKey, eval_cf filter)
       {
          // Every key from keyFunction must lie in minKey..maxKey, or the array index goes out of
          // range.
-         YValuesLinkedList[] buckets = new YValuesLinkedList[maxKey - minKey + 1];
+         eval_l[] buckets = new eval_l[maxKey - minKey + 1];
          int index;
-         YValuesLinkedList bucket;
-         INodeCursor cursor, bucketCursor;
-         DLinkNode bucketCell;
+         eval_l bucket;
+         eval_q cursor, bucketCursor;
+         eval_cx bucketCell;
          for (index = minKey; index <= maxKey; index++)
          {
             buckets[index - minKey] = new eval_ar.be(index);
@@ -105,10 +111,10 @@ namespace ZalmeNia.Core
       }
       public virtual void eval_a(eval_c4 node)
       {
-         DLinkNode nodeCell = (DLinkNode)this.eval_a5_0.eval_s(node);
-         DLinkNode bucketCell = (DLinkNode)this.eval_a5_1.eval_s(node);
+         eval_cx nodeCell = (eval_cx)this.eval_a5_0.eval_s(node);
+         eval_cx bucketCell = (eval_cx)this.eval_a5_1.eval_s(node);
          eval_ar.be bucket = (eval_ar.be)bucketCell.GetElement();
-         YValuesLinkedList targetBucket = null;
+         eval_l targetBucket = null;
          DLinkNode nextCell = bucketCell.GetNext();
          if (nextCell != null)
          {
@@ -126,10 +132,10 @@ namespace ZalmeNia.Core
       }
       public virtual void eval_b(eval_c4 node)
       {
-         DLinkNode nodeCell = (DLinkNode)this.eval_a5_0.eval_s(node);
-         DLinkNode bucketCell = (DLinkNode)this.eval_a5_1.eval_s(node);
+         eval_cx nodeCell = (eval_cx)this.eval_a5_0.eval_s(node);
+         eval_cx bucketCell = (eval_cx)this.eval_a5_1.eval_s(node);
          eval_ar.be bucket = (eval_ar.be)bucketCell.GetElement();
-         YValuesLinkedList targetBucket = null;
+         eval_l targetBucket = null;
          DLinkNode previousCell = bucketCell.GetPrevious();
          if (previousCell != null)
          {
@@ -145,7 +151,7 @@ namespace ZalmeNia.Core
          bucket.RemoveNode(nodeCell);
          this.eval_a5_0.eval_a2(node, targetBucket.AddFirst((object)node));
       }
-      internal class be:YValuesLinkedList
+      internal class be:eval_l
       {
          internal int int_1;
          internal virtual int vmethod_10()

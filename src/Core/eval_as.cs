@@ -1,3 +1,5 @@
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_bu = ZalmeNia.Core.IEdgeLayout;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core
@@ -5,34 +7,34 @@ namespace ZalmeNia.Core
 	/// <summary>
 	/// Link shape with source and target points and an ordered list of bend points.
 	/// </summary>
-	public class eval_as : IEdgeLayout
+	public class eval_as : eval_bu
 	{
 		private List<object> points;
 
-		private Vector2d sourcePoint;
+		private eval_ax sourcePoint;
 
-		private Vector2d targetPoint;
+		private eval_ax targetPoint;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual Vector2d eval_i()
+		public virtual eval_ax eval_i()
 		{
 			return this.sourcePoint;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_j(Vector2d value)
+		public virtual void eval_j(eval_ax value)
 		{
 			this.sourcePoint = value;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual Vector2d eval_k()
+		public virtual eval_ax eval_k()
 		{
 			return this.targetPoint;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_l(Vector2d value)
+		public virtual void eval_l(eval_ax value)
 		{
 			this.targetPoint = value;
 		}
@@ -50,9 +52,9 @@ namespace ZalmeNia.Core
 			return this.points.Count;
 		}
 
-		public virtual Vector2d eval_m(int index)
+		public virtual eval_ax eval_m(int index)
 		{
-			return (Vector2d)this.points[index];
+			return (eval_ax)this.points[index];
 		}
 
 		public virtual void eval_o(int index, double x, double y)

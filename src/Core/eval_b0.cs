@@ -1,23 +1,32 @@
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_an = ZalmeNia.Core.IAnimation;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_az = ZalmeNia.Core.INodeLayout;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_bu = ZalmeNia.Core.IEdgeLayout;
+using eval_c7 = ZalmeNia.Core.ICursor;
+using eval_ck = ZalmeNia.Core.INetElement;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core
 {
-	public abstract class eval_b0 : al, INetElement
+	public abstract class eval_b0 : al, eval_ck
 	{
 		protected eval_b0()
 		{
 		}
 
-		public abstract INodeLayout eval_g(eval_c4 eval_c4_0);
+		public abstract eval_az eval_g(eval_c4 eval_c4_0);
 
-		public abstract IEdgeLayout eval_h(eval_dg eval_dg_0);
+		public abstract eval_bu eval_h(eval_dg eval_dg_0);
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public virtual eval_o eval_e()
 		{
 			eval_o edges = new eval_o();
-			IEdgeCursor iterator = this.vmethod_5();
+			eval_b9 iterator = this.vmethod_5();
 			while (iterator.imethod_0())
 			{
 				edges.Add(iterator.imethod_4());
@@ -38,10 +47,10 @@ namespace ZalmeNia.Core
 			double minX = minY = 1.7976931348623157E+308;
 			double maxY;
 			double maxX = maxY = -1.7976931348623157E+308;
-			INodeCursor nodes = this.vmethod_4();
+			eval_q nodes = this.vmethod_4();
 			while (nodes.imethod_0())
 			{
-				Vector2d location = this.eval_c(nodes.imethod_5());
+				eval_ax location = this.eval_c(nodes.imethod_5());
 				eval_p size = this.eval_f(nodes.imethod_5());
 				minX = System.Math.Min(location.GetX(), minX);
 				minY = System.Math.Min(location.GetY(), minY);
@@ -51,13 +60,13 @@ namespace ZalmeNia.Core
 				maxY = System.Math.Max(location.GetY() + size.eval_f(), maxY);
 				nodes.imethod_1();
 			}
-			IEdgeCursor edges = this.vmethod_5();
+			eval_b9 edges = this.vmethod_5();
 			while (edges.imethod_0())
 			{
-				ICursor points = this.eval_g(edges.imethod_4()).eval_a();
+				eval_c7 points = this.eval_g(edges.imethod_4()).eval_a();
 				while (points.imethod_0())
 				{
-					Vector2d point = (Vector2d)points.eval_as();
+					eval_ax point = (eval_ax)points.eval_as();
 					minX = System.Math.Min(point.GetX(), minX);
 					minY = System.Math.Min(point.GetY(), minY);
 					// Edge end points are not included here, only the stored bend points.
@@ -70,12 +79,12 @@ namespace ZalmeNia.Core
 			return new eval_a8(minX, minY, maxX - minX, maxY - minY);
 		}
 
-		public virtual INodeLayout eval_bc(object object_0)
+		public virtual eval_az eval_bc(object object_0)
 		{
 			return this.eval_g((eval_c4)object_0);
 		}
 
-		public virtual IEdgeLayout eval_bd(object object_0)
+		public virtual eval_bu eval_bd(object object_0)
 		{
 			return this.eval_h((eval_dg)object_0);
 		}
@@ -86,17 +95,17 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual double eval_bl(eval_c4 eval_c4_0)
 		{
-			INodeLayout node = this.eval_g(eval_c4_0);
+			eval_az node = this.eval_g(eval_c4_0);
 			return node.imethod_0() + node.eval_ab() / 2.0;
 		}
 
 		public virtual double eval_bm(eval_c4 eval_c4_0)
 		{
-			INodeLayout node = this.eval_g(eval_c4_0);
+			eval_az node = this.eval_g(eval_c4_0);
 			return node.imethod_1() + node.eval_aa() / 2.0;
 		}
 
-		public virtual Vector2d eval_d(eval_c4 eval_c4_0)
+		public virtual eval_ax eval_d(eval_c4 eval_c4_0)
 		{
 			return new Vector2d(this.eval_bl(eval_c4_0), this.eval_bm(eval_c4_0));
 		}
@@ -111,9 +120,9 @@ namespace ZalmeNia.Core
 			return this.eval_g(eval_c4_0).imethod_1();
 		}
 
-		public virtual Vector2d eval_c(eval_c4 eval_c4_0)
+		public virtual eval_ax eval_c(eval_c4 eval_c4_0)
 		{
-			INodeLayout node = this.eval_g(eval_c4_0);
+			eval_az node = this.eval_g(eval_c4_0);
 			return new Vector2d(node.imethod_0(), node.imethod_1());
 		}
 
@@ -137,7 +146,7 @@ namespace ZalmeNia.Core
 			return new eval_bd(this.eval_c(eval_c4_0), this.eval_f(eval_c4_0));
 		}
 
-		public virtual void eval_a(eval_c4 eval_c4_0, Vector2d eval_ax_0)
+		public virtual void eval_a(eval_c4 eval_c4_0, eval_ax eval_ax_0)
 		{
 			this.eval_br(eval_c4_0, eval_ax_0.GetX(), eval_ax_0.GetY());
 		}
@@ -148,7 +157,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual void eval_br(eval_c4 eval_c4_0, double double_0, double double_1)
 		{
-			INodeLayout node = this.eval_g(eval_c4_0);
+			eval_az node = this.eval_g(eval_c4_0);
 			node.eval_ae(double_0 - node.eval_ab() / 2.0, double_1 - node.eval_aa() / 2.0);
 		}
 
@@ -167,14 +176,14 @@ namespace ZalmeNia.Core
 			this.eval_g(eval_c4_0).eval_ae(double_0, double_1);
 		}
 
-		public virtual void eval_b(eval_c4 eval_c4_0, Vector2d eval_ax_0)
+		public virtual void eval_b(eval_c4 eval_c4_0, eval_ax eval_ax_0)
 		{
 			this.eval_bt(eval_c4_0, eval_ax_0.GetX(), eval_ax_0.GetY());
 		}
 
 		public virtual eval_cg eval_g(eval_dg eval_dg_0)
 		{
-			IEdgeLayout path = this.eval_h(eval_dg_0);
+			eval_bu path = this.eval_h(eval_dg_0);
 			List<object> list = new List<object>(path.eval_n());
 			for (int i = 0; i < path.eval_n(); i++)
 			{
@@ -183,9 +192,9 @@ namespace ZalmeNia.Core
 			return new eval_cg(list);
 		}
 
-		public virtual LinkedList eval_b(eval_dg eval_dg_0)
+		public virtual eval_al eval_b(eval_dg eval_dg_0)
 		{
-			IEdgeLayout path = this.eval_h(eval_dg_0);
+			eval_bu path = this.eval_h(eval_dg_0);
 			LinkedList points = new LinkedList();
 			for (int i = 0; i < path.eval_n(); i++)
 			{
@@ -201,7 +210,7 @@ namespace ZalmeNia.Core
 		{
 			List<object> list = new List<object>(10);
 			list.Add(this.eval_j(eval_dg_0));
-			IAnimation iterator = this.eval_g(eval_dg_0).eval_b();
+			eval_an iterator = this.eval_g(eval_dg_0).eval_b();
 			while (iterator.imethod_0())
 			{
 				list.Add(iterator.eval_as());
@@ -211,11 +220,11 @@ namespace ZalmeNia.Core
 			return new eval_cg(list);
 		}
 
-		public virtual LinkedList eval_d(eval_dg eval_dg_0)
+		public virtual eval_al eval_d(eval_dg eval_dg_0)
 		{
 			LinkedList points = new LinkedList();
 			points.Add(this.eval_j(eval_dg_0));
-			IAnimation iterator = this.eval_g(eval_dg_0).eval_b();
+			eval_an iterator = this.eval_g(eval_dg_0).eval_b();
 			while (iterator.imethod_0())
 			{
 				points.Add(iterator.eval_as());
@@ -231,18 +240,18 @@ namespace ZalmeNia.Core
 		/// point that is the same object as the last one, so a repeated reference to the last point
 		/// ends it early.
 		/// </summary>
-		public virtual void eval_b(eval_dg eval_dg_0, LinkedList eval_al_0)
+		public virtual void eval_b(eval_dg eval_dg_0, eval_al eval_al_0)
 		{
-			IEdgeLayout path = this.eval_h(eval_dg_0);
+			eval_bu path = this.eval_h(eval_dg_0);
 			path.eval_q();
 			ICursor iterator = eval_al_0.GetIterator();
-			Vector2d first = (Vector2d)iterator.eval_as();
+			eval_ax first = (eval_ax)iterator.eval_as();
 			this.eval_d(eval_dg_0, first);
 			Vector2d last = (Vector2d)eval_al_0.GetLast();
 			iterator.imethod_1();
 			while (iterator.eval_as() != last)
 			{
-				Vector2d point = (Vector2d)iterator.eval_as();
+				eval_ax point = (eval_ax)iterator.eval_as();
 				path.eval_p(point.GetX(), point.GetY());
 				iterator.imethod_1();
 			}
@@ -251,25 +260,25 @@ namespace ZalmeNia.Core
 
 		public virtual void eval_a(eval_dg eval_dg_0, eval_cg eval_cg_0)
 		{
-			IEdgeLayout path = this.eval_h(eval_dg_0);
+			eval_bu path = this.eval_h(eval_dg_0);
 			path.eval_q();
-			IAnimation iterator = eval_cg_0.eval_b();
+			eval_an iterator = eval_cg_0.eval_b();
 			while (iterator.imethod_0())
 			{
-				Vector2d point = iterator.imethod_4();
+				eval_ax point = iterator.imethod_4();
 				path.eval_p(point.GetX(), point.GetY());
 				iterator.imethod_1();
 			}
 		}
 
-		public virtual void eval_a(eval_dg eval_dg_0, LinkedList eval_al_0)
+		public virtual void eval_a(eval_dg eval_dg_0, eval_al eval_al_0)
 		{
-			IEdgeLayout path = this.eval_h(eval_dg_0);
+			eval_bu path = this.eval_h(eval_dg_0);
 			path.eval_q();
 			ICursor iterator = eval_al_0.GetIterator();
 			while (iterator.imethod_0())
 			{
-				Vector2d point = (Vector2d)iterator.eval_as();
+				eval_ax point = (eval_ax)iterator.eval_as();
 				path.eval_p(point.GetX(), point.GetY());
 				iterator.imethod_1();
 			}
@@ -278,28 +287,28 @@ namespace ZalmeNia.Core
 		/// <summary>
 		/// Sets the source end first, then the target end, both as offsets from the nodes' centres.
 		/// </summary>
-		public virtual void eval_a(eval_dg eval_dg_0, Vector2d eval_ax_0, Vector2d eval_ax_1)
+		public virtual void eval_a(eval_dg eval_dg_0, eval_ax eval_ax_0, eval_ax eval_ax_1)
 		{
 			this.eval_d(eval_dg_0, eval_ax_0);
 			this.eval_a(eval_dg_0, eval_ax_1);
 		}
 
-		public virtual Vector2d eval_f(eval_dg eval_dg_0)
+		public virtual eval_ax eval_f(eval_dg eval_dg_0)
 		{
 			return this.eval_h(eval_dg_0).eval_i();
 		}
 
-		public virtual Vector2d eval_c(eval_dg eval_dg_0)
+		public virtual eval_ax eval_c(eval_dg eval_dg_0)
 		{
 			return this.eval_h(eval_dg_0).eval_k();
 		}
 
-		public virtual void eval_b(eval_dg eval_dg_0, Vector2d eval_ax_0)
+		public virtual void eval_b(eval_dg eval_dg_0, eval_ax eval_ax_0)
 		{
 			this.eval_h(eval_dg_0).eval_j(eval_ax_0);
 		}
 
-		public virtual void eval_c(eval_dg eval_dg_0, Vector2d eval_ax_0)
+		public virtual void eval_c(eval_dg eval_dg_0, eval_ax eval_ax_0)
 		{
 			this.eval_h(eval_dg_0).eval_l(eval_ax_0);
 		}
@@ -308,9 +317,9 @@ namespace ZalmeNia.Core
 		/// The stored value is an offset from the source node's centre; a null offset means the
 		/// edge attaches at the centre itself.
 		/// </summary>
-		public virtual Vector2d eval_j(eval_dg eval_dg_0)
+		public virtual eval_ax eval_j(eval_dg eval_dg_0)
 		{
-			Vector2d offset = this.eval_h(eval_dg_0).eval_i();
+			eval_ax offset = this.eval_h(eval_dg_0).eval_i();
 			if (offset == null)
 			{
 				return this.eval_d(eval_dg_0.eval_d());
@@ -320,9 +329,9 @@ namespace ZalmeNia.Core
 			return result;
 		}
 
-		public virtual Vector2d eval_i(eval_dg eval_dg_0)
+		public virtual eval_ax eval_i(eval_dg eval_dg_0)
 		{
-			Vector2d offset = this.eval_h(eval_dg_0).eval_k();
+			eval_ax offset = this.eval_h(eval_dg_0).eval_k();
 			if (offset == null)
 			{
 				return this.eval_d(eval_dg_0.eval_a());
@@ -335,13 +344,13 @@ namespace ZalmeNia.Core
 		/// Inverse of the source getter: stores the point relative to the node's current centre, so
 		/// moving the node later moves this end with it.
 		/// </summary>
-		public virtual void eval_d(eval_dg eval_dg_0, Vector2d eval_ax_0)
+		public virtual void eval_d(eval_dg eval_dg_0, eval_ax eval_ax_0)
 		{
 			Vector2d offset = new Vector2d(eval_ax_0.GetX() - this.eval_bl(eval_dg_0.eval_d()), eval_ax_0.GetY() - this.eval_bm(eval_dg_0.eval_d()));
 			this.eval_h(eval_dg_0).eval_j(offset);
 		}
 
-		public virtual void eval_a(eval_dg eval_dg_0, Vector2d eval_ax_0)
+		public virtual void eval_a(eval_dg eval_dg_0, eval_ax eval_ax_0)
 		{
 			Vector2d offset = new Vector2d(eval_ax_0.GetX() - this.eval_bl(eval_dg_0.eval_a()), eval_ax_0.GetY() - this.eval_bm(eval_dg_0.eval_a()));
 			this.eval_h(eval_dg_0).eval_l(offset);

@@ -1,3 +1,8 @@
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_bu = ZalmeNia.Core.IEdgeLayout;
+using eval_c7 = ZalmeNia.Core.ICursor;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -12,7 +17,7 @@ namespace ZalmeNia.Core {
         /// the source and target points are exchanged.
         /// </summary>
         /// <param name="path">The path to reverse.</param>
-        public static void eval_a( IEdgeLayout path) {
+        public static void eval_a( eval_bu path) {
             // With no bends, only the end points are exchanged.
             if( path.eval_n() > 0) {
                 List<object> oldbends=new List<object>( path.eval_n());
@@ -22,11 +27,11 @@ namespace ZalmeNia.Core {
                 // All bends are cleared and re-added in reversed order.
                 path.eval_q();
                 for( int i_0=0; i_0 < oldbends.Count; i_0++) {
-                    Vector2d point=( Vector2d)oldbends[ i_0];
+                    eval_ax point=( eval_ax)oldbends[ i_0];
                     path.eval_p( point.GetX(), point.GetY());
                 }
             }
-            Vector2d oldSource=path.eval_i();
+            eval_ax oldSource=path.eval_i();
             path.eval_j( path.eval_k());
             path.eval_l( oldSource);
         }
@@ -49,7 +54,7 @@ namespace ZalmeNia.Core {
             // Both branches clear the bends. Only the true branch also resets the source and
             // target points to eval_bg.eval_ax_1.
             if( resetEndPoints) {
-                IEdgeCursor nodes=graph.vmethod_5();
+                eval_b9 nodes=graph.vmethod_5();
                 while( nodes.imethod_0()) {
                     eval_dg node=nodes.imethod_4();
                     graph.eval_b(node, eval_bg.eval_ax_1);
@@ -58,7 +63,7 @@ namespace ZalmeNia.Core {
                     nodes.imethod_1();
                 }
             } else {
-                IEdgeCursor edges=graph.vmethod_5();
+                eval_b9 edges=graph.vmethod_5();
                 while( edges.imethod_0()) {
                     eval_dg edge=edges.imethod_4();
                     graph.eval_a(edge, eval_bg.eval_cg_0);
@@ -73,7 +78,7 @@ namespace ZalmeNia.Core {
         /// <param name="graph">The graph.</param>
         public static void eval_a( eval_b0 graph) {
             Vector2d newLoc=new Vector2d(0.0, 0.0);
-            IEdgeCursor nodes=graph.vmethod_5();
+            eval_b9 nodes=graph.vmethod_5();
             while( nodes.imethod_0()) {
                 eval_dg node=nodes.imethod_4();
                 graph.eval_b(node, newLoc);
@@ -92,12 +97,12 @@ namespace ZalmeNia.Core {
         /// <param name="distance">The desired distance of the edges.</param>
         public static void eval_a( eval_b0 graph, eval_dg reference, eval_dg edge, double distance) {
             int c=graph.eval_e(reference).eval_c();
-            Vector2d[] @points=new Vector2d[c];
+            eval_ax[] @points=new eval_ax[c];
             int i=0;
-            ICursor pathPoints=graph.eval_e(reference).eval_a();
+            eval_c7 pathPoints=graph.eval_e(reference).eval_a();
             while(pathPoints.imethod_0()) {
-                Vector2d point;
-                point=(Vector2d)pathPoints.eval_as();
+                eval_ax point;
+                point=(eval_ax)pathPoints.eval_as();
                 // Consecutive equal points are dropped, so no segment has zero length.
                 if(i<=0||!point.Equals(@points[i-1])) {
                     @points[i]=new Vector2d(point.GetX(),point.GetY());
@@ -129,7 +134,7 @@ namespace ZalmeNia.Core {
                 v1=new eval_c2(from,to2);
                 // A bend is the crossing of two consecutive shifted segments. When the crossing is
                 // null, no bend is added for that joint.
-                Vector2d inter=eval_c2.eval_a(v2,v1);
+                eval_ax inter=eval_c2.eval_a(v2,v1);
                 if(inter!=null) tips.Add(new Vector2d(inter.GetX(),inter.GetY()));
             }
             Vector2dDouble v3=new Vector2dDouble(@points[c-1],@points[c-2]);
@@ -158,7 +163,7 @@ namespace ZalmeNia.Core {
         /// <param name="distance">The distance between neighbouring edges.</param>
         public static void eval_a( eval_b0 graph, eval_dg reference, eval_o edges, double distance) {
             double maxd=distance;
-            IEdgeCursor to=edges.vmethod_9();
+            eval_b9 to=edges.vmethod_9();
             while(to.imethod_0()) {
                 eval_dg e=to.imethod_4();
                 eval_a(graph, reference, e, maxd);
@@ -367,7 +372,7 @@ namespace ZalmeNia.Core {
                 ICursor rowIter=rows.GetIterator();
                 while( rowIter.imethod_0()) {
                     double currentW=0.0;
-                    LinkedList rowlist=(LinkedList)rowIter.eval_as();
+                    eval_al rowlist=(eval_al)rowIter.eval_as();
                     ICursor iter2=rowlist.GetIterator();
                     while( iter2.imethod_0()) {
                         eval_a8 size00=(eval_a8)iter2.eval_as();
@@ -417,7 +422,7 @@ namespace ZalmeNia.Core {
             }
         }
         
-        private static double GetRowHeight(LinkedList row) {
+        private static double GetRowHeight(eval_al row) {
             double res=0.0;
             ICursor iter=row.GetIterator();
             while(iter.imethod_0()) {

@@ -1,3 +1,6 @@
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_cx = ZalmeNia.Core.DLinkNode;
 using System;
 using System.Windows;
 
@@ -27,7 +30,7 @@ namespace ZalmeNia.Core
 		{
 		}
 
-		public static int eval_d(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
+		public static int eval_d(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
 		{
 			return eval_bg.eval_a(eval_ax_2.X, eval_ax_2.Y, eval_ax_3.X, eval_ax_3.Y, eval_ax_4.X, eval_ax_4.Y);
 		}
@@ -62,22 +65,22 @@ namespace ZalmeNia.Core
 			return result;
 		}
 
-		public static bool eval_c(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
+		public static bool eval_c(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
 		{
 			return eval_bg.eval_d(eval_ax_2, eval_ax_3, eval_ax_4) > 0;
 		}
 
-		public static bool eval_b(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
+		public static bool eval_b(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
 		{
 			return eval_bg.eval_d(eval_ax_2, eval_ax_3, eval_ax_4) < 0;
 		}
 
-		public static bool eval_a(Vector2d eval_ax_2, Vector2d eval_ax_3, Vector2d eval_ax_4)
+		public static bool eval_a(eval_ax eval_ax_2, eval_ax eval_ax_3, eval_ax eval_ax_4)
 		{
 			return eval_bg.eval_d(eval_ax_2, eval_ax_3, eval_ax_4) == 0;
 		}
 
-		public static LinkedList eval_b(LinkedList eval_al_0)
+		public static eval_al eval_b(eval_al eval_al_0)
 		{
 			return eval_bg.smethod_1(eval_al_0);
 		}
@@ -87,7 +90,7 @@ namespace ZalmeNia.Core
 		/// left unordered. Empty input gives an empty hull, and input of only identical points
 		/// gives a one-point hull.
 		/// </summary>
-		public static LinkedList smethod_1(LinkedList eval_al_0)
+		public static eval_al smethod_1(eval_al eval_al_0)
 		{
 			LinkedList points = new LinkedList(eval_al_0.GetIterator());
 			LinkedList hull = new LinkedList();
@@ -119,7 +122,7 @@ namespace ZalmeNia.Core
 			ICursor iterator = points.GetIterator();
 			while (iterator.imethod_0())
 			{
-				Vector2d point = (Vector2d)iterator.eval_as();
+				eval_ax point = (eval_ax)iterator.eval_as();
 				// Consecutive duplicates are skipped; after sorting, that covers every duplicate.
 				if (!point.Equals(last))
 				{
@@ -133,14 +136,14 @@ namespace ZalmeNia.Core
 					}
 					else
 					{
-						DLinkNode upper;
+						eval_cx upper;
 						// Walks one way round the hull until the edge turns so the new point lies
 						// outside it; the other loop walks the opposite way. The vertices strictly
 						// between the two stops become interior and are removed below.
 						for (upper = current; !eval_bg.eval_b((Vector2d)hull.GetPreviousNode(upper).GetElement(), (Vector2d)upper.GetElement(), point); upper = hull.GetPreviousNode(upper))
 						{
 						}
-						DLinkNode lower;
+						eval_cx lower;
 						for (lower = current; !eval_bg.eval_c((Vector2d)hull.GetNextNode(lower).GetElement(), (Vector2d)lower.GetElement(), point); lower = hull.GetNextNode(lower))
 						{
 						}

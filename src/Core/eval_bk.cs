@@ -1,3 +1,8 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 
 namespace ZalmeNia.Core {
@@ -11,9 +16,9 @@ namespace ZalmeNia.Core {
         /// </summary>
         /// <param name="graph">The graph.</param>
         /// <returns>An array holding the nodes of each component.</returns>
-        public static YValuesLinkedList[] eval_c( al graph) {
+        public static eval_l[] eval_c( al graph) {
             // The node map is backed by an array with one slot per node.
-            INodeMap map=eval_b7.eval_b(new int[graph.vmethod_2()]);
+            eval_a5 map=eval_b7.eval_b(new int[graph.vmethod_2()]);
             return eval_a(graph,map,eval_a(graph,map));
         }
 
@@ -22,8 +27,8 @@ namespace ZalmeNia.Core {
         /// </summary>
         /// <param name="graph">The graph.</param>
         /// <param name="componentMap">Receives the component number of each node.</param>
-        public static int eval_a( al graph, INodeMap componentMap) {
-            INodeCursor q=graph.vmethod_4();
+        public static int eval_a( al graph, eval_a5 componentMap) {
+            eval_q q=graph.vmethod_4();
             while(q.imethod_0()) {
                 // -1 marks a node that no component has claimed yet. MarkComponent relies on this
                 // value.
@@ -52,7 +57,7 @@ namespace ZalmeNia.Core {
         /// <returns>The created edges.</returns>
         public static eval_o eval_b( al graph) {
             eval_o retval=new eval_o();
-            YValuesLinkedList[] components = eval_c(graph);
+            eval_l[] components = eval_c(graph);
             // k components get k - 1 new edges, which chain the last node of each component to the
             // first node of the next. With zero or one component, no edge is made.
             for(int i=0; i<components.Length - 1; i++) {
@@ -69,11 +74,11 @@ namespace ZalmeNia.Core {
         /// <param name="graph">The graph.</param>
         /// <param name="componentMap">The component number of each node.</param>
         /// <param name="componentCount">The number of components.</param>
-        public static YValuesLinkedList[] eval_a( al graph, INodeMap componentMap, int componentCount) {
-            YValuesLinkedList[] @list=new YValuesLinkedList[componentCount];
+        public static eval_l[] eval_a( al graph, eval_a5 componentMap, int componentCount) {
+            eval_l[] @list=new eval_l[componentCount];
             int i;
             for(i=0;i<componentCount;i++) @list[i]=new YValuesLinkedList();
-            INodeCursor q=graph.vmethod_4();
+            eval_q q=graph.vmethod_4();
             while(q.imethod_0()) {
                 eval_c4 node;
                 node=q.imethod_5();
@@ -92,7 +97,7 @@ namespace ZalmeNia.Core {
         /// <param name="stack">Holds the nodes which have to be visited in the future.</param>
         /// <param name="componentMap">Holds the components which have already been visited.</param>
         /// <param name="component">The component number.</param>
-        private static void MarkComponent( eval_c4 root, eval_aw stack, INodeMap componentMap, int component) {
+        private static void MarkComponent( eval_c4 root, eval_aw stack, eval_a5 componentMap, int component) {
             // A node is marked when it is pushed, not when it is popped. So no node enters the
             // stack twice.
             stack.vmethod_2(root);
@@ -129,7 +134,7 @@ namespace ZalmeNia.Core {
         /// <param name="edgeComponents">Receives the biconnected component number of each edge.</param>
         /// <param name="articulationPoints">Receives true for each articulation point.</param>
         /// <returns>the number of biconnected components.</returns>
-        public static int eval_a( al graph, IEdgeMap edgeComponents, INodeMap articulationPoints) {
+        public static int eval_a( al graph, eval_am edgeComponents, eval_a5 articulationPoints) {
             BiconnectedVisitor visitor=new BiconnectedVisitor(edgeComponents,articulationPoints);
             visitor.vmethod_0(graph);
             return visitor.componentCount;
@@ -142,12 +147,12 @@ namespace ZalmeNia.Core {
         /// <param name="edgeComponents">The biconnected component number of each edge.</param>
         /// <param name="componentCount">The number of biconnected components.</param>
         /// <returns>An array holding the edges of each biconnected component.</returns>
-        public static eval_o[] eval_a( al graph, IEdgeMap edgeComponents, int componentCount) {
+        public static eval_o[] eval_a( al graph, eval_am edgeComponents, int componentCount) {
             eval_o[] @list=new eval_o[componentCount];
             int i;
             for(i=0;i<componentCount;i++)
                 @list[i]=new eval_o();
-            IEdgeCursor b=graph.vmethod_5();
+            eval_b9 b=graph.vmethod_5();
             while(b.imethod_0()) {
                 eval_dg edge=b.imethod_4();
                 @list[edgeComponents.eval_t(edge)].Add(edge);
@@ -167,8 +172,8 @@ namespace ZalmeNia.Core {
             eval_o result=new eval_o();
             // map1 receives true for each articulation point. tag2id receives each edge's
             // biconnected component number.
-            INodeMap map1=eval_b7.eval_b(new bool[graph.vmethod_2()]);
-            IEdgeMap tag2id=eval_b7.eval_a(new int[graph.vmethod_3()]);
+            eval_a5 map1=eval_b7.eval_b(new bool[graph.vmethod_2()]);
+            eval_am tag2id=eval_b7.eval_a(new int[graph.vmethod_3()]);
             int count=eval_a(graph,tag2id,map1);
             eval_o[] lists=eval_a(graph,tag2id,count);
             // With one biconnected component or none, nothing is linked and the empty result is
@@ -187,7 +192,7 @@ namespace ZalmeNia.Core {
                         else if(edge.eval_a().eval_j()==1)
                             root=edge.eval_a();
                     } else {
-                        IEdgeCursor edgee=edges.vmethod_9();
+                        eval_b9 edgee=edges.vmethod_9();
                         while(edgee.imethod_0()) {
                             eval_dg edge=edgee.imethod_4();
                             // Looks for articulation points in the component. A second, different
@@ -294,7 +299,7 @@ namespace ZalmeNia.Core {
                 lowPoints[opposite.vmethod_5()]=Math.Min(lowPoints[opposite.vmethod_5()],lowPoints[node.vmethod_5()]);
             }
 
-            internal BiconnectedVisitor(IEdgeMap edgeComponentMap, INodeMap articulationPointMap) {
+            internal BiconnectedVisitor(eval_am edgeComponentMap, eval_a5 articulationPointMap) {
                 articulationPoints = articulationPointMap;
                 edgeComponents = edgeComponentMap;
                 rootVisited = false;
@@ -302,8 +307,8 @@ namespace ZalmeNia.Core {
 
             internal int[] lowPoints, dfsNumbers;
             internal eval_aw edgeStack;
-            internal IEdgeMap edgeComponents;
-            internal INodeMap articulationPoints;
+            internal eval_am edgeComponents;
+            internal eval_a5 articulationPoints;
             internal bool rootVisited;
             internal int componentCount;
         }

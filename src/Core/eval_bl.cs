@@ -1,3 +1,5 @@
+using eval_ae = ZalmeNia.Core.ElapsedTimer;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 
 namespace ZalmeNia.Core
@@ -95,7 +97,7 @@ namespace ZalmeNia.Core
 
 		private double gravity;
 
-		private ElapsedTimer timer;
+		private eval_ae timer;
 
 		private double attraction;
 
@@ -246,7 +248,7 @@ namespace ZalmeNia.Core
 			int remaining = this.nodeCount;
 			eval_ba.eval_b(layoutGraph);
 			this.shuffledNodeInfos = new eval_bl.bk[remaining];
-			INodeCursor nodeIterator = layoutGraph.vmethod_4();
+			eval_q nodeIterator = layoutGraph.vmethod_4();
 			while (nodeIterator.imethod_0())
 			{
 				var node = nodeIterator.imethod_5();

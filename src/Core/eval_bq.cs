@@ -1,12 +1,14 @@
+using eval_ay = ZalmeNia.Core.ILayoutStage;
+using eval_c = ZalmeNia.Core.ILayouter;
 namespace ZalmeNia.Core
 {
-	public abstract class eval_bq : ILayoutStage
+	public abstract class eval_bq : eval_ay
 	{
 		/// <summary>
 		/// Optional next step in a chain; when it is null, the checks pass and the run does
 		/// nothing.
 		/// </summary>
-		private ILayouter chained;
+		private eval_c chained;
 
 		protected eval_bq()
 		{
@@ -17,13 +19,13 @@ namespace ZalmeNia.Core
 		public abstract void eval_z(eval_b0 eval_b0_0);
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual ILayouter eval_a7()
+		public virtual eval_c eval_a7()
 		{
 			return this.chained;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_a8(ILayouter eval_c_1)
+		public virtual void eval_a8(eval_c eval_c_1)
 		{
 			this.chained = eval_c_1;
 		}

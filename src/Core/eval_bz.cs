@@ -1,3 +1,6 @@
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System.Runtime.CompilerServices;
 namespace ZalmeNia.Core
 {
@@ -9,7 +12,7 @@ namespace ZalmeNia.Core
    {
       private al graph;
       protected internal eval_o kw;
-      protected internal YValuesLinkedList kx;
+      protected internal eval_l kx;
       public eval_bz(al graphToEdit)
       {
          graph = graphToEdit;
@@ -18,7 +21,7 @@ namespace ZalmeNia.Core
       }
       public virtual void eval_b()
       {
-         INodeCursor cursor = graph.vmethod_4();
+         eval_q cursor = graph.vmethod_4();
          while (cursor.imethod_0())
          {
             vmethod_0(cursor.imethod_5());
@@ -57,7 +60,7 @@ namespace ZalmeNia.Core
       }
       public virtual void vmethod_0(eval_c4 node)
       {
-         IEdgeCursor edgeCursor = node.vmethod_6();
+         eval_b9 edgeCursor = node.vmethod_6();
          while (edgeCursor.imethod_0())
          {
             // Edges are recorded and removed before the node, so each one can be restored on its
@@ -69,7 +72,7 @@ namespace ZalmeNia.Core
          kx.Push(node);
          graph.vmethod_1(node);
       }
-      public static void eval_b(al targetGraph, IEdgeCursor edgeCursor)
+      public static void eval_b(al targetGraph, eval_b9 edgeCursor)
       {
          edgeCursor.eval_d();
          while (edgeCursor.imethod_0())
@@ -91,7 +94,7 @@ namespace ZalmeNia.Core
             edgeCursor.imethod_1();
          }
       }
-      public static void eval_a(al targetGraph, IEdgeCursor edgeCursor)
+      public static void eval_a(al targetGraph, eval_b9 edgeCursor)
       {
          edgeCursor.eval_d();
          while (edgeCursor.imethod_0())

@@ -1,3 +1,5 @@
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 
 namespace ZalmeNia.Core
@@ -65,32 +67,32 @@ namespace ZalmeNia.Core
 			return eval_dg_0[1];
 		}
 
-		public virtual IEdgeCursor vmethod_6()
+		public virtual eval_b9 vmethod_6()
 		{
 			return new eval_c4.aj(this);
 		}
 
-		public virtual IEdgeCursor eval_c()
+		public virtual eval_b9 eval_c()
 		{
 			return new eval_c4.ah(this, 1);
 		}
 
-		public virtual IEdgeCursor eval_n()
+		public virtual eval_b9 eval_n()
 		{
 			return new eval_c4.ah(this, 0);
 		}
 
-		public virtual INodeCursor eval_d()
+		public virtual eval_q eval_d()
 		{
 			return new eval_c4.ak(this);
 		}
 
-		public virtual INodeCursor eval_m()
+		public virtual eval_q eval_m()
 		{
 			return new eval_c4.ai(this, 1);
 		}
 
-		public virtual INodeCursor vmethod_7()
+		public virtual eval_q vmethod_7()
 		{
 			return new eval_c4.ai(this, 0);
 		}
@@ -354,7 +356,7 @@ namespace ZalmeNia.Core
 		/// <summary>
 		/// Cursor over one list of a node; listIndex 0 walks outgoing links, 1 incoming.
 		/// </summary>
-		internal class ah : IEdgeCursor
+		internal class ah : eval_b9
 		{
 			private eval_c4 node;
 
@@ -421,7 +423,7 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		internal class ai : eval_c4.ah, INodeCursor
+		internal class ai : eval_c4.ah, eval_q
 		{
 			private eval_c4 node;
 
@@ -465,7 +467,7 @@ namespace ZalmeNia.Core
 		/// Cursor over all links of a node: the outgoing list first, then the incoming list;
 		/// backwards it runs incoming tail first, then outgoing.
 		/// </summary>
-		internal class aj : IEdgeCursor
+		internal class aj : eval_b9
 		{
 			private eval_c4 node;
 
@@ -556,7 +558,7 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		internal class ak : eval_c4.aj, INodeCursor
+		internal class ak : eval_c4.aj, eval_q
 		{
 			private eval_c4 node;
 

@@ -1,17 +1,18 @@
+using eval_cf = ZalmeNia.Core.IValueReader;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core {
     public class eval_c9 {
-        public static IComparer<object> eval_b(IValueReader layout) {
+        public static IComparer<object> eval_b(eval_cf layout) {
             return new TailComparer(layout);
         }
 
-        public static IComparer<object> eval_a(IValueReader layout) {
+        public static IComparer<object> eval_a(eval_cf layout) {
             return new HeadComparer(layout);
         }
 
         private class HeadComparer : IComparer<object> {
-            internal IValueReader layout;
+            internal eval_cf layout;
 
             public int Compare(object x, object y) {
                 eval_c4 first = ((eval_dg)x).eval_a();
@@ -28,13 +29,13 @@ namespace ZalmeNia.Core {
                 }
             }
 
-            public HeadComparer(IValueReader layout) {
+            public HeadComparer(eval_cf layout) {
                 this.layout = layout;
             }
         }
 
         private class TailComparer : IComparer<object> {
-            internal IValueReader layout;
+            internal eval_cf layout;
 
             public int Compare(object x, object y) {
                 eval_c4 first = ((eval_dg)x).eval_d();
@@ -49,7 +50,7 @@ namespace ZalmeNia.Core {
                 }
             }
 
-            public TailComparer(IValueReader layout) {
+            public TailComparer(eval_cf layout) {
                 this.layout = layout;
             }
         }

@@ -1,3 +1,8 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_cx = ZalmeNia.Core.DLinkNode;
+using eval_q = ZalmeNia.Core.INodeCursor;
 namespace ZalmeNia.Core
 {
 	using System;
@@ -8,8 +13,8 @@ namespace ZalmeNia.Core
 	/// </summary>
 	internal class eval_cc : eval_by
 	{
-		internal INodeMap eval_a5_0;
-		internal IEdgeMap eval_am_0;
+		internal eval_a5 eval_a5_0;
+		internal eval_am eval_am_0;
 		internal bool bool_1;
 		internal double double_4;
 
@@ -21,7 +26,7 @@ namespace ZalmeNia.Core
 			this.double_4 = 90.0;
 		}
 
-		internal virtual void vmethod_8(IEdgeMap edgeAngles, INodeMap nodeData)
+		internal virtual void vmethod_8(eval_am edgeAngles, eval_a5 nodeData)
 		{
 			this.eval_a5_0 = nodeData;
 			this.eval_am_0 = edgeAngles;
@@ -46,7 +51,7 @@ namespace ZalmeNia.Core
 				{
 					this.vmethod_1(node);
 					double angle = (360.0 - span) / 2.0;
-					DLinkNode lastCell = null;
+					eval_cx lastCell = null;
 					bg lastInfo = null;
 					for (DLinkNode cell = edges.GetFirstNode(); cell != null; cell = cell.GetNext())
 					{
@@ -133,7 +138,7 @@ namespace ZalmeNia.Core
 					{
 						double maxDeviation = 0.0;
 						double position = (360.0 - span) / 2.0;
-						IEdgeCursor edgeCursor = node.eval_n();
+						eval_b9 edgeCursor = node.eval_n();
 						while (edgeCursor.imethod_0())
 						{
 							eval_dg edge = edgeCursor.imethod_4();
@@ -153,7 +158,7 @@ namespace ZalmeNia.Core
 							return;
 						}
 					}
-					INodeCursor childCursor = node.vmethod_7();
+					eval_q childCursor = node.vmethod_7();
 					while (childCursor.imethod_0())
 					{
 						eval_c4 child = childCursor.imethod_5();

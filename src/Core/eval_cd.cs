@@ -1,3 +1,4 @@
+using eval_q = ZalmeNia.Core.INodeCursor;
 namespace ZalmeNia.Core
 {
    public class eval_cd
@@ -18,7 +19,7 @@ namespace ZalmeNia.Core
          eval_dg edge;
          eval_c4 center, node;
          eval_dg branchEdge;
-         INodeCursor cursor;
+         eval_q cursor;
          eval_o result;
          eval_b1 search = new eval_cd.DepthSearch(depths);
          search.eval_b(false);

@@ -1,10 +1,14 @@
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_an = ZalmeNia.Core.IAnimation;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_c7 = ZalmeNia.Core.ICursor;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core
 {
 	public sealed class eval_cg
 	{
-		internal LinkedList eval_al_0;
+		internal eval_al eval_al_0;
 
 		public eval_cg()
 		{
@@ -28,12 +32,12 @@ namespace ZalmeNia.Core
 			}
 		}
 
-		public ICursor eval_a()
+		public eval_c7 eval_a()
 		{
 			return this.eval_al_0.GetIterator();
 		}
 
-		public IAnimation eval_b()
+		public eval_an eval_b()
 		{
 			// The returned iterator shares the list's cursor source, so it reads the live points
 			// rather than a copy.
@@ -47,7 +51,7 @@ namespace ZalmeNia.Core
 		public eval_cg eval_d()
 		{
 			List<object> list = new List<object>(10);
-			ICursor iterator = this.eval_a();
+			eval_c7 iterator = this.eval_a();
 			while (iterator.imethod_0())
 			{
 				list.Insert(0, iterator.eval_as());
@@ -61,11 +65,11 @@ namespace ZalmeNia.Core
 			return this.eval_al_0.Count;
 		}
 
-		internal class ao : IAnimation
+		internal class ao : eval_an
 		{
 			private eval_cg owner;
 
-			internal ICursor eval_c7_0;
+			internal eval_c7 eval_c7_0;
 
 			private void SetOwner(eval_cg eval_cg_0)
 			{
@@ -116,12 +120,12 @@ namespace ZalmeNia.Core
 			/// <summary>
 			/// The cast fails if the sequence holds anything other than eval_ax points.
 			/// </summary>
-			public Vector2d imethod_4()
+			public eval_ax imethod_4()
 			{
-				return (Vector2d)this.eval_c7_0.eval_as();
+				return (eval_ax)this.eval_c7_0.eval_as();
 			}
 
-			internal ao(eval_cg eval_cg_0, ICursor eval_c7_1)
+			internal ao(eval_cg eval_cg_0, eval_c7 eval_c7_1)
 			{
 				this.SetOwner(eval_cg_0);
 				this.eval_c7_0 = eval_c7_1;

@@ -1,3 +1,4 @@
+using eval_ax = ZalmeNia.Core.Vector2d;
 using System.Collections.Generic;
 using System.Windows;
 using ZalmeNia.Network;
@@ -52,7 +53,7 @@ namespace ZalmeNia.Core {
                 eval_c4 vertex = this.idictionary_0[element];
                 // Adds the offset to the bounds the graph returns for the vertex before the point
                 // is read from it.
-                Vector2d bounds = this.eval_d(vertex);
+                eval_ax bounds = this.eval_d(vertex);
                 bounds.X += offsetX;
                 bounds.Y += offsetY;
                 result[element] = new System.Windows.Point(bounds.GetX(), bounds.GetY());

@@ -1,3 +1,8 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_cf = ZalmeNia.Core.IValueReader;
+using eval_cr = ZalmeNia.Core.IElementUI;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 using System.Windows;
 
@@ -9,7 +14,7 @@ namespace ZalmeNia.Core
 	/// <remarks>
 	/// 用于支持向上，向下，向左和向右布局不同方向。
 	/// </remarks>
-    public abstract class eval_cw : IElementUI
+    public abstract class eval_cw : eval_cr
     {
         /// <summary>
 		/// 水平之间的间距
@@ -34,7 +39,7 @@ namespace ZalmeNia.Core
 		/// <summary>
 		/// Shape store that subclasses set through eval_bx.
 		/// </summary>
-		protected internal INodeMap eval_e;
+		protected internal eval_a5 eval_e;
 		/// <summary>
 		/// 布局的数据模型
 		/// </summary>
@@ -71,7 +76,7 @@ namespace ZalmeNia.Core
 		}
 		
 		[System.Runtime.CompilerServices.SpecialName]
-		public virtual void eval_bx(INodeMap value)
+		public virtual void eval_bx(eval_a5 value)
 		{
 			this.eval_e = value;
 		}
@@ -81,7 +86,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		/// <param name="layers">指定的带有图层信息的节点队列。</param>
 		/// <param name="context">指定的带有图层信息的节点队列之间的关系。</param>
-		protected internal abstract void eval_b0(YValuesLinkedList[] layers, IValueReader context); 
+		protected internal abstract void eval_b0(eval_l[] layers, eval_cf context); 
 		
 		/// <summary>
 		/// 使用默认间距构造布局器。
@@ -117,10 +122,10 @@ namespace ZalmeNia.Core
 		/// </summary>
 		/// <param name="model">数据模型。</param>
 		/// <param name="layers">节点队列。</param>
-		public virtual void eval_a(eval_b0 model, YValuesLinkedList[] layers)
+		public virtual void eval_a(eval_b0 model, eval_l[] layers)
 		{
 			// Each layer is turned into an iterator and laid out by the overload below.
-			INodeCursor[] iterators = new INodeCursor[layers.Length];
+			eval_q[] iterators = new eval_q[layers.Length];
 			for (int i = 0; i < layers.Length; i++)
 			{
 				iterators[i] = layers[i].GetValuesIterator();
@@ -133,7 +138,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		/// <param name="model">数据模型。</param>
 		/// <param name="layers">节点队列。</param>
-		public virtual void eval_a(eval_b0 model, INodeCursor[] layers)
+		public virtual void eval_a(eval_b0 model, eval_q[] layers)
 		{
 			// Layers advance along x: each layer's width is the largest eval_bq in it. For
 			// example, widths 30 and 50 with a gap of 60 start layer 2 at x 90.
@@ -141,7 +146,7 @@ namespace ZalmeNia.Core
 			double x = 0;
 			for (int i = 0; i < layers.Length; i++)
 			{
-				INodeCursor Nodes = layers[i];
+				eval_q Nodes = layers[i];
 				double w = 0;
 				// Resets the iterator, since it is walked twice and then reset again for later
 				// use.
@@ -176,8 +181,8 @@ namespace ZalmeNia.Core
 		/// <param name="context">上下文对象。</param>
 		public virtual void eval_bz(
 			eval_b0 model,
-			YValuesLinkedList[] layers,
-			IValueReader context)
+			eval_l[] layers,
+			eval_cf context)
 		{
 			// The model is stored before eval_b0 runs so that subclasses can read it there.
 			this.eval_b0_0 = model;

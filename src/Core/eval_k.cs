@@ -1,3 +1,4 @@
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 
 namespace ZalmeNia.Core
@@ -42,7 +43,7 @@ namespace ZalmeNia.Core
 		private int GetDepth(eval_c4 node) 
 		{
 			int depth = 0;
-			INodeCursor children = node.vmethod_7();
+			eval_q children = node.vmethod_7();
 			while (children.imethod_0()) 
 			{
 				depth = System.Math.Max(depth, this.GetDepth(children.imethod_5()));
@@ -64,7 +65,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		private void FindRoot() 
 		{
-			INodeCursor nodes = this.eval_a.vmethod_4();
+			eval_q nodes = this.eval_a.vmethod_4();
 			while (nodes.imethod_0()) 
 			{
 				if (nodes.imethod_5().eval_a() == 0) 

@@ -1,3 +1,9 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_ax = ZalmeNia.Core.Vector2d;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_c7 = ZalmeNia.Core.ICursor;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System.Collections.Generic;
 
 namespace ZalmeNia.Core {
@@ -38,19 +44,19 @@ namespace ZalmeNia.Core {
                 // The component numbers come from the node map. Each edge is filed under the
                 // component of its source node, which is the same as its target's because
                 // components treat edges as undirected.
-                INodeMap componentMap=graph.eval_n();
+                eval_a5 componentMap=graph.eval_n();
                 int componentCount=eval_bk.eval_a(graph,componentMap);
-                YValuesLinkedList[] componentNodes=new YValuesLinkedList[componentCount];
+                eval_l[] componentNodes=new eval_l[componentCount];
                 eval_o[] componentEdges=new eval_o[componentCount];
                 int index;
                 for(index=0;index<componentCount;index++) {
                     componentNodes[index]=new YValuesLinkedList();
                     componentEdges[index]=new eval_o();
                 }
-                INodeCursor nodes;
+                eval_q nodes;
                 // Edges are taken out before nodes, so no edge is left in the graph with an
                 // endpoint that has been removed.
-                IEdgeCursor edges=graph.vmethod_5();
+                eval_b9 edges=graph.vmethod_5();
                 while(edges.imethod_0()) {
                     eval_dg edge=edges.imethod_4();
                     componentEdges[componentMap.eval_t(edge.eval_d())].Add(edge);
@@ -128,9 +134,9 @@ namespace ZalmeNia.Core {
             if( graph.eval_k()) {
                 return;
             }
-            INodeMap componentMap=graph.eval_n();
+            eval_a5 componentMap=graph.eval_n();
             int componentCount=eval_bk.eval_a(graph,componentMap);
-            YValuesLinkedList[] componentNodes=new YValuesLinkedList[componentCount];
+            eval_l[] componentNodes=new eval_l[componentCount];
             eval_o[] componentEdges=new eval_o[componentCount];
             // bounds keeps each component's own extent after its layout. boxes gets the padded
             // size that the packer places.
@@ -141,8 +147,8 @@ namespace ZalmeNia.Core {
                 componentNodes[index]=new YValuesLinkedList();
                 componentEdges[index]=new eval_o();
             }
-            INodeCursor nodes;
-            IEdgeCursor edges=graph.vmethod_5();
+            eval_q nodes;
+            eval_b9 edges=graph.vmethod_5();
             while(edges.imethod_0()) {
                 eval_dg edge=edges.imethod_4();
                 componentEdges[componentMap.eval_t(edge.eval_d())].Add(edge);
@@ -250,7 +256,7 @@ namespace ZalmeNia.Core {
         /// <param name="edges">The edges of the component.</param>
         /// <param name="position">The new top left corner of the component.</param>
         /// <param name="bounds">The current bounds of the component.</param>
-        protected internal virtual void eval_a( eval_b0 graph, YValuesLinkedList nodes, eval_o edges, Vector2d position, eval_bd bounds) {
+        protected internal virtual void eval_a( eval_b0 graph, eval_l nodes, eval_o edges, eval_ax position, eval_bd bounds) {
             // Shift = target corner minus current corner. For example, bounds at (10, 20) and
             // position (100, 50) move everything by (90, 30).
             double offsetX=-bounds.vmethod_0()+position.GetX();
@@ -258,19 +264,19 @@ namespace ZalmeNia.Core {
             INodeCursor q=nodes.GetValuesIterator();
             while(q.imethod_0()) {
                 eval_c4 node=q.imethod_5();
-                Vector2d c=graph.eval_c(node);
+                eval_ax c=graph.eval_c(node);
                 graph.eval_b(node, new Vector2d(c.GetX()+offsetX, c.GetY()+offsetY));
                 q.imethod_1();
             }
-            IEdgeCursor b=edges.vmethod_9();
+            eval_b9 b=edges.vmethod_9();
             while(b.imethod_0()) {
                 eval_dg edge=b.imethod_4();
                 // A new point list is built per edge, and its shifted bends replace the old path
                 // as a whole.
                 List<object> buf=new List<object>(10);
-                ICursor epoints=graph.eval_g(edge).eval_a();
+                eval_c7 epoints=graph.eval_g(edge).eval_a();
                 while(epoints.imethod_0()) {
-                    Vector2d curPos=(Vector2d)epoints.eval_as();
+                    eval_ax curPos=(eval_ax)epoints.eval_as();
                     buf.Add(new Vector2d(curPos.GetX()+offsetX, curPos.GetY()+offsetY));
                     epoints.imethod_1();
                 }

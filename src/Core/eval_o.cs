@@ -1,12 +1,14 @@
+using eval_al = ZalmeNia.Core.LinkedList;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
 namespace ZalmeNia.Core
 {
-	public class eval_o : LinkedList
+	public class eval_o : eval_al
 	{
 		public eval_o()
 		{
 		}
 
-		public eval_o(IEdgeCursor eval_b9_0) : base(eval_b9_0)
+		public eval_o(eval_b9 eval_b9_0) : base(eval_b9_0)
 		{
 		}
 
@@ -14,7 +16,7 @@ namespace ZalmeNia.Core
 		/// The iterator hands out elements typed as edges; it fails if the list holds anything
 		/// else.
 		/// </summary>
-		public virtual IEdgeCursor vmethod_9()
+		public virtual eval_b9 vmethod_9()
 		{
 			return new eval_o.eval_a(this);
 		}

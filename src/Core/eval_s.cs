@@ -1,3 +1,6 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_q = ZalmeNia.Core.INodeCursor;
 namespace ZalmeNia.Core
 {
    public class eval_s
@@ -17,7 +20,7 @@ namespace ZalmeNia.Core
       /// </summary>
       public static eval_c4 eval_c(al graph)
       {
-         INodeCursor cursor = (INodeCursor)graph.vmethod_4();
+         eval_q cursor = (eval_q)graph.vmethod_4();
          eval_c4 candidate = null;
          int count = 0;
          cursor.eval_d();
@@ -58,16 +61,16 @@ namespace ZalmeNia.Core
       public static eval_c4 eval_a(al graph)
       {
          int[] ranks = new int[graph.eval_i()];
-         INodeMap rankMap = eval_b7.eval_b(ranks);
+         eval_a5 rankMap = eval_b7.eval_b(ranks);
          return eval_s.eval_a(graph, rankMap);
       }
-      public static eval_c4 eval_a(al graph, INodeMap valueMap)
+      public static eval_c4 eval_a(al graph, eval_a5 valueMap)
       {
          eval_c4 root = graph.eval_j();
          eval_c4[] best = new eval_c4[1];
          int[] subtreeSizes = new int[graph.eval_i()];
          int index;
-         IEdgeCursor edgeCursor;
+         eval_b9 edgeCursor;
          // Tree edges that point toward the root are reversed so children can be reached through
          // eval_h, and they are reversed back before returning.
          eval_o reversedEdges = eval_s.eval_a(graph, root);
@@ -85,7 +88,7 @@ namespace ZalmeNia.Core
          }
          return best[0];
       }
-      private static int smethod_0(eval_c4 node, INodeMap valueMap, eval_c4[] best, int[] subtreeSizes, int maxValue)
+      private static int smethod_0(eval_c4 node, eval_a5 valueMap, eval_c4[] best, int[] subtreeSizes, int maxValue)
       {
          int descendants = 0;
          eval_dg edge, otherEdge;
@@ -132,7 +135,7 @@ namespace ZalmeNia.Core
          eval_b1 search = new eval_s.TreeEdgeCollector(result);
          search.eval_b(false);
          search.vmethod_1(graph, root);
-         IEdgeCursor edgeCursor = result.vmethod_9();
+         eval_b9 edgeCursor = result.vmethod_9();
          while (edgeCursor.imethod_0())
          {
             graph.eval_k(edgeCursor.imethod_4());

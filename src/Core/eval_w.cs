@@ -1,3 +1,8 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_b9 = ZalmeNia.Core.IEdgeCursor;
+using eval_cf = ZalmeNia.Core.IValueReader;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
+using eval_q = ZalmeNia.Core.INodeCursor;
 using System;
 using System.Collections.Generic;
 namespace ZalmeNia.Core
@@ -146,9 +151,9 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual void vmethod_4()
 		{
-			INodeMap leftDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
-			INodeMap rightDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
-			INodeCursor nodes = this.graph.vmethod_4();
+			eval_a5 leftDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
+			eval_a5 rightDepths = eval_b7.eval_a(new double[this.graph.vmethod_2()]);
+			eval_q nodes = this.graph.vmethod_4();
 			while (nodes.imethod_0())
 			{
 				eval_c4 node = nodes.imethod_5();
@@ -163,8 +168,8 @@ namespace ZalmeNia.Core
 				}
 				nodes.imethod_1();
 			}
-			((al)this.graph).eval_a(eval_dk.eval_a, (IValueReader)leftDepths);
-			((al)this.graph).eval_a(eval_dk.eval_b, (IValueReader)rightDepths);
+			((al)this.graph).eval_a(eval_dk.eval_a, (eval_cf)leftDepths);
+			((al)this.graph).eval_a(eval_dk.eval_b, (eval_cf)rightDepths);
 		}
 		/// <summary>
 		/// Removes the data providers registered by vmethod_4. Call this after layout so stale
@@ -182,7 +187,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		public virtual void vmethod_6()
 		{
-			INodeCursor nodes = this.graph.vmethod_4();
+			eval_q nodes = this.graph.vmethod_4();
 			while (nodes.imethod_0())
 			{
 				eval_c4 node = nodes.imethod_5();
@@ -204,7 +209,7 @@ namespace ZalmeNia.Core
 					// vmethod_4 also resets every slot counter and depth. Because of that, running
 					// this method again does not keep piling offsets onto the previous results.
 					info.vmethod_4(this.spacingPolicy.vmethod_9(width, bottomCount, bottomSpacing), this.spacingPolicy.vmethod_9(width, topCount, topSpacing), this.spacingPolicy.vmethod_9(height, rightCount, rightSpacing), this.spacingPolicy.vmethod_9(height, leftCount, leftSpacing));
-					IEdgeCursor edges = info.eval_o_0.vmethod_9();
+					eval_b9 edges = info.eval_o_0.vmethod_9();
 					while (edges.imethod_0())
 					{
 						eval_dg edge = edges.imethod_4();
@@ -411,11 +416,11 @@ namespace ZalmeNia.Core
 		/// example, loopDistance 20 with depth 3 reserves 40. A depth of 1, meaning no loops,
 		/// reserves nothing.
 		/// </summary>
-		internal virtual void vmethod_7(YValuesLinkedList[] groups, eval_ci[] groupInfos)
+		internal virtual void vmethod_7(eval_l[] groups, eval_ci[] groupInfos)
 		{
 			for (int i = 0; i < groups.Length; i++)
 			{
-				YValuesLinkedList group = groups[i];
+				eval_l group = groups[i];
 				eval_ci groupInfo = groupInfos[i];
 				INodeCursor nodes = group.GetValuesIterator();
 				while (nodes.imethod_0())
@@ -440,7 +445,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		internal virtual ap vmethod_8(eval_dg edge)
 		{
-			IValueReader sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
+			eval_cf sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
 			ap result = null;
 			if (sourceSides != null)
 			{
@@ -448,7 +453,7 @@ namespace ZalmeNia.Core
 			}
 			if (result == null || result.eval_e())
 			{
-				IValueReader targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
+				eval_cf targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
 				if (targetSides == null)
 				{
 					return ap.eval_a(1);
@@ -483,7 +488,7 @@ namespace ZalmeNia.Core
 		/// </summary>
 		internal virtual ap vmethod_9(eval_dg edge)
 		{
-			IValueReader targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
+			eval_cf targetSides = ((al)this.graph).eval_b(eval_bg.object_3);
 			ap result = null;
 			if (targetSides != null)
 			{
@@ -491,7 +496,7 @@ namespace ZalmeNia.Core
 			}
 			if (result == null || result.eval_e())
 			{
-				IValueReader sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
+				eval_cf sourceSides = ((al)this.graph).eval_b(eval_bg.object_2);
 				if (sourceSides == null)
 				{
 					return ap.eval_a(8);

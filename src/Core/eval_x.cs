@@ -1,22 +1,25 @@
+using eval_a5 = ZalmeNia.Core.INodeMap;
+using eval_am = ZalmeNia.Core.IEdgeMap;
+using eval_l = ZalmeNia.Core.YValuesLinkedList;
 using System.Collections.Generic;
 using System.Windows;
 
 namespace ZalmeNia.Core {
     internal class eval_x {
-        internal YValuesLinkedList lo;
+        internal eval_l lo;
         internal eval_b0 eval_b0_0;
-        internal INodeMap eval_a5_0;
-        internal INodeMap eval_d;
-        internal IEdgeMap eval_am_0;
-        internal INodeMap eval_a5_1;
-        internal INodeMap eval_a5_2;
+        internal eval_a5 eval_a5_0;
+        internal eval_a5 eval_d;
+        internal eval_am eval_am_0;
+        internal eval_a5 eval_a5_1;
+        internal eval_a5 eval_a5_2;
         internal Dictionary<object, object> dictionary_0;
         /// <summary>
         /// Holds the value passed to vmethod_0; it starts at 20 when vmethod_0 is never called.
         /// </summary>
         internal double double_0 = 20;
 
-        internal eval_x(eval_b0 graph, INodeMap layerMap, INodeMap nodeMap, IEdgeMap edgeMap) {
+        internal eval_x(eval_b0 graph, eval_a5 layerMap, eval_a5 nodeMap, eval_am edgeMap) {
             this.eval_b0_0 = graph;
             this.eval_a5_0 = layerMap;
             this.eval_d = nodeMap;
@@ -27,11 +30,11 @@ namespace ZalmeNia.Core {
             double_0 = value;
         }
 
-        internal virtual YValuesLinkedList[] vmethod_1(YValuesLinkedList[] layers) {
+        internal virtual eval_l[] vmethod_1(eval_l[] layers) {
             return layers;
         }
 
-        internal virtual YValuesLinkedList[] vmethod_2(YValuesLinkedList[] layers) {
+        internal virtual eval_l[] vmethod_2(eval_l[] layers) {
             return layers;
         }
 
