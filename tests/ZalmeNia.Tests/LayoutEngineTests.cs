@@ -7,7 +7,7 @@ namespace ZalmeNia.Tests
     public class LayoutEngineTests
     {
         // Builds a graph the way the auto layouter's model does: sized nodes, then links.
-        private static eval_c4[] Build(eval_cm graph, int count, params int[] links)
+        internal static eval_c4[] Build(eval_cm graph, int count, params int[] links)
         {
             eval_c4[] nodes = new eval_c4[count];
             for (int i = 0; i < count; i++)
@@ -22,7 +22,7 @@ namespace ZalmeNia.Tests
             return nodes;
         }
 
-        private static void AssertApart(eval_cm graph, eval_c4[] nodes)
+        internal static void AssertApart(eval_cm graph, eval_c4[] nodes)
         {
             for (int i = 0; i < nodes.Length; i++)
                 for (int j = i + 1; j < nodes.Length; j++)

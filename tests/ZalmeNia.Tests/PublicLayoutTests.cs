@@ -1,37 +1,12 @@
 using System;
 using ZalmeNia.Core;
 using Xunit;
+using static ZalmeNia.Tests.LayoutEngineTests;
 
 namespace ZalmeNia.Tests
 {
     public class PublicLayoutTests
     {
-        // Sized nodes, then links, as the auto layouter's model is built.
-        private static eval_c4[] Build(eval_cm graph, int count, params int[] links)
-        {
-            eval_c4[] nodes = new eval_c4[count];
-            for (int i = 0; i < count; i++)
-            {
-                nodes[i] = graph.eval_bk();
-                graph.eval_bs(nodes[i], 30, 20);
-            }
-            for (int i = 0; i < links.Length; i += 2)
-            {
-                graph.eval_bi(nodes[links[i]], nodes[links[i + 1]]);
-            }
-            return nodes;
-        }
-
-        private static void AssertApart(eval_cm graph, eval_c4[] nodes)
-        {
-            for (int i = 0; i < nodes.Length; i++)
-                for (int j = i + 1; j < nodes.Length; j++)
-                {
-                    Vector2d a = graph.eval_d(nodes[i]), b = graph.eval_d(nodes[j]);
-                    Assert.True(Math.Abs(a.X - b.X) >= 30 || Math.Abs(a.Y - b.Y) >= 20, "nodes " + i + " and " + j + " overlap");
-                }
-        }
-
         [Fact]
         public void DfsOrderingListsNodesInCompletionOrder()
         {
