@@ -109,6 +109,8 @@ namespace ZalmeNia.Controls
 
         internal void RegisterTreeItem(TreeItem<TData> treeItem)
         {
+            // A data added before its parent has a root item; its item under the parent replaces it.
+            RemoveTreeItem(treeItem.Data);
             treeItems[treeItem.Data] = treeItem;
         }
 

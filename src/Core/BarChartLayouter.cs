@@ -227,7 +227,8 @@ namespace ZalmeNia.Core
         {
             Rectangle rect = new System.Windows.Shapes.Rectangle();
             rect.Fill = eval_a4.eval_c(color.GetValueOrDefault(Colors.Black));
-            Rect rectbounds = new Rect(x, y, width, height);
+            // From two corners, so a negative height (a negative value) gives a bar hanging down.
+            Rect rectbounds = new Rect(new Point(x, y), new Point(x + width, y + height));
             Utils.SetValueToControlRect(rect, rectbounds);
             this.calculatePanel.Children.Add(rect);
             // Every bar widens the tracked layout bounds.

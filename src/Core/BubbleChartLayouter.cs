@@ -40,8 +40,9 @@ namespace ZalmeNia.Core
                 double perY = ys[i];
                 double perX = xs[i];
 
-                // Points with a zero y proportion are skipped, whatever their x proportion.
-                if (perY == 0.0)
+                // Points with a zero y proportion are skipped, whatever their x proportion, and so
+                // are those with a NaN (missing) value.
+                if (perY == 0.0 || double.IsNaN(perY) || double.IsNaN(perX))
                     continue;
 
                 // x scales with the background width; y measures upward from the skyline.
