@@ -609,7 +609,7 @@ namespace ZalmeNia
                     // get an identity in the output.
                     if (layerBox.DefaultLayer != layer)
                     {
-                        writer.WriteAttributeString("ID", layer.ID.ToString());
+                        serializer.WriteID(writer, layer.ID);
                     }
                     if (layer.Name != null)
                     {
@@ -656,7 +656,7 @@ namespace ZalmeNia
                 {
                     if (reader.NodeType == XmlNodeType.Element && reader.Name == "Layer")
                     {
-                        string id = reader.GetAttribute("ID");
+                        object id = serializer.ReadID(reader);
                         ILayer layer = id == null ? layerBox.DefaultLayer : layerBox.GetDataByID(id);
                         if (layer == null)
                         {

@@ -127,7 +127,9 @@ namespace ZalmeNia
                     || propertyType == "client" && ("C:" + propertyName == propertyChangeEvent.PropertyName))
             {
                 IList<TData> list;
-                if (propertyChangeEvent.OldValue == null)
+                // An unset style was indexed under its default, which the event gives as null.
+                object oldValue = propertyChangeEvent.OldValue ?? (propertyType == "style" ? Styles.GetStyle(propertyName) : null);
+                if (oldValue == null)
                 {
                     list = nullValueDatas;
                 }
@@ -136,7 +138,7 @@ namespace ZalmeNia
                     // The old value is taken from the event, not read from the item, because the
                     // item already holds the new value. Reading the item would search the wrong
                     // bucket.
-                    map.TryGetValue(propertyChangeEvent.OldValue, out list);
+                    map.TryGetValue(oldValue, out list);
                 }
                 if (list != null)
                 {

@@ -242,7 +242,16 @@ namespace ZalmeNia {
             }
             // Links and other elements are turned into the nodes to move before the offsets are
             // applied. Only Node instances in the result move; anything else is skipped below.
-            elements = NodeHelper.GetTopNodes(elements, null);
+            List<IElement> nodes = new List<IElement>();
+            foreach (IElement element in elements) {
+                Link link = element as Link;
+                foreach (IElement end in link == null ? new IElement[] { element } : new IElement[] { link.FromNode, link.ToNode }) {
+                    if (end != null && !nodes.Contains(end)) {
+                        nodes.Add(end);
+                    }
+                }
+            }
+            elements = NodeHelper.GetTopNodes<IElement>(nodes, null);
             Node node;
             IDictionary newLocations = null;
             // When animating, the nodes are not moved here. Their target positions are collected

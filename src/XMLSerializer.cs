@@ -113,11 +113,7 @@ namespace ZalmeNia
         {
             writer.WriteStartElement("Data");
             writer.WriteAttributeString("T", data.GetType().FullName);
-            writer.WriteAttributeString("ID", ToText(data.ID));
-            if (!(data.ID is string))
-            {
-                writer.WriteAttributeString("IT", data.ID.GetType().FullName);
-            }
+            WriteID(writer, data.ID);
             data.SerializeXML(this, writer, (TData)GetNewInstance(data.GetType()));
             writer.WriteEndElement();
         }
@@ -126,11 +122,26 @@ namespace ZalmeNia
         public void DeserializeData(XmlReader reader)
         {
             Type type = GetType(reader.GetAttribute("T"));
-            string typeName = reader.GetAttribute("IT");
-            object id = FromText(reader.GetAttribute("ID"), typeName == null ? typeof(string) : GetType(typeName));
-            TData data = (TData)Activator.CreateInstance(type, new object[] { id });
+            TData data = (TData)Activator.CreateInstance(type, new object[] { ReadID(reader) });
             data.DeserializeXML(this, reader);
             dataBox.Add(data);
+        }
+
+        /// <summary>Writes the ID attribute, and its type (IT) when it is not a string.</summary>
+        internal void WriteID(XmlWriter writer, object id)
+        {
+            writer.WriteAttributeString("ID", ToText(id));
+            if (!(id is string))
+            {
+                writer.WriteAttributeString("IT", id.GetType().FullName);
+            }
+        }
+
+        /// <summary>Reads back what WriteID wrote on the element the reader is on, or null.</summary>
+        internal object ReadID(XmlReader reader)
+        {
+            string typeName = reader.GetAttribute("IT");
+            return FromText(reader.GetAttribute("ID"), typeName == null ? typeof(string) : GetType(typeName));
         }
 
         public void SerializeProperty(XmlWriter writer, IData data, string property, IData newInstance)

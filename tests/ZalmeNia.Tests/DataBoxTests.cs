@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows;
 using Xunit;
 using ZalmeNia;
 
@@ -158,27 +159,33 @@ namespace ZalmeNia.Tests
         }
 
         // Job: a box saved to XML and read into a new box gives back its datas, their IDs and
-        // types, properties (null ones too; defaults are not written), client properties,
-        // styles, references (parent, link ends) and the layers.
+        // types, properties (null ones too; defaults are not written), location, size, group
+        // state, client properties, styles, references (parent, link ends, host) and the layers.
         [Fact]
         public void XmlRoundTripOfABox()
         {
             ElementBox box = new ElementBox();
-            Layer layer = new Layer("top");
+            Layer layer = new Layer();
             layer.IsVisible = false;
             box.LayerBox.Add(layer);
             box.SetStyle("box.style", 2.5);
             Group group = Sized(new Group(7));
             group.Name = "group";
+            group.IsExpanded = true;
             Node node = Sized(new Node("n"));
+            node.SetLocation(10, 20);
             node.Icon = null;
-            node.LayerID = "top";
+            node.LayerID = layer.ID;
             node.SetClient("weight", 3);
             node.SetStyle("label.text", "hello");
             node.Parent = group;
+            Follower follower = new Follower("f");
+            follower.Host = node;
             box.Add(node);
             box.Add(group);
-            box.Add(new Link("l", node, group));
+            box.Add(follower);
+            box.Add(new Link("l", node, follower));
+            Point groupLocation = group.Location;
 
             string xml = new XMLSerializer<IElement>(box).Serialize();
             ElementBox copy = new ElementBox();
@@ -186,19 +193,23 @@ namespace ZalmeNia.Tests
 
             Group group2 = Assert.IsType<Group>(copy.GetDataByID(7));
             Node node2 = Assert.IsType<Node>(copy.GetDataByID("n"));
+            Follower follower2 = Assert.IsType<Follower>(copy.GetDataByID("f"));
             Assert.Equal("group", group2.Name);
+            Assert.True(group2.IsExpanded);
+            Assert.Equal(groupLocation, group2.Location);
+            Assert.Equal(new Rect(10, 20, 20, 10), node2.Rect);
             Assert.Null(node2.Icon);
-            Assert.DoesNotContain("\"IsExpanded\"", xml);
+            Assert.DoesNotContain("\"ToolTip\"", xml);
             Assert.Same(group2, node2.Parent);
+            Assert.Same(node2, follower2.Host);
             Link link2 = Assert.IsType<Link>(copy.GetDataByID("l"));
-            Assert.Same(node2, link2.FromNode);
-            Assert.Same(group2, link2.ToNode);
+            Assert.Same(node2, link2.FromAgent);
+            Assert.Same(follower2, link2.ToNode);
             Assert.Equal(3, node2.GetClient("weight"));
             Assert.Equal("hello", node2.GetStyle("label.text"));
-            Assert.Equal("top", node2.LayerID);
             Assert.Equal(2.5, copy.GetStyle("box.style"));
             Assert.False(copy.LayerBox.GetLayerByElement(node2).IsVisible);
-            Assert.Equal(3, copy.Count);
+            Assert.Equal(4, copy.Count);
         }
 
         // Job: a QuickFinder finds datas by a property value and keeps up with renames, removes
@@ -218,6 +229,11 @@ namespace ZalmeNia.Tests
             b.Name = "x";
             Assert.Equal(new IElement[] { a, b }, finder.Find("x"));
             Assert.Empty(finder.Find(null));
+            // A style finder moves a data off the default it was found under.
+            QuickFinder<IElement> widths = new QuickFinder<IElement>(box, "link.width", "style");
+            b.SetStyle("link.width", 3.0);
+            Assert.Equal(new IElement[] { a }, widths.Find(2.0));
+            Assert.Same(b, widths.FindFirst(3.0));
             box.Remove(a);
             Assert.Equal(new IElement[] { b }, finder.Find("x"));
             box.Clear();

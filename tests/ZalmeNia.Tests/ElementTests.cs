@@ -191,40 +191,15 @@ namespace ZalmeNia.Tests
             }
         }
 
-        // Job: elements saved to XML and read back keep their type, group state, location, size,
-        // link ends and host.
+        // Rule: moving a link moves its two end nodes, each once.
         [Fact]
-        public void XmlRoundTripOfElements()
+        public void MovingALinkMovesItsEnds()
         {
-            ElementBox box = new ElementBox();
-            Group group = new Group("g");
-            group.SetSize(60, 50);
-            group.IsExpanded = true;
             Node a = new Node("a");
-            a.SetLocation(10, 20);
-            a.SetSize(40, 30);
-            a.Parent = group;
-            Follower follower = new Follower("f");
-            follower.Host = a;
-            Link link = new Link("l", a, follower);
-            box.Add(group);
-            box.Add(follower);
-            box.Add(link);
-            Point groupLocation = group.Location;
-
-            ElementBox copy = new ElementBox();
-            new XMLSerializer<IElement>(copy).Deserialize(new XMLSerializer<IElement>(box).Serialize());
-
-            Group group2 = Assert.IsType<Group>(copy.GetDataByID("g"));
-            Node a2 = Assert.IsType<Node>(copy.GetDataByID("a"));
-            Follower follower2 = Assert.IsType<Follower>(copy.GetDataByID("f"));
-            Link link2 = Assert.IsType<Link>(copy.GetDataByID("l"));
-            Assert.True(group2.IsExpanded);
-            Assert.Equal(groupLocation, group2.Location);
-            Assert.Equal(new Rect(10, 20, 40, 30), a2.Rect);
-            Assert.Same(a2, follower2.Host);
-            Assert.Same(a2, link2.FromAgent);
-            Assert.Same(follower2, link2.ToNode);
+            Node b = new Node("b");
+            Utils.MoveElements(new IElement[] { new Link(a, b), a }, 5, 5);
+            Assert.Equal(new Point(5, 5), a.Location);
+            Assert.Equal(new Point(5, 5), b.Location);
         }
 
         // Rule: a group centres itself on its node children when one is added, and moving the
