@@ -1,7 +1,7 @@
 namespace ZalmeNia.Core
 {
 	/// <summary>
-	/// Side of a node where a link end should attach: 0 any side, 1, 2, 4 or 8 one side each.
+	/// Side of a node where a link end should attach: 0 any side, 1 top, 2 bottom, 4 right, 8 left.
 	/// A strong constraint also keeps the end's stored offset. The graph's providers under
 	/// eval_bg.object_2 and eval_bg.object_3 hold the source and target constraints of its links.
 	/// </summary>
@@ -62,22 +62,22 @@ namespace ZalmeNia.Core
 
 		public virtual bool eval_b()
 		{
-			return this.side == 1;
+			return this.side == 8;
 		}
 
 		public virtual bool eval_a()
 		{
-			return this.side == 2;
+			return this.side == 4;
 		}
 
 		public virtual bool eval_d()
 		{
-			return this.side == 4;
+			return this.side == 2;
 		}
 
 		public virtual bool eval_g()
 		{
-			return this.side == 8;
+			return this.side == 1;
 		}
 	}
 }

@@ -462,7 +462,9 @@ namespace ZalmeNia.Network
 
         private void HandleSelectionChange(SelectionChangeEvent<IElement> e)
         {
-            foreach (IElement element in e.Datas)
+            // A "set" event carries only the new selection, so the UIs of the elements that left
+            // it are redrawn as well.
+            foreach (IElement element in e.Kind == "set" ? new List<IElement>(this.elementUIMap.Keys) : e.Datas)
             {
                 ElementUI ui = this.GetElementUI(element);
                 if (ui != null)

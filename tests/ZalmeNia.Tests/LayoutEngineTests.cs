@@ -75,6 +75,18 @@ namespace ZalmeNia.Tests
             AssertApart(graph, nodes);
         }
 
+        // A link with no port constraint leaves its node at the bottom and enters at the top, so
+        // a chain is laid out straight down.
+        [Fact]
+        public void LayeredLayoutKeepsAChainStraight()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = Build(graph, 3, 0, 1, 1, 2);
+            new eval_ai().eval_z(graph);
+            Assert.Equal(graph.eval_d(nodes[0]).X, graph.eval_d(nodes[1]).X);
+            Assert.Equal(graph.eval_d(nodes[1]).X, graph.eval_d(nodes[2]).X);
+        }
+
         [Fact]
         public void CircleLayoutKeepsNodesApart()
         {
