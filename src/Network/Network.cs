@@ -1005,6 +1005,7 @@ namespace ZalmeNia.Network
             }
             this.elementBox.Add(element);
             this.SelectionModel.SetSelection(element);
+            this.DispatchInteractionEvent(new InteractionEvent(InteractionEvent.CREATE_ELEMENT, this, element, null, null, -1));
         }
 
         public void SetCurrentSubNetwork(ISubNetwork subNetwork, bool animate, Action finishFunction)

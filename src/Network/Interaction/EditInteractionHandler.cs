@@ -85,7 +85,6 @@ namespace ZalmeNia.Network.Interaction
             this.resizingRect = null;
             resizeDirection = null;
             pointIndex = -1;
-            this.oldCursor = null;
             RemoveCursor();
             if (this.mark != null)
             {
@@ -389,8 +388,8 @@ namespace ZalmeNia.Network.Interaction
                         {
                             SetCrossCursor();
                             network.IsEditingElement = true;
+                            return;
                         }
-                        return;
                     }
 
                     Clear();

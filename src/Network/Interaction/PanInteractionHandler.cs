@@ -35,6 +35,7 @@ namespace ZalmeNia.Network.Interaction
 		{
 			network.NetworkCanvas.MouseLeftButtonDown -= HandleMouseLeftButtonDown;
 			network.NetworkCanvas.MouseLeftButtonUp -= HandleMouseLeftButtonUp;
+			this.Clear();
 		}
         
         

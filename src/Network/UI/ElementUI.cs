@@ -167,9 +167,9 @@ namespace ZalmeNia.Network.UI
 		}
 
 		protected virtual void CheckEditAttachment() {
-			// Edit attachments are only managed for Node and ShapeLink. Other elements never gain
-			// or lose one here.
-			if (this.element is Node || this.element is ShapeLink) {
+			// Edit attachments are only managed for Node and Link (a link's control point, a shape
+			// link's points). Other elements never gain or lose one here.
+			if (this.element is Node || this.element is Link) {
 				// The element must be selected, editable by the network and by this UI, and the
 				// network must have an edit handler.
 				if (this.network.HasEditInteractionHandler && this.network.SelectionModel.Contains(this.element)
