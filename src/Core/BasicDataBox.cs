@@ -825,16 +825,16 @@ namespace ZalmeNia.Core
         }
     }
     /// <summary>
-    /// Node map that keeps its values in one slot of each node's data array; the slot is handed
+    /// Map that keeps its values in one slot of each node's or edge's data array; the slot is handed
     /// out and taken back by eval_b4. An unset value reads as null, 0 or false.
     /// </summary>
-    internal sealed class eval_bn : INodeMap
+    internal abstract class SlotMap
     {
         internal int int_0;
         private eval_b4 owner;
         private bool disposed;
 
-        internal eval_bn(int slot, eval_b4 owner)
+        internal SlotMap(int slot, eval_b4 owner)
         {
             this.int_0 = slot;
             this.owner = owner;
@@ -871,95 +871,62 @@ namespace ZalmeNia.Core
         {
             object value = this.eval_s(key);
             return value != null && (bool)value;
+        }
+
+        protected void Set(object key, object value)
+        {
+            ((eval_b6)key).eval_c[this.int_0] = value;
+        }
+
+        public void imethod_0(object key, int value)
+        {
+            this.Set(key, value);
+        }
+    }
+
+    /// <summary>Node map over one slot of each node's data array.</summary>
+    internal sealed class eval_bn : SlotMap, INodeMap
+    {
+        internal eval_bn(int slot, eval_b4 owner) : base(slot, owner)
+        {
         }
 
         public void eval_a2(object key, object value)
         {
-            ((eval_b6)key).eval_c[this.int_0] = value;
+            this.Set(key, value);
         }
 
         public void eval_a3(object key, bool value)
         {
-            this.eval_a2(key, value);
+            this.Set(key, value);
         }
 
         public void eval_a5(object key, double value)
         {
-            this.eval_a2(key, value);
-        }
-
-        public void imethod_0(object key, int value)
-        {
-            this.eval_a2(key, value);
+            this.Set(key, value);
         }
     }
 
-    /// <summary>
-    /// Edge map over one slot of each edge's data array, the edge counterpart of eval_bn.
-    /// </summary>
-    internal sealed class eval_b5 : IEdgeMap
+    /// <summary>Edge map over one slot of each edge's data array.</summary>
+    internal sealed class eval_b5 : SlotMap, IEdgeMap
     {
-        internal int int_0;
-        private eval_b4 owner;
-        private bool disposed;
-
-        internal eval_b5(int slot, eval_b4 owner)
+        internal eval_b5(int slot, eval_b4 owner) : base(slot, owner)
         {
-            this.int_0 = slot;
-            this.owner = owner;
-        }
-
-        internal bool method_0()
-        {
-            return this.disposed;
-        }
-
-        internal void method_1()
-        {
-            this.disposed = true;
-        }
-
-        public object eval_s(object key)
-        {
-            return ((eval_b6)key).eval_c[this.int_0];
-        }
-
-        public int eval_t(object key)
-        {
-            object value = this.eval_s(key);
-            return value == null ? 0 : (int)value;
-        }
-
-        public double eval_u(object key)
-        {
-            object value = this.eval_s(key);
-            return value == null ? 0.0 : (double)value;
-        }
-
-        public bool eval_v(object key)
-        {
-            object value = this.eval_s(key);
-            return value != null && (bool)value;
         }
 
         public void eval_ak(object key, object value)
         {
-            ((eval_b6)key).eval_c[this.int_0] = value;
+            this.Set(key, value);
         }
 
         public void eval_an(object key, bool value)
         {
-            this.eval_ak(key, value);
+            this.Set(key, value);
         }
 
         public void eval_al(object key, double value)
         {
-            this.eval_ak(key, value);
-        }
-
-        public void imethod_0(object key, int value)
-        {
-            this.eval_ak(key, value);
+            this.Set(key, value);
         }
     }
 
