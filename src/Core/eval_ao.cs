@@ -3,6 +3,7 @@ using eval_ag = ZalmeNia.Core.ICreator;
 using eval_am = ZalmeNia.Core.IEdgeMap;
 using eval_b9 = ZalmeNia.Core.IEdgeCursor;
 using eval_cf = ZalmeNia.Core.IValueReader;
+using eval_h = ZalmeNia.Core.ValueConverterAdapter;
 using eval_cx = ZalmeNia.Core.DLinkNode;
 using eval_l = ZalmeNia.Core.YValuesLinkedList;
 using eval_q = ZalmeNia.Core.INodeCursor;
