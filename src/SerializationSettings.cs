@@ -31,18 +31,5 @@ namespace ZalmeNia
             propertyTypes.TryGetValue(property, out type);
             return type;
         }
-
-        /// <summary>Sets the type the property is written under; null removes it.</summary>
-        public void SetPropertyType(string property, string type)
-        {
-            if (type == null)
-            {
-                propertyTypes.Remove(property);
-            }
-            else
-            {
-                propertyTypes[property] = type;
-            }
-        }
     }
 }

@@ -151,18 +151,6 @@ namespace ZalmeNia.Charts {
             }
         }
 
-        public double Min {
-            get { return this.min; }
-        }
-
-        public double Max {
-            get { return this.max; }
-        }
-
-        public double Range {
-            get { return this.range; }
-        }
-
         public int ColumnCount {
             get { return this.columnCount; }
         }

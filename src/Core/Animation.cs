@@ -23,11 +23,6 @@ namespace ZalmeNia.Core
         /// </summary>
         public double Duration { get; set; }
 
-        public bool IsRunning
-        {
-            get { return this.timer != null; }
-        }
-
         public abstract void AdjustProperty(double percent);
 
         public void Start()

@@ -790,7 +790,7 @@ namespace ZalmeNia.Core
             // line.
             double y = rhs2 / b2;
             double x = (rhs1 - y * b1) / a1;
-            return new Vector2d(x, y);
+            return new eval_ax(x, y);
         }
 
         private static bool IsZero(double value)

@@ -122,6 +122,8 @@ namespace ZalmeNia.Core
 
 		private void UnwrapConverters(LayoutGraph graph)
 		{
+			// Both converter methods require the graph to be a ConverterGraph; any other graph
+			// makes this cast throw InvalidCastException.
 			ConverterGraph converterGraph = (ConverterGraph)graph;
 			// Only keys that were wrapped are restored. Clearing the fields makes a second call do
 			// nothing for that key.

@@ -421,7 +421,7 @@ namespace ZalmeNia.Core
 							eval_dg edge5 = outEdges2.imethod_4();
 							if (!HasStrongSourcePort(edge5) && dummyEdgeMap.eval_s(edge5.eval_d()) == null)
 							{
-								graph.eval_h(edge5).eval_j(new Vector2d(portX, bottomY));
+								graph.eval_h(edge5).eval_j(new eval_ax(portX, bottomY));
 								portX += spacing;
 							}
 						}
@@ -454,7 +454,7 @@ namespace ZalmeNia.Core
 							eval_dg edge6 = inEdges2.imethod_4();
 							if (!HasStrongTargetPort(edge6) && dummyEdgeMap.eval_s(edge6.eval_a()) == null)
 							{
-								graph.eval_h(edge6).eval_l(new Vector2d(portX2, topY));
+								graph.eval_h(edge6).eval_l(new eval_ax(portX2, topY));
 								portX2 += spacing2;
 							}
 						}
@@ -470,12 +470,12 @@ namespace ZalmeNia.Core
 								graph.eval_p(edge7);
 								if (edge7.eval_d() == node && !HasStrongSourcePort(edge7))
 								{
-									graph.eval_h(sameLayerCursor.imethod_4()).eval_j(new Vector2d(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor.imethod_4()).eval_j(new eval_ax(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								else if (!HasStrongTargetPort(edge7))
 								{
-									graph.eval_h(sameLayerCursor.imethod_4()).eval_l(new Vector2d(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor.imethod_4()).eval_l(new eval_ax(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								graph.vmethod_0(edge7);
@@ -489,12 +489,12 @@ namespace ZalmeNia.Core
 								graph.eval_p(edge8);
 								if (edge8.eval_d() == node && !HasStrongSourcePort(edge8))
 								{
-									graph.eval_h(sameLayerCursor2.imethod_4()).eval_j(new Vector2d(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor2.imethod_4()).eval_j(new eval_ax(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								else if (!HasStrongTargetPort(edge8))
 								{
-									graph.eval_h(sameLayerCursor2.imethod_4()).eval_l(new Vector2d(sameLayerX, topY));
+									graph.eval_h(sameLayerCursor2.imethod_4()).eval_l(new eval_ax(sameLayerX, topY));
 									sameLayerX -= spacing2;
 								}
 								graph.vmethod_0(edge8);
@@ -555,12 +555,12 @@ namespace ZalmeNia.Core
 					// it.
 					if (dummyOwnerMap.eval_s(node) == null && !sameLayerEdges.vmethod_3(node))
 					{
-						YValuesLinkedList rightNodes = new YValuesLinkedList();
-						YValuesLinkedList leftNodes = new YValuesLinkedList();
-						YValuesLinkedList topAfterNodes = new YValuesLinkedList();
-						YValuesLinkedList topBeforeNodes = new YValuesLinkedList();
-						YValuesLinkedList bottomAfterNodes = new YValuesLinkedList();
-						YValuesLinkedList bottomBeforeNodes = new YValuesLinkedList();
+						eval_l rightNodes = new eval_l();
+						eval_l leftNodes = new eval_l();
+						eval_l topAfterNodes = new eval_l();
+						eval_l topBeforeNodes = new eval_l();
+						eval_l bottomAfterNodes = new eval_l();
+						eval_l bottomBeforeNodes = new eval_l();
 						eval_o inEdges = new eval_o();
 						eval_o outEdges = new eval_o();
 						SideNodes sides = new SideNodes(rightNodes, leftNodes, topAfterNodes, topBeforeNodes, bottomAfterNodes, bottomBeforeNodes, inEdges, outEdges);
@@ -716,7 +716,7 @@ namespace ZalmeNia.Core
 								{
 									if (!HasStrongSourcePort(edge))
 									{
-										graph.eval_d(edge, new Vector2d(nodeX + nodeWidth, portY));
+										graph.eval_d(edge, new eval_ax(nodeX + nodeWidth, portY));
 									}
 								}
 								else
@@ -724,7 +724,7 @@ namespace ZalmeNia.Core
 									// The result is ignored. The target port is always set here,
 									// even when it is strong.
 									HasStrongTargetPort(edge);
-									graph.eval_a(edge, new Vector2d(nodeX + nodeWidth, portY));
+									graph.eval_a(edge, new eval_ax(nodeX + nodeWidth, portY));
 								}
 								portY += spacing;
 								graph.vmethod_0(edge);
@@ -744,12 +744,12 @@ namespace ZalmeNia.Core
 								{
 									if (!HasStrongSourcePort(edge2))
 									{
-										graph.eval_d(edge2, new Vector2d(nodeX, portY2));
+										graph.eval_d(edge2, new eval_ax(nodeX, portY2));
 									}
 								}
 								else if (!HasStrongTargetPort(edge2))
 								{
-									graph.eval_a(edge2, new Vector2d(nodeX, portY2));
+									graph.eval_a(edge2, new eval_ax(nodeX, portY2));
 								}
 								portY2 += spacing2;
 								graph.vmethod_0(edge2);

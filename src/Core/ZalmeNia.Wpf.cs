@@ -194,7 +194,7 @@ public override eval_a8 eval_bb()
 {eval_a8 bounds=new eval_a8(0d,0d,0d,0d);eval_q nodes=vmethod_4();while(nodes.imethod_0()){vmethod_12(nodes.imethod_5()).eval_a(ref bounds);nodes.imethod_1();}
 // Bounds are truncated to whole units, which may cut off a fraction at the right and bottom.
 return new eval_a8((double)(int)bounds.method_0(),(double)(int)bounds.method_2(),(double)(int)bounds.eval_c(),(double)(int)bounds.eval_g());}
-public eval_cm():this(new eval_cp(),new eval_as()){}
+public eval_cm():this(new eval_cp(),new ae()){}
 eval_cm(eval_cp nodeData,ae edgeData)
 {nodeTemplate=nodeData;edgeTemplate=edgeData;}
 /// <summary>

@@ -120,7 +120,7 @@ namespace ZalmeNia.Core
 			eval_al[] layers = new eval_al[layoutTree.vmethod_1()];
 			for (int i = 0; i < layers.Length; i++) 
 			{
-				layers[i] = new LinkedList();
+				layers[i] = new eval_al();
 			}
 			layoutTree.vmethod_0();
 			this.CollectLayers(layoutTree.vmethod_0(), 0, layers);
@@ -318,7 +318,7 @@ namespace ZalmeNia.Core
 			/// <summary>
 			/// Creates empty contours for a node with no children yet.
 			/// </summary>
-			internal SubtreeShape(eval_a9 layouter) : this(layouter, new LinkedList(), new LinkedList(), 0)
+			internal SubtreeShape(eval_a9 layouter) : this(layouter, new eval_al(), new eval_al(), 0)
 			{
 			}
 			

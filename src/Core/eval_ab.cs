@@ -1,12 +1,10 @@
 namespace ZalmeNia.Core
 {
 	/// <summary>
-	/// End point of a polyline: a location that knows the polyline it belongs to.
+	/// End point of a polyline.
 	/// </summary>
 	public class eval_ab
 	{
-		private PolylineCollection owner;
-
 		private double x;
 
 		private double y;
@@ -17,7 +15,6 @@ namespace ZalmeNia.Core
 
 		public virtual void vmethod_0(PolylineCollection polyline)
 		{
-			this.owner = polyline;
 		}
 
 		public virtual double eval_a()

@@ -78,7 +78,7 @@ namespace ZalmeNia.Core {
             this.random = new eval_da();
             this.layers = new eval_l[layerCount];
             for (int i = 0; i < this.layers.Length; i++) {
-                this.layers[i] = new YValuesLinkedList();
+                this.layers[i] = new eval_l();
             }
             this.positions = new int[this.graph.eval_i()];
             this.nodeBuffer = new eval_c4[this.graph.eval_i()];
@@ -190,8 +190,8 @@ namespace ZalmeNia.Core {
         private int CountCrossingsBetween(eval_al upper, eval_al lower) {
             ICursor upperCursor = upper.GetIterator();
             ICursor lowerCursor = lower.GetIterator();
-            LinkedList upperPending = new LinkedList();
-            LinkedList lowerPending = new LinkedList();
+            eval_al upperPending = new eval_al();
+            eval_al lowerPending = new eval_al();
             // Reset for every layer pair, so marks from the previous pair never carry over.
             this.pendingCells = new eval_cx[this.graph.eval_i()];
             int crossings = 0;
@@ -325,7 +325,7 @@ namespace ZalmeNia.Core {
                             eval_al[] levels;
                             eval_al[] created = levels = new eval_al[(length + 1)];
                             for (int j = created.Length - 1; j >= 0; j--) {
-                                created[j] = new LinkedList();
+                                created[j] = new eval_al();
                             }
                             chainLevels[anchorIndex] = levels;
                         }
@@ -428,7 +428,7 @@ namespace ZalmeNia.Core {
                             eval_al[] levels;
                             eval_al[] created = levels = new eval_al[(length + 1)];
                             for (int j = created.Length - 1; j >= 0; j--) {
-                                created[j] = new LinkedList();
+                                created[j] = new eval_al();
                             }
                             chainLevels[anchorIndex] = levels;
                         }

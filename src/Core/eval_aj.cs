@@ -172,7 +172,7 @@ namespace ZalmeNia.Core
 				{
 					eval_c4 item = this.eval_bk();
 					dictionary[node] = item;
-					YValuesLinkedList members = new YValuesLinkedList();
+					eval_l members = new eval_l();
 					members.Add(node);
 					this.vmethod_13(item, members);
 				}
@@ -196,7 +196,7 @@ namespace ZalmeNia.Core
 						{
 							eval_c4 item = this.eval_bk();
 							dictionary[end] = item;
-							YValuesLinkedList members = new YValuesLinkedList();
+							eval_l members = new eval_l();
 							members.Add(end);
 							this.vmethod_13(item, members);
 						}
@@ -310,7 +310,7 @@ namespace ZalmeNia.Core
 						eval_l members = this.vmethod_12(blockNode);
 						if (members == null)
 						{
-							members = new YValuesLinkedList();
+							members = new eval_l();
 							this.vmethod_13(blockNode, members);
 						}
 						eval_b9 edgeCursor = block.vmethod_9();

@@ -45,7 +45,7 @@ namespace ZalmeNia.Core
          // as it is.
          if (this.eval_n_0.eval_i() < 3)
          {
-            return new YValuesLinkedList(this.eval_n_0.vmethod_4());
+            return new eval_l(this.eval_n_0.vmethod_4());
          }
          eval_q cursor;
          eval_b9 edgeCursor;
@@ -226,7 +226,7 @@ namespace ZalmeNia.Core
             edgeCursor.imethod_1();
          }
          eval_o path = eval_cd.eval_a(this.eval_n_0);
-         YValuesLinkedList order = new YValuesLinkedList();
+         eval_l order = new eval_l();
          eval_dg firstEdge = (eval_dg)path.Get(0);
          eval_dg secondEdge = (eval_dg)path.Get(1);
          eval_c4 current = null;

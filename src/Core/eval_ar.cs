@@ -29,7 +29,7 @@ namespace ZalmeNia.Core
          this.eval_n_0 = graph;
          this.eval_a5_0 = graph.eval_n();
          this.eval_a5_1 = graph.eval_n();
-         this.eval_al_0 = new LinkedList();
+         this.eval_al_0 = new eval_al();
          this.int_0 = 0;
       }
       public eval_ar(al graph, eval_cf keyFunction, int minKey, int maxKey):this(graph, keyFunction, minKey, maxKey, (eval_cf)null)

@@ -60,12 +60,12 @@ namespace ZalmeNia.Core
 		public virtual void eval_o(int index, double x, double y)
 		{
 			// Replaces the point at index rather than changing it; index must be within the list.
-			this.points[index] = new Vector2d(x, y);
+			this.points[index] = new eval_ax(x, y);
 		}
 
 		public virtual void eval_p(double x, double y)
 		{
-			this.points.Add(new Vector2d(x, y));
+			this.points.Add(new eval_ax(x, y));
 		}
 
 		public virtual void eval_q()

@@ -107,7 +107,7 @@ namespace ZalmeNia.Core
 
 		public virtual eval_ax eval_d(eval_c4 eval_c4_0)
 		{
-			return new Vector2d(this.eval_bl(eval_c4_0), this.eval_bm(eval_c4_0));
+			return new eval_ax(this.eval_bl(eval_c4_0), this.eval_bm(eval_c4_0));
 		}
 
 		public virtual double vmethod_10(eval_c4 eval_c4_0)
@@ -123,7 +123,7 @@ namespace ZalmeNia.Core
 		public virtual eval_ax eval_c(eval_c4 eval_c4_0)
 		{
 			eval_az node = this.eval_g(eval_c4_0);
-			return new Vector2d(node.imethod_0(), node.imethod_1());
+			return new eval_ax(node.imethod_0(), node.imethod_1());
 		}
 
 		public virtual double eval_bp(eval_c4 eval_c4_0)
@@ -195,7 +195,7 @@ namespace ZalmeNia.Core
 		public virtual eval_al eval_b(eval_dg eval_dg_0)
 		{
 			eval_bu path = this.eval_h(eval_dg_0);
-			LinkedList points = new LinkedList();
+			eval_al points = new eval_al();
 			for (int i = 0; i < path.eval_n(); i++)
 			{
 				points.Add(path.eval_m(i));
@@ -222,7 +222,7 @@ namespace ZalmeNia.Core
 
 		public virtual eval_al eval_d(eval_dg eval_dg_0)
 		{
-			LinkedList points = new LinkedList();
+			eval_al points = new eval_al();
 			points.Add(this.eval_j(eval_dg_0));
 			eval_an iterator = this.eval_g(eval_dg_0).eval_b();
 			while (iterator.imethod_0())

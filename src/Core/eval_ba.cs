@@ -77,7 +77,7 @@ namespace ZalmeNia.Core {
         /// </summary>
         /// <param name="graph">The graph.</param>
         public static void eval_a( eval_b0 graph) {
-            Vector2d newLoc=new Vector2d(0.0, 0.0);
+            eval_ax newLoc=new eval_ax(0.0, 0.0);
             eval_b9 nodes=graph.vmethod_5();
             while( nodes.imethod_0()) {
                 eval_dg node=nodes.imethod_4();
@@ -310,7 +310,7 @@ namespace ZalmeNia.Core {
                     Size pkgsize=eval_a(sizes,ref bounds,aspectRatio);
                     return (int)(pkgsize.Width);
                 }
-                LinkedList mlist=new LinkedList();
+                eval_al mlist=new eval_al();
                 for( i=0; i < sizes.Length; i++) {
                     eval_a8 item=sizes[i];
                     mlist.Add(item);
@@ -326,9 +326,9 @@ namespace ZalmeNia.Core {
                 int colwidth=(int)(aspectRatio*Math.Sqrt(area/aspectRatio));
                 int width=colwidth;
                 int oldrowwidth=0;
-                LinkedList rows=new LinkedList();
+                eval_al rows=new eval_al();
                 while( true) {
-                    LinkedList row=new LinkedList();
+                    eval_al row=new eval_al();
                     rows.Add(row);
                     int curWidth=0;
                     int rowwidth=0;
@@ -340,7 +340,7 @@ namespace ZalmeNia.Core {
                         // row always takes at least one item, even one wider than the limit.
                         if( curWidth+(double)size00.eval_c() > width&&row.Count > 0) {
                             rowwidth=Math.Max(rowwidth,curWidth);
-                            row=new LinkedList();
+                            row=new eval_al();
                             row.Add(size00);
                             rows.Add(row);
                             curWidth=(int)size00.eval_c();

@@ -8,7 +8,7 @@ namespace ZalmeNia.Core
 {
 	public class eval_bg
 	{
-		public static Vector2d eval_ax_0 = new Vector2d(0.0, 0.0);
+		public static eval_ax eval_ax_0 = new eval_ax(0.0, 0.0);
 
 		public static object object_0 = new object();
 
@@ -16,7 +16,7 @@ namespace ZalmeNia.Core
 
 		public static eval_cg eval_cg_0 = new eval_cg();
 
-		public static Vector2d eval_ax_1 = new Vector2d(0.0, 0.0);
+		public static eval_ax eval_ax_1 = new eval_ax(0.0, 0.0);
 
 		public static object object_2 = "A";
 
@@ -93,7 +93,7 @@ namespace ZalmeNia.Core
 		public static eval_al smethod_1(eval_al eval_al_0)
 		{
 			LinkedList points = new LinkedList(eval_al_0.GetIterator());
-			LinkedList hull = new LinkedList();
+			eval_al hull = new eval_al();
 			// The sweep below assumes sorted order; without this sort the upper and lower walks
 			// can stop at the wrong vertices.
 			points.Sort();

@@ -77,7 +77,7 @@ namespace ZalmeNia.Core {
         public static eval_l[] eval_a( al graph, eval_a5 componentMap, int componentCount) {
             eval_l[] @list=new eval_l[componentCount];
             int i;
-            for(i=0;i<componentCount;i++) @list[i]=new YValuesLinkedList();
+            for(i=0;i<componentCount;i++) @list[i]=new eval_l();
             eval_q q=graph.vmethod_4();
             while(q.imethod_0()) {
                 eval_c4 node;
@@ -179,7 +179,7 @@ namespace ZalmeNia.Core {
             // With one biconnected component or none, nothing is linked and the empty result is
             // returned.
             if(lists.Length>1) {
-                YValuesLinkedList bag=new YValuesLinkedList();
+                eval_l bag=new eval_l();
                 for(int i=0;i<lists.Length;i++) {
                     eval_o edges=lists[i];
                     eval_c4 root=null;

@@ -225,7 +225,7 @@ namespace ZalmeNia.Core
 			}
 			this.graph = layoutGraph;
 			this.visitStamp = 1;
-			this.timer = new ElapsedTimer();
+			this.timer = new eval_ae();
 			this.nodeCount = layoutGraph.eval_i();
 			this.nodeInfos = new eval_bl.bk[this.nodeCount];
 			// Yield interval shrinks as the graph grows; 1000 nodes give 1 + 100 = 101 picks

@@ -17,7 +17,7 @@ namespace ZalmeNia.Core
       {
          graph = graphToEdit;
          kw = new eval_o();
-         kx = new YValuesLinkedList();
+         kx = new eval_l();
       }
       public virtual void eval_b()
       {

@@ -12,7 +12,7 @@ namespace ZalmeNia.Core
 
 		public eval_cg()
 		{
-			this.eval_al_0 = new LinkedList();
+			this.eval_al_0 = new eval_al();
 		}
 
 		/// <summary>
@@ -22,10 +22,10 @@ namespace ZalmeNia.Core
 		{
 			if (list_0 == null)
 			{
-				this.eval_al_0 = new LinkedList();
+				this.eval_al_0 = new eval_al();
 				return;
 			}
-			this.eval_al_0 = new LinkedList();
+			this.eval_al_0 = new eval_al();
 			for (int i = 0; i < list_0.Count; i++)
 			{
 				this.eval_al_0.Add(list_0[i]);

@@ -50,7 +50,7 @@ namespace ZalmeNia.Core {
                 eval_o[] componentEdges=new eval_o[componentCount];
                 int index;
                 for(index=0;index<componentCount;index++) {
-                    componentNodes[index]=new YValuesLinkedList();
+                    componentNodes[index]=new eval_l();
                     componentEdges[index]=new eval_o();
                 }
                 eval_q nodes;
@@ -144,7 +144,7 @@ namespace ZalmeNia.Core {
             eval_a8[] boxes=new eval_a8[componentCount];
             int index;
             for(index=0;index<componentCount;index++) {
-                componentNodes[index]=new YValuesLinkedList();
+                componentNodes[index]=new eval_l();
                 componentEdges[index]=new eval_o();
             }
             eval_q nodes;
@@ -230,7 +230,7 @@ namespace ZalmeNia.Core {
             eval_ba.eval_b(boxes,ref layoutBox,layoutWidth/layoutHeight);
             if(gridSize<=0.0) {
                 for(index=0;index<boxes.Length;index++) {
-                    Vector2d position=new Vector2d(boxes[index].method_0(),boxes[index].method_2());
+                    eval_ax position=new eval_ax(boxes[index].method_0(),boxes[index].method_2());
                     eval_a(graph,componentNodes[index],componentEdges[index],position,bounds[index]);
                 }
             } else {
@@ -240,7 +240,7 @@ namespace ZalmeNia.Core {
                     // grid of 10 give a shift of 40, so the component starts at 52.
                     double offsetX=System.Math.Floor((boxes[index].method_0()-bounds[index].vmethod_0())/gridSize)*gridSize;
                     double offsetY=System.Math.Floor((boxes[index].method_2()-bounds[index].vmethod_1())/gridSize)*gridSize;
-                    Vector2d position=new Vector2d(bounds[index].vmethod_0()+offsetX,bounds[index].vmethod_1()+offsetY);
+                    eval_ax position=new eval_ax(bounds[index].vmethod_0()+offsetX,bounds[index].vmethod_1()+offsetY);
                     eval_a(graph,componentNodes[index],componentEdges[index],position,bounds[index]);
                 }
             }

@@ -853,21 +853,6 @@ namespace ZalmeNia.Network
             }
         }
 
-        public void ZoomIn(bool animate)
-        {
-            this.SetZoom(this.zoom * 1.3, animate, null);
-        }
-
-        public void ZoomOut(bool animate)
-        {
-            this.SetZoom(this.zoom / 1.3, animate, null);
-        }
-
-        public void ZoomReset(bool animate)
-        {
-            this.SetZoom(1, animate, null);
-        }
-
         /// <summary>
         /// Zooms so that every visible element fits the view, then scrolls them into it.
         /// </summary>
@@ -884,14 +869,6 @@ namespace ZalmeNia.Network
                 // The scroll extent follows the new zoom only after a layout pass.
                 this.CallLater(delegate { this.ScrollTo(rect.X * zoom, rect.Y * zoom, animate); });
             });
-        }
-
-        /// <summary>
-        /// Scrolls so the logical point comes to the centre of the view.
-        /// </summary>
-        public void CenterByLogicalPoint(double x, double y, bool animate)
-        {
-            this.ScrollTo(x * this.zoom - this.scrollViewer.ViewportWidth / 2, y * this.zoom - this.scrollViewer.ViewportHeight / 2, animate);
         }
 
         /// <summary>
@@ -1065,76 +1042,12 @@ namespace ZalmeNia.Network
             }
         }
 
-        private void SetInteractionHandlers(params InteractionHandler[] handlers)
-        {
-            this.InteractionHandlers = new List<InteractionHandler>(handlers);
-        }
-
         /// <summary>
         /// Clicks, keys, rubber-band selection and moving.
         /// </summary>
         public void SetDefaultInteractionHandlers()
         {
-            this.SetDefaultInteractionHandlers(false);
-        }
-
-        public void SetDefaultInteractionHandlers(bool lazyMove)
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new SelectInteractionHandler(this), new MoveInteractionHandler(this, lazyMove));
-        }
-
-        public void SetSelectInteractionHandlers()
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new SelectInteractionHandler(this));
-        }
-
-        public void SetPanInteractionHandlers()
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new PanInteractionHandler(this));
-        }
-
-        /// <summary>
-        /// Resizing nodes and moving the points of shape nodes and shape links, with selecting and
-        /// moving.
-        /// </summary>
-        public void SetEditInteractionHandlers(bool lazyMode)
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new SelectInteractionHandler(this), new EditInteractionHandler(this, lazyMode), new MoveInteractionHandler(this, lazyMode));
-        }
-
-        public void SetMagnifyInteractionHandlers()
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new SelectInteractionHandler(this), new MoveInteractionHandler(this, false), new MagnifyInteractionHandler(this));
-        }
-
-        public void SetFishEyeInteractionHandlers()
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new SelectInteractionHandler(this), new MoveInteractionHandler(this, false), new FishEyeInteractionHandler(this));
-        }
-
-        public void SetCreateElementInteractionHandlers(Type type)
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new CreateElementInteractionHandler(this, type));
-        }
-
-        public void SetCreateLinkInteractionHandlers(Type type)
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new CreateLinkInteractionHandler(this, type));
-        }
-
-        public void SetCreateOrthogonalLinkInteractionHandlers(Type type, string linkType)
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new CreateOrthogonalLinkInteractionHandler(this, type, linkType));
-        }
-
-        public void SetCreateShapeNodeInteractionHandlers(Type type)
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new CreateShapeNodeInteractionHandler(this, type));
-        }
-
-        public void SetCreateShapeLinkInteractionHandlers(Type type)
-        {
-            this.SetInteractionHandlers(new DefaultInteractionHandler(this), new CreateShapeLinkInteractionHandler(this, type));
+            this.InteractionHandlers = new List<InteractionHandler> { new DefaultInteractionHandler(this), new SelectInteractionHandler(this), new MoveInteractionHandler(this, false) };
         }
 
         #endregion

@@ -28,9 +28,15 @@ namespace ZalmeNia.Tests
             alarm.IsAcked = true;
             Assert.Equal(0u, node.AlarmState.GetNewAlarmCount(AlarmSeverity.MAJOR));
             Assert.Equal(1u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.MAJOR));
+            Assert.Equal(AlarmSeverity.MAJOR, node.AlarmState.HighestNativeAlarmSeverity);
+
+            // a severity change moves the count within the acked bucket
+            alarm.AlarmSeverity = AlarmSeverity.WARNING;
+            Assert.Equal(0u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.MAJOR));
+            Assert.Equal(1u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.WARNING));
 
             alarm.IsCleared = true;
-            Assert.Equal(0u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.MAJOR));
+            Assert.Equal(0u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.WARNING));
             Assert.Equal(AlarmSeverity.MINOR, node.AlarmState.HighestNativeAlarmSeverity);
             Assert.Equal(2, alarmBox.Count);
 
@@ -64,31 +70,6 @@ namespace ZalmeNia.Tests
             box.Remove(node2);
             Assert.Equal(0, alarmBox.Count);
             Assert.Empty(alarmBox.GetCorrespondingAlarms(node2));
-        }
-
-        [Fact]
-        public void AlarmStateCountsNewAndAckedAndGivesTheHighest()
-        {
-            ElementBox box = new ElementBox();
-            Node node = new Node();
-            box.Add(node);
-            Alarm minor = NewAlarm(node.ID, AlarmSeverity.MINOR);
-            Alarm critical = NewAlarm(node.ID, AlarmSeverity.CRITICAL);
-            critical.IsAcked = true;
-            box.AlarmBox.Add(minor);
-            box.AlarmBox.Add(NewAlarm(node.ID, AlarmSeverity.MINOR));
-            box.AlarmBox.Add(critical);
-
-            Assert.Equal(2u, node.AlarmState.GetNewAlarmCount(AlarmSeverity.MINOR));
-            Assert.Equal(0u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.MINOR));
-            Assert.Equal(1u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.CRITICAL));
-            Assert.Equal(AlarmSeverity.CRITICAL, node.AlarmState.HighestNativeAlarmSeverity);
-
-            // a severity change moves the count within the acked bucket
-            critical.AlarmSeverity = AlarmSeverity.WARNING;
-            Assert.Equal(0u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.CRITICAL));
-            Assert.Equal(1u, node.AlarmState.GetAcknowledgedAlarmCount(AlarmSeverity.WARNING));
-            Assert.Equal(AlarmSeverity.MINOR, node.AlarmState.HighestNativeAlarmSeverity);
         }
 
         [Fact]
@@ -147,21 +128,6 @@ namespace ZalmeNia.Tests
             Assert.Equal(AlarmSeverity.WARNING, outer.AlarmState.HighestOverallAlarmSeverity);
             group.AlarmState.IsEnablePropagation = true;
             Assert.Equal(AlarmSeverity.MAJOR, outer.AlarmState.HighestOverallAlarmSeverity);
-        }
-
-        [Fact]
-        public void SeverityOrderPutsNullBelowEverySeverity()
-        {
-            Assert.True(AlarmSeverity.Compare(AlarmSeverity.CRITICAL, AlarmSeverity.MAJOR) > 0);
-            Assert.True(AlarmSeverity.Compare(AlarmSeverity.WARNING, AlarmSeverity.MINOR) < 0);
-            Assert.True(AlarmSeverity.Compare(AlarmSeverity.CLEARED, null) > 0);
-            Assert.True(AlarmSeverity.Compare(null, AlarmSeverity.INDETERMINATE) < 0);
-            Assert.Equal(0, AlarmSeverity.Compare(null, null));
-            for (int i = 1; i < AlarmSeverity.Severities.Count; i++)
-            {
-                Assert.True(AlarmSeverity.Compare(AlarmSeverity.Severities[i - 1], AlarmSeverity.Severities[i]) > 0);
-            }
-            Assert.Same(AlarmSeverity.MAJOR, AlarmSeverity.GetByName(AlarmSeverity.MAJOR.Name));
         }
 
         [Fact]

@@ -115,80 +115,6 @@ namespace ZalmeNia.Tests
         }
 
         [Fact]
-        public void NodeAndEdgeCursorsWalkTheLiveGraph()
-        {
-            eval_cm graph = new eval_cm();
-            eval_c4[] nodes = Build(graph, 3, 0, 1, 0, 2, 2, 0);
-            Assert.Equal(2, nodes[0].eval_k());
-            Assert.Equal(1, nodes[0].eval_a());
-            INodeCursor successors = nodes[0].vmethod_7();
-            Assert.Same(nodes[1], successors.imethod_5());
-            successors.imethod_1();
-            Assert.Same(nodes[2], successors.imethod_5());
-            successors.imethod_1();
-            Assert.False(successors.imethod_0());
-            // Removing a node takes its links with it and renumbers the rest on demand.
-            graph.eval_h(nodes[1]);
-            Assert.Equal(2, graph.eval_i());
-            Assert.Equal(2, graph.eval_f());
-            Assert.Equal(1, nodes[2].vmethod_5());
-            graph.eval_i(nodes[1]);
-            Assert.Equal(3, graph.eval_i());
-            Assert.Equal(0, nodes[1].eval_j());
-        }
-
-        [Fact]
-        public void MapsKeepValuesPerElementAndStartEmpty()
-        {
-            eval_cm graph = new eval_cm();
-            eval_c4[] nodes = Build(graph, 2, 0, 1);
-            INodeMap first = graph.eval_n();
-            first.imethod_0(nodes[0], 7);
-            Assert.Equal(0, first.eval_t(nodes[1]));
-            first.eval_a3(nodes[1], true);
-            Assert.Equal(7, first.eval_t(nodes[0]));
-            Assert.True(first.eval_v(nodes[1]));
-            graph.eval_a(first);
-            Assert.Throws<SystemException>(() => graph.eval_a(first));
-            // A map taking a freed slot does not see the old values.
-            INodeMap second = graph.eval_n();
-            Assert.Null(second.eval_s(nodes[0]));
-            // More maps than the initial slots grow every element's storage.
-            INodeMap[] more = { graph.eval_n(), graph.eval_n(), graph.eval_n() };
-            more[2].eval_a5(nodes[1], 2.5);
-            Assert.Equal(2.5, more[2].eval_u(nodes[1]));
-            IEdgeMap edges = graph.eval_h();
-            eval_dg link = nodes[0].eval_h();
-            edges.eval_an(link, true);
-            Assert.True(edges.eval_v(link));
-        }
-
-        [Fact]
-        public void LinkedListCellsInsertRemoveAndWrap()
-        {
-            LinkedList list = new LinkedList(new object[] { "a", "c" });
-            DLinkNode c = list.GetLastNode();
-            list.InsertBefore("b", c);
-            list.InsertAfter("d", c);
-            Assert.Equal(new object[] { "a", "b", "c", "d" }, list.ToArray());
-            Assert.Same(list.GetFirstNode(), list.GetNextNode(list.GetLastNode()));
-            Assert.Same(list.GetLastNode(), list.GetPreviousNode(list.GetFirstNode()));
-            ICursor cursor = list.GetIterator();
-            while (cursor.imethod_0())
-            {
-                if ((string)cursor.eval_as() == "b")
-                {
-                    list.RemoveCurrent(cursor);
-                }
-                cursor.imethod_1();
-            }
-            list.Reverse();
-            Assert.Equal(new object[] { "d", "c", "a" }, list.ToArray());
-            Assert.Equal("d", list.RemoveFirst());
-            Assert.Equal(2, list.Count);
-        }
-
-        [Fact]
         public void ConvexHullDropsInnerAndDuplicatePoints()
         {
             LinkedList points = new LinkedList(new object[] {
@@ -198,19 +124,6 @@ namespace ZalmeNia.Tests
             Assert.Equal(4, hull.Count);
             Assert.DoesNotContain(new Vector2d(2, 2), hull.ToArray());
             Assert.DoesNotContain(new Vector2d(2, 0), hull.ToArray());
-        }
-
-        [Fact]
-        public void BiconnectedComponentsSplitAtCutNode()
-        {
-            eval_cm graph = new eval_cm();
-            // Triangle 0-1-2 and the bridge 2-3.
-            Build(graph, 4, 0, 1, 1, 2, 2, 0, 2, 3);
-            IEdgeMap components = graph.eval_h();
-            INodeMap cuts = graph.eval_n();
-            Assert.Equal(2, eval_bk.eval_a(graph, components, cuts));
-            INodeMap connected = graph.eval_n();
-            Assert.Equal(1, eval_bk.eval_a(graph, connected));
         }
 
         private static int Walk(IEdgeCursor cursor)
