@@ -53,6 +53,8 @@ namespace ZalmeNia
                 Point oldValue = location;
                 location = value;
                 DispatchPropertyChangeEvent("Location", oldValue, value);
+                // The group holding the node centres itself on its children again.
+                (Parent as Group)?.UpdateLocationFromChildren();
                 // A follower that is moving its own followers is in the chain that moves this
                 // node, so it is not moved again.
                 if (followers != null && !isMovingFollowers)

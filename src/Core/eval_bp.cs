@@ -27,7 +27,25 @@ namespace ZalmeNia.Core
 			List<double> arcs = new List<double>();
 			double circumference = 0.0;
 			double largest = 0.0;
+			// eval_ao takes one link per pair of nodes: the other links of a pair are hidden
+			// while it orders the nodes and put back afterwards.
+			List<eval_dg> parallel = new List<eval_dg>();
+			IEdgeCursor edges = new eval_o(graph.vmethod_5()).vmethod_9();
+			while (edges.imethod_0())
+			{
+				eval_dg edge = edges.imethod_4();
+				if (edge.eval_d().eval_b(edge.eval_a()) != edge || edge.eval_a().eval_b(edge.eval_d()) != edge)
+				{
+					graph.vmethod_0(edge);
+					parallel.Add(edge);
+				}
+				edges.imethod_1();
+			}
 			INodeCursor order = new eval_ao().imethod_0(graph);
+			foreach (eval_dg edge in parallel)
+			{
+				graph.eval_p(edge);
+			}
 			while (order.imethod_0())
 			{
 				eval_c4 node = order.imethod_5();

@@ -6,7 +6,8 @@ namespace ZalmeNia.Core
 	/// Radial tree layout. A node's children sit on circles around it, inside a wedge that faces
 	/// away from the node's parent; the root's wedge is the whole circle. Subtrees are measured
 	/// from the leaves up, then placed from the root down, and a child is moved further out by the
-	/// growth factor until all children fit into the wedge.
+	/// growth factor until all children fit into the wedge. Angles run as the round layout
+	/// measures them, with X negated: the direction d points to (-cos d, sin d).
 	/// </summary>
 	public class eval_by : eval_cj
 	{
@@ -213,7 +214,7 @@ namespace ZalmeNia.Core
 				angle += info.eval_d;
 				double direction = angle + info.eval_c;
 				double radians = direction * Math.PI / 180.0;
-				this.graph.eval_br(child, center.GetX() + info.double_0 * Math.Cos(radians), center.GetY() + info.double_0 * Math.Sin(radians));
+				this.graph.eval_br(child, center.GetX() - info.double_0 * Math.Cos(radians), center.GetY() + info.double_0 * Math.Sin(radians));
 				this.Place(child, direction + 180.0);
 				angle += info.eval_c + info.eval_b;
 				edges.imethod_1();

@@ -1,3 +1,4 @@
+using System;
 using ZalmeNia.Core;
 using Xunit;
 
@@ -13,17 +14,7 @@ namespace ZalmeNia.Tests
         public void RoundLayoutClusterTreeJoinsBridgingCutNode()
         {
             eval_cm graph = new eval_cm();
-            eval_c4[] n = new eval_c4[5];
-            for (int i = 0; i < n.Length; i++)
-            {
-                n[i] = graph.eval_bk();
-                graph.eval_bs(n[i], 30, 20);
-            }
-            int[] links = { 0, 1, 1, 2, 2, 0, 2, 3, 3, 4 };
-            for (int i = 0; i < links.Length; i += 2)
-            {
-                graph.eval_bi(n[links[i]], n[links[i + 1]]);
-            }
+            LayoutEngineTests.Build(graph, 5, 0, 1, 1, 2, 2, 0, 2, 3, 3, 4);
             eval_aj tree = new eval_aj(graph);
             tree.vmethod_18();
             tree.vmethod_14();
@@ -42,6 +33,36 @@ namespace ZalmeNia.Tests
                 clusters.imethod_1();
             }
             Assert.Equal(5, members);
+        }
+
+        // Rule: the circle step of "round" orders a cluster that has parallel links, and hands
+        // every link back.
+        [Fact]
+        public void RoundLayoutCircleStepTakesParallelLinks()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = LayoutEngineTests.Build(graph, 7, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 0, 1, 2, 0, 6, 4, 5);
+            new eval_bp().eval_ap(graph);
+            Assert.Equal(10, graph.eval_f());
+            LayoutEngineTests.AssertApart(graph, nodes);
+        }
+
+        // Rule: "round" measures angles with X negated (Atan2(y, -x)); the radial step places a
+        // child cluster in the direction that angle names.
+        [Fact]
+        public void RoundLayoutPlacesChildClusterTowardsItsAngle()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = LayoutEngineTests.Build(graph, 2, 0, 1);
+            IEdgeMap angles = graph.eval_h();
+            // The child should lie towards (-3, 4) from the root.
+            angles.eval_al(nodes[0].eval_h(), Math.Atan2(4, 3) * 180 / Math.PI);
+            eval_cc layouter = new eval_cc();
+            layouter.vmethod_8(angles, graph.eval_n());
+            layouter.eval_ap(graph);
+            Vector2d root = graph.eval_d(nodes[0]), child = graph.eval_d(nodes[1]);
+            double dx = child.X - root.X, dy = child.Y - root.Y;
+            Assert.True(dx < 0 && Math.Abs(dx * 4 + dy * 3) < 1e-6, "child at " + dx + ", " + dy);
         }
     }
 }

@@ -202,8 +202,8 @@ namespace ZalmeNia.Tests
             Assert.Equal(new Point(5, 5), b.Location);
         }
 
-        // Rule: a group centres itself on its node children when one is added, and moving the
-        // group moves its children by the same offset.
+        // Rule: a group centres itself on its node children when one is added or moved, and
+        // moving the group moves its children by the same offset.
         [Fact]
         public void GroupFollowsItsChildren()
         {
@@ -221,6 +221,8 @@ namespace ZalmeNia.Tests
             group.SetLocation(50, 15);
             Assert.Equal(new Point(10, 0), left.Location);
             Assert.Equal(new Point(100, 40), right.Location);
+            right.SetLocation(190, 40);
+            Assert.Equal(new Point(95, 15), group.Location);
         }
 
         // Rule: a shape node is where its points are; moving it moves them, and a bus keeps its
