@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using System.Xml;
 
 namespace ZalmeNia
 {
@@ -57,6 +58,12 @@ namespace ZalmeNia
         {
             points[index] = point;
             DispatchPropertyChangeEvent("Points", null, points);
+        }
+
+        public override void SerializeXML<TData>(XMLSerializer<TData> serializer, XmlWriter writer, TData newInstance)
+        {
+            base.SerializeXML(serializer, writer, newInstance);
+            SerializeProperty(serializer, writer, "Points", newInstance);
         }
     }
 }

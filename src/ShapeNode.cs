@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using System.Xml;
 
 namespace ZalmeNia
 {
@@ -178,6 +179,13 @@ namespace ZalmeNia
                 }
                 DispatchPointsChangeEvent();
             }
+        }
+
+        public override void SerializeXML<TData>(XMLSerializer<TData> serializer, XmlWriter writer, TData newInstance)
+        {
+            base.SerializeXML(serializer, writer, newInstance);
+            SerializeProperty(serializer, writer, "Points", newInstance);
+            SerializeProperty(serializer, writer, "Segments", newInstance);
         }
     }
 }

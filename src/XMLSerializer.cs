@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml;
 using ZalmeNia.Core;
@@ -285,6 +287,11 @@ namespace ZalmeNia
             {
                 return ((float)value).ToString("R", CultureInfo.InvariantCulture);
             }
+            // An array or a List (the points of a shape) is the texts of its items, a space apart.
+            if (GetItemType(value.GetType()) != null)
+            {
+                return string.Join(" ", ((IList)value).Cast<object>().Select(ToText));
+            }
             return TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value);
         }
 
@@ -294,7 +301,28 @@ namespace ZalmeNia
             {
                 return text;
             }
+            Type itemType = GetItemType(type);
+            if (itemType != null)
+            {
+                string[] texts = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                Array items = Array.CreateInstance(itemType, texts.Length);
+                for (int i = 0; i < texts.Length; i++)
+                {
+                    items.SetValue(FromText(texts[i], itemType), i);
+                }
+                return type.IsArray ? items : Activator.CreateInstance(type, new object[] { items });
+            }
             return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
+        }
+
+        /// <summary>The item type of an array or a List, else null.</summary>
+        private static Type GetItemType(Type type)
+        {
+            if (type.IsArray)
+            {
+                return type.GetElementType();
+            }
+            return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
         }
 
         /// <summary>Finds a type by its full name in the loaded assemblies.</summary>

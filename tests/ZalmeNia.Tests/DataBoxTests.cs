@@ -212,6 +212,34 @@ namespace ZalmeNia.Tests
             Assert.Equal(4, copy.Count);
         }
 
+        // Job: the points of a bus and of a shape link, and the segments of a shape, come back
+        // from XML.
+        [Fact]
+        public void XmlRoundTripKeepsPoints()
+        {
+            ElementBox box = new ElementBox();
+            Bus bus = new Bus("bus");
+            bus.Points = new[] { new Point(0, 200), new Point(400, 200) };
+            bus.Segments = new[] { "moveTo", "lineTo" };
+            Node node = new Node("n");
+            ShapeLink link = new ShapeLink("l");
+            link.FromNode = node;
+            link.ToNode = bus;
+            link.Points = new[] { new Point(530, 200) };
+            box.Add(bus);
+            box.Add(node);
+            box.Add(link);
+
+            ElementBox copy = new ElementBox();
+            new XMLSerializer<IElement>(copy).Deserialize(new XMLSerializer<IElement>(box).Serialize());
+
+            Bus bus2 = Assert.IsType<Bus>(copy.GetDataByID("bus"));
+            Assert.Equal(bus.Points, bus2.Points);
+            Assert.Equal(bus.Segments, bus2.Segments);
+            Assert.Equal(new Point(0, 200), bus2.Location);
+            Assert.Equal(link.Points, Assert.IsType<ShapeLink>(copy.GetDataByID("l")).Points);
+        }
+
         // Job: a QuickFinder finds datas by a property value and keeps up with renames, removes
         // and clears of the box.
         [Fact]
