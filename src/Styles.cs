@@ -41,7 +41,8 @@ namespace ZalmeNia
             // group
             Register("group.shape", Consts.SHAPE_RECTANGLE);
             Register("group.fill", true);
-            Register("group.padding", 5.0);
+            // A positive padding shrinks the union of the children, so the group's is negative.
+            Register("group.padding", -5.0);
             Register("group.padding.left", 0.0);
             Register("group.padding.right", 0.0);
             Register("group.padding.top", 0.0);

@@ -14,7 +14,6 @@ namespace ZalmeNia.Controls
     /// </summary>
     public class Tree<TData> : TreeView where TData : class, IData
     {
-        public const string CHECK_MODE_DEFAULT = "default";
         public const string CHECK_MODE_CHILDREN = "children";
         public const string CHECK_MODE_DESCENDANT = "descendant";
         public const string CHECK_MODE_ANCESTOR = "ancestor";
@@ -112,6 +111,12 @@ namespace ZalmeNia.Controls
             // A data added before its parent has a root item; its item under the parent replaces it.
             RemoveTreeItem(treeItem.Data);
             treeItems[treeItem.Data] = treeItem;
+            // A row of a data the lazy loader has loaded (rebuilt, or moved to another parent)
+            // lists its children, as a row without a loader does.
+            if (lazyLoader != null && lazyLoader.IsLoaded(treeItem.Data))
+            {
+                treeItem.LoadChildren();
+            }
         }
 
         public TreeItem<TData> GetTreeItem(TData data)

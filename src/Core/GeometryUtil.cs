@@ -14,7 +14,7 @@ namespace ZalmeNia.Core
     internal sealed class GeometryUtil
     {
         /// <summary>
-        /// Pads the rectangle in place. The uniform "prefix" value is applied first, then each
+        /// Shrinks the rectangle in place. The uniform "prefix" value is applied first, then each
         /// of "prefix.left", ".right", ".top" and ".bottom" moves only its own edge.
         /// </summary>
         internal static void ApplyInsets(ref Rect rect, IStyle style, string prefix)
@@ -22,9 +22,9 @@ namespace ZalmeNia.Core
             double inset = eval_a4.eval_a<double>(style, prefix);
             if (inset != 0.0)
             {
-                // The uniform value grows the rectangle on every side, as an attachment's padding
-                // does; the side values below move one edge inward.
-                eval_a4.eval_a(ref rect, inset, inset);
+                // A positive inset shrinks the rectangle, so the value is negated before it is
+                // passed on.
+                eval_a4.eval_a(ref rect, -inset, -inset);
             }
             double width, x = rect.X, height, y = rect.Y;
             width = rect.Width;

@@ -63,8 +63,8 @@ namespace ZalmeNia.Network.UI
         }
 
         /// <summary>
-        /// The node's image, stretched over its bounds. An image name with no registered image
-        /// draws nothing.
+        /// The node's image, stretched over its bounds and dyed by the inner colour. An image name
+        /// with no registered image draws nothing.
         /// </summary>
         protected virtual void DrawDefaultContent()
         {
@@ -75,6 +75,11 @@ namespace ZalmeNia.Network.UI
             }
             Rect r = this.BodyRect;
             this.component = imageAsset.CreateComponent();
+            // An inner colour (the highest native alarm's) dyes the image.
+            if (this.InnerColor != null)
+            {
+                Utils.DyeColor(this.component, this.InnerColor.Value);
+            }
             Utils.SetValueToControlRect(this.component, r);
             this.AddComponent(this.component);
             this.AddBodyBounds(r);
