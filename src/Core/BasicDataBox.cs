@@ -831,13 +831,11 @@ namespace ZalmeNia.Core
     internal abstract class SlotMap
     {
         internal int int_0;
-        private eval_b4 owner;
         private bool disposed;
 
         internal SlotMap(int slot, eval_b4 owner)
         {
             this.int_0 = slot;
-            this.owner = owner;
         }
 
         internal bool method_0()
