@@ -281,19 +281,19 @@ namespace ZalmeNia
                 bottomIndex = Datas.IndexOf(refElement);
             }
             Datas.Insert(bottomIndex, element);
-            // If the position did not change, the parent is assumed to be stacked already, so the
-            // recursion stops here too.
             if (oldIndex != bottomIndex)
             {
                 if (IndexChange != null)
                 {
                     IndexChange(new IndexChangeEvent(element, oldIndex, bottomIndex));
                 }
-                IData parent = element.Parent;
-                if (parent != null && !(parent is ISubNetwork) && !(parent is Link))
-                {
-                    SendToBottom((IElement)parent, element);
-                }
+            }
+            // The parent goes below the element even when the element did not move, since it may
+            // still be stacked above it.
+            IData parent = element.Parent;
+            if (parent != null && !(parent is ISubNetwork) && !(parent is Link))
+            {
+                SendToBottom((IElement)parent, element);
             }
         }
 

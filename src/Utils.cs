@@ -60,11 +60,11 @@ namespace ZalmeNia {
         /// <param name="alpha"></param>
         /// <returns></returns>
         public static Color RandomColor(byte alpha) {
-            // Each channel comes from random.Next(255), so it falls in 0 to 254, and the three
+            // Each channel comes from random.Next(256), so it falls in 0 to 255, and the three
             // channels are drawn independently.
-            int r = random.Next(255);
-            int g = random.Next(255);
-            int b = random.Next(255);
+            int r = random.Next(256);
+            int g = random.Next(256);
+            int b = random.Next(256);
             // Packs the channels as 0xAARRGGBB, which is the layout CreateColor(uint) unpacks. For
             // example, alpha 255, r 16, g 32, b 48 gives 0xFF102030.
             return CreateColor(((uint)alpha << 24) | ((uint)r << 16) | (uint)(g << 8) | (uint)b);

@@ -54,6 +54,24 @@ namespace ZalmeNia.Tests
             c.Parent = b;
             Assert.Equal(new[] { "a 0>2", "c 1>2" }, log);
             Assert.Equal(new IElement[] { b, a, c }, box.Datas);
+
+            // A group with a link inside goes below its contents, and its parent below it even
+            // when the group is already at the bottom.
+            box.Clear();
+            Group inner = Sized(new Group("inner"));
+            Group outer = Sized(new Group("outer"));
+            inner.IsExpanded = true;
+            box.Add(inner);
+            Node d = Sized(new Node("d"));
+            Node e = Sized(new Node("e"));
+            d.Parent = inner;
+            e.Parent = inner;
+            box.Add(d);
+            box.Add(e);
+            box.Add(new Link(d, e));
+            box.Add(outer);
+            inner.Parent = outer;
+            Assert.True(box.Datas.IndexOf(outer) < box.Datas.IndexOf(inner));
         }
 
         // Rule: an ID is unique in a box, and GetDataByID finds the data by it.
