@@ -609,9 +609,9 @@ namespace ZalmeNia.Core
                     while (angle < 0) angle += 360;
                     rotationModel.eval_al(edge, angle);
                 }
-                // Unlike the near check, this is skipped when either sum is zero, so a child lying
-                // exactly on an axis gets no stored offset.
-                if (farX != 0 && farY != 0)
+                // As with the near check, only a zero sum on both axes leaves the child without a
+                // stored offset.
+                if (farX != 0 || farY != 0)
                 {
                     double angle = eval_a4.eval_b(Math.Atan2(farY, farX));
                     if (angle < 0) angle += 360;

@@ -43,6 +43,7 @@ namespace ZalmeNia.Network {
 		private double lastWidth = -1000;
 		private double lastHeight = -1000;
 		private List<NodeStruct> nodes = new List<NodeStruct>();
+		private bool listening = false;
 
 		/// <summary>
 		/// Creates a cloud layouter on the specified network.
@@ -67,6 +68,7 @@ namespace ZalmeNia.Network {
 			this.IsReloadOnDataBoxChanged = true;
 			this.IsUpdateLayoutRectOnResized = true;
 			this.PercentPadding = 0.25;
+			this.timer.Interval = new TimeSpan(0, 0, 0, 0, 50);
 		}
 
 		public bool IsActive { get; set; }
@@ -85,6 +87,9 @@ namespace ZalmeNia.Network {
 			// stays in the list.
 			if (this.IsReloadOnDataBoxChanged || dataBoxChangeEvent.Kind == "clear") {
 				this.Reload();
+			} else if (dataBoxChangeEvent.Kind == "remove") {
+				// A removed node leaves the list too, so AdjustIndex only moves nodes still in Datas.
+				this.nodes.RemoveAll(n => n.node == dataBoxChangeEvent.Data);
 			}
 		}
 
@@ -157,8 +162,8 @@ namespace ZalmeNia.Network {
 			this.network.NetworkCanvas.MouseEnter += new MouseEventHandler(this.HandleMouseEnter);
 			this.network.NetworkCanvas.MouseLeave += new MouseEventHandler(this.HandleMouseLeave);
 			this.network.PropertyChange += new EventListener<PropertyChangeEvent<Network>>(this.HandleNetworkPropertyChange);
-			this.timer.Interval = new TimeSpan(0, 0, 0, 0, 50);
 			this.timer.Tick += new EventHandler(this.Tick);
+			this.listening = true;
 		}
 
 		private void UninstallListeners() {
@@ -170,6 +175,7 @@ namespace ZalmeNia.Network {
 			this.network.NetworkCanvas.MouseLeave -= new MouseEventHandler(this.HandleMouseLeave);
 			this.network.PropertyChange -= new EventListener<PropertyChangeEvent<Network>>(this.HandleNetworkPropertyChange);
 			this.timer.Tick -= new EventHandler(this.Tick);
+			this.listening = false;
 		}
 
 		/// <summary>
@@ -189,11 +195,14 @@ namespace ZalmeNia.Network {
 		/// </summary>
 		/// <param name="needToReset">Whether needs to reset the size automatically.</param>
 		public void Start(bool needToReset) {
-			// Returning when already running stops the listeners from being installed twice.
+			// Returning when already running, and installing only when not yet listening (after
+			// Stop(false)), stops the listeners from being installed twice.
 			if (this.timer.IsEnabled) {
 				return;
 			}
-			this.InstallListeners();
+			if (!this.listening) {
+				this.InstallListeners();
+			}
 			if (needToReset) {
 				this.UpdateLayoutRect(true);
 			}
@@ -211,13 +220,11 @@ namespace ZalmeNia.Network {
 		/// </summary>
 		/// <param name="removeListeners">Whether remove listeners.</param>
 		public void Stop(bool removeListeners) {
-			// Listeners are removed only if the timer was running. Calling Stop(false) and then
-			// Stop() leaves them attached.
-			if (this.timer.IsEnabled) {
-				this.timer.Stop();
-				if (removeListeners) {
-					this.UninstallListeners();
-				}
+			// Listeners are removed whenever they are attached, so Stop(false) and then Stop()
+			// removes them too.
+			this.timer.Stop();
+			if (removeListeners && this.listening) {
+				this.UninstallListeners();
 			}
 		}
 		/// <summary>

@@ -184,9 +184,8 @@ namespace ZalmeNia.Network.Interaction
                 }
                 else
                 {
-                    // After the source is chosen, every move updates the target and the line. A
-                    // target box already shown is not moved to a new node until the pointer leaves
-                    // all nodes, because the box is only created when toRectangle is null.
+                    // After the source is chosen, every move updates the target, its box and the
+                    // line.
                     this.currentNode = this.GetToNode(e);
                     this.currentPoint = this.network.GetLogicalPoint(e);
                     this.UpdateMark();
@@ -222,8 +221,8 @@ namespace ZalmeNia.Network.Interaction
         /// </summary>
         protected virtual void UpdateMark()
         {
-            // Each box follows the union rect at the moment it is created and is not resized if
-            // the node moves later.
+            // The source box follows the union rect at the moment it is created and is not resized
+            // if the node moves later. The target box is set to the current node on every update.
             if ((this.fromNode != null) && (this.fromRectangle == null))
             {
                 ElementUI elementUI = this.network.GetElementUI(this.fromNode);
@@ -246,6 +245,10 @@ namespace ZalmeNia.Network.Interaction
                 this.toRectangle.Stroke = ZalmeNia.Core.eval_a4.eval_c(this.network.EditLineColor);
                 Utils.SetValueToControlRect(this.toRectangle, elementUI.UnionRect);
                 this.network.RootCanvas.Children.Add(this.toRectangle);
+            }
+            else if (this.currentNode != null)
+            {
+                Utils.SetValueToControlRect(this.toRectangle, this.network.GetElementUI(this.currentNode).UnionRect);
             }
             if ((this.currentNode == null) && (this.toRectangle != null))
             {

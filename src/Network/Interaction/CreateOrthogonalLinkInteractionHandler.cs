@@ -180,6 +180,10 @@ namespace ZalmeNia.Network.Interaction {
                     network.RootCanvas.Children.Add(path);
                 }
                 path.Data = geometry;
+            } else if (path != null) {
+                // Back over the source, the preview of the earlier route is taken away.
+                network.RootCanvas.Children.Remove(path);
+                path = null;
             }
         }
     }

@@ -374,6 +374,8 @@ namespace ZalmeNia.Network.Interaction
                     else if (element is ShapeLink)
                     {
                         shapeLink = element as ShapeLink;
+                        // A shape node hovered just before must not take this link's point index.
+                        shapeNode = null;
                         if (IsEditingShapeLink(point))
                         {
                             network.IsEditingElement = true;
@@ -383,6 +385,8 @@ namespace ZalmeNia.Network.Interaction
                     else if (ui is LinkUI && LinkRouterHelper.IsAdjustableLink((ui as LinkUI).Link))
                     {
                         this.linkUI = ui as LinkUI;
+                        // A shape point hovered just before must not be dragged by this press.
+                        pointIndex = -1;
                         Point? controlPoint = linkUI.ControlPoint;
                         if (controlPoint != null && GeometryUtil.Distance(point, controlPoint.Value) < network.EditPointSize)
                         {

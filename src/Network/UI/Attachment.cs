@@ -132,13 +132,11 @@ namespace ZalmeNia.Network.UI
             }
             else
             {
-                // From here on the rect is relative to the element's measured rect.
-                attachmentRect.X -= elementRect.X;
-                attachmentRect.Y -= elementRect.Y;
+                // Inside the element, the measured rect is relative to the element's measured rect.
                 this.MeasuredRect = new Rect(attachmentRect.X - elementRect.X, attachmentRect.Y - elementRect.Y, attachmentRect.Width, attachmentRect.Height);
             }
             // Shifts the component so the rect's top-left lands at this canvas's origin. Example:
-            // rect X 120 and element X 100 gives 20 in the else branch, so the transform X is -20.
+            // rect X 120 and element X 100 gives 20 in the else branch, and the transform X is -120.
             this.attachmentTransform.X = -attachmentRect.X;
             this.attachmentTransform.Y = -attachmentRect.Y;
         }

@@ -273,6 +273,9 @@ namespace ZalmeNia.Network.UI {
                     // RotateAngle is in radians, while RotateTransform takes degrees.
                     rt.Angle = angle * 180 / Math.PI;
                     content.RenderTransform = rt;
+                } else {
+                    // An upright label drops the rotation of an earlier pass.
+                    content.ClearValue(System.Windows.UIElement.RenderTransformProperty);
                 }
             }
         }

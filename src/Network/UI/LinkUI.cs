@@ -151,6 +151,9 @@ namespace ZalmeNia.Network.UI
                 if (outlineColor is Color)
                 {
                     selectWidth += process;
+                }
+                if (bodyRectEnlargeLength < selectWidth)
+                {
                     bodyRectEnlargeLength = selectWidth;
                 }
                 Color selectColor = network.GetSelectColor(this.element);
