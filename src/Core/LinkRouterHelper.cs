@@ -447,13 +447,12 @@ namespace ZalmeNia.Core {
         }
 
         /// <summary>
-        /// Returns false, meaning vertical, only when the point lies above or below the box and the
-        /// distances compared in the condition favour that; every other position counts as
-        /// horizontal.
+        /// Returns false, meaning vertical, only when the point lies above or below the box farther
+        /// than it lies to its left or right; every other position counts as horizontal.
         /// </summary>
         internal static bool IsHorizontalOutside(double x, double y, double top, double left, double bottom, double right) {
-            if ((y < top && (top - y) > (bottom - x) && (top - y) > (x - right))
-                    || (y > bottom && (y - bottom) > (bottom - x) && (y - bottom) > (x - right))) {
+            if ((y < top && (top - y) > (left - x) && (top - y) > (x - right))
+                    || (y > bottom && (y - bottom) > (left - x) && (y - bottom) > (x - right))) {
                 return false;
             } else {
                 return true;

@@ -679,11 +679,11 @@ namespace ZalmeNia.Core {
 			foreach (object element in this) {
 				buffer[i++] = element;
 			}
-			// Copies starting at buffer[index] into array[index], so the first index elements of
-			// the list are skipped, and the array must be at least Count long.
+			// The list's elements go to array[index] onwards, so the array must be at least
+			// index + Count long.
 			i = index;
-			for (; i < length; i++) {
-				array.SetValue(buffer[i], i);
+			for (; i < index + count; i++) {
+				array.SetValue(buffer[i - index], i);
 			}
 		}
 
@@ -748,11 +748,12 @@ namespace ZalmeNia.Core {
 		#region ICollection Members
 
 		/// <summary>
-		/// this operation is not supported, the array is left unchanged
+		/// copies the elements into the array, the first at arrayIndex
 		/// </summary>
 		/// <param name="array">the array tocopy to</param>
 		/// <param name="arrayIndex">index to start at</param>
 		public void CopyTo(object[] array, int arrayIndex) {
+			CopyToArray(array, arrayIndex);
 		}
 
 		/// <summary>

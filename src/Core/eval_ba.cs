@@ -205,7 +205,7 @@ namespace ZalmeNia.Core {
                 double sum=maxw * maxh * sizes.Length;
                 double desWidth=Math.Sqrt( sum / aspectRatio);
                 double desHeight=sum / desWidth;
-                int pkgms=(int)Math.Floor( desHeight / maxw);
+                int pkgms=Math.Max(1,(int)Math.Floor( desHeight / maxw));
                 int pkgns=GeometryUtil.CeilingToInt( desHeight / maxw);
                 int rowms=GeometryUtil.CeilingToInt((double)(sizes.Length) / pkgms);
                 int rowns=GeometryUtil.CeilingToInt((double)(sizes.Length) / pkgns);

@@ -40,6 +40,11 @@ namespace ZalmeNia.Core
             cursor.imethod_1();
          }
          result = new eval_o();
+         // A graph without nodes has no path.
+         if (center == null)
+         {
+            return result;
+         }
          node = center;
          edge = depths[node.vmethod_5()].longestEdge;
          while (edge != null)

@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using ZalmeNia.Core;
 using Xunit;
 using static ZalmeNia.Tests.LayoutEngineTests;
@@ -93,6 +94,46 @@ namespace ZalmeNia.Tests
             Assert.Same(side, probe.Value);
             Assert.Same(constraints, graph.eval_b(eval_bg.object_2));
             Assert.Null(graph.eval_b(eval_bg.object_3));
+        }
+
+        // Rule: the grid packing of boxes wider than the layout puts one box in each row.
+        [Fact]
+        public void GridPackingOfWideBoxesCountsOneRowEach()
+        {
+            eval_a8[] boxes = { new eval_a8(0, 0, 100, 10), new eval_a8(0, 0, 100, 10) };
+            eval_a8 bounds = eval_a8.eval_a();
+            Assert.Equal(2, eval_ba.eval_b(boxes, ref bounds, 1));
+            Assert.Equal(10, boxes[1].method_2());
+        }
+
+        [Fact]
+        public void LongestPathRunsThroughTheTreeAndIsEmptyWithoutNodes()
+        {
+            eval_cm graph = new eval_cm();
+            Build(graph, 4, 0, 1, 1, 2, 1, 3);
+            Assert.Equal(2, eval_cd.eval_a(graph).Count);
+            Assert.Empty(eval_cd.eval_a(new eval_cm()));
+        }
+
+        [Fact]
+        public void LinkedListCopiesFromTheGivenIndexAndRetainsAnotherListsElements()
+        {
+            LinkedList list = new LinkedList(new object[] { "a", "b", "c" });
+            object[] array = { "x", null, null, null, "y" };
+            list.CopyToArray(array, 1);
+            Assert.Equal(new object[] { "x", "a", "b", "c", "y" }, array);
+            list.RetainAll(new LinkedList(new object[] { "c", "a" }));
+            Assert.Equal(new object[] { "a", "c" }, list.ToArray());
+        }
+
+        // Rule: an orthogonal link dragged to a point above its nodes, within their width, runs
+        // vertically.
+        [Fact]
+        public void OrthogonalLinkDraggedAboveItsNodesTurnsVertical()
+        {
+            Link link = new Link(new Node(), new Node());
+            LinkRouterHelper.SetControlPoint(new Point(50, -100), new Rect(0, 0, 20, 20), new Rect(200, 300, 20, 20), "orthogonal", link);
+            Assert.Equal("orthogonal.vertical", link.GetStyle<string>("link.type"));
         }
 
         private sealed class ConstraintProbe : ILayouter
