@@ -163,17 +163,17 @@ namespace ZalmeNia.Core {
 
         /// <summary>
         /// With center, y is the label's vertical middle; otherwise y is its bottom edge. The
-        /// label's measured rect is recorded at (x, y) unshifted.
+        /// label's measured rect is recorded where it is drawn.
         /// </summary>
         protected internal void MeasureAndCalculate(double x, double y, bool center) {
             eval_a4.eval_a(valueTextBlock, x, y, center ? "center" : "top");
-            AddCalculateRect(new Rect(x, y, valueTextBlock.ActualWidth, valueTextBlock.ActualHeight));
+            AddCalculateRect(new Rect(Canvas.GetLeft(valueTextBlock), Canvas.GetTop(valueTextBlock), valueTextBlock.ActualWidth, valueTextBlock.ActualHeight));
         }
 
         protected internal void MeasureAndCalculate(double x, double y, int index, bool center) {
             TextBlock textBlock = valueTextBlockPanel.Get(index);
             eval_a4.eval_a(textBlock, x, y, center ? "center" : "top");
-            AddCalculateRect(new Rect(x, y, textBlock.ActualWidth, textBlock.ActualHeight));
+            AddCalculateRect(new Rect(Canvas.GetLeft(textBlock), Canvas.GetTop(textBlock), textBlock.ActualWidth, textBlock.ActualHeight));
         }
     }
 }

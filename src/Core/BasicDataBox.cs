@@ -748,8 +748,8 @@ namespace ZalmeNia.Core
         }
 
         /// <summary>
-        /// Returns null when both lines are horizontal (both a near zero) or both are vertical
-        /// (both b near zero).
+        /// Returns null when the lines are parallel: both horizontal (both a near zero), both
+        /// vertical (both b near zero), or of the same slope.
         /// </summary>
         public static eval_ax eval_a(eval_c2 first, eval_c2 second)
         {
@@ -761,9 +761,9 @@ namespace ZalmeNia.Core
             {
                 return null;
             }
-            // If the second line is vertical, the lines are swapped so the vertical one comes
-            // first and the second line keeps a y term to solve for.
-            if (IsZero(second.vmethod_1()))
+            // If the second line is vertical or the first horizontal, the lines are swapped so the
+            // first keeps an x term to recover x from and the second a y term to solve for.
+            if (IsZero(second.vmethod_1()) || IsZero(first.vmethod_0()))
             {
                 eval_c2 swap = first;
                 first = second;
@@ -787,7 +787,11 @@ namespace ZalmeNia.Core
                 rhs2 = -second.vmethod_2();
             }
             // y comes from the reduced second equation, and x is then recovered from the first
-            // line.
+            // line. With no y term left the lines are parallel.
+            if (IsZero(b2))
+            {
+                return null;
+            }
             double y = rhs2 / b2;
             double x = (rhs1 - y * b1) / a1;
             return new eval_ax(x, y);

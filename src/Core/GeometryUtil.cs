@@ -756,10 +756,11 @@ namespace ZalmeNia.Core
                     else
                     {
                         // A non-positive offset is placed relative to the start, using the
-                        // direction toward the first segment.
+                        // direction toward the first segment's first point (a curve's first
+                        // control).
                         if (!(offset > 0.0))
                         {
-                            result = GetOffsetPosition(GetLastPoint(previous), GetSecondLastPoint(current), offset, perpendicular);
+                            result = GetOffsetPosition(GetLastPoint(previous), current is Point ? (Point)current : ((IList<Point>)current)[0], offset, perpendicular);
                             break;
                         }
                         length = GetSegmentLength(current, previous);

@@ -92,7 +92,11 @@ internal sealed class ImageManager
       try
       {
         StreamResourceInfo resourceInfo = Application.GetResourceStream(uri);
-        string text = new StreamReader(resourceInfo.Stream).ReadToEnd();
+        string text;
+        using (StreamReader reader = new StreamReader(resourceInfo.Stream))
+        {
+          text = reader.ReadToEnd();
+        }
         RegisterImage(name, new ImageAsset(text, width, height));
       }
       catch (Exception exception)
@@ -108,6 +112,7 @@ internal sealed class ImageManager
       {
         BitmapImage image = new BitmapImage();
         image.BeginInit();
+        image.CacheOption = BitmapCacheOption.OnLoad;
         image.StreamSource = resourceInfo.Stream;
         image.EndInit();
         resourceInfo.Stream.Position = 0L;
@@ -130,7 +135,7 @@ internal sealed class ImageManager
           resourceInfo.Stream.Close();
         }
       }
-      new Exception("Can not load PNG Image '" + name + "' URI: " + uri);
+      throw new Exception("Can not load PNG Image '" + name + "' URI: " + uri);
     }
 }
 

@@ -32,7 +32,7 @@ namespace ZalmeNia.Core {
             if(value < this.count) {
                 for(int index = this.count - 1; index >= value; index--) {
                     if(index > itemList.Count - 1)
-                        break;
+                        continue;
                     TextBlock item = itemList[index];
                     itemList.Remove(item);
                     panel.Children.Remove(item);

@@ -147,5 +147,31 @@ namespace ZalmeNia.Tests
             Assert.Equal(1, Walk(nodes[0].eval_c()));
             Assert.Equal(3, Walk(nodes[0].vmethod_6()));
         }
+
+        // An edge routed beside a bent one bends where the shifted segments cross: a horizontal
+        // segment followed by a sloped one still meets, and a bend on a straight run adds none.
+        [Fact]
+        public void ParallelRoutingBendsWhereTheShiftedSegmentsCross()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = Build(graph, 3);
+            graph.eval_br(nodes[0], 0, 0);
+            graph.eval_br(nodes[1], 20, 10);
+            graph.eval_br(nodes[2], 20, 20);
+            eval_dg reference = graph.eval_bi(nodes[0], nodes[1]);
+            graph.eval_a(reference, new eval_cg(new System.Collections.Generic.List<object> { new Vector2d(10, 0) }));
+            eval_dg edge = graph.eval_bi(nodes[0], nodes[1]);
+            eval_ba.eval_a(graph, reference, edge, 2);
+            Assert.Equal(1, graph.eval_h(edge).eval_n());
+            Vector2d bend = graph.eval_h(edge).eval_m(0);
+            Assert.True(Math.Abs(Math.Abs(bend.Y) - 2) < 1e-9, "bend " + bend.X + "," + bend.Y);
+            Assert.True(Math.Abs(Math.Abs(bend.X - bend.Y - 10) / Math.Sqrt(2) - 2) < 1e-9, "bend " + bend.X + "," + bend.Y);
+
+            reference = graph.eval_bi(nodes[0], nodes[2]);
+            graph.eval_a(reference, new eval_cg(new System.Collections.Generic.List<object> { new Vector2d(10, 10) }));
+            edge = graph.eval_bi(nodes[0], nodes[2]);
+            eval_ba.eval_a(graph, reference, edge, 2);
+            Assert.Equal(0, graph.eval_h(edge).eval_n());
+        }
     }
 }
