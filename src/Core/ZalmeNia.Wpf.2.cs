@@ -132,10 +132,18 @@ namespace ZalmeNia.Core
 				((al)graph).eval_a(eval_bg.object_2, previousSourceProvider);
 				previousSourceProvider = null;
 			}
+			else if (sourceConstraints != null)
+			{
+				((al)graph).eval_a(eval_bg.object_2);
+			}
 			if (previousTargetProvider != null)
 			{
 				((al)graph).eval_a(eval_bg.object_3, previousTargetProvider);
 				previousTargetProvider = null;
+			}
+			else if (targetConstraints != null)
+			{
+				((al)graph).eval_a(eval_bg.object_3);
 			}
 			if (sourceConstraints != null)
 			{
@@ -359,6 +367,7 @@ namespace ZalmeNia.Core
 							dummyPosition += step;
 						}
 					}
+					int afterCount = afterEdges.Count;
 					if (!afterEdges.IsEmpty())
 					{
 						double step2 = 0.1 / (double)afterEdges.Count;
@@ -507,7 +516,7 @@ namespace ZalmeNia.Core
 						int bottomCount = bottomInEdges.Count + node.eval_k() + bottomExtraEdges.Count;
 						// The port group helper gets the side counts so that it can place its own
 						// ports around the ones placed here.
-						portGroups.vmethod_1(node, topCount, bottomCount, sameLayerLeft + leftEdges.Count, sameLayerRight + afterEdges.Count);
+						portGroups.vmethod_1(node, topCount, bottomCount, sameLayerLeft + leftEdges.Count, sameLayerRight + afterCount);
 					}
 				}
 			}
@@ -719,11 +728,8 @@ namespace ZalmeNia.Core
 										graph.eval_d(edge, new eval_ax(nodeX + nodeWidth, portY));
 									}
 								}
-								else
+								else if (!HasStrongTargetPort(edge))
 								{
-									// The result is ignored. The target port is always set here,
-									// even when it is strong.
-									HasStrongTargetPort(edge);
 									graph.eval_a(edge, new eval_ax(nodeX + nodeWidth, portY));
 								}
 								portY += spacing;

@@ -137,7 +137,7 @@ eval_c4 current=root;
 do{int index=current.vmethod_5();eval_c4 next=successors[index];
 if(next!=null){int nextIndex=next.vmethod_5();eval_c4 nextSink=sinks[roots[nextIndex].vmethod_5()];
 if((object)nextSink!=(object)sinks[rootIndex])
-{double shift=x[nextIndex]-x[rootIndex]-this.eval_a(graph,current,next);if(shifts[nextSink.vmethod_5()]!=double.MaxValue)
+{double shift=x[nextIndex]-x[index]-this.eval_a(graph,current,next);if(shifts[nextSink.vmethod_5()]!=double.MaxValue)
 {shift+=shifts[nextSink.vmethod_5()];}
 shifts[sinks[rootIndex].vmethod_5()]=System.Math.Min(shifts[sinks[rootIndex].vmethod_5()],shift);}
 else{this.eval_a(graph,roots[nextIndex],x);}}

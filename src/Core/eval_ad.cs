@@ -291,13 +291,11 @@ namespace ZalmeNia.Core {
                     if (candidate < crossings) {
                         progress = 1;
                         this.SavePositions(best);
+                        crossings = candidate;
                     }
                     else {
                         progress = unchecked((sbyte) (-1));
                     }
-                    // Updated even when the result is worse, because the loop exits on that round
-                    // anyway.
-                    crossings = candidate;
                 }
                 this.RestorePositions(best);
                 this.ApplyPositions();

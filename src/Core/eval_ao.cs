@@ -30,8 +30,8 @@ namespace ZalmeNia.Core
          hiddenEdges=eval_bk.eval_b(graph);
          hiddenEdges.Concat((LinkedList)eval_bk.eval_a(graph));
          eval_l order=this.vmethod_0();
-         // Every edge collected above is put back into the graph after the order is computed, so
-         // the caller gets its graph back with the same edges.
+         // Every edge that eval_bk added above is removed after the order is computed, so the
+         // caller gets its graph back with the same edges.
          while (!hiddenEdges.IsEmpty())
          {
             graph.eval_l(hiddenEdges.eval_b());

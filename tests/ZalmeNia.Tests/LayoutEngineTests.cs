@@ -87,6 +87,37 @@ namespace ZalmeNia.Tests
             Assert.Equal(graph.eval_d(nodes[1]).X, graph.eval_d(nodes[2]).X);
         }
 
+        // Ports spread a node's links over its sides, so a column of nodes is offset by its ports;
+        // nodes side by side in a layer still keep the node distance (20) between them.
+        [Fact]
+        public void LayeredLayoutKeepsNodeDistanceInALayer()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = Build(graph, 7, 0, 3, 0, 5, 1, 5, 2, 3, 2, 4, 3, 4, 4, 5, 4, 6);
+            new eval_ai().eval_z(graph);
+            for (int i = 0; i < nodes.Length; i++)
+                for (int j = i + 1; j < nodes.Length; j++)
+                {
+                    Vector2d a = graph.eval_d(nodes[i]), b = graph.eval_d(nodes[j]);
+                    if (a.Y == b.Y)
+                        Assert.True(Math.Abs(a.X - b.X) >= 50 - 1e-6, "nodes " + i + " and " + j + " are " + Math.Abs(a.X - b.X) + " apart");
+                }
+        }
+
+        // A graph that gives only target port constraints gets no source provider left behind.
+        [Fact]
+        public void LayeredLayoutHandsBackTheGraphsPortProviders()
+        {
+            eval_cm graph = new eval_cm();
+            eval_c4[] nodes = Build(graph, 3, 0, 1, 0, 2);
+            IEdgeMap targets = graph.eval_h();
+            targets.eval_ak(nodes[0].eval_h(), ap.eval_a((sbyte)1));
+            graph.eval_a(eval_bg.object_3, targets);
+            new eval_ai().eval_z(graph);
+            Assert.Null(graph.eval_b(eval_bg.object_2));
+            Assert.Same(targets, graph.eval_b(eval_bg.object_3));
+        }
+
         [Fact]
         public void CircleLayoutKeepsNodesApart()
         {
